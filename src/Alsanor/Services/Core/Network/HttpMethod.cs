@@ -1,0 +1,14 @@
+namespace Alsanor.Services.Core.Network
+{
+	/// <summary>
+	/// HTTP verbs available to backend requests.
+	/// </summary>
+	public enum HttpMethod
+	{
+		GET,
+		POST,
+		PUT,
+		HEAD,
+		DELETE
+	}
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+using UnityEngine.UI;
+using fenlevio.foundation;
+using static fenlevio.application.BlockInputEngineExtensions;
+
+namespace fenlevio.application
+{
+	public class GiftLinkDialogRoot : AnimatedModalSceneRoot
+	{
+		public Button claimButton;
+		public GiftLinkPayloadRewardsPanel rewardsPanel;
+		public Camera uiCamera;
+
+		public void Configure(GiftLinkPayload giftLinkPayload)
+		{
+			rewardsPanel.Configure(giftLinkPayload);
+		}
+
+		public override void OnPostConstruct()
+		{
+			claimButton.AddClickListener(() => { Dismiss(); });
+		}
+	}
+}

@@ -1,0 +1,16 @@
+using System.Net.NetworkInformation;
+using fenlevio.foundation;
+using Firebase.Messaging;
+
+namespace fenlevio.application
+{
+    /// <summary>
+    /// Listeners are registered so they receive Firebase tokens.
+    /// </summary>
+    public interface IAndroidFirebaseService : IInjectable
+    {
+        void Init();
+        void Register(IFirebaseListener listener);
+        void Unregister(IFirebaseListener listener);
+    }
+}

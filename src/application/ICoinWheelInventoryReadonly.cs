@@ -1,0 +1,11 @@
+namespace fenlevio.application
+{
+    /// <summary>
+    /// Jackpot counters for the coin wheel.
+    /// </summary>
+    public interface ICoinWheelInventoryReadonly : IWheelInventoryReadonly
+    {
+        int GetJackpotBarCounter();
+        int GetJackpotsWonCounter();
+    }
+}

@@ -1,0 +1,23 @@
+namespace fenlevio.application
+{
+    using Boomlagoon.JSON;
+    using fenlevio.purchasing;
+
+    /// <summary>
+    /// Per-user settings: notification opt-outs per reason and ad consent.
+    /// </summary>
+    public interface IUserSettingsService : IInjectable
+    {
+        void Init();
+
+        bool GetNotificationOptOutFor(NotificationReason reason);
+        void SetNotificationOptOutFor(NotificationReason reason, bool status);
+
+        bool GetGDPRAdConsent();
+        void SetGDPRAdConsent(bool hasGivenConsent);
+        /// <summary>
+        /// Tells whether the ad consent was already passed on to Fyber.
+        /// </summary>
+        bool HasSetupFyberGDPRAdConsent();
+    }
+}

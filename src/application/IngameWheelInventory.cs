@@ -1,0 +1,15 @@
+using System;
+
+namespace fenlevio.application
+{
+    /// <summary>
+    /// The wheel can be spun again once nextSpinTime is in the past, stored as UTC.
+    /// </summary>
+    [Serializable]
+    public class IngameWheelInventory : IWheelInventoryReadonly
+    {
+        public DateTime nextSpinTime;
+        
+        public DateTime NextSpinTime() { return nextSpinTime; }
+    }
+}

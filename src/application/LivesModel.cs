@@ -1,0 +1,48 @@
+using System;
+
+namespace fenlevio.application
+{
+    /// <summary>
+    /// Life count with regen, unlimited and at-risk timestamps. Default DateTime fields read as
+    /// never set.
+    /// </summary>
+    public class LivesModel : ILivesModelReadonly
+    {
+        /// <summary>
+        /// New players start with 5 lives.
+        /// </summary>
+        public int lives = 5;
+        public DateTime nextIncrementTime;
+        public DateTime unlimitedLivesEndTime;
+        public bool isAtRiskOfLosingLife;
+        public DateTime timeLifeMarkedAtRisk;
+
+        public LivesModel()
+        {
+        }
+
+        public int GetLives()
+        {
+            return lives;
+        }
+
+        public bool IsAtRiskOfLosingLife()
+        {
+            return isAtRiskOfLosingLife;
+        }
+        public DateTime GetTimeLifeMarkedAtRisk()
+        {
+            return timeLifeMarkedAtRisk;
+        }
+
+        public DateTime GetNextIncrementTime()
+        {
+            return nextIncrementTime;
+        }
+
+        public DateTime GetUnlimitedLivesEndTime()
+        {
+            return unlimitedLivesEndTime;
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace fenlevio.application
+{
+	using System;
+
+	[Serializable]
+	public class LivesShopConfig : IConfig
+	{
+		/// <summary>
+		/// Cost to refill lives.
+		/// </summary>
+		public int refillCost;
+	}
+}

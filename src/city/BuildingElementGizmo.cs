@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace fenlevio.city {
+[SelectionBase ()]
+public class BuildingElementGizmo : MonoBehaviour
+{
+	public BuildingElementType type;
+}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace fenlevio.city
+{
+	/// <summary>
+	/// Adds no members; everything comes from CityStartLevelDialogRoot.
+	/// </summary>
+	public class CityStartLevelDialogNoTiersRoot : CityStartLevelDialogRoot
+	{
+	}
+}

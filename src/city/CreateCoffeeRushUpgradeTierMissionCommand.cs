@@ -1,0 +1,149 @@
+using System;
+using System.Collections.Generic;
+using fenlevio.application;
+using fenlevio.city.config;
+using fenlevio.foundation;
+
+namespace fenlevio.city
+{
+	/// <summary>
+	/// Offers the next coffee tier while the player has coffee rush and is below Tier3. From Tier0
+	/// it targets Tier1, and from any other tier it targets Tier2.
+	/// </summary>
+	public class CreateCoffeeRushUpgradeTierMissionCommand : BaseCommand
+	{
+		public CreateCoffeeRushUpgradeTierMissionCommand()
+		{
+		}
+
+		public Mission Execute(MissionConfig config, PlayerProgressionState progressionState)
+		{
+			Mission mission = null;
+			bool coffeeRush = this._featureFlags.coffeeRush;
+			if (coffeeRush)
+			{
+				IUserProgressReadonly userProgress = this._userDataModel.GetProgress();
+				ICoffeeRushProgress coffeeRushProgress = userProgress.GetCoffeeRushProgress();
+				bool flag = CoffeeRushQueries.HasCoffeeRush(coffeeRushProgress);
+				if (flag)
+				{
+					CoffeeRushConfig config2 = this._configService.GetConfig<CoffeeRushConfig>();
+					CoffeeRushConfig.Tier currentTier = CoffeeRushQueries.GetCurrentTier(coffeeRushProgress, config2);
+					bool flag2 = currentTier != CoffeeRushConfig.Tier.Tier3;
+					if (flag2)
+					{
+						// Tier0 maps to Tier1, and every other tier below Tier3 maps to Tier2.
+						// Progress uses the same mapping.
+						Mission.Type type = (currentTier == CoffeeRushConfig.Tier.Tier0) ? Mission.Type.CoffeeRushUpgradeTier1 : Mission.Type.CoffeeRushUpgradeTier2;
+						Mission mission2 = new Mission
+						{
+							type = type,
+							bucket = config.bucket,
+							priority = config.priority
+						};
+						mission = mission2;
+						this.SetLevelOptions(progressionState, mission);
+						int coffeRushBeatenLevels = coffeeRushProgress.GetCoffeRushBeatenLevels();
+						CoffeeRushConfig.Tier tier = (currentTier == CoffeeRushConfig.Tier.Tier0) ? CoffeeRushConfig.Tier.Tier1 : CoffeeRushConfig.Tier.Tier2;
+						int roundsRequiredForCoffeeTier = config2.GetRoundsRequiredForCoffeeTier(tier);
+						// Progress counts beaten coffee-rush levels against the rounds the next
+						// tier needs.
+						mission.progress = new Mission.Progress
+						{
+							collected = coffeRushBeatenLevels,
+							needed = roundsRequiredForCoffeeTier
+						};
+					}
+				}
+			}
+			return mission;
+		}
+
+		/// <summary>
+		/// Fills the mission's level options according to where the player is stuck. When nothing
+		/// matches, levelOptions stays untouched.
+		/// </summary>
+		private void SetLevelOptions(PlayerProgressionState progressionState, Mission mission)
+		{
+			bool flag = progressionState.type == PlayerProgressionState.Type.AtMonument;
+			if (flag)
+			{
+				List<LevelNodeConfig> levelNodes = this._cityModel.GetCityConfig().levelNodes;
+				FilterSet<LevelNodeConfig> filterSet = new FilterSet<LevelNodeConfig>();
+				// The first filter may empty the list. Each later filter marked PreventEmptyResult
+				// narrows the list only when something still passes, so the order sets which
+				// filters matter most.
+				filterSet.Add(new IsUnlockedLevelNodeFilter(this._cityModel).AllowEmptyResult());
+				filterSet.Add(new HasAnyResourcesLevelNodeFilter(this._cityModel, progressionState.missingResourceTypes).PreventEmptyResult());
+				filterSet.Add(new NotMasteredLevelNodeFilter(this._cityModel).PreventEmptyResult());
+				filterSet.Add(new IsOnMainBranchLevelNodeFilter().PreventEmptyResult());
+				filterSet.Add(new HasAllResourcesLevelNodeFilter(this._cityModel, progressionState.missingResourceTypes).PreventEmptyResult());
+				filterSet.Add(new CurrentTierLevelNodeFilter(this._cityModel, 1).PreventEmptyResult());
+				filterSet.Add(new CurrentTierLevelNodeFilter(this._cityModel, 2).PreventEmptyResult());
+				filterSet.Add(new CurrentTierLevelNodeFilter(this._cityModel, 3).PreventEmptyResult());
+				FilterSet<LevelNodeConfig> filterSet2 = filterSet;
+				levelNodes = filterSet2.GetFilterResult(levelNodes);
+				// Shuffled so the suggested levels vary between generations. The default branch
+				// below is not shuffled.
+				levelNodes.Shuffle<LevelNodeConfig>();
+				List<NodePath> list = levelNodes.ConvertAll<NodePath>((LevelNodeConfig levelNodeConfig) => levelNodeConfig.path);
+				bool flag2 = list.Count > 0;
+				if (flag2)
+				{
+					mission.levelOptions = list;
+				}
+			}
+			else
+			{
+				bool flag3 = progressionState.type == PlayerProgressionState.Type.AtRoadblock;
+				if (flag3)
+				{
+					NodePath lastUnlockedMainBranchLevelPath = this._cityModel.GetLastUnlockedMainBranchLevelPath();
+					RoadblockNodeConfig roadblockNodeConfig = this._cityModel.GetCityConfig().GetRoadblockNodeConfig(lastUnlockedMainBranchLevelPath);
+					// At a roadblock, it suggests levels that give the builders that roadblock
+					// still lacks.
+					List<LevelNodeConfig> levelNodeConfigs = this._commandFactory.Get<FindRecommendedLevelsForMissingBuildersOfConfigCommand>().Execute(roadblockNodeConfig);
+					levelNodeConfigs.Shuffle<LevelNodeConfig>();
+					List<NodePath> list2 = levelNodeConfigs.ConvertAll<NodePath>((LevelNodeConfig levelNodeConfig) => levelNodeConfig.path);
+					bool flag4 = list2.Count > 0;
+					if (flag4)
+					{
+						mission.levelOptions = list2;
+					}
+				}
+				else
+				{
+                    FilterSet<LevelNodeConfig> filterSet = new FilterSet<LevelNodeConfig>();
+                    filterSet.Add(new IsUnlockedLevelNodeFilter(this._cityModel).AllowEmptyResult());
+                    filterSet.Add(new NotMasteredLevelNodeFilter(this._cityModel).PreventEmptyResult());
+                    filterSet.Add(new CurrentTierLevelNodeFilter(this._cityModel, 1).PreventEmptyResult());
+                    filterSet.Add(new CurrentTierLevelNodeFilter(this._cityModel, 2).PreventEmptyResult());
+                    filterSet.Add(new CurrentTierLevelNodeFilter(this._cityModel, 3).PreventEmptyResult());
+                    FilterSet<LevelNodeConfig> filterSet2 = filterSet;
+					List<LevelNodeConfig> filterResult = filterSet2.GetFilterResult(this._cityModel.GetCityConfig().levelNodes);
+					List<NodePath> list3 = filterResult.ConvertAll<NodePath>((LevelNodeConfig levelNodeConfig) => levelNodeConfig.path);
+					bool flag5 = list3.Count > 0;
+					if (flag5)
+					{
+						mission.levelOptions = list3;
+					}
+				}
+			}
+		}
+
+		[Inject]
+		protected CityModel _cityModel;
+
+		[Inject]
+		protected UserDataModel _userDataModel;
+
+		[Inject]
+		protected FeatureFlags _featureFlags;
+
+		[Inject]
+		protected IDateTimeService _dateTimeService;
+
+		[Inject]
+		protected ConfigService _configService;
+	}
+}

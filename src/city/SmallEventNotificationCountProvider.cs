@@ -1,0 +1,15 @@
+using JetBrains.Annotations;
+using fenlevio.application;
+using static fenlevio.application.TimedEventConstants;
+
+namespace fenlevio.city
+{
+    [UsedImplicitly]
+    public class SmallEventNotificationCountProvider : BaseEventNotificationCountProvider
+    {
+        /// <summary>
+        /// Only the track differs from the other event providers.
+        /// </summary>
+        protected override ParallelTimedEventsTrack Track => ParallelTimedEventsTrack.Small;
+    }
+}

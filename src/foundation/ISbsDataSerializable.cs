@@ -1,0 +1,16 @@
+using Alsanor.Signals;
+using strange.extensions.signal.api;
+using fenlevio.application;
+using fenlevio.gameplay;
+using UnityEngine;
+
+namespace fenlevio.foundation
+{
+    /// <summary>
+    /// Implemented by types that can produce their own JsonSerializedSBSData.
+    /// </summary>
+    public interface ISbsDataSerializable
+    {
+        JsonSerializedSBSData ToSbsData();
+    }
+}

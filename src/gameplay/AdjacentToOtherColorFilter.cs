@@ -1,0 +1,16 @@
+using fenlevio.application;
+
+namespace fenlevio.gameplay
+{
+  public class AdjacentToOtherColorFilter : BaseAdjacentFilter
+  {
+    /// <summary>
+    /// Passes when a neighbouring node holds a bubble of a different colour; empty nodes never
+    /// pass.
+    /// </summary>
+    protected override bool GetFilterCheck(GridNodeData adjacentNode, BubbleData bubbleData)
+    {
+      return adjacentNode.BubbleData != null && adjacentNode.BubbleData.color != bubbleData.color;
+    }
+  }
+}

@@ -1,0 +1,177 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using fenlevio.foundation;
+
+namespace fenlevio.gameplay {
+    
+    /// <summary>
+    /// Holds a house hung from bubbles by distance joints; each connected position keeps its own
+    /// joint list so it can be released alone.
+    /// </summary>
+    public class PigeonHouseBehaviour : DataBehaviour<PigeonHouseData>, ICullableBehaviour {
+        public PigeonHouseVisualBehaviour shellVisualBehaviour;
+
+        public PigeonHouseVisualBehaviour hingeVisualBehaviour;
+
+        [NonSerialized] public PigeonHouseVisualBehaviour visualBehaviour;
+
+        public Rigidbody2D houseRigidbody;
+
+        public Transform topLeftAnchor;
+
+        public Transform topRightAnchor;
+
+        public Transform bottomLeftAnchor;
+
+        public Transform bottomRightAnchor;
+
+        public Transform bottomAnchor;
+
+        public Collider2D houseCollider;
+
+        public Transform characterAnchor;
+
+        private readonly Dictionary<PigeonHouseBubblePosition, List<DistanceJoint2D>> _positionToJoints = new Dictionary<PigeonHouseBubblePosition, List<DistanceJoint2D>>();
+
+        /// <summary>
+        /// Exactly one of the two visuals stays active; Shell picks the shell visual and every
+        /// other ammo value picks the hinge visual.
+        /// </summary>
+        public void SetAmmoType(PigeonHouseAmmo ammo) {
+            shellVisualBehaviour.gameObject.SetActive(false);
+            hingeVisualBehaviour.gameObject.SetActive(false);
+            this.visualBehaviour = ((ammo != PigeonHouseAmmo.Shell) ? this.hingeVisualBehaviour : this.shellVisualBehaviour);
+            this.visualBehaviour.gameObject.SetActive(true);
+        }
+
+        /// <summary>
+        /// Builds a 3x3 grid of joints: three points on the house anchor times three offsets on the
+        /// bubble, 0.8 apart on the house and 0.2 apart on the bubble, so the house cannot swing
+        /// freely around a single pin.
+        /// </summary>
+        public void ConnectTo(PigeonHouseBubblePosition position, GridNodeBehaviour bubble) {
+            List<DistanceJoint2D> list = new List<DistanceJoint2D>();
+            // Only Bottom spreads its points horizontally; all other positions spread them
+            // vertically.
+            bool flag = IsOnSideOfHouse(position);
+            Vector3 v = new Vector3(flag ? (-0.2f) : 0f, flag ? 0f : (-0.2f));
+            Vector3 v2 = new Vector3(flag ? 0.2f : 0f, flag ? 0f : 0.2f);
+            Vector3 v3 = new Vector3(flag ? (-0.8f) : 0f, flag ? 0f : (-0.8f));
+            Vector3 v4 = new Vector3(flag ? 0.8f : 0f, flag ? 0f : 0.8f);
+            Transform anchor = GetAnchor(position);
+            Vector3 vector = anchor.position + v3;
+            Vector3 vector2 = anchor.position + v4;
+            Vector3[] array = new Vector3[3]
+            {
+            anchor.position,
+            vector,
+            vector2
+            };
+
+            Vector3[] array2 = new Vector3[3]
+            {
+            Vector3.zero,
+            v,
+            v2
+            };
+
+            Vector3[] array3 = array;
+
+            for (int i = 0; i < array3.Length; i++) {
+                Vector3 vector3 = array3[i];
+                Vector3[] array4 = array2;
+                int j = 0;
+                while (j < array4.Length)
+                {
+                    Vector3 vector4 = array4[j];
+                    DistanceJoint2D distanceJoint2D2 = houseRigidbody.gameObject.AddComponent<DistanceJoint2D>();
+                    list.Add(distanceJoint2D2);
+                    distanceJoint2D2.anchor = houseRigidbody.transform.InverseTransformPoint(vector3);
+                    distanceJoint2D2.connectedAnchor = vector4;
+                    // Rest length is the current gap between the house point and the offset bubble
+                    // point, so the joints start unstretched. Example: house point at (0,0),
+                    // bubble at (0,2), offset (0,0.2) gives (0,-2)+(0,0.2), length 1.8.
+                    distanceJoint2D2.distance = (vector3 - bubble.transform.position + vector4).magnitude;
+
+                    j++;
+				}
+			}
+            foreach (DistanceJoint2D distanceJoint2D3 in list)
+            {
+                distanceJoint2D3.enabled = true;
+                distanceJoint2D3.enableCollision = true;
+                distanceJoint2D3.connectedBody = bubble.rigidbody2DHere;
+                // With maxDistanceOnly off each joint holds a fixed length and resists being
+                // pushed closer too.
+                distanceJoint2D3.maxDistanceOnly = false;
+            }
+            // Add throws if this position is already connected, so a position must be disconnected
+            // before it is connected again.
+            _positionToJoints.Add(position, list);
+            visualBehaviour.SetRopeVisible(position, true);
+            visualBehaviour.ParentRopeTo(position, bubble.transform);
+        }
+
+        /// <summary>
+        /// The position must have been connected first or the lookup throws. Its list is kept after
+        /// the joints are destroyed, so ConnectTo for the same position would throw.
+        /// </summary>
+        public void DisconnectFrom(PigeonHouseBubblePosition position) {
+            foreach (DistanceJoint2D item in _positionToJoints[position]) {
+                UnityEngine.Object.Destroy(item);
+            }
+
+            AudioEngine.Instance.PlaySFX(Sounds.Gameplay.PIGEON_HOUSE_DESTROY_SUPPORT, false, UnityEngine.Random.Range(0, Sounds.Gameplay.PIGEON_HOUSE_DESTROY_SUPPORT_VARIATIONS), UnityEngine.Random.Range(0.7f, 1f), UnityEngine.Random.Range(0.7f, 1f), false);
+            AudioEngine.Instance.PlaySFX(Sounds.Gameplay.PIGEON_DISAPPOINTED, false, UnityEngine.Random.Range(0, Sounds.Gameplay.PIGEON_DISAPPOINTED_VARIATIONS), UnityEngine.Random.Range(0.95f, 1.05f), 1f, false);
+            // The rope is moved back under the house before fading, so it no longer follows the
+            // bubble.
+            visualBehaviour.ParentRopeTo(position, base.transform);
+            visualBehaviour.PlayShake();
+            visualBehaviour.PlayFadeOutRope(position);
+        }
+
+        private static bool IsOnSideOfHouse(PigeonHouseBubblePosition position) {
+            return position == PigeonHouseBubblePosition.Bottom;
+        }
+
+        private Transform GetAnchor(PigeonHouseBubblePosition position) {
+            switch (position)
+            {
+                case PigeonHouseBubblePosition.TopLeft:
+                    return topLeftAnchor;
+                case PigeonHouseBubblePosition.TopRight:
+                    return topRightAnchor;
+                case PigeonHouseBubblePosition.BottomLeft:
+                    return bottomLeftAnchor;
+                case PigeonHouseBubblePosition.BottomRight:
+                    return bottomRightAnchor;
+                case PigeonHouseBubblePosition.Bottom:
+                    return bottomAnchor;
+                // Unknown positions fall back to the top left anchor.
+                default:
+                    return topLeftAnchor;
+            }
+
+        }
+
+        /// <summary>
+        /// This sets the same state as SetStaticSimulated: simulated and Static.
+        /// </summary>
+        public void SetNotSimulated() {
+            houseRigidbody.simulated = true;
+            houseRigidbody.bodyType = RigidbodyType2D.Static;
+        }
+
+        public void SetStaticSimulated() {
+            houseRigidbody.simulated = true;
+            houseRigidbody.bodyType = RigidbodyType2D.Static;
+        }
+
+        public void SetFullSimulated() {
+            houseRigidbody.simulated = true;
+            houseRigidbody.bodyType = RigidbodyType2D.Dynamic;
+        }
+    }
+    
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace fenlevio.gameplay
+{
+    public class SlidingHingeAnchorRail : MonoBehaviour
+    {
+        public SpriteRenderer spriteRenderer;
+    }
+}

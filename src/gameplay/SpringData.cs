@@ -1,0 +1,9 @@
+namespace fenlevio.gameplay
+{
+    /// <summary>
+    /// Spring-typed segmented connection data.
+    /// </summary>
+    public class SpringData : SegmentedConnectionData<SpringBehaviour, SpringData>
+    {
+    }
+}

@@ -1,0 +1,17 @@
+using fenlevio.foundation;
+using Alsanor.ByteSerialization;
+
+namespace fenlevio.gameplay.config
+{
+	/// <summary>
+	/// The values are fixed. None is -1, below every real trigger.
+	/// </summary>
+	public enum LogicTriggerType
+	{
+		None = -1,
+		LevelStart = 0,
+		ShotFinished = 1,
+		LateLevelStart = 2,
+		ScrollComplete = 3,
+	}
+}

@@ -1,0 +1,19 @@
+using fenlevio.foundation;
+using Alsanor.ByteSerialization;
+using fenlevio.uifoundation;
+
+namespace fenlevio.gameplay.config
+{
+    /// <summary>
+    /// The objective kinds of a level.
+    /// </summary>
+    public enum ObjectiveType
+    {
+		GoldenHinges,
+        Balloon,
+        Collectibles,
+        Fire,
+        MineCart,
+		PigeonHouse
+    }
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+using strange.extensions.mediation.impl;
+using alsanor.gameplay.config;
+using fenlevio.foundation;
+
+namespace fenlevio.worldhub
+{
+	/// <summary>Defines the state of the progress node for the paginaton </summary>
+	public enum PaginationDotState
+	{
+		/// <summary>
+		/// State of a pagination dot. Each one maps to a different look.
+		/// </summary>
+		Locked,
+		Mastered,
+		ComingSoon,
+		Available,
+		Current
+	}
+}
