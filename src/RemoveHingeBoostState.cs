@@ -3,7 +3,6 @@ using UnityEngine;
 using fenlevio;
 using fenlevio.gameplay;
 using fenlevio.gameplay.config;
-using fenlevio.gameplay.foundation;
 
 /// <summary>
 /// Marks every completely on-screen bubble that has a hinge, switching hinge or rotating hinge as a

@@ -1,4 +1,5 @@
 using UnityEngine;
+using fenlevio.application;
 
 namespace fenlevio.city {
 /// <summary>

@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using fenlevio.foundation;
 using Alsanor.Signals;
+using fenlevio.application;
 
 namespace fenlevio.city
 {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using fenlevio.application;
 
 namespace fenlevio.city
 {

@@ -1,4 +1,5 @@
 using fenlevio.foundation;
+using fenlevio.application;
 
 namespace fenlevio.dailyReward
 {

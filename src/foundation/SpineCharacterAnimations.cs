@@ -5,7 +5,7 @@ namespace fenlevio.foundation {
 		public string IdleAnimation{ get; private set; }
 		public string ExitAnimation{ get; private set; }
 
-		public SpineCharacterAnimationSet(string enterAnimation, string idleAnimation, string exitAnimation) 
+		public SpineCharacterAnimationSet(string enterAnimation, string idleAnimation = null, string exitAnimation = null) 
 		{
 			EnterAnimation = enterAnimation;
 			IdleAnimation = idleAnimation;

@@ -1,7 +1,6 @@
 using System.Collections;
 using fenlevio.application;
 using fenlevio.foundation;
-using fenlevio.gameplay.foundation;
 
 namespace fenlevio.gameplay
 {

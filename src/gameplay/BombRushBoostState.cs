@@ -4,7 +4,6 @@ using Stores;
 using UnityEngine;
 using fenlevio.application;
 using fenlevio.foundation;
-using fenlevio.gameplay.foundation;
 
 namespace fenlevio.gameplay
 {

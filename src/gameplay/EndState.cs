@@ -3,7 +3,6 @@ using DG.Tweening;
 using fenlevio.application;
 using fenlevio.foundation;
 using fenlevio.gameplay;
-using fenlevio.gameplay.foundation;
 using fenlevio.user;
 using UnityEngine;
 using Zenject;

@@ -93,9 +93,9 @@ namespace fenlevio.gameplay
 			injector.Bind<PowerUpsModel>(new PowerUpsModel());
 			injector.Bind<ScoreModel>(new ScoreModel());
 			injector.Bind<ShardsModel>(new ShardsModel());
-			// Fully qualified so the binding names the gameplay.foundation StateModel rather than
+			// Fully qualified so the binding names the gameplay StateModel rather than
 			// a same-named type reachable through the imported namespaces.
-			injector.Bind<fenlevio.gameplay.foundation.StateModel>(new fenlevio.gameplay.foundation.StateModel());
+			injector.Bind<fenlevio.gameplay.StateModel>(new fenlevio.gameplay.StateModel());
 			injector.Bind<SwitchingHingeModel>(new SwitchingHingeModel());
 			injector.Bind<RotatingHingeModel>(new RotatingHingeModel());
 			injector.Bind<TimedRewardsGameplaySnapshotModel>(new TimedRewardsGameplaySnapshotModel());

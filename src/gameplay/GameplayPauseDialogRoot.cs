@@ -2,6 +2,7 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using fenlevio.foundation;
+using fenlevio.application;
 namespace fenlevio.gameplay
 {
 	/// <summary>

@@ -3,8 +3,6 @@ namespace fenlevio.gameplay {
     using System.Collections;
     using application;
     using city;
-    using common;
-    using core;
     using DG.Tweening;
     using foundation;
     using TMPro;

@@ -3,7 +3,6 @@ using UnityEngine;
 using fenlevio.application;
 using fenlevio.foundation;
 using fenlevio.gameplay.config;
-using fenlevio.gameplay.foundation;
 
 namespace fenlevio.gameplay {
   /// <summary>

@@ -1,11 +1,8 @@
-using Activatable;
-using foundation;
-using gameplay;
-using strange.extensions.injector.api;
+using fenlevio.foundation;
 using UnityEngine;
 using fenlevio.gameplay.config;
 
-namespace fenlevio.gameplay.foundation
+namespace fenlevio.gameplay
 {
 	public interface IState
 	{

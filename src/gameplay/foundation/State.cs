@@ -1,6 +1,7 @@
+using fenlevio.foundation;
 using UnityEngine;
 
-namespace fenlevio.gameplay.foundation
+namespace fenlevio.gameplay
 {
 	/// <summary>
 	/// Base for a stack-aware state machine: each state runs once, from Start until it hands

@@ -1,6 +1,5 @@
-using fenlevio.gameplay.foundation;
 
-namespace fenlevio.gameplay.foundation
+namespace fenlevio.gameplay
 {
 	/// <summary>
 	/// Holds the root of the state tree for whatever injects this model.
