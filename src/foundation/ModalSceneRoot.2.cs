@@ -106,7 +106,7 @@ namespace fenlevio.foundation
 			BackButtonHandler.PopBackButtonHandler(this);
 		}
 
-		public void SetZIndex(int index)
+		public virtual void SetZIndex(int index)
 		{
 			// Modal canvases sort above the offset, e.g. index 2 gives a sorting order and camera
 			// depth of 102; the canvas needs a world camera.
