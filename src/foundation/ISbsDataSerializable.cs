@@ -1,5 +1,4 @@
 using Alsanor.Signals;
-using strange.extensions.signal.api;
 using fenlevio.application;
 using fenlevio.gameplay;
 using UnityEngine;
