@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Color/Color32/Rect/RectInt/RectOffset/Bounds/Ray/Ray2D/Plane (Unity engine): plain value types.
+// Stand-in for UnityEngine.Color/Color32/Rect/RectInt/Bounds/Ray/Ray2D/Plane (Unity engine): plain value types.
 using System;
 using System.Globalization;
 
@@ -134,19 +134,6 @@ namespace UnityEngine
         public override bool Equals(object o) => o is RectInt r && Equals(r);
         public override int GetHashCode() => x ^ (y << 8) ^ (width << 16) ^ (height << 24);
         public override string ToString() => string.Format("(x:{0}, y:{1}, width:{2}, height:{3})", x, y, width, height);
-    }
-
-    [Serializable]
-    public class RectOffset
-    {
-        public int left, right, top, bottom;
-        public RectOffset() { }
-        public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
-        public int horizontal => left + right;
-        public int vertical => top + bottom;
-        public Rect Add(Rect r) => new Rect(r.x - left, r.y - bottom, r.width + horizontal, r.height + vertical);
-        public Rect Remove(Rect r) => new Rect(r.x + left, r.y + bottom, r.width - horizontal, r.height - vertical);
-        public override string ToString() => string.Format("RectOffset (l:{0} r:{1} t:{2} b:{3})", left, right, top, bottom);
     }
 
     [Serializable]
