@@ -1,3 +1,4 @@
+using System;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
@@ -8,9 +9,9 @@ namespace fenlevio
 		/// <summary>
 		/// Runs action on every click of the button.
 		/// </summary>
-		public static void AddClickListener(this Button button, UnityAction action)
+		public static void AddClickListener(this Button button, Action action)
 		{
-			button.onClick.AddListener(action);
+			button.onClick.AddListener(new UnityAction(action));
 		}
 	}
 }
