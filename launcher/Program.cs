@@ -1,13 +1,88 @@
 using System;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
 
 namespace Launcher
 {
+    /// <summary>
+    /// The start: does the host's part (scene table, player loop, input) and runs the game from the scene
+    /// "Application", as the Unity player would. Typed lines on standard input play it:
+    /// frames N | click NAME | touch X Y | drag X1 Y1 X2 Y2 | scenes | quit.
+    /// </summary>
     public static class Program
     {
+        static readonly string[] HostScenes = { "Application", "Empty", "Loading", "DontDestroyOnLoad", "Untitled" };
+
         public static int Main(string[] args)
         {
-            Console.WriteLine("launcher: the engine stand-in is not in place yet");
+            SceneTable.Register();
+            SceneManager.LoadScene("Application");
+            bool firstSceneUp = PlayerLoop.RunUntil(FirstSceneUp, 60 * 120);
+            Console.WriteLine(firstSceneUp ? "first scene up" : "no scene came up within two minutes of game time");
+            PrintScenes();
+            if (Console.IsInputRedirected && Console.In.Peek() < 0) return firstSceneUp ? 0 : 1;
+
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                if (words.Length == 0) continue;
+                switch (words[0])
+                {
+                    case "frames": PlayerLoop.RunFrames(int.Parse(words[1], CultureInfo.InvariantCulture)); break;
+                    case "click": Click(string.Join(" ", words.Skip(1))); break;
+                    case "touch": Drag(Point(words, 1), Point(words, 1), 1); break;
+                    case "drag": Drag(Point(words, 1), Point(words, 3), 20); break;
+                    case "scenes": PrintScenes(); break;
+                    case "quit": Application.Quit(); return 0;
+                    default: Console.WriteLine("commands: frames N | click NAME | touch X Y | drag X1 Y1 X2 Y2 | scenes | quit"); break;
+                }
+            }
             return 0;
+        }
+
+        static bool FirstSceneUp()
+        {
+            for (int i = 0; i < SceneManager.sceneCount; i++)
+            {
+                Scene scene = SceneManager.GetSceneAt(i);
+                if (scene.isLoaded && !HostScenes.Contains(scene.name)) return true;
+            }
+            return false;
+        }
+
+        static void PrintScenes()
+        {
+            for (int i = 0; i < SceneManager.sceneCount; i++)
+            {
+                Scene scene = SceneManager.GetSceneAt(i);
+                Console.WriteLine("scene " + scene.name + ": " + string.Join(", ", scene.GetRootGameObjects().Select(g => g.name)));
+            }
+        }
+
+        static void Click(string name)
+        {
+            GameObject target = GameObject.Find(name);
+            Console.WriteLine(target == null ? "no active object named " + name : (EventSystem.Click(target) ? "clicked " : "nothing handles a click on ") + name);
+            PlayerLoop.Frame();
+        }
+
+        static Vector3 Point(string[] words, int at) =>
+            new Vector3(float.Parse(words[at], CultureInfo.InvariantCulture), float.Parse(words[at + 1], CultureInfo.InvariantCulture), 0f);
+
+        /// <summary>Presses at from, moves to to over the given frames, and releases: a tap when they are the same.</summary>
+        static void Drag(Vector3 from, Vector3 to, int frames)
+        {
+            for (int i = 0; i <= frames; i++)
+            {
+                Input.SetMouse(Vector3.Lerp(from, to, (float)i / frames), true);
+                PlayerLoop.Frame();
+            }
+            Input.SetMouse(to, false);
+            PlayerLoop.RunFrames(2);
         }
     }
 }

@@ -1,0 +1,55 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Launcher
+{
+    /// <summary>
+    /// The host's scene table, as the Unity project's build settings would hold it: each scene name with the
+    /// root components its content holds. Built from the game assembly by the names the code loads scenes by.
+    /// </summary>
+    public static class SceneTable
+    {
+        public static Assembly GameAssembly => typeof(fenlevio.RefreshTimeHelper).Assembly;
+
+        public static void Register()
+        {
+            var scenes = new Dictionary<string, List<Type>>();
+            void Add(string scene, Type type)
+            {
+                if (!scenes.TryGetValue(scene, out var list)) scenes[scene] = list = new List<Type>();
+                if (type != null && !list.Contains(type)) list.Add(type);
+            }
+            Type Find(string name) => GameAssembly.GetTypes().FirstOrDefault(t => t.Name == name && IsComponent(t));
+
+            // The application scene: what ApplicationContextBootstrap.Awake finds beside itself comes first.
+            Add("Application", Find("DontEverDestroyServices"));
+            Add("Application", Find("ApplicationContextBootstrap"));
+            Add("Empty", null);
+            // The gameplay scene holds the grid the engines are parented to.
+            Add("Gameplay", Find("HexGrid"));
+
+            foreach (var type in GameAssembly.GetTypes().Where(IsComponent).OrderBy(t => t.FullName, StringComparer.Ordinal))
+            {
+                string name = type.Name;
+                if (name.EndsWith("ContextBootstrap") && name != "ApplicationContextBootstrap") Add(name.Substring(0, name.Length - "ContextBootstrap".Length), type);
+                else if (name.EndsWith("Root") && name.Length > 4) Add(name.Substring(0, name.Length - 4), type);
+                // LoadGameplayEnginesCommand loads each engine from the scene of its own name.
+                else if (name.EndsWith("Engine")) Add(name, type);
+            }
+            // A root that another root of the scene references through a serialized field comes to life as that field's content.
+            foreach (var scene in scenes)
+                SceneManager.RegisterScene(scene.Key, scene.Value.Where(t => !scene.Value.Any(o => o != t && SerializedFieldTypes(o).Contains(t))).ToArray());
+        }
+
+        static IEnumerable<Type> SerializedFieldTypes(Type t) =>
+            t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                .Where(f => f.IsPublic || f.IsDefined(typeof(SerializeField), true)).Select(f => f.FieldType);
+
+        static bool IsComponent(Type t) =>
+            typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericTypeDefinition && !t.IsNested;
+    }
+}
