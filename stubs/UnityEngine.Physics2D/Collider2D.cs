@@ -32,12 +32,12 @@ namespace UnityEngine
 
         internal override void EngineAwake()
         {
-            if (enabled && gameObject.activeInHierarchy) Rebuild();
+            if (!_live && enabled && gameObject.activeInHierarchy) Rebuild();
         }
 
         internal override void EngineOnEnable()
         {
-            Rebuild();
+            if (!_live) Rebuild();
         }
 
         internal override void EngineOnDisable()

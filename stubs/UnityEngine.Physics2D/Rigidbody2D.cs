@@ -87,7 +87,9 @@ namespace UnityEngine
                 if (PhysicsWorld2D.world != null && old.World != null) PhysicsWorld2D.world.Remove(old);
                 // The colliders that rode on this body now go to a parent rigidbody or a static body of their own.
                 foreach (var c in attached) if (PhysicsWorld2D.IsAlive(c)) c.Rebuild();
-                foreach (var j in PhysicsWorld2D.joints) if (PhysicsWorld2D.IsAlive(j)) j.MarkDirty();
+                // Aether removed the joints on the old body with it; they are rebuilt (to the ground) on the next step.
+                foreach (var j in PhysicsWorld2D.joints)
+                    if (j.joint != null && (j.joint.BodyA == old || j.joint.BodyB == old)) { j.joint = null; j.MarkDirty(); }
             }
         }
 
@@ -128,7 +130,8 @@ namespace UnityEngine
             // Colliders already on this object or its children now belong to this body.
             foreach (var c in GetComponentsInChildren<Collider2D>(true))
                 if (PhysicsWorld2D.IsAlive(c)) c.Rebuild();
-            foreach (var j in PhysicsWorld2D.joints) if (PhysicsWorld2D.IsAlive(j)) j.MarkDirty();
+            // Joints that waited for this body can be built now.
+            foreach (var j in PhysicsWorld2D.joints) if (j.joint == null) j.MarkDirty();
             return body;
         }
 
