@@ -29,6 +29,7 @@ namespace UnityEngine
         Vector3 _builtScale;
 
         internal Body HostBody { get { return _hostBody; } }
+        internal bool IsLive { get { return _live; } }
 
         internal override void EngineAwake()
         {

@@ -86,7 +86,7 @@ namespace UnityEngine
                 var attached = ListAttachedColliders(old);
                 if (PhysicsWorld2D.world != null && old.World != null) PhysicsWorld2D.world.Remove(old);
                 // The colliders that rode on this body now go to a parent rigidbody or a static body of their own.
-                foreach (var c in attached) if (PhysicsWorld2D.IsAlive(c)) c.Rebuild();
+                foreach (var c in attached) if (PhysicsWorld2D.IsAlive(c) && c.IsLive) c.Rebuild();
                 // Aether removed the joints on the old body with it; they are rebuilt (to the ground) on the next step.
                 foreach (var j in PhysicsWorld2D.joints)
                     if (j.joint != null && (j.joint.BodyA == old || j.joint.BodyB == old)) { j.joint = null; j.MarkDirty(); }
@@ -430,7 +430,7 @@ namespace UnityEngine
             var np = new Vector3(body.Position.X, body.Position.Y, p.z);
             var e = t.eulerAngles;
             float z = body.Rotation * Mathf.Rad2Deg;
-            t.position = np;
+            if (np != p) t.position = np;
             if (Mathf.Abs(Mathf.DeltaAngle(e.z, z)) > 1e-4f) t.rotation = Quaternion.Euler(e.x, e.y, z);
             _lastPosition = t.position;
             _lastRotation = t.rotation;
