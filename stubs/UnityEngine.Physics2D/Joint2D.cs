@@ -34,6 +34,7 @@ namespace UnityEngine
 
     public enum JointLimitState2D { Inactive = 0, LowerLimit = 1, UpperLimit = 2, EqualLimits = 3 }
 
+    [RequireComponent(typeof(Rigidbody2D))]
     public abstract class Joint2D : Behaviour
     {
         internal AJoint joint;
