@@ -1,6 +1,7 @@
 // Stand-in for Unity's 2D physics scene (Unity engine): one Aether.Physics2D world stepped once per fixed step, transform sync and 2D collision/trigger messages.
 using System;
 using System.Collections.Generic;
+using nkast.Aether.Physics2D.Collision;
 using nkast.Aether.Physics2D.Dynamics;
 using nkast.Aether.Physics2D.Dynamics.Contacts;
 using AV = nkast.Aether.Physics2D.Common.Vector2;
@@ -146,6 +147,7 @@ namespace UnityEngine
                 if (IsAlive(j)) j.CheckBreak(dt);
 
             CollectContacts();
+            CollectKinematicTriggers();
             SendMessages();
             Rigidbody.StepAll(dt);
         }
@@ -181,6 +183,51 @@ namespace UnityEngine
                 {
                     info.points.Add(ToUnity(pts[i]));
                     info.separations.Add(0f);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Unity also reports triggers between a kinematic body and static or kinematic colliders, pairs for which
+        /// Aether makes no contact; those overlaps are tested here.
+        /// </summary>
+        static void CollectKinematicTriggers()
+        {
+            foreach (var c in colliders)
+            {
+                if (!IsAlive(c) || !c.IsLive || c.fixtures.Count == 0) continue;
+                var body = c.HostBody;
+                if (body == null || !body.Enabled || body.BodyType != BodyType.Kinematic) continue;
+                foreach (var f in c.fixtures)
+                {
+                    for (int child = 0; child < f.Shape.ChildCount; child++)
+                    {
+                        AABB box;
+                        f.GetAABB(out box, child);
+                        var fa = f;
+                        int ia = child;
+                        world.QueryAABB(g =>
+                        {
+                            var other = g.Tag as Collider2D;
+                            if (other == null || g.Body == fa.Body || g.Body.BodyType == BodyType.Dynamic) return true;
+                            if (!fa.IsSensor && !g.IsSensor) return true;
+                            if (g.Body.BodyType == BodyType.Kinematic && other.physicsId < c.physicsId) return true; // each kinematic pair once
+                            if ((fa.CollisionCategories & g.CollidesWith) == 0 || (g.CollisionCategories & fa.CollidesWith) == 0) return true;
+                            var key = new PairKey(c, other);
+                            if (_next.ContainsKey(key) || ignoredPairs.Contains(key)) return true;
+                            var xfA = fa.Body.GetTransform();
+                            var xfB = g.Body.GetTransform();
+                            for (int ib = 0; ib < g.Shape.ChildCount; ib++)
+                            {
+                                if (nkast.Aether.Physics2D.Collision.Collision.TestOverlap(fa.Shape, ia, g.Shape, ib, ref xfA, ref xfB))
+                                {
+                                    _next[key] = new PairInfo { trigger = true };
+                                    break;
+                                }
+                            }
+                            return true;
+                        }, ref box);
+                    }
                 }
             }
         }
