@@ -245,19 +245,22 @@ namespace UnityEngine
             _touching = _next;
             _next = previous;
 
-            foreach (var kv in _touching)
-            {
-                var key = kv.Key;
-                if (!IsAlive(key.a) || !IsAlive(key.b)) continue;
-                bool stayed = previous.ContainsKey(key);
-                Send(key, kv.Value, stayed ? "Stay" : "Enter");
-            }
-            foreach (var kv in previous)
+            // Handlers may disable or destroy colliders (which edits _touching), so work on copies.
+            var current = new List<KeyValuePair<PairKey, PairInfo>>(_touching);
+            var before = new List<KeyValuePair<PairKey, PairInfo>>(previous);
+            var beforeKeys = new HashSet<PairKey>(previous.Keys);
+            previous.Clear();
+            foreach (var kv in before)
             {
                 if (_touching.ContainsKey(kv.Key)) continue;
                 Send(kv.Key, kv.Value, "Exit");
             }
-            previous.Clear();
+            foreach (var kv in current)
+            {
+                var key = kv.Key;
+                if (!IsAlive(key.a) || !IsAlive(key.b) || !_touching.ContainsKey(key)) continue;
+                Send(key, kv.Value, beforeKeys.Contains(key) ? "Stay" : "Enter");
+            }
         }
 
         /// <summary>Drops every pair that involves the collider (it was disabled or destroyed) and sends Exit for it.</summary>
