@@ -27,6 +27,8 @@ namespace UnityEngine
         Vector3 _builtRelPos;
         float _builtRelAngle;
         Vector3 _builtScale;
+        Quaternion _builtRot;
+        Transform _builtParent;
 
         internal Body HostBody { get { return _hostBody; } }
         internal bool IsLive { get { return _live; } }
@@ -267,45 +269,45 @@ namespace UnityEngine
         void RememberPose()
         {
             var t = transform;
+            _builtParent = t.parent;
+            _builtScale = t.lossyScale;
             if (_attached != null)
             {
                 var bt = _attached.transform;
+                if (bt == t) return;
                 _builtRelPos = bt.InverseTransformPoint(t.position);
                 _builtRelAngle = t.eulerAngles.z - bt.eulerAngles.z;
             }
             else
             {
                 _builtRelPos = t.position;
-                _builtRelAngle = t.eulerAngles.z;
+                _builtRot = t.rotation;
             }
-            _builtScale = t.lossyScale;
         }
 
         /// <summary>Before a step: follow moved transforms, layer changes and re-parenting.</summary>
         internal void SyncBeforeStep()
         {
             if (!_live) return;
-            if (_attached != null && !PhysicsWorld2D.IsAlive(_attached)) { Rebuild(); return; }
-            var rb = FindRigidbody();
-            if (rb != _attached) { Rebuild(); return; }
+            if (_attached != null && (!PhysicsWorld2D.IsAlive(_attached) || _attached.IsDestroyedForPhysics)) { Rebuild(); return; }
             var t = transform;
+            if (t.parent != _builtParent) { Rebuild(); return; }
+            if (t.lossyScale != _builtScale) { Rebuild(); return; }
             if (_attached == null)
             {
                 // A static collider whose transform moved.
-                if (t.position != _builtRelPos || Mathf.Abs(Mathf.DeltaAngle(t.eulerAngles.z, _builtRelAngle)) > 1e-4f)
+                if (t.position != _builtRelPos || t.rotation != _builtRot)
                 {
-                    if (t.lossyScale != _builtScale) { Rebuild(); return; }
                     if (_ownStaticBody != null)
                         _ownStaticBody.SetTransform(new AV(t.position.x, t.position.y), t.eulerAngles.z * Mathf.Deg2Rad);
                     RememberPose();
                 }
-                else if (t.lossyScale != _builtScale) { Rebuild(); return; }
             }
             else
             {
                 var bt = _attached.transform;
-                if (t.lossyScale != _builtScale || bt.InverseTransformPoint(t.position) != _builtRelPos
-                    || Mathf.Abs(Mathf.DeltaAngle(t.eulerAngles.z - bt.eulerAngles.z, _builtRelAngle)) > 1e-4f)
+                if (bt != t && (bt.InverseTransformPoint(t.position) != _builtRelPos
+                    || Mathf.Abs(Mathf.DeltaAngle(t.eulerAngles.z - bt.eulerAngles.z, _builtRelAngle)) > 1e-4f))
                 {
                     Rebuild();
                     return;
