@@ -14,21 +14,21 @@ namespace UnityEngine
     {
         internal readonly int physicsId = PhysicsWorld2D.NewId();
         internal readonly List<Fixture> fixtures = new List<Fixture>();
-        Body _hostBody;
-        Body _ownStaticBody;
-        Rigidbody2D _attached;
-        bool _live;
+        [NonSerialized] Body _hostBody;
+        [NonSerialized] Body _ownStaticBody;
+        [NonSerialized] Rigidbody2D _attached;
+        [NonSerialized] bool _live;
         bool _isTrigger;
         Vector2 _offset;
         PhysicsMaterial2D _sharedMaterial;
         float _density = 1f;
-        int _filterLayer = -1;
+        [NonSerialized] int _filterLayer = -1;
         // The collider's pose relative to its body when the fixtures were built, to notice changes.
-        Vector3 _builtRelPos;
-        float _builtRelAngle;
-        Vector3 _builtScale;
-        Quaternion _builtRot;
-        Transform _builtParent;
+        [NonSerialized] Vector3 _builtRelPos;
+        [NonSerialized] float _builtRelAngle;
+        [NonSerialized] Vector3 _builtScale;
+        [NonSerialized] Quaternion _builtRot;
+        [NonSerialized] Transform _builtParent;
 
         internal Body HostBody { get { return _hostBody; } }
         internal bool IsLive { get { return _live; } }

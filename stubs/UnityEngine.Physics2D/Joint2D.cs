@@ -37,15 +37,15 @@ namespace UnityEngine
     [RequireComponent(typeof(Rigidbody2D))]
     public abstract class Joint2D : Behaviour
     {
-        internal AJoint joint;
-        bool _dirty = true;
-        bool _registered;
+        [NonSerialized] internal AJoint joint;
+        [NonSerialized] bool _dirty = true;
+        [NonSerialized] bool _registered;
         Rigidbody2D _connectedBody;
         bool _enableCollision;
         float _breakForce = float.PositiveInfinity;
         float _breakTorque = float.PositiveInfinity;
-        Vector2 _reactionForce;
-        float _reactionTorque;
+        [NonSerialized] Vector2 _reactionForce;
+        [NonSerialized] float _reactionTorque;
 
         public Rigidbody2D attachedRigidbody { get { return GetComponent<Rigidbody2D>(); } }
 

@@ -28,9 +28,9 @@ namespace UnityEngine
 
     public sealed class Rigidbody2D : Component
     {
-        internal Body body;
-        bool _destroyed;
-        bool _active;
+        [NonSerialized] internal Body body;
+        [NonSerialized] bool _destroyed;
+        [NonSerialized] bool _active;
 
         RigidbodyType2D _bodyType = RigidbodyType2D.Dynamic;
         bool _simulated = true;
@@ -44,15 +44,15 @@ namespace UnityEngine
         RigidbodySleepMode2D _sleepMode = RigidbodySleepMode2D.StartAwake;
         Vector2 _velocity;
         float _angularVelocity;
-        bool _hasMoveTarget;
-        Vector2 _moveTarget;
-        bool _hasMoveRotation;
-        float _moveRotation;
+        [NonSerialized] bool _hasMoveTarget;
+        [NonSerialized] Vector2 _moveTarget;
+        [NonSerialized] bool _hasMoveRotation;
+        [NonSerialized] float _moveRotation;
 
         // The pose last written to (or read from) the transform, to notice when code moves the transform.
-        Vector3 _lastPosition;
-        Quaternion _lastRotation;
-        Vector2 _frozenPosition;
+        [NonSerialized] Vector3 _lastPosition;
+        [NonSerialized] Quaternion _lastRotation;
+        [NonSerialized] Vector2 _frozenPosition;
 
         public RigidbodyInterpolation2D interpolation { get; set; }
         public PhysicsMaterial2D sharedMaterial { get; set; }
@@ -477,7 +477,7 @@ namespace UnityEngine
             }
         }
 
-        bool _restoreVelocityAfterMove;
+        [NonSerialized] bool _restoreVelocityAfterMove;
 
         /// <summary>After the step: write the body's pose back to the transform.</summary>
         internal void SyncAfterStep(float dt)
