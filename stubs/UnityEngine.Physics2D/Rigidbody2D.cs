@@ -139,7 +139,9 @@ namespace UnityEngine
         {
             if (body == null) return;
             bool on = _simulated && _active && !_destroyed;
-            if (body.Enabled != on) body.Enabled = on;
+            if (body.Enabled == on) return;
+            body.Enabled = on;
+            if (on) TakeTransformIfMoved();
         }
 
         static BodyType ToAether(RigidbodyType2D t)
@@ -440,16 +442,7 @@ namespace UnityEngine
         internal void SyncBeforeStep(float dt)
         {
             if (body == null || !body.Enabled) return;
-            var t = transform;
-            var p = t.position;
-            var r = t.rotation;
-            if (p != _lastPosition || r != _lastRotation)
-            {
-                body.SetTransform(new AV(p.x, p.y), t.eulerAngles.z * Mathf.Deg2Rad);
-                _frozenPosition = new Vector2(p.x, p.y);
-                _lastPosition = p;
-                _lastRotation = r;
-            }
+            TakeTransformIfMoved();
             if (_hasMoveTarget)
             {
                 _hasMoveTarget = false;
@@ -478,6 +471,19 @@ namespace UnityEngine
         }
 
         [NonSerialized] bool _restoreVelocityAfterMove;
+
+        /// <summary>Moves the body to the transform when code moved the transform since the last sync.</summary>
+        void TakeTransformIfMoved()
+        {
+            var t = transform;
+            var p = t.position;
+            var r = t.rotation;
+            if (p == _lastPosition && r == _lastRotation) return;
+            body.SetTransform(new AV(p.x, p.y), t.eulerAngles.z * Mathf.Deg2Rad);
+            _frozenPosition = new Vector2(p.x, p.y);
+            _lastPosition = p;
+            _lastRotation = r;
+        }
 
         /// <summary>After the step: write the body's pose back to the transform.</summary>
         internal void SyncAfterStep(float dt)
