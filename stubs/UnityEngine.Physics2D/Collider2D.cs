@@ -65,6 +65,7 @@ namespace UnityEngine
             {
                 _isTrigger = value;
                 foreach (var f in fixtures) f.IsSensor = value;
+                if (_hostBody != null && _hostBody.BodyType != BodyType.Static) _hostBody.Awake = true;
             }
         }
 
@@ -229,7 +230,7 @@ namespace UnityEngine
             _hostBody = null;
         }
 
-        void ApplyMaterial()
+        internal void ApplyMaterial()
         {
             var m = _sharedMaterial ?? (_attached != null ? _attached.sharedMaterial : null);
             float friction = m != null ? m.friction : 0.4f;

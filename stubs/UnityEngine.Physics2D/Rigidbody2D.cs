@@ -55,7 +55,20 @@ namespace UnityEngine
         [NonSerialized] Vector2 _frozenPosition;
 
         public RigidbodyInterpolation2D interpolation { get; set; }
-        public PhysicsMaterial2D sharedMaterial { get; set; }
+        PhysicsMaterial2D _sharedMaterial;
+
+        /// <summary>The material of attached colliders that have none of their own.</summary>
+        public PhysicsMaterial2D sharedMaterial
+        {
+            get { return _sharedMaterial; }
+            set
+            {
+                _sharedMaterial = value;
+                if (body == null) return;
+                foreach (var c in PhysicsWorld2D.colliders)
+                    if (c.HostBody == body) c.ApplyMaterial();
+            }
+        }
 
         internal override void EngineAwake()
         {
