@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Networking.UnityWebRequest, UnityWebRequestAsyncOperation, DownloadHandler(Buffer/AudioClip) and UnityWebRequestMultimedia (Unity engine): file:// reads local files, http(s) goes to loopback only; any other host fails at once.
+// Stand-in for UnityEngine.Networking.UnityWebRequest, UnityWebRequestAsyncOperation, DownloadHandler(Buffer/AudioClip) and UnityWebRequestMultimedia (Unity engine): file:// reads local files, http(s) goes to loopback only (on a background task); any other host fails; a request is done on a frame after the one it was sent in.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -36,7 +36,20 @@ namespace UnityEngine.Networking
             _type = audioType;
         }
 
-        public AudioClip audioClip => received == null ? null : (_clip ?? (_clip = AudioClip.FromBytes(Path.GetFileNameWithoutExtension(new Uri(_url, UriKind.RelativeOrAbsolute).IsAbsoluteUri ? new Uri(_url).AbsolutePath : _url), received, _type)));
+        /// <summary>The clip, named after the URL's file.</summary>
+        public AudioClip audioClip
+        {
+            get
+            {
+                if (_clip == null && received != null)
+                {
+                    Uri uri;
+                    var path = Uri.TryCreate(_url, UriKind.Absolute, out uri) ? uri.AbsolutePath : _url;
+                    _clip = AudioClip.FromBytes(Path.GetFileNameWithoutExtension(path), received, _type);
+                }
+                return _clip;
+            }
+        }
 
         public static AudioClip GetContent(UnityWebRequest www)
         {
@@ -74,11 +87,32 @@ namespace UnityEngine.Networking
         public const string kHttpVerbPOST = "POST";
 
         static readonly HttpClient Client = new HttpClient();
+        static readonly List<UnityWebRequest> InFlight = new List<UnityWebRequest>();
+
+        static UnityWebRequest()
+        {
+            PlayerLoop.updateHooks += FinishTransfers;
+            PlayerLoop.resetHooks += () => InFlight.Clear();
+        }
+
+        // Each frame: requests whose transfer is over, sent in an earlier frame, are done.
+        static void FinishTransfers()
+        {
+            foreach (var request in InFlight.ToArray())
+            {
+                if (request._transfer.IsCompleted && Time.frameCount > request._sentFrame)
+                {
+                    InFlight.Remove(request);
+                    request._operation.Complete();
+                }
+            }
+        }
 
         readonly Dictionary<string, string> _headers = new Dictionary<string, string>();
         Task _transfer;
+        UnityWebRequestAsyncOperation _operation;
         int _sentFrame;
-        bool _aborted;
+        volatile bool _aborted;
         string _error;
         long _responseCode;
         bool _networkError;
@@ -105,23 +139,25 @@ namespace UnityEngine.Networking
             _headers[name] = value;
         }
 
-        /// <summary>The transfer is over (or failed or was aborted) and a frame has begun since it was sent.</summary>
-        public bool isDone => _aborted || (_transfer != null && _transfer.IsCompleted && Time.frameCount > _sentFrame);
+        /// <summary>The transfer is over (or failed or was aborted), seen by a frame after the one it was sent in.</summary>
+        public bool isDone => _operation != null && _operation.isDone;
 
-        public bool isNetworkError => isDone && _networkError;
-        public bool isHttpError => isDone && !_networkError && _responseCode >= 400;
-        public long responseCode => isDone ? _responseCode : 0;
-        public string error => isDone ? _error : null;
+        public bool isNetworkError => isDone && (_aborted || _networkError);
+        public bool isHttpError => isDone && !isNetworkError && _responseCode >= 400;
+        public long responseCode => isDone && !_aborted ? _responseCode : 0;
+        public string error => isDone ? (_aborted ? "Request aborted" : _error) : null;
         public float downloadProgress => isDone ? 1f : 0f;
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
-            if (_transfer == null)
+            if (_operation == null)
             {
                 _sentFrame = Time.frameCount;
+                _operation = new UnityWebRequestAsyncOperation(this);
                 _transfer = Start();
+                InFlight.Add(this);
             }
-            return new UnityWebRequestAsyncOperation(this);
+            return _operation;
         }
 
         /// <summary>The older name of SendWebRequest.</summary>
@@ -132,11 +168,11 @@ namespace UnityEngine.Networking
 
         public void Abort()
         {
-            if (!isDone)
+            if (_operation != null && !isDone)
             {
                 _aborted = true;
-                _networkError = true;
-                _error = "Request aborted";
+                InFlight.Remove(this);
+                _operation.Complete();
             }
         }
 
@@ -146,6 +182,10 @@ namespace UnityEngine.Networking
 
         void Fail(string message)
         {
+            if (_aborted)
+            {
+                return;
+            }
             _networkError = true;
             _error = message;
         }
@@ -160,7 +200,9 @@ namespace UnityEngine.Networking
             }
             if (uri.IsFile)
             {
-                return Task.Run(() => ReadFile(uri.LocalPath));
+                // Read at once, so a file request always finishes on the next frame.
+                ReadFile(uri.LocalPath);
+                return Task.CompletedTask;
             }
             if ((uri.Scheme == "http" || uri.Scheme == "https") && uri.IsLoopback)
             {
@@ -233,6 +275,10 @@ namespace UnityEngine.Networking
 
         void Receive(long code, byte[] body)
         {
+            if (_aborted)
+            {
+                return;
+            }
             _responseCode = code;
             if (downloadHandler != null)
             {
