@@ -8,6 +8,11 @@ namespace UnityEngine
     {
         static readonly List<Camera> _enabled = new List<Camera>();
 
+        static Camera()
+        {
+            PlayerLoop.resetHooks += () => _enabled.Clear();
+        }
+
         // A new camera is orthographic, as in a 2D project (no scene data sets it here).
         public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
