@@ -123,6 +123,13 @@ namespace UnityEngine
             return new Vector3((position.x - PixelX) / pixelWidth, (position.y - PixelY) / pixelHeight, position.z);
         }
 
+        /// <summary>The ray from the camera through a screen point: along the view for an orthographic camera, from the eye for a perspective one.</summary>
+        public Ray ScreenPointToRay(Vector3 position)
+        {
+            var near = ScreenToWorldPoint(new Vector3(position.x, position.y, orthographic ? 0f : 1f));
+            return orthographic ? new Ray(near, transform.forward) : new Ray(transform.position, near - transform.position);
+        }
+
         public Vector3 ViewportToScreenPoint(Vector3 position)
         {
             return new Vector3(PixelX + position.x * pixelWidth, PixelY + position.y * pixelHeight, position.z);

@@ -273,6 +273,7 @@ namespace UnityEngine
             public Vector3 rotation3D { get; set; }
             public float startSize { get; set; }
             public Color32 startColor { get; set; }
+            public bool applyShapeToPosition { get; set; }
 
             public float startLifetime
             {

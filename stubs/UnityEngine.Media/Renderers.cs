@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Renderer, SpriteRenderer, MeshRenderer, MeshFilter, Mesh, LineRenderer, TrailRenderer and Rendering.SortingGroup (Unity engine): what would be drawn, kept as data; bounds are real.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine.Rendering
 {
@@ -82,6 +83,9 @@ namespace UnityEngine
             }
             set { _sharedMaterial = value; _ownsMaterial = true; }
         }
+
+        /// <summary>Nothing is culled here: an enabled renderer on an active object counts as seen.</summary>
+        public bool isVisible => enabled && gameObject.activeInHierarchy;
 
         /// <summary>The drawn area in the renderer's own space; the world bounds are computed from it.</summary>
         internal virtual Bounds LocalBounds => new Bounds(Vector3.zero, Vector3.zero);
@@ -170,6 +174,7 @@ namespace UnityEngine
             _vertices = (Vector3[])source._vertices.Clone();
             triangles = (int[])source.triangles.Clone();
             uv = (Vector2[])source.uv.Clone();
+            uv2 = (Vector2[])source.uv2.Clone();
             colors = (Color[])source.colors.Clone();
             bounds = source.bounds;
         }
@@ -183,7 +188,34 @@ namespace UnityEngine
 
         public int[] triangles { get; set; } = new int[0];
         public Vector2[] uv { get; set; } = new Vector2[0];
+        public Vector2[] uv2 { get; set; } = new Vector2[0];
         public Color[] colors { get; set; } = new Color[0];
+
+        /// <summary>The vertex colours as bytes (the same data as colors).</summary>
+        public Color32[] colors32
+        {
+            get { return Array.ConvertAll(colors, c => (Color32)c); }
+            set { colors = Array.ConvertAll(value ?? new Color32[0], c => (Color)c); }
+        }
+
+        /// <summary>Sets UV channel 0 (uv) or 1 (uv2) from the x and y of the vectors; other channels are not kept.</summary>
+        public void SetUVs(int channel, List<Vector4> uvs)
+        {
+            var flat = uvs.ConvertAll(v => new Vector2(v.x, v.y)).ToArray();
+            if (channel == 0)
+            {
+                uv = flat;
+            }
+            else if (channel == 1)
+            {
+                uv2 = flat;
+            }
+        }
+
+        /// <summary>A hint for frequent updates; nothing to do here.</summary>
+        public void MarkDynamic()
+        {
+        }
         public Bounds bounds { get; set; }
 
         public void RecalculateBounds()
