@@ -66,10 +66,10 @@ namespace UnityEngine
         const float EmptyStateLength = 1f;
 
         readonly HashSet<string> _triggers = new HashSet<string>();
-        string _state = "";
-        float _stateStart;
-        bool _stopped;
-        float _stoppedAt;
+        [System.NonSerialized] string _state = "";
+        [System.NonSerialized] float _stateStart;
+        [System.NonSerialized] bool _stopped;
+        [System.NonSerialized] float _stoppedAt;
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public float speed { get; set; } = 1f;

@@ -35,11 +35,42 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        readonly Dictionary<int, float> _floats = new Dictionary<int, float>();
-        readonly Dictionary<int, Color> _colors = new Dictionary<int, Color>();
-        readonly Dictionary<int, Texture> _textures = new Dictionary<int, Texture>();
-        readonly Dictionary<int, Vector2> _scales = new Dictionary<int, Vector2>();
-        readonly Dictionary<int, Vector2> _offsets = new Dictionary<int, Vector2>();
+        // The properties, kept with the material that owns them: a copy made by Instantiate
+        // (a shallow clone) takes its own copy of them before its first change.
+        sealed class Properties
+        {
+            public Material owner;
+            public readonly Dictionary<int, float> floats = new Dictionary<int, float>();
+            public readonly Dictionary<int, Color> colors = new Dictionary<int, Color>();
+            public readonly Dictionary<int, Texture> textures = new Dictionary<int, Texture>();
+            public readonly Dictionary<int, Vector2> scales = new Dictionary<int, Vector2>();
+            public readonly Dictionary<int, Vector2> offsets = new Dictionary<int, Vector2>();
+
+            public Properties CopyFor(Material newOwner)
+            {
+                var copy = new Properties { owner = newOwner };
+                foreach (var p in floats) copy.floats[p.Key] = p.Value;
+                foreach (var p in colors) copy.colors[p.Key] = p.Value;
+                foreach (var p in textures) copy.textures[p.Key] = p.Value;
+                foreach (var p in scales) copy.scales[p.Key] = p.Value;
+                foreach (var p in offsets) copy.offsets[p.Key] = p.Value;
+                return copy;
+            }
+        }
+
+        Properties _properties;
+
+        Properties Props
+        {
+            get
+            {
+                if (_properties.owner != (object)this)
+                {
+                    _properties = _properties.CopyFor(this);
+                }
+                return _properties;
+            }
+        }
 
         /// <summary>A blank material, as the placeholder for missing art.</summary>
         public Material() : this(new Shader { name = "Sprites/Default" })
@@ -48,6 +79,7 @@ namespace UnityEngine
 
         public Material(Shader shader)
         {
+            _properties = new Properties { owner = this };
             this.shader = shader;
             name = "";
         }
@@ -55,13 +87,9 @@ namespace UnityEngine
         /// <summary>A copy of the material's shader and properties.</summary>
         public Material(Material source)
         {
+            _properties = source._properties.CopyFor(this);
             shader = source.shader;
             name = source.name;
-            foreach (var p in source._floats) _floats[p.Key] = p.Value;
-            foreach (var p in source._colors) _colors[p.Key] = p.Value;
-            foreach (var p in source._textures) _textures[p.Key] = p.Value;
-            foreach (var p in source._scales) _scales[p.Key] = p.Value;
-            foreach (var p in source._offsets) _offsets[p.Key] = p.Value;
         }
 
         public Shader shader { get; set; }
@@ -79,24 +107,24 @@ namespace UnityEngine
         }
 
         public void SetFloat(string name, float value) { SetFloat(Shader.PropertyToID(name), value); }
-        public void SetFloat(int nameID, float value) { _floats[nameID] = value; }
+        public void SetFloat(int nameID, float value) { Props.floats[nameID] = value; }
         public float GetFloat(string name) { return GetFloat(Shader.PropertyToID(name)); }
-        public float GetFloat(int nameID) { float v; return _floats.TryGetValue(nameID, out v) ? v : 0f; }
+        public float GetFloat(int nameID) { float v; return Props.floats.TryGetValue(nameID, out v) ? v : 0f; }
 
         public void SetInt(string name, int value) { SetFloat(name, value); }
 
         public void SetColor(string name, Color value) { SetColor(Shader.PropertyToID(name), value); }
-        public void SetColor(int nameID, Color value) { _colors[nameID] = value; }
+        public void SetColor(int nameID, Color value) { Props.colors[nameID] = value; }
         public Color GetColor(string name) { return GetColor(Shader.PropertyToID(name)); }
         // An unset colour reads white, as a fresh sprite material's tint does.
-        public Color GetColor(int nameID) { Color v; return _colors.TryGetValue(nameID, out v) ? v : Color.white; }
+        public Color GetColor(int nameID) { Color v; return Props.colors.TryGetValue(nameID, out v) ? v : Color.white; }
 
         public void SetTexture(string name, Texture value) { SetTexture(Shader.PropertyToID(name), value); }
-        public void SetTexture(int nameID, Texture value) { _textures[nameID] = value; }
+        public void SetTexture(int nameID, Texture value) { Props.textures[nameID] = value; }
         public Texture GetTexture(string name) { return GetTexture(Shader.PropertyToID(name)); }
-        public Texture GetTexture(int nameID) { Texture v; return _textures.TryGetValue(nameID, out v) ? v : null; }
+        public Texture GetTexture(int nameID) { Texture v; return Props.textures.TryGetValue(nameID, out v) ? v : null; }
 
-        public void SetTextureScale(string name, Vector2 value) { _scales[Shader.PropertyToID(name)] = value; }
-        public void SetTextureOffset(string name, Vector2 value) { _offsets[Shader.PropertyToID(name)] = value; }
+        public void SetTextureScale(string name, Vector2 value) { Props.scales[Shader.PropertyToID(name)] = value; }
+        public void SetTextureOffset(string name, Vector2 value) { Props.offsets[Shader.PropertyToID(name)] = value; }
     }
 }

@@ -28,17 +28,17 @@ namespace UnityEngine
         int _maxParticles = 1000;
         bool _emissionEnabled = true;
         MinMaxCurve _rateOverTime = 10f;
-        readonly List<Burst> _bursts = new List<Burst>();
+        List<Burst> _bursts = new List<Burst>();
         float _shapeRadius = 1f;
 
-        // State, on the system's own clock (game time, stopped while paused).
-        bool _playing;
-        bool _paused;
-        float _clockBase;
-        float _clockAnchor;
-        float _emitStart;
-        float _emitStop = float.PositiveInfinity;
-        float _clearedAt = float.NegativeInfinity;
+        // State, on the system's own clock (game time, stopped while paused); a clone starts afresh.
+        [NonSerialized] bool _playing;
+        [NonSerialized] bool _paused;
+        [NonSerialized] float _clockBase;
+        [NonSerialized] float _clockAnchor;
+        [NonSerialized] float _emitStart;
+        [NonSerialized] float _emitStop = float.PositiveInfinity;
+        [NonSerialized] float _clearedAt = float.NegativeInfinity;
         readonly List<KeyValuePair<float, float>> _emitted = new List<KeyValuePair<float, float>>(); // (birth, death) per emitted particle
 
         public bool playOnAwake { get; set; } = true;

@@ -16,7 +16,8 @@ namespace UnityEngine
     public class Renderer : Component
     {
         Material _sharedMaterial;
-        bool _ownsMaterial;
+        // A clone shares the material reference but not its ownership, as in Unity.
+        [NonSerialized] bool _ownsMaterial;
         string _sortingLayerName = "Default";
 
         public bool enabled { get; set; } = true;
@@ -135,7 +136,7 @@ namespace UnityEngine
     public class MeshFilter : Component
     {
         Mesh _mesh;
-        bool _ownsMesh;
+        [NonSerialized] bool _ownsMesh;
 
         public Mesh sharedMesh
         {

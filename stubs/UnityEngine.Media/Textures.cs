@@ -47,6 +47,8 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         Color32[] _pixels;
+        // The texture the pixels belong to: a copy made by Instantiate (a shallow clone) copies them before its first write.
+        Texture2D _pixelsOwner;
 
         /// <summary>A blank 4x4 texture, as the placeholder for missing art.</summary>
         public Texture2D() : this(4, 4)
@@ -92,6 +94,11 @@ namespace UnityEngine
                 {
                     _pixels = new Color32[width * height];
                 }
+                else if (_pixelsOwner != (object)this)
+                {
+                    _pixels = (Color32[])_pixels.Clone();
+                }
+                _pixelsOwner = this;
                 _pixels[y * width + x] = color;
             }
         }
@@ -126,6 +133,7 @@ namespace UnityEngine
             }
             Resize(w, h);
             _pixels = pixels;
+            _pixelsOwner = this;
             return true;
         }
 
