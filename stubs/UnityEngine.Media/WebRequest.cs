@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Networking.UnityWebRequest, UnityWebRequestAsyncOperation, DownloadHandler(Buffer/AudioClip) and UnityWebRequestMultimedia (Unity engine): file:// reads local files, http(s) goes to loopback only (on a background task); any other host fails; a request is done on a frame after the one it was sent in.
+// Stand-in for UnityEngine.Networking.UnityWebRequest, UnityWebRequestAsyncOperation, DownloadHandler(Buffer/Script/AudioClip) and UnityWebRequestMultimedia (Unity engine): file:// reads local files, http(s) goes to loopback only (on a background task); any other host fails; a request is done on a frame after the one it was sent in.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,9 +11,33 @@ namespace UnityEngine.Networking
     {
         internal byte[] received;
 
-        public byte[] data => received;
+        public byte[] data => GetData();
 
-        public string text => received == null ? null : System.Text.Encoding.UTF8.GetString(received);
+        public string text
+        {
+            get
+            {
+                var bytes = GetData();
+                return bytes == null ? null : System.Text.Encoding.UTF8.GetString(bytes);
+            }
+        }
+
+        protected virtual byte[] GetData()
+        {
+            return received;
+        }
+
+        /// <summary>Called on the main thread with the body (here in one piece); the base keeps it.</summary>
+        protected virtual bool ReceiveData(byte[] data, int dataLength)
+        {
+            received = data;
+            return true;
+        }
+
+        internal void Deliver(byte[] body)
+        {
+            ReceiveData(body, body.Length);
+        }
 
         public void Dispose()
         {
@@ -22,6 +46,20 @@ namespace UnityEngine.Networking
 
     public class DownloadHandlerBuffer : DownloadHandler
     {
+    }
+
+    /// <summary>A handler whose subclass takes the data; it keeps none itself, as in Unity.</summary>
+    public class DownloadHandlerScript : DownloadHandler
+    {
+        protected override byte[] GetData()
+        {
+            return null;
+        }
+
+        protected override bool ReceiveData(byte[] data, int dataLength)
+        {
+            return true;
+        }
     }
 
     public class DownloadHandlerAudioClip : DownloadHandler
@@ -103,6 +141,10 @@ namespace UnityEngine.Networking
                 if (request._transfer.IsCompleted && Time.frameCount > request._sentFrame)
                 {
                     InFlight.Remove(request);
+                    if (request._body != null && request.downloadHandler != null)
+                    {
+                        request.downloadHandler.Deliver(request._body);
+                    }
                     request._operation.Complete();
                 }
             }
@@ -115,6 +157,7 @@ namespace UnityEngine.Networking
         volatile bool _aborted;
         string _error;
         long _responseCode;
+        byte[] _body;
         bool _networkError;
 
         public UnityWebRequest(string url, string method)
@@ -131,6 +174,7 @@ namespace UnityEngine.Networking
         public string url { get; set; }
         public string method { get; set; }
         public DownloadHandler downloadHandler { get; set; }
+        public bool disposeDownloadHandlerOnDispose { get; set; }
         /// <summary>Seconds; 0 waits as long as it takes.</summary>
         public int timeout { get; set; }
 
@@ -178,6 +222,10 @@ namespace UnityEngine.Networking
 
         public void Dispose()
         {
+            if (disposeDownloadHandlerOnDispose && downloadHandler != null)
+            {
+                downloadHandler.Dispose();
+            }
         }
 
         void Fail(string message)
@@ -280,10 +328,7 @@ namespace UnityEngine.Networking
                 return;
             }
             _responseCode = code;
-            if (downloadHandler != null)
-            {
-                downloadHandler.received = body;
-            }
+            _body = body;
         }
     }
 }
