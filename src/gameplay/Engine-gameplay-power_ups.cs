@@ -1,5 +1,4 @@
 using Alsanor.Signals;
-using foundation;
 using fenlevio.gameplay.config;
 using fenlevio.foundation;
 
