@@ -5,7 +5,6 @@ namespace UnityEngine.UI
 {
     public class Text : MaskableGraphic, ILayoutElement
     {
-        [SerializeField] private Font m_Font;
         [SerializeField] private int m_FontSize = 14;
         [SerializeField] private float m_LineSpacing = 1f;
         [SerializeField] private bool m_RichText = true;
@@ -18,12 +17,6 @@ namespace UnityEngine.UI
         {
             get { return m_Text; }
             set { m_Text = value ?? string.Empty; }
-        }
-
-        public Font font
-        {
-            get { return m_Font; }
-            set { m_Font = value; }
         }
 
         public int fontSize
@@ -55,7 +48,6 @@ namespace UnityEngine.UI
             var c = canvas;
             return new TextGenerationSettings
             {
-                font = m_Font,
                 fontSize = m_FontSize,
                 lineSpacing = m_LineSpacing,
                 richText = m_RichText,

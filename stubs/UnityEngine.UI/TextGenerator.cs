@@ -19,7 +19,6 @@ namespace UnityEngine
 
     public struct TextGenerationSettings
     {
-        public Font font;
         public int fontSize;
         public float lineSpacing;
         public bool richText;
