@@ -224,7 +224,6 @@ namespace TMPro
                 vertexCount = visibleCount * 4,
                 vertices = new Vector3[visibleCount * 4],
                 colors32 = new Color32[visibleCount * 4],
-                uvs0 = new Vector2[visibleCount * 4]
             };
             Color32 color32 = color;
             foreach (var ci in info.characterInfo)
@@ -235,10 +234,6 @@ namespace TMPro
                 mesh.vertices[v + 1] = new Vector3(ci.bottomLeft.x, ci.topRight.y, 0f);
                 mesh.vertices[v + 2] = ci.topRight;
                 mesh.vertices[v + 3] = new Vector3(ci.topRight.x, ci.bottomLeft.y, 0f);
-                mesh.uvs0[v] = new Vector2(0f, 0f);
-                mesh.uvs0[v + 1] = new Vector2(0f, 1f);
-                mesh.uvs0[v + 2] = new Vector2(1f, 1f);
-                mesh.uvs0[v + 3] = new Vector2(1f, 0f);
                 for (int k = 0; k < 4; k++) mesh.colors32[v + k] = color32;
             }
             info.meshInfo = new[] { mesh };

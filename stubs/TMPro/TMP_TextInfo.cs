@@ -21,16 +21,12 @@ namespace TMPro
         public int vertexCount;
         public Vector3[] vertices;
         public Color32[] colors32;
-        public Vector2[] uvs0;
     }
 
     public struct TMP_PageInfo
     {
         public int firstCharacterIndex;
         public int lastCharacterIndex;
-        public float ascender;
-        public float baseLine;
-        public float descender;
     }
 
     public class TMP_TextInfo

@@ -1,26 +1,12 @@
 // Stand-in for UnityEngine.Canvas and UnityEngine.CanvasGroup (Unity UI module): sorting, camera, scale and group alpha/interaction as data.
 namespace UnityEngine
 {
-    public enum RenderMode
-    {
-        ScreenSpaceOverlay = 0,
-        ScreenSpaceCamera = 1,
-        WorldSpace = 2
-    }
-
     public sealed class Canvas : Behaviour
     {
-        private RenderMode m_RenderMode = RenderMode.ScreenSpaceOverlay;
         private Camera m_WorldCamera;
         private int m_SortingOrder;
         private float m_ScaleFactor = 1f;
         private float m_ReferencePixelsPerUnit = 100f;
-
-        public RenderMode renderMode
-        {
-            get { return m_RenderMode; }
-            set { m_RenderMode = value; }
-        }
 
         public Camera worldCamera
         {

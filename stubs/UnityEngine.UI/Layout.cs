@@ -1,5 +1,4 @@
 // Stand-in for the UnityEngine.UI layout components (Unity UI): layout settings as data; no layout is computed, so rebuilds do nothing.
-using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -110,11 +109,6 @@ namespace UnityEngine.UI
         public static float GetPreferredWidth(RectTransform rect)
         {
             return GetLayoutProperty(rect, e => e.preferredWidth);
-        }
-
-        public static float GetPreferredHeight(RectTransform rect)
-        {
-            return GetLayoutProperty(rect, e => e.preferredHeight);
         }
 
         private static float GetLayoutProperty(RectTransform rect, System.Func<ILayoutElement, float> property)

@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine.UI.Text (Unity UI): a label's string, font and size, with an estimated preferred size; nothing is drawn.
-using UnityEngine.EventSystems;
-
 namespace UnityEngine.UI
 {
     public class Text : MaskableGraphic, ILayoutElement
@@ -23,18 +21,6 @@ namespace UnityEngine.UI
         {
             get { return m_FontSize; }
             set { m_FontSize = value; }
-        }
-
-        public float lineSpacing
-        {
-            get { return m_LineSpacing; }
-            set { m_LineSpacing = value; }
-        }
-
-        public bool supportRichText
-        {
-            get { return m_RichText; }
-            set { m_RichText = value; }
         }
 
         public TextGenerator cachedTextGenerator

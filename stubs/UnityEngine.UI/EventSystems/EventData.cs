@@ -3,16 +3,7 @@ using UnityEngine;
 
 namespace UnityEngine.EventSystems
 {
-    public abstract class AbstractEventData
-    {
-        protected bool m_Used;
-
-        public virtual void Reset() { m_Used = false; }
-        public virtual void Use() { m_Used = true; }
-        public virtual bool used { get { return m_Used; } }
-    }
-
-    public class BaseEventData : AbstractEventData
+    public class BaseEventData
     {
         private readonly EventSystem m_EventSystem;
 
@@ -21,10 +12,9 @@ namespace UnityEngine.EventSystems
             m_EventSystem = eventSystem;
         }
 
-        public GameObject selectedObject
+        internal EventSystem eventSystem
         {
-            get { return m_EventSystem != null ? m_EventSystem.currentSelectedGameObject : null; }
-            set { if (m_EventSystem != null) m_EventSystem.SetSelectedGameObject(value, this); }
+            get { return m_EventSystem; }
         }
     }
 
@@ -32,12 +22,7 @@ namespace UnityEngine.EventSystems
     {
         public GameObject gameObject;
         public float distance;
-        public int index;
-        public int depth;
-        public int sortingLayer;
-        public int sortingOrder;
         public Vector3 worldPosition;
-        public Vector3 worldNormal;
         public Vector2 screenPosition;
 
         public bool isValid { get { return gameObject != null; } }
@@ -56,13 +41,11 @@ namespace UnityEngine.EventSystems
         {
             eligibleForClick = false;
             pointerId = -1;
-            useDragThreshold = true;
         }
 
         public GameObject pointerEnter { get; set; }
         public GameObject pointerPress { get; set; }
         public GameObject rawPointerPress { get; set; }
-        public GameObject pointerDrag { get; set; }
         public RaycastResult pointerCurrentRaycast { get; set; }
         public RaycastResult pointerPressRaycast { get; set; }
         public bool eligibleForClick { get; set; }
@@ -73,13 +56,7 @@ namespace UnityEngine.EventSystems
         public float clickTime { get; set; }
         public int clickCount { get; set; }
         public Vector2 scrollDelta { get; set; }
-        public bool useDragThreshold { get; set; }
         public bool dragging { get; set; }
         public InputButton button { get; set; }
-
-        public bool IsPointerMoving()
-        {
-            return delta.sqrMagnitude > 0f;
-        }
     }
 }

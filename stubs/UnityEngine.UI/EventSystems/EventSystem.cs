@@ -31,11 +31,6 @@ namespace UnityEngine.EventSystems
             get { return m_CurrentSelected; }
         }
 
-        public bool alreadySelecting
-        {
-            get { return m_SelectionGuard; }
-        }
-
         protected override void OnEnable()
         {
             base.OnEnable();
