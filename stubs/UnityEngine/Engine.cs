@@ -185,14 +185,17 @@ namespace UnityEngine
                 if (k == typeof(MonoBehaviour) || k == typeof(Behaviour) || k == typeof(Component) || k == typeof(Object) || k == typeof(ScriptableObject)) yield break;
                 foreach (var f in k.GetFields(Inst))
                 {
-                    if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false) || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+                    if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false) || IsDelegates(f.FieldType)) continue;
                     if (f.IsPublic || f.IsDefined(typeof(SerializeField), true) || f.IsDefined(typeof(SerializeReference), true) || k.Assembly == stubs) yield return f;
                 }
             }
         }
 
+        /// <summary>Plain data Unity serializes: [Serializable] classes, and the stand-ins' own data classes (UnityEvent, AnimationCurve ...).</summary>
         static bool IsPlainSerializable(Type t) =>
-            t.IsClass && !typeof(Object).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false) && !t.IsAbstract && t != typeof(string) && !typeof(Delegate).IsAssignableFrom(t);
+            t.IsClass && !typeof(Object).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(string) && !typeof(Delegate).IsAssignableFrom(t) && !t.IsGenericTypeDefinition
+            && (t.IsDefined(typeof(SerializableAttribute), false) || (t.Assembly == stubs && t.IsPublic && t.GetConstructor(Type.EmptyTypes) != null));
+        static bool IsDelegates(Type t) => typeof(Delegate).IsAssignableFrom(t) || (t.IsArray && IsDelegates(t.GetElementType())) || (t.IsGenericType && t.GetGenericArguments().Any(typeof(Delegate).IsAssignableFrom));
         static bool IsList(Type t) => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
         internal static bool CanPlaceholder(Type t) => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(RectTransform);
 

@@ -16,12 +16,14 @@ namespace UnityEngine
             protected override List<MemberInfo> GetSerializableMembers(Type t)
             {
                 var list = new List<MemberInfo>();
+                var chain = new List<Type>();
                 for (var k = t; k != null && k != typeof(object) && k != typeof(Object) && k != typeof(Component) && k != typeof(Behaviour) && k != typeof(MonoBehaviour) && k != typeof(ScriptableObject); k = k.BaseType)
+                    chain.Insert(0, k);
+                foreach (var k in chain)
                     foreach (var f in k.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                         if (!f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !typeof(Delegate).IsAssignableFrom(f.FieldType)
                             && !list.Any(m => m.Name == f.Name))
                             list.Add(f);
-                list.Reverse();
                 return list;
             }
             protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)

@@ -27,7 +27,7 @@ namespace UnityEngine
             }
             set { this = Euler(value); }
         }
-        static float Wrap(float a) { a %= 360f; if (a < 0) a += 360f; return a >= 359.9999f ? 0 : a; }
+        static float Wrap(float a) { a = a % 360f + 0f; if (a < 0) a += 360f; return a >= 359.9999f ? 0 : a; }
 
         public Quaternion normalized { get { var m = (float)Math.Sqrt(Dot(this, this)); return m < Mathf.Epsilon ? identity : new Quaternion(x / m, y / m, z / m, w / m); } }
         public void Normalize() { this = normalized; }
@@ -195,7 +195,7 @@ namespace UnityEngine
         public Matrix4x4 inverse => Inverse(this);
         public static Matrix4x4 Inverse(Matrix4x4 m)
         {
-            var a = new float[16]; for (int i = 0; i < 16; i++) a[i] = m[i % 4, i / 4]; // row-major a[r*4+c]
+            var a = new float[16]; for (int i = 0; i < 16; i++) a[i] = m[i / 4, i % 4]; // row-major a[r*4+c]
             var inv = new float[16];
             inv[0] = a[5] * a[10] * a[15] - a[5] * a[11] * a[14] - a[9] * a[6] * a[15] + a[9] * a[7] * a[14] + a[13] * a[6] * a[11] - a[13] * a[7] * a[10];
             inv[4] = -a[4] * a[10] * a[15] + a[4] * a[11] * a[14] + a[8] * a[6] * a[15] - a[8] * a[7] * a[14] - a[12] * a[6] * a[11] + a[12] * a[7] * a[10];
