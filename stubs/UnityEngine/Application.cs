@@ -69,15 +69,17 @@ namespace UnityEngine
         public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.Normal;
         public static bool isQuitting { get; private set; }
 
-        static string Dir(string env, string sub)
+        static string Made(string d) { Directory.CreateDirectory(d); return d; }
+        /// <summary>UNITY_PERSISTENT_DATA_PATH, else a folder under the temp dir (tests point it at their own folder).</summary>
+        public static string persistentDataPath
         {
-            var d = Environment.GetEnvironmentVariable(env);
-            if (string.IsNullOrEmpty(d)) d = Path.Combine(Path.GetTempPath(), "unity-standin", sub);
-            Directory.CreateDirectory(d);
-            return d;
+            get
+            {
+                var d = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
+                return Made(string.IsNullOrEmpty(d) ? Path.Combine(Path.GetTempPath(), "unity-standin", "persistent") : d);
+            }
         }
-        public static string persistentDataPath => Dir("UNITY_PERSISTENT_DATA_PATH", "persistent");
-        public static string temporaryCachePath => Dir("UNITY_TEMPORARY_CACHE_PATH", "cache");
+        public static string temporaryCachePath => Made(Path.Combine(persistentDataPath, "Cache"));
         public static string dataPath => AppContext.BaseDirectory.TrimEnd('/', '\\');
         public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
         public static string consoleLogPath => "";

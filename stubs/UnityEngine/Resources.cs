@@ -27,15 +27,8 @@ namespace UnityEngine
 
     public static class Resources
     {
-        /// <summary>Folder of Resources files: UNITY_RESOURCES_PATH, else Resources beside the running assembly.</summary>
-        internal static string Root
-        {
-            get
-            {
-                var env = Environment.GetEnvironmentVariable("UNITY_RESOURCES_PATH");
-                return string.IsNullOrEmpty(env) ? Path.Combine(AppContext.BaseDirectory, "Resources") : env;
-            }
-        }
+        /// <summary>Folder of Resources files: Resources beside the running assembly.</summary>
+        internal static string Root => Path.Combine(AppContext.BaseDirectory, "Resources");
 
         static string FindFile(string path)
         {
