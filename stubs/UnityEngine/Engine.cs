@@ -64,12 +64,24 @@ namespace UnityEngine
             foreach (var rc in type.GetCustomAttributes<RequireComponent>(true))
                 foreach (var r in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
                     if (r != null && !r.IsAbstract && r != typeof(Transform) && go.components.All(x => !r.IsInstanceOfType(x))) AddComponent(go, r, fill, depth);
+            if (WantsRect(type)) go.EnsureRect();
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = go;
             go.components.Add(c);
             if (fill) Fill(c, go, depth);
             if (deferred != null) { c.pending = true; deferred.Add(c); } else Awaken(c);
             return c;
+        }
+
+        /// <summary>UI components live on RectTransforms: RequireComponent(RectTransform), or a UI/TMPro/Canvas type in the class chain.</summary>
+        static bool WantsRect(Type type)
+        {
+            for (var k = type; k != null && k != typeof(MonoBehaviour); k = k.BaseType)
+            {
+                if (k.GetCustomAttributes<RequireComponent>(false).Any(r => r.m_Type0 == typeof(RectTransform) || r.m_Type1 == typeof(RectTransform) || r.m_Type2 == typeof(RectTransform))) return true;
+                if (k.Assembly == stubs && (k.Namespace == "UnityEngine.UI" || k.Namespace == "TMPro" || k.Name.StartsWith("Canvas"))) return true;
+            }
+            return false;
         }
 
         internal static void Awaken(Component c)
@@ -244,7 +256,7 @@ namespace UnityEngine
                     if (found != null) return found;
                 }
                 if (depth >= MaxDepth || t.IsAbstract) return null;
-                var child = Placeholder(fieldName, owner, t == typeof(RectTransform));
+                var child = Placeholder(fieldName, owner);
                 if (t == typeof(Transform) || t == typeof(RectTransform)) return child.transform;
                 return AddComponent(child.gameObject, t, true, depth + 1);
             }
@@ -259,9 +271,10 @@ namespace UnityEngine
             return null;
         }
 
-        static Transform Placeholder(string name, GameObject owner, bool rect = false)
+        /// <summary>A blank child standing in for missing prefab/scene content; a RectTransform so UI code finds one too.</summary>
+        static Transform Placeholder(string name, GameObject owner)
         {
-            var g = new GameObject(name, rect || owner.transform is RectTransform) { isPlaceholder = true };
+            var g = new GameObject(name, true) { isPlaceholder = true };
             g.transform.SetParent(owner.transform, false);
             return g.transform;
         }
@@ -388,7 +401,7 @@ namespace UnityEngine
             {
                 foreach (var t in types)
                 {
-                    var g = new GameObject(t.Name, typeof(RectTransform) == t);
+                    var g = new GameObject(t.Name, true); // scene data is missing: a RectTransform serves both UI and world roots
                     if (t != typeof(Transform) && t != typeof(RectTransform)) AddComponent(g, t, true, 0);
                 }
             }

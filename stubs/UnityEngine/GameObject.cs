@@ -51,6 +51,16 @@ namespace UnityEngine
             if (was != activeInHierarchy) Engine.HierarchyActiveChanged(this, !was);
         }
 
+        /// <summary>Gives the GameObject a RectTransform in place of its Transform (as Unity does when a UI component is added).</summary>
+        internal RectTransform EnsureRect()
+        {
+            if (components[0] is RectTransform r) return r;
+            r = new RectTransform { go = this };
+            transform.HandOver(r);
+            components[0] = r;
+            return r;
+        }
+
         internal void MoveToScene(SceneData s)
         {
             sceneData = s;
@@ -63,6 +73,7 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             foreach (var c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
+            if (isPlaceholder && type == typeof(RectTransform)) return EnsureRect();
             if (isPlaceholder && Engine.CanPlaceholder(type)) return AddComponent(type);
             return null;
         }

@@ -73,7 +73,7 @@ namespace UnityEngine
         /// <summary>A prefab-like GameObject outside every scene (never awake); Instantiate makes live copies.</summary>
         static GameObject AssetObject(string name)
         {
-            var g = new GameObject(name) { isPlaceholder = true };
+            var g = new GameObject(name, true) { isPlaceholder = true };
             Engine.all.Remove(g); g.sceneData = null;
             return g;
         }

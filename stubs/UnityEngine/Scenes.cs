@@ -68,12 +68,13 @@ namespace UnityEngine.SceneManagement
             if (i >= 0) table[i] = (name, rootComponentTypes); else table.Add((name, rootComponentTypes));
         }
 
-        /// <summary>The scene new GameObjects go to: the one being loaded, else the active one (an untitled scene exists from the start).</summary>
-        internal static SceneData TargetScene
+        /// <summary>The scene new GameObjects go to: the one being loaded, else the active one.</summary>
+        internal static SceneData TargetScene => loading ?? Active;
+        /// <summary>The active scene; an untitled one exists from the start, as in Unity.</summary>
+        static SceneData Active
         {
             get
             {
-                if (loading != null) return loading;
                 if (active == null) { active = new SceneData { name = "Untitled", loaded = true }; loaded.Add(active); }
                 return active;
             }
@@ -83,8 +84,7 @@ namespace UnityEngine.SceneManagement
         public static int sceneCount => loaded.Count;
         public static int loadedSceneCount => loaded.Count;
         public static int sceneCountInBuildSettings => table.Count;
-        public static Scene GetActiveScene() => new Scene(TargetSceneActive());
-        static SceneData TargetSceneActive() { var l = loading; loading = null; var a = TargetScene; loading = l; return a; }
+        public static Scene GetActiveScene() => new Scene(Active);
         public static bool SetActiveScene(Scene scene)
         {
             if (!scene.isLoaded || scene.Data == dontDestroy) return false;

@@ -46,6 +46,19 @@ namespace UnityEngine
             if (wasActive != gameObject.activeInHierarchy) Engine.HierarchyActiveChanged(gameObject, !wasActive);
         }
         internal void RemoveFromParent() { parentValue?.children.Remove(this); parentValue = null; }
+
+        /// <summary>Moves this transform's place in the hierarchy and its local values to a new transform (Unity swaps in a RectTransform for UI components).</summary>
+        internal void HandOver(Transform n)
+        {
+            n.localPos = localPos; n.localRot = localRot; n.localScl = localScl;
+            n.parentValue = parentValue;
+            if (parentValue != null) parentValue.children[parentValue.children.IndexOf(this)] = n;
+            foreach (var c in children) c.parentValue = n;
+            n.children.AddRange(children);
+            children.Clear(); parentValue = null;
+            n.awoken = awoken; n.live = live; n.started = started;
+            destroyed = true;
+        }
         public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null, true); }
         public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentValue) if (t == p) return true; return false; }
 
