@@ -176,12 +176,13 @@ namespace UnityEngine
         }
         internal static int RootIndex(Transform t) => all.Where(g => g.transform.parent == null && g.sceneData == t.gameObject.sceneData).Select(g => g.transform).ToList().IndexOf(t);
 
-        internal static ScriptableObject CreateScriptable(Type type, bool fill)
+        /// <summary>A ScriptableObject whose serialized fields hold serializer defaults; with refs, asset and object references get blanks too (a missing asset).</summary>
+        internal static ScriptableObject CreateScriptable(Type type, bool refs, int depth = 1)
         {
             var so = (ScriptableObject)Activator.CreateInstance(type, true);
             so.name = "";
             assets.Add(so);
-            if (fill) FillObject(so, null, 1, new HashSet<object>());
+            FillObject(so, null, depth, new HashSet<object>(), refs);
             Send(so, "Awake", null, false);
             Send(so, "OnEnable", null, false);
             return so;
@@ -212,24 +213,24 @@ namespace UnityEngine
         internal static bool CanPlaceholder(Type t) => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(RectTransform);
 
         const int MaxDepth = 3;
-        static void Fill(Component c, GameObject owner, int depth) => FillObject(c, owner, depth, new HashSet<object>());
+        static void Fill(Component c, GameObject owner, int depth) => FillObject(c, owner, depth, new HashSet<object>(), true);
 
         /// <summary>Gives null serialized fields the blank values Unity's scene/prefab data would have held.</summary>
-        static void FillObject(object target, GameObject owner, int depth, HashSet<object> seen)
+        static void FillObject(object target, GameObject owner, int depth, HashSet<object> seen, bool refs)
         {
             if (!seen.Add(target)) return;
             foreach (var f in SerializedFields(target.GetType(), false))
             {
                 var t = f.FieldType;
-                if (t.IsValueType || f.GetValue(target) != null) { if (!t.IsValueType && IsPlainSerializable(t) && depth < 8) FillObject(f.GetValue(target), owner, depth + 1, seen); continue; }
+                if (t.IsValueType || f.GetValue(target) != null) { if (!t.IsValueType && IsPlainSerializable(t) && depth < 8) FillObject(f.GetValue(target), owner, depth + 1, seen, refs); continue; }
                 object v = null;
-                try { v = Blank(t, f.Name, owner, target as Component, depth, seen); }
+                try { v = Blank(t, f.Name, owner, target as Component, depth, seen, refs); }
                 catch (Exception ex) { Debug.LogWarning("Placeholder for " + target.GetType().Name + "." + f.Name + " failed: " + ex.Message); }
                 if (v != null) f.SetValue(target, v);
             }
         }
 
-        static object Blank(Type t, string fieldName, GameObject owner, Component self, int depth, HashSet<object> seen)
+        static object Blank(Type t, string fieldName, GameObject owner, Component self, int depth, HashSet<object> seen, bool refs)
         {
             if (t == typeof(string)) return "";
             if (t.IsArray) return t.GetArrayRank() == 1 ? Array.CreateInstance(t.GetElementType(), 0) : null;
@@ -239,9 +240,10 @@ namespace UnityEngine
                 if (depth >= 8) return null;
                 var o = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
                     ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
-                FillObject(o, owner, depth + 1, seen);
+                FillObject(o, owner, depth + 1, seen, refs);
                 return o;
             }
+            if (!refs) return null;
             if (t == typeof(GameObject))
             {
                 if (owner == null || depth >= MaxDepth) return null;
@@ -261,7 +263,7 @@ namespace UnityEngine
                 return AddComponent(child.gameObject, t, true, depth + 1);
             }
             if (typeof(ScriptableObject).IsAssignableFrom(t))
-                return t.IsAbstract || depth >= MaxDepth ? null : CreateScriptable(t, true);
+                return t.IsAbstract || depth >= MaxDepth ? null : CreateScriptable(t, true, depth + 1);
             if (typeof(Object).IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null)
             {
                 var a = (Object)Activator.CreateInstance(t);

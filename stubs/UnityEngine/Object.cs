@@ -68,7 +68,7 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
-        public static ScriptableObject CreateInstance(Type type) => Engine.CreateScriptable(type, true);
+        public static ScriptableObject CreateInstance(Type type) => Engine.CreateScriptable(type, false);
         public static ScriptableObject CreateInstance(string className)
         {
             var t = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(className, false)).FirstOrDefault(x => x != null)

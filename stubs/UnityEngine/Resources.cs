@@ -59,7 +59,7 @@ namespace UnityEngine
         {
             Object o;
             if (t == typeof(GameObject)) o = AssetObject(name);
-            else if (typeof(ScriptableObject).IsAssignableFrom(t) && !t.IsAbstract) o = ScriptableObject.CreateInstance(t);
+            else if (typeof(ScriptableObject).IsAssignableFrom(t) && !t.IsAbstract) o = Engine.CreateScriptable(t, true);
             else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract)
             {
                 o = AssetObject(name).AddComponent(t);
