@@ -168,7 +168,7 @@ namespace UnityEngine
             if (typeof(Component).IsAssignableFrom(type) || type.IsInterface)
             {
                 var found = all.Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.components)
-                    .Where(c => type.IsInstanceOfType(c) && !c.destroyed && (includeInactive || !(c is Behaviour b) || b.enabled)).Cast<Object>();
+                    .Where(c => type.IsInstanceOfType(c) && !c.destroyed).Cast<Object>();
                 if (!type.IsInterface) return found.ToArray();
                 return found.Concat(assets.Where(type.IsInstanceOfType)).ToArray();
             }
@@ -207,6 +207,7 @@ namespace UnityEngine
         /// <summary>Plain data Unity serializes: [Serializable] classes, and the stand-ins' own data classes (UnityEvent, AnimationCurve ...).</summary>
         static bool IsPlainSerializable(Type t) =>
             t.IsClass && !typeof(Object).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(string) && !typeof(Delegate).IsAssignableFrom(t) && !t.IsGenericTypeDefinition
+            && !(t.Namespace ?? "").StartsWith("System")
             && (t.IsDefined(typeof(SerializableAttribute), false) || (t.Assembly == stubs && t.IsPublic && t.GetConstructor(Type.EmptyTypes) != null));
         static bool IsDelegates(Type t) => typeof(Delegate).IsAssignableFrom(t) || (t.IsArray && IsDelegates(t.GetElementType())) || (t.IsGenericType && t.GetGenericArguments().Any(typeof(Delegate).IsAssignableFrom));
         static bool IsList(Type t) => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);

@@ -195,9 +195,11 @@ namespace UnityEngine.SceneManagement
             sceneUnloaded?.Invoke(new Scene(s));
         }
 
+        /// <summary>Forgets loaded scenes and their listeners (the scene table stays registered).</summary>
         internal static void ResetScenes()
         {
             loaded.Clear(); pending.Clear(); active = null; dontDestroy = null; loading = null;
+            sceneLoaded = null; sceneUnloaded = null; activeSceneChanged = null;
         }
     }
 }
