@@ -41,24 +41,35 @@ namespace UnityEngine
             {
                 Time.BeginFixed();
                 Each("FixedUpdate");
-                physicsStep?.Invoke(Time.fixedDeltaTime);
+                Hook(physicsStep, Time.fixedDeltaTime);
                 Coroutines.Resume(Coroutines.Phase.Fixed);
                 Time.EndFixed();
             }
             StartPending();
             Each("Update", b => b.started);
-            updateHooks?.Invoke();
+            Hook(updateHooks);
             Invokes.Run();
             Coroutines.Resume(Coroutines.Phase.Frame);
             StartPending();
             Each("LateUpdate", b => b.started);
-            lateUpdateHooks?.Invoke();
+            Hook(lateUpdateHooks);
             Coroutines.Resume(Coroutines.Phase.EndOfFrame);
             foreach (var d in timedDestroys.Where(x => x.at <= Time.time).ToArray()) { timedDestroys.Remove(d); ScheduleDestroy(d.obj, 0); }
             while (destroyQueue.Count > 0)
             {
                 var o = destroyQueue[0]; destroyQueue.RemoveAt(0);
                 Engine.DestroyNow(o);
+            }
+        }
+
+        /// <summary>Runs each hook on its own; an exception is logged, as Unity logs script exceptions, and the frame goes on.</summary>
+        static void Hook(Delegate hooks, params object[] args)
+        {
+            if (hooks == null) return;
+            foreach (var h in hooks.GetInvocationList())
+            {
+                try { h.DynamicInvoke(args); }
+                catch (System.Reflection.TargetInvocationException ex) { Debug.LogException(ex.InnerException ?? ex); }
             }
         }
 
