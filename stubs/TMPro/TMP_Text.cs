@@ -23,8 +23,8 @@ namespace TMPro
         [SerializeField] protected bool m_isRichText = true;
         [SerializeField] protected int m_maxVisibleCharacters = 99999;
 
-        private TMP_TextInfo m_textInfo;
-        private bool m_havePropertiesChanged = true;
+        [System.NonSerialized] private TMP_TextInfo m_textInfo;
+        [System.NonSerialized] private bool m_havePropertiesChanged = true;
 
         public virtual string text
         {

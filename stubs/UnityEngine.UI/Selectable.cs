@@ -10,7 +10,7 @@ namespace UnityEngine.UI
         [SerializeField] private bool m_Interactable = true;
         [SerializeField] private Graphic m_TargetGraphic;
 
-        private bool isPointerDown;
+        [NonSerialized] private bool isPointerDown;
 
         public bool interactable
         {

@@ -9,7 +9,7 @@ namespace UnityEngine.UI
         [SerializeField] private bool m_HorizontalWrap = true;
         [SerializeField] protected string m_Text = string.Empty;
 
-        private TextGenerator m_TextCache;
+        [System.NonSerialized] private TextGenerator m_TextCache;
 
         public virtual string text
         {
