@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI.Text (Unity UI): a label's string, font and size, with an estimated preferred size; nothing is drawn.
+// Stand-in for UnityEngine.UI.Text (Unity UI): a label's string and size, with an estimated preferred size; nothing is drawn.
 namespace UnityEngine.UI
 {
     public class Text : MaskableGraphic, ILayoutElement
