@@ -36,7 +36,7 @@ namespace DG.Tweening
         internal Ease easeType = Ease.OutQuad;
         internal float easeOvershootOrAmplitude = 1.70158f;
         internal float easePeriod;
-        internal AnimationCurve easeCurve;
+        internal System.Func<float, float> easeCurve;
 
         internal bool active = true;
         internal bool isPlaying = true;
@@ -66,7 +66,7 @@ namespace DG.Tweening
 
         internal float Ease01(float t)
         {
-            if (easeType == Ease.INTERNAL_Custom && easeCurve != null) return easeCurve.Evaluate(t);
+            if (easeType == Ease.INTERNAL_Custom && easeCurve != null) return easeCurve(t);
             return EaseFunctions.Evaluate(easeType, t, easeOvershootOrAmplitude, easePeriod);
         }
 

@@ -1,10 +1,8 @@
 // Stand-in for DOTween's TweenSettingsExtensions (DG.Tweening): chained settings on tweens and sequences
 // (ease, delay, loops, id, target, update mode, relative, from, callbacks) and the Sequence building calls.
-using UnityEngine;
-
 namespace DG.Tweening
 {
-    public static class TweenSettingsExtensions
+    public static partial class TweenSettingsExtensions
     {
         public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween
         {
@@ -61,14 +59,6 @@ namespace DG.Tweening
             t.easeType = ease;
             t.easeOvershootOrAmplitude = amplitude;
             t.easePeriod = period;
-            return t;
-        }
-
-        public static T SetEase<T>(this T t, AnimationCurve animCurve) where T : Tween
-        {
-            if (t == null) return t;
-            t.easeType = Ease.INTERNAL_Custom;
-            t.easeCurve = animCurve;
             return t;
         }
 
