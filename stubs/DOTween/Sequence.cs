@@ -33,6 +33,12 @@ namespace DG.Tweening
             if (t == null || t == this) return;
             DOTween.RemoveActive(t);
             t.sequenceParent = this;
+            if (t.startedOnce)
+            {
+                // A tween kept alive (SetAutoKill(false)) that already played: nested, it plays again from its start.
+                t.ResetToStart(true);
+                t.startedOnce = false;
+            }
             if (t.loops < 0) t.loops = 1;
             t.isPlaying = true;
             t.autoKill = false;
