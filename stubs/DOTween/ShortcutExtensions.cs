@@ -209,6 +209,12 @@ namespace DG.Tweening
                 new Vector3(strength, strength, strength), vibrato, randomness, fadeOut);
         }
 
+        public static Tweener DOShakeScale(this Transform target, float duration, Vector3 strength, int vibrato = 10,
+            float randomness = 90f, bool fadeOut = true)
+        {
+            return Shake(target, () => target.localScale, v => target.localScale = v, duration, strength, vibrato, randomness, fadeOut);
+        }
+
         // Path: from the current position through the waypoints, straight or Catmull-Rom, at constant speed.
         static Tweener Path(Transform target, Func<Vector3> get, Action<Vector3> set, Vector3[] path, float duration,
             PathType pathType, int resolution)

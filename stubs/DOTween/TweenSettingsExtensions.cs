@@ -78,7 +78,7 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T SetUpdate<T>(this T t, UpdateType updateType, bool isIndependentUpdate = false) where T : Tween
+        public static T SetUpdate<T>(this T t, UpdateType updateType = UpdateType.Normal, bool isIndependentUpdate = false) where T : Tween
         {
             if (t != null) t.isIndependentUpdate = isIndependentUpdate;
             return t;
