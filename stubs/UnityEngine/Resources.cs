@@ -27,15 +27,8 @@ namespace UnityEngine
 
     public static class Resources
     {
-        /// <summary>Folder of Resources files: UNITY_RESOURCES_PATH, else Resources beside the running assembly.</summary>
-        internal static string Root
-        {
-            get
-            {
-                var env = Environment.GetEnvironmentVariable("UNITY_RESOURCES_PATH");
-                return string.IsNullOrEmpty(env) ? Path.Combine(AppContext.BaseDirectory, "Resources") : env;
-            }
-        }
+        /// <summary>Folder of Resources files: Resources beside the running assembly.</summary>
+        internal static string Root => Path.Combine(AppContext.BaseDirectory, "Resources");
 
         static string FindFile(string path)
         {
@@ -66,7 +59,7 @@ namespace UnityEngine
         {
             Object o;
             if (t == typeof(GameObject)) o = AssetObject(name);
-            else if (typeof(ScriptableObject).IsAssignableFrom(t) && !t.IsAbstract) o = ScriptableObject.CreateInstance(t);
+            else if (typeof(ScriptableObject).IsAssignableFrom(t) && !t.IsAbstract) o = Engine.CreateScriptable(t, true);
             else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract)
             {
                 o = AssetObject(name).AddComponent(t);
@@ -80,7 +73,7 @@ namespace UnityEngine
         /// <summary>A prefab-like GameObject outside every scene (never awake); Instantiate makes live copies.</summary>
         static GameObject AssetObject(string name)
         {
-            var g = new GameObject(name) { isPlaceholder = true };
+            var g = new GameObject(name, true) { isPlaceholder = true };
             Engine.all.Remove(g); g.sceneData = null;
             return g;
         }
