@@ -6,7 +6,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
-using Firebase.Messaging;
 
 using alsanor.foundation;
 using fenlevio.city;

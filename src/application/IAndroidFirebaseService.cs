@@ -1,6 +1,5 @@
 using System.Net.NetworkInformation;
 using fenlevio.foundation;
-using Firebase.Messaging;
 
 namespace fenlevio.application
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Stores.Purchasing;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Alsanor.LitJSON;

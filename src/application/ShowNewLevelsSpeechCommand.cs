@@ -1,5 +1,4 @@
 using System.Collections;
-using Fyber;
 using UnityEngine;
 using fenlevio.city;
 using fenlevio.foundation;
