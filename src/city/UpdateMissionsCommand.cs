@@ -1,6 +1,5 @@
 using System;
 using strange.extensions.command.impl;
-using UnityEngine.Analytics;
 using fenlevio.application;
 using fenlevio.city.config;
 using fenlevio.foundation;
