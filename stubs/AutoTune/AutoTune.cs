@@ -46,13 +46,7 @@ namespace Unity.AutoTune
                 return;
             }
             var settings = new Dictionary<string, object>(_defaultValues);
-            Action hook = null;
-            hook = () =>
-            {
-                PlayerLoop.updateHooks -= hook;
-                callback(DefaultSegmentId, settings, 0);
-            };
-            PlayerLoop.updateHooks += hook;
+            ServiceStandIns.NextFrame.Run(() => callback(DefaultSegmentId, settings, 0));
         }
     }
 }

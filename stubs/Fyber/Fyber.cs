@@ -51,7 +51,7 @@ namespace FyberPlugin
         public void Start()
         {
             var result = new AdResult { AdFormat = AdFormat, Status = AdStatus.Error, Message = "ERROR" };
-            FyberCallback.NextFrame(() => FyberCallback.RaiseAdFinished(result));
+            ServiceStandIns.NextFrame.Run(() => FyberCallback.RaiseAdFinished(result));
         }
     }
 
@@ -63,17 +63,6 @@ namespace FyberPlugin
         public static event Action<Ad> AdStarted;
         public static event Action<AdResult> AdFinished;
         public static event Action<string> NativeError;
-
-        internal static void NextFrame(Action action)
-        {
-            Action hook = null;
-            hook = () =>
-            {
-                PlayerLoop.updateHooks -= hook;
-                action();
-            };
-            PlayerLoop.updateHooks += hook;
-        }
 
         internal static void RaiseAdNotAvailable(AdFormat adFormat)
         {
@@ -202,7 +191,7 @@ namespace FyberPlugin
         /// <summary>No video is ever on offer: answers "not available" on the next frame.</summary>
         public void Request()
         {
-            FyberCallback.NextFrame(() => FyberCallback.RaiseAdNotAvailable(AdFormat.VIDEO));
+            ServiceStandIns.NextFrame.Run(() => FyberCallback.RaiseAdNotAvailable(AdFormat.VIDEO));
         }
     }
 }

@@ -72,13 +72,7 @@ namespace GooglePlayGames
             {
                 return;
             }
-            Action hook = null;
-            hook = () =>
-            {
-                PlayerLoop.updateHooks -= hook;
-                callback(false);
-            };
-            PlayerLoop.updateHooks += hook;
+            ServiceStandIns.NextFrame.Run(() => callback(false));
         }
 
         public void SignOut()

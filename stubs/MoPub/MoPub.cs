@@ -18,7 +18,7 @@ public static class MoPub
 
     public static void requestInterstitialAd(string adUnitId, string keywords = "", string userDataKeywords = "")
     {
-        MoPubManager.NextFrame(() => MoPubManager.RaiseInterstitialFailed(NoFill));
+        ServiceStandIns.NextFrame.Run(() => MoPubManager.RaiseInterstitialFailed(NoFill));
     }
 
     public static void showInterstitialAd(string adUnitId)
@@ -29,7 +29,7 @@ public static class MoPub
     /// <param name="position">src's own MoPubAdPosition (src/MoPub.cs).</param>
     public static void createBanner(string adUnitId, Enum position)
     {
-        MoPubManager.NextFrame(() => MoPubManager.RaiseAdFailed(NoFill));
+        ServiceStandIns.NextFrame.Run(() => MoPubManager.RaiseAdFailed(NoFill));
     }
 
     public static void showBanner(string adUnitId, bool shouldShow)
@@ -64,16 +64,5 @@ public static class MoPubManager
         {
             handler(errorMessage);
         }
-    }
-
-    internal static void NextFrame(Action action)
-    {
-        Action hook = null;
-        hook = () =>
-        {
-            PlayerLoop.updateHooks -= hook;
-            action();
-        };
-        PlayerLoop.updateHooks += hook;
     }
 }

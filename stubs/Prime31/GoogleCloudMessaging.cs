@@ -10,7 +10,7 @@ namespace Prime31
     {
         public static void register(string gcmSenderId)
         {
-            GoogleCloudMessagingManager.NextFrame(() => GoogleCloudMessagingManager.RaiseRegistrationFailed("no push service available"));
+            ServiceStandIns.NextFrame.Run(() => GoogleCloudMessagingManager.RaiseRegistrationFailed("no push service available"));
         }
     }
 
@@ -27,17 +27,6 @@ namespace Prime31
             {
                 handler(error);
             }
-        }
-
-        internal static void NextFrame(Action action)
-        {
-            Action hook = null;
-            hook = () =>
-            {
-                PlayerLoop.updateHooks -= hook;
-                action();
-            };
-            PlayerLoop.updateHooks += hook;
         }
     }
 }

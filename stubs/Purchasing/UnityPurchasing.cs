@@ -16,7 +16,7 @@ namespace UnityEngine.Purchasing
                 throw new ArgumentNullException("listener");
             }
             var controller = new LocalStoreController(listener, builder);
-            LocalStoreController.NextFrame(controller.CompleteInitialization);
+            ServiceStandIns.NextFrame.Run(controller.CompleteInitialization);
         }
 
         public static void ClearTransactionLog()
@@ -148,7 +148,7 @@ namespace UnityEngine.Purchasing
             // Nothing was ever paid, so there is nothing to restore; the restore itself succeeds.
             if (callback != null)
             {
-                LocalStoreController.NextFrame(() => callback(true));
+                ServiceStandIns.NextFrame.Run(() => callback(true));
             }
         }
 
@@ -156,7 +156,7 @@ namespace UnityEngine.Purchasing
         {
             if (errorCallback != null)
             {
-                LocalStoreController.NextFrame(errorCallback);
+                ServiceStandIns.NextFrame.Run(errorCallback);
             }
         }
     }
@@ -184,17 +184,6 @@ namespace UnityEngine.Purchasing
         public ProductCollection products
         {
             get { return _products; }
-        }
-
-        internal static void NextFrame(Action action)
-        {
-            Action hook = null;
-            hook = () =>
-            {
-                PlayerLoop.updateHooks -= hook;
-                action();
-            };
-            PlayerLoop.updateHooks += hook;
         }
 
         private void AddProducts(IEnumerable<ProductDefinition> definitions)
@@ -230,11 +219,11 @@ namespace UnityEngine.Purchasing
             product = _products.WithID(product.definition.id);
             if (_purchaseInFlight != null)
             {
-                NextFrame(() => _listener.OnPurchaseFailed(product, PurchaseFailureReason.ExistingPurchasePending));
+                ServiceStandIns.NextFrame.Run(() => _listener.OnPurchaseFailed(product, PurchaseFailureReason.ExistingPurchasePending));
                 return;
             }
             _purchaseInFlight = product;
-            NextFrame(() => CompletePurchase(product));
+            ServiceStandIns.NextFrame.Run(() => CompletePurchase(product));
         }
 
         public void InitiatePurchase(string productId, string payload)
@@ -301,7 +290,7 @@ namespace UnityEngine.Purchasing
             AddProducts(products);
             if (successCallback != null)
             {
-                NextFrame(successCallback);
+                ServiceStandIns.NextFrame.Run(successCallback);
             }
         }
     }
