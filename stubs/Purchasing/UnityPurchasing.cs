@@ -29,6 +29,19 @@ namespace UnityEngine.Purchasing
         private static StandardPurchasingModule _instance;
         private static readonly HashSet<string> _approvedProductIds = new HashSet<string>(StringComparer.Ordinal);
 
+        static StandardPurchasingModule()
+        {
+            // A test's approvals and module settings do not outlive PlayerLoop.Reset.
+            PlayerLoop.resetHooks += () =>
+            {
+                _instance = null;
+                lock (_approvedProductIds)
+                {
+                    _approvedProductIds.Clear();
+                }
+            };
+        }
+
         private StandardPurchasingModule()
         {
         }
