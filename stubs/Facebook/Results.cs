@@ -1,6 +1,5 @@
 // Stand-in for the Facebook SDK's result types (Facebook.Unity): IResult, IGraphResult, ILoginResult, IAppRequestResult, IShareResult.
 using System.Collections.Generic;
-using UnityEngine;
 
 namespace Facebook.Unity
 {
@@ -15,7 +14,6 @@ namespace Facebook.Unity
     public interface IGraphResult : IResult
     {
         IList<object> ResultList { get; }
-        Texture2D Texture { get; }
     }
 
     public interface ILoginResult : IResult
@@ -50,10 +48,6 @@ namespace Facebook.Unity
         public string RawResult { get; private set; }
         public bool Cancelled { get; private set; }
         public IList<object> ResultList
-        {
-            get { return null; }
-        }
-        public Texture2D Texture
         {
             get { return null; }
         }
