@@ -108,10 +108,5 @@ namespace Facebook.Unity
         {
             Debug.Log("FB app event " + logEvent);
         }
-
-        public static void LogPurchase(float logPurchase, string currency = null, Dictionary<string, object> parameters = null)
-        {
-            Debug.Log("FB purchase " + logPurchase + " " + currency);
-        }
     }
 }

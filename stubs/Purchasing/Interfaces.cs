@@ -47,7 +47,6 @@ namespace UnityEngine.Purchasing
     public interface IAppleExtensions : IStoreExtension
     {
         void RestoreTransactions(Action<bool> callback);
-        void RefreshAppReceipt(Action<string> successCallback, Action errorCallback);
     }
 
     public interface IGooglePlayStoreExtensions : IStoreExtension
@@ -58,10 +57,5 @@ namespace UnityEngine.Purchasing
     public interface IGooglePlayConfiguration : IStoreConfiguration
     {
         void SetPublicKey(string key);
-    }
-
-    public interface IAppleConfiguration : IStoreConfiguration
-    {
-        bool canMakePayments { get; }
     }
 }

@@ -117,11 +117,6 @@ namespace UnityEngine.Purchasing
             get { return _products.ToArray(); }
         }
 
-        public HashSet<Product> set
-        {
-            get { return new HashSet<Product>(_products); }
-        }
-
         public Product WithID(string id)
         {
             Product product;

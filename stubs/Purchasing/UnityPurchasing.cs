@@ -18,10 +18,6 @@ namespace UnityEngine.Purchasing
             var controller = new LocalStoreController(listener, builder);
             ServiceStandIns.NextFrame.Run(controller.CompleteInitialization);
         }
-
-        public static void ClearTransactionLog()
-        {
-        }
     }
 
     public class StandardPurchasingModule : IPurchasingModule
@@ -113,15 +109,6 @@ namespace UnityEngine.Purchasing
             return this;
         }
 
-        public ConfigurationBuilder AddProducts(IEnumerable<ProductDefinition> products)
-        {
-            foreach (var product in products)
-            {
-                _products.Add(product);
-            }
-            return this;
-        }
-
         public T Configure<T>() where T : IStoreConfiguration
         {
             IStoreConfiguration configuration;
@@ -134,18 +121,13 @@ namespace UnityEngine.Purchasing
         }
     }
 
-    internal class LocalStoreConfiguration : IGooglePlayConfiguration, IAppleConfiguration
+    internal class LocalStoreConfiguration : IGooglePlayConfiguration
     {
         internal string publicKey;
 
         public void SetPublicKey(string key)
         {
             publicKey = key;
-        }
-
-        public bool canMakePayments
-        {
-            get { return false; }
         }
     }
 
@@ -162,14 +144,6 @@ namespace UnityEngine.Purchasing
             if (callback != null)
             {
                 ServiceStandIns.NextFrame.Run(() => callback(true));
-            }
-        }
-
-        public void RefreshAppReceipt(Action<string> successCallback, Action errorCallback)
-        {
-            if (errorCallback != null)
-            {
-                ServiceStandIns.NextFrame.Run(errorCallback);
             }
         }
     }
