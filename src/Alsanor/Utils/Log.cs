@@ -3,6 +3,50 @@ using UnityEngine;
 namespace Alsanor.Utils
 {
 	/// <summary>
+	/// SDK log: formats the message and hands it to Handler, which writes to the Unity console
+	/// unless replaced.
+	/// </summary>
+	public static class Log
+	{
+		public static LogHandler Handler = WriteToConsole;
+
+		public static void Info(string format, params object[] args)
+		{
+			Write(SeverityId.Info, format, args);
+		}
+
+		public static void DebugFormatted(string format, params object[] args)
+		{
+			Write(SeverityId.Debug, format, args);
+		}
+
+		private static void Write(SeverityId severity, string format, object[] args)
+		{
+			var handler = Handler;
+			if (handler != null)
+			{
+				handler(args != null && args.Length > 0 ? string.Format(format, args) : format, severity);
+			}
+		}
+
+		private static void WriteToConsole(string message, SeverityId severity)
+		{
+			if (severity == SeverityId.Error)
+			{
+				UnityEngine.Debug.LogError(message);
+			}
+			else if (severity == SeverityId.Warning)
+			{
+				UnityEngine.Debug.LogWarning(message);
+			}
+			else if (severity != SeverityId.Silent)
+			{
+				UnityEngine.Debug.Log(message);
+			}
+		}
+	}
+
+	/// <summary>
 	/// Delegate for log messages
 	/// </summary>
 	/// <param name="message">Message. </param>
