@@ -8,6 +8,7 @@ using Alsanor.Core.Storage;
 using Alsanor.Core.Utilities;
 using Alsanor.Foundation.Json;
 using Alsanor.Services.Authentication;
+using Alsanor.Utils;
 
 namespace Alsanor.Pushy
 {
@@ -15,7 +16,7 @@ namespace Alsanor.Pushy
     /// Registers the device for push with the backend and keeps the last registered values in
     /// storage, so repeated calls with the same data skip the network.
     /// </summary>
-    public class DefaultPushyService : IPushyService
+    public class PushyService : IPushyService
     {
         private const int StorageFormatVersion = 1;
         private const string StorageKeyUserId = "com.alsanor.gbs.pushy.user_id";
@@ -27,7 +28,7 @@ namespace Alsanor.Pushy
         private readonly SbsAuthentication _authentication;
         private readonly ISbsStorage _storage;
 
-        public DefaultPushyService(ISbsNetworking networking, SbsAuthentication authentication, ISbsStorage storage)
+        public PushyService(ISbsNetworking networking, SbsAuthentication authentication, ISbsStorage storage)
         {
             _networking = networking;
             _authentication = authentication;

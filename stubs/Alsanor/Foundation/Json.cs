@@ -155,6 +155,17 @@ namespace Alsanor.Foundation.Json
         public JSONObject() : base(new JObject())
         {
         }
+
+        public System.Collections.Generic.IEnumerable<string> Keys
+        {
+            get
+            {
+                foreach (var property in ((JObject) Token).Properties())
+                {
+                    yield return property.Name;
+                }
+            }
+        }
     }
 
     public class JSONArray : JSONNode

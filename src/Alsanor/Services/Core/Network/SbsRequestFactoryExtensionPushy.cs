@@ -1,7 +1,6 @@
-namespace Alsanor.Services.Core.Network {
-    using Authentication;
+namespace Alsanor.Core.Network {
+    using Alsanor.Services.Authentication;
     using System.Collections.Generic;
-    using Utilities;
     using Foundation.Json;
     using Log = Utils.Log;
 
