@@ -4,11 +4,9 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Security.Cryptography.X509Certificates;
 using JetBrains.Annotations;
-using Substance.Collections.Immutable;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Alsanor.JsonDotNetNode;
 using Alsanor.Core.Data;
 using Alsanor.Core.Network;
 using Alsanor.Core.Network.SSL;
@@ -1079,7 +1077,7 @@ namespace Alsanor.Services.TrackingV2.Parameters
 
 namespace Alsanor.Services.TrackingV2.RequestQueue
 {
-    public interface IBatchProducerStrategy : IProducerStrategy
+    public interface IBatchProducerStrategy : Alsanor.Services.TrackingCore.Networking.IProducerStrategy
     {
         bool ShouldFlush();
     }
