@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Alsanor.Lambda.Control.Concurrent;
 using Alsanor.Lambda.Data;
 using Alsanor.Services.InAppPurchase.Configuration;
 using Alsanor.Services.InAppPurchase.Stores;
