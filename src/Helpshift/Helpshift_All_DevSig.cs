@@ -6,7 +6,6 @@ using System.Security.Cryptography.X509Certificates;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.UI;
 using Alsanor.Core.Data;
 using Alsanor.Core.Network;
 using Alsanor.Core.Network.SSL;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Alsanor.Core.Utilities;
+using Alsanor.Utils;
 
 namespace Alsanor.Services.GimpedIdentity
 {

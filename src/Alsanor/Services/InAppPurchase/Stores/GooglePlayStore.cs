@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Alsanor.Foundation.Json;
-using Alsanor.Lambda.Control.Concurrent;
 using Alsanor.Services.InAppPurchase.Configuration;
 using Alsanor.ThreadSafe.Async;
 using Debug = UnityEngine.Debug;

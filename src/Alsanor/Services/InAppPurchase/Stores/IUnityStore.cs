@@ -1,5 +1,3 @@
-using UnityEngine.Events;
-
 /// <summary>
 /// A Unity store implementation provides functionality that targets a
 /// particular store. Applications can use another scripting layer like IAPs to
