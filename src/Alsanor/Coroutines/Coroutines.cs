@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Alsanor.RawContent.CoroutinesHost;
 
 namespace Alsanor.Coroutines {
   /// <summary>
@@ -17,11 +16,21 @@ namespace Alsanor.Coroutines {
     }
 
     /// <summary>
-    /// Runs the routine on the process-wide coroutine host, detached from any scene object.
+    /// Runs the routine on a process-wide host object that survives scene loads, so the chain does
+    /// not depend on any scene object.
     /// </summary>
     public static Coroutine Start(IEnumerator routine) {
-      return RawContentCoroutinesHost.Instance.StartCoroutine(routine);
+      if (!_host) {
+        var go = new GameObject("CoroutinesHost");
+        Object.DontDestroyOnLoad(go);
+        _host = go.AddComponent<CoroutinesHost>();
+      }
+      return _host.StartCoroutine(routine);
     }
+
+    private static CoroutinesHost _host;
+
+    private class CoroutinesHost : MonoBehaviour { }
 
     public static IEnumerator<object> Catch(this IEnumerator head, Action<Exception> catchBlock) {
       return new CatchOperationWithAction(head, catchBlock);
