@@ -22,7 +22,7 @@ namespace Alsanor.Coroutines {
     public static Coroutine Start(IEnumerator routine) {
       if (!_host) {
         var go = new GameObject("CoroutinesHost");
-        Object.DontDestroyOnLoad(go);
+        UnityEngine.Object.DontDestroyOnLoad(go);
         _host = go.AddComponent<CoroutinesHost>();
       }
       return _host.StartCoroutine(routine);
