@@ -64,12 +64,24 @@ namespace UnityEngine
             foreach (var rc in type.GetCustomAttributes<RequireComponent>(true))
                 foreach (var r in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
                     if (r != null && !r.IsAbstract && r != typeof(Transform) && go.components.All(x => !r.IsInstanceOfType(x))) AddComponent(go, r, fill, depth);
+            if (WantsRect(type)) go.EnsureRect();
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = go;
             go.components.Add(c);
             if (fill) Fill(c, go, depth);
             if (deferred != null) { c.pending = true; deferred.Add(c); } else Awaken(c);
             return c;
+        }
+
+        /// <summary>UI components live on RectTransforms: RequireComponent(RectTransform), or a UI/TMPro/Canvas type in the class chain.</summary>
+        static bool WantsRect(Type type)
+        {
+            for (var k = type; k != null && k != typeof(MonoBehaviour); k = k.BaseType)
+            {
+                if (k.GetCustomAttributes<RequireComponent>(false).Any(r => r.m_Type0 == typeof(RectTransform) || r.m_Type1 == typeof(RectTransform) || r.m_Type2 == typeof(RectTransform))) return true;
+                if (k.Assembly == stubs && (k.Namespace == "UnityEngine.UI" || k.Namespace == "TMPro" || k.Name.StartsWith("Canvas"))) return true;
+            }
+            return false;
         }
 
         internal static void Awaken(Component c)
@@ -156,7 +168,7 @@ namespace UnityEngine
             if (typeof(Component).IsAssignableFrom(type) || type.IsInterface)
             {
                 var found = all.Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.components)
-                    .Where(c => type.IsInstanceOfType(c) && !c.destroyed && (includeInactive || !(c is Behaviour b) || b.enabled)).Cast<Object>();
+                    .Where(c => type.IsInstanceOfType(c) && !c.destroyed).Cast<Object>();
                 if (!type.IsInterface) return found.ToArray();
                 return found.Concat(assets.Where(type.IsInstanceOfType)).ToArray();
             }
@@ -164,12 +176,13 @@ namespace UnityEngine
         }
         internal static int RootIndex(Transform t) => all.Where(g => g.transform.parent == null && g.sceneData == t.gameObject.sceneData).Select(g => g.transform).ToList().IndexOf(t);
 
-        internal static ScriptableObject CreateScriptable(Type type, bool fill)
+        /// <summary>A ScriptableObject whose serialized fields hold serializer defaults; with refs, asset and object references get blanks too (a missing asset).</summary>
+        internal static ScriptableObject CreateScriptable(Type type, bool refs, int depth = 1)
         {
             var so = (ScriptableObject)Activator.CreateInstance(type, true);
             so.name = "";
             assets.Add(so);
-            if (fill) FillObject(so, null, 1, new HashSet<object>());
+            FillObject(so, null, depth, new HashSet<object>(), refs);
             Send(so, "Awake", null, false);
             Send(so, "OnEnable", null, false);
             return so;
@@ -185,36 +198,40 @@ namespace UnityEngine
                 if (k == typeof(MonoBehaviour) || k == typeof(Behaviour) || k == typeof(Component) || k == typeof(Object) || k == typeof(ScriptableObject)) yield break;
                 foreach (var f in k.GetFields(Inst))
                 {
-                    if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false) || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+                    if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false) || IsDelegates(f.FieldType)) continue;
                     if (f.IsPublic || f.IsDefined(typeof(SerializeField), true) || f.IsDefined(typeof(SerializeReference), true) || k.Assembly == stubs) yield return f;
                 }
             }
         }
 
+        /// <summary>Plain data Unity serializes: [Serializable] classes, and the stand-ins' own data classes (UnityEvent, AnimationCurve ...).</summary>
         static bool IsPlainSerializable(Type t) =>
-            t.IsClass && !typeof(Object).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false) && !t.IsAbstract && t != typeof(string) && !typeof(Delegate).IsAssignableFrom(t);
+            t.IsClass && !typeof(Object).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(string) && !typeof(Delegate).IsAssignableFrom(t) && !t.IsGenericTypeDefinition
+            && !(t.Namespace ?? "").StartsWith("System")
+            && (t.IsDefined(typeof(SerializableAttribute), false) || (t.Assembly == stubs && t.IsPublic && t.GetConstructor(Type.EmptyTypes) != null));
+        static bool IsDelegates(Type t) => typeof(Delegate).IsAssignableFrom(t) || (t.IsArray && IsDelegates(t.GetElementType())) || (t.IsGenericType && t.GetGenericArguments().Any(typeof(Delegate).IsAssignableFrom));
         static bool IsList(Type t) => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
         internal static bool CanPlaceholder(Type t) => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(RectTransform);
 
         const int MaxDepth = 3;
-        static void Fill(Component c, GameObject owner, int depth) => FillObject(c, owner, depth, new HashSet<object>());
+        static void Fill(Component c, GameObject owner, int depth) => FillObject(c, owner, depth, new HashSet<object>(), true);
 
         /// <summary>Gives null serialized fields the blank values Unity's scene/prefab data would have held.</summary>
-        static void FillObject(object target, GameObject owner, int depth, HashSet<object> seen)
+        static void FillObject(object target, GameObject owner, int depth, HashSet<object> seen, bool refs)
         {
             if (!seen.Add(target)) return;
             foreach (var f in SerializedFields(target.GetType(), false))
             {
                 var t = f.FieldType;
-                if (t.IsValueType || f.GetValue(target) != null) { if (!t.IsValueType && IsPlainSerializable(t) && depth < 8) FillObject(f.GetValue(target), owner, depth + 1, seen); continue; }
+                if (t.IsValueType || f.GetValue(target) != null) { if (!t.IsValueType && IsPlainSerializable(t) && depth < 8) FillObject(f.GetValue(target), owner, depth + 1, seen, refs); continue; }
                 object v = null;
-                try { v = Blank(t, f.Name, owner, target as Component, depth, seen); }
+                try { v = Blank(t, f.Name, owner, target as Component, depth, seen, refs); }
                 catch (Exception ex) { Debug.LogWarning("Placeholder for " + target.GetType().Name + "." + f.Name + " failed: " + ex.Message); }
                 if (v != null) f.SetValue(target, v);
             }
         }
 
-        static object Blank(Type t, string fieldName, GameObject owner, Component self, int depth, HashSet<object> seen)
+        static object Blank(Type t, string fieldName, GameObject owner, Component self, int depth, HashSet<object> seen, bool refs)
         {
             if (t == typeof(string)) return "";
             if (t.IsArray) return t.GetArrayRank() == 1 ? Array.CreateInstance(t.GetElementType(), 0) : null;
@@ -224,9 +241,10 @@ namespace UnityEngine
                 if (depth >= 8) return null;
                 var o = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
                     ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
-                FillObject(o, owner, depth + 1, seen);
+                FillObject(o, owner, depth + 1, seen, refs);
                 return o;
             }
+            if (!refs) return null;
             if (t == typeof(GameObject))
             {
                 if (owner == null || depth >= MaxDepth) return null;
@@ -241,12 +259,12 @@ namespace UnityEngine
                     if (found != null) return found;
                 }
                 if (depth >= MaxDepth || t.IsAbstract) return null;
-                var child = Placeholder(fieldName, owner, t == typeof(RectTransform));
+                var child = Placeholder(fieldName, owner);
                 if (t == typeof(Transform) || t == typeof(RectTransform)) return child.transform;
                 return AddComponent(child.gameObject, t, true, depth + 1);
             }
             if (typeof(ScriptableObject).IsAssignableFrom(t))
-                return t.IsAbstract || depth >= MaxDepth ? null : CreateScriptable(t, true);
+                return t.IsAbstract || depth >= MaxDepth ? null : CreateScriptable(t, true, depth + 1);
             if (typeof(Object).IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null)
             {
                 var a = (Object)Activator.CreateInstance(t);
@@ -256,9 +274,10 @@ namespace UnityEngine
             return null;
         }
 
-        static Transform Placeholder(string name, GameObject owner, bool rect = false)
+        /// <summary>A blank child standing in for missing prefab/scene content; a RectTransform so UI code finds one too.</summary>
+        static Transform Placeholder(string name, GameObject owner)
         {
-            var g = new GameObject(name, rect || owner.transform is RectTransform) { isPlaceholder = true };
+            var g = new GameObject(name, true) { isPlaceholder = true };
             g.transform.SetParent(owner.transform, false);
             return g.transform;
         }
@@ -385,7 +404,7 @@ namespace UnityEngine
             {
                 foreach (var t in types)
                 {
-                    var g = new GameObject(t.Name, typeof(RectTransform) == t);
+                    var g = new GameObject(t.Name, true); // scene data is missing: a RectTransform serves both UI and world roots
                     if (t != typeof(Transform) && t != typeof(RectTransform)) AddComponent(g, t, true, 0);
                 }
             }
