@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Purchasing;
 using fenlevio.gameplay;
-using fenlevio.cityassembly;
 
 namespace fenlevio
 {

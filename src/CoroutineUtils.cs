@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using strange.extensions.context.api;
 
 public static class CoroutineUtils
 {

@@ -1,4 +1,3 @@
-using Alsanor.Lambda.Control.Monad;
 using Alsanor.Services.Identity;
 
 namespace fenlevio

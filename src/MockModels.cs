@@ -3,7 +3,6 @@ using fenlevio.application;
 using fenlevio.foundation;
 using fenlevio.gameplay;
 using fenlevio.gameplay.config;
-using fenlevio.notifications;
 
 
 

@@ -1,5 +1,4 @@
 using System;
-using strange.extensions.context.api;
 using UnityEngine;
 using fenlevio.foundation;
 

@@ -1,5 +1,4 @@
 using System;
-using Storage;
 using fenlevio;
 using fenlevio.application;
 using Alsanor.Lambda;

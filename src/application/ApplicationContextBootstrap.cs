@@ -1,14 +1,7 @@
 using System.Timers;
-using helpshift;
-using helpshift.api;
 using UnityEngine;
 using fenlevio.applicationlauncher;
 using fenlevio.city.config;
-using fenlevio.application.bootstrap.store;
-using fenlevio.byg.service;
-using fenlevio.contentManagement.quests;
-using fenlevio.contentManagement;
-using fenlevio.contentManagement.challenges;
 using fenlevio.foundation;
 using fenlevio.gameplay.config;
 

@@ -1,15 +1,11 @@
 using System.Collections;
 using System.Diagnostics;
 using DG.Tweening;
-using strange.extensions.injector.api;
 using UnityEngine;
 using Alsanor.Coroutines;
 using Alsanor.Foundation.Json;
 using fenlevio.foundation;
 using Alsanor.Signals;
-using fenlevio.adjust;
-using Alsanor.Threading;
-using Alsanor.UnityFramework;
 
 namespace fenlevio.application
 {

@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using FyberPlugin;
-using alsanor.services.lives;
 using Alsanor.Services.Tracking.Parameters;
 using Alsanor.Services.TrackingV2.Parameters;
 using UnityEngine;
-using alsanor.foundation;
-using alsanor.mcp.social;
 using fenlevio;
 using fenlevio.application;
 using fenlevio.city;

@@ -3,7 +3,6 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using fenlevio.foundation;
-using fenlevio.logging;
 using Material = UnityEngine.Material;
 
 namespace fenlevio.application

@@ -1,5 +1,4 @@
 using System.Collections;
-using fenlevio.services;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 
-using fenlevio.ui;
 
 namespace fenlevio.application
 {

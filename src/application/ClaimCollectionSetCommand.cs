@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using alsanor.app.rewardsbox;
 using fenlevio.city.config;
 using fenlevio.foundation;
 

@@ -1,5 +1,4 @@
 using System;
-using strange.extensions.command.impl;
 using System.Collections;
 using System.Collections.Generic;
 using fenlevio.city;

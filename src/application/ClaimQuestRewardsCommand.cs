@@ -1,8 +1,6 @@
-using strange.extensions.command.impl;
 using System.Collections;
 using fenlevio.city;
 using fenlevio.foundation;
-using fenlevio.utils;
 
 namespace fenlevio.application
 {

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using strange.extensions.injector.api;
 using UnityEngine;
 using fenlevio.city;
 using fenlevio.foundation;

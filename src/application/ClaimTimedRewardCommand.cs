@@ -1,5 +1,4 @@
 using System;
-using Alsanor.UnityFramework;
 using fenlevio.foundation;
 using fenlevio.gameplay;
 

@@ -1,4 +1,3 @@
-using fenlevio.iap;
 
 namespace fenlevio.application {
 	/// <summary>

@@ -1,6 +1,5 @@
 using Alsanor.Services.InAppPurchase;
 using Alsanor.ThreadSafe.Async;
-using Alsanor.ThreadSafe.Unity3D;
 
 namespace fenlevio.application
 {

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using strange.extensions.injector.api;
 using TMPro;
 using UnityEngine;
 using fenlevio.application;

@@ -1,5 +1,4 @@
 using System;
-using Modern.Feature.Monetization;
 
 namespace fenlevio.application
 {

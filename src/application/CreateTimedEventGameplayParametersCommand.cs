@@ -1,4 +1,3 @@
-using strange.extensions.injector.api;
 using fenlevio.city;
 using fenlevio.city.config;
 using fenlevio.foundation;

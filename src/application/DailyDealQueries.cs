@@ -1,6 +1,5 @@
 using System;
 using JetBrains.Annotations;
-using strange.extensions.injector;
 using fenlevio.city;
 using fenlevio.foundation;
 

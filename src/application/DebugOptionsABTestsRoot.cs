@@ -7,10 +7,8 @@ using UnityEngine.UI;
 using Alsanor.Services.ConfigServiceV2;
 
 // Localization
-using Alsanor.UnityFramework;
 
 // Conversion shorter
-using Conversion = Alsanor.UnityFramework.Conversion;
 
 namespace fenlevio.application
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using fenlevio.city;
-using fenlevio.engine;
 
 namespace fenlevio.application
 {

@@ -7,7 +7,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 
-using alsanor.foundation;
 using fenlevio.city;
 using Resource = fenlevio.city.Resource;
 

@@ -3,7 +3,6 @@ using Alsanor.Signals;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using fenlevio.gameinterface.inputengine;
 using fenlevio.foundation;
 
 namespace fenlevio.application

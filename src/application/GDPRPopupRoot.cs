@@ -1,5 +1,4 @@
 using System.Collections;
-using HubResourceManagement.CloudContent.BundleManifests;
 using UnityEngine;
 using UnityEngine.UI;
 using fenlevio.foundation;

@@ -1,6 +1,5 @@
 using TMPro;
 using UnityEngine;
-using UnityEject;
 using UnityEngine.UI;
 using fenlevio.gameplay.config;
 

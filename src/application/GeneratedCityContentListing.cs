@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using Alsanor.Coconut;
 using fenlevio.city.config;
 using fenlevio.gameplay.config;
 

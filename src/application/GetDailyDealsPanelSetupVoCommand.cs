@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using strange.extensions.command.impl;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using fenlevio.city;

@@ -1,9 +1,7 @@
 using System.Collections;
-using alsanor.foundation.tracking.events;
 using fenlevio.city;
 using UnityEngine;
 using fenlevio.foundation;
-using fenlevio.utils;
 
 namespace fenlevio.application
 {

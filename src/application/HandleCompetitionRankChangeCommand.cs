@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using strange.extensions.injector.api;
 using Alsanor.Leagues;
 using Alsanor.Services.SBS;
 using fenlevio.foundation;

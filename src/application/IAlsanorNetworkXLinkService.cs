@@ -1,5 +1,4 @@
 using UnityEngine;
-using alsanor.foundation.services;
 
 namespace fenlevio.application
 {

@@ -1,4 +1,3 @@
-using alsanor.foundation.errorhandling;
 
 namespace fenlevio.application
 {

@@ -1,13 +1,6 @@
 using UnityEngine;
-using strange.extensions.context.impl;
-using strange.extensions.injector.api;
-using strange.extensions.signal.impl;
 using fenlevio.foundation;
-using fenlevio.locationController;
 using fenlevio.city;
-using fenlevio.guiCards;
-using alsanor.core.localpush;
-using alsanor.dataModeling.repository;
 
 namespace fenlevio.application
 {

@@ -1,5 +1,4 @@
 using System;
-using fenlevio.foundation.threading;
 
 namespace fenlevio.application
 {

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using strange.extensions.command.api;
 using UnityEngine;
 using fenlevio.foundation;
 

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Linq;
-using strange.extensions.injector.api;
 using fenlevio.foundation;
 
 namespace fenlevio.application

@@ -1,4 +1,3 @@
-using Substance.Collections.Generic;
 
 namespace fenlevio.application
 {

@@ -4,7 +4,6 @@ using JetBrains.Annotations;
 using Alsanor.Notifications;
 using Alsanor.Signals;
 using UnityEngine;
-using fenlevio.debug;
 using fenlevio.foundation;
 
 public interface ILocalNotificationServiceEngine

@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
-using crosspromotion.dto;
-using alsanor.sbs.portal.backend.dto.v2;
 using fenlevio.city;
-using fenlevio.gamemodel;
-using fenlevio.gameplay.level.model;
 
 namespace fenlevio.application
 {

@@ -1,5 +1,4 @@
 using System;
-using fenlevio.iap;
 
 namespace fenlevio.application {
 	public class PendingPurchase {

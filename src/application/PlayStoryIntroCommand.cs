@@ -2,7 +2,6 @@ using System.Collections;
 using UnityEngine;
 using fenlevio.city;
 using fenlevio.foundation;
-using fenlevio.story;
 
 namespace fenlevio.application
 {

@@ -1,4 +1,3 @@
-using strange.extensions.command.api;
 using UnityEngine;
 using UnityEngine.UI;
 using fenlevio.foundation;

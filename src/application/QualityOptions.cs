@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Reflection;
-using Data;
 using Spine.Unity;
-using UI.SplashScreen;
 
 namespace fenlevio.application
 {

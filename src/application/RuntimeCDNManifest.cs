@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System;
 using UnityEngine;
 using Newtonsoft.Json;
-using AssetBundleDownloader;
-using Substance.Collections.Immutable;
 
 namespace fenlevio.application
 {

@@ -3,7 +3,6 @@ using UnityEngine;
 using fenlevio;
 using fenlevio.city;
 using fenlevio.foundation;
-using fenlevio.headquarter;
 
 namespace fenlevio.application
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using Alsanor.Runtime;
 using Alsanor.Signals;
 
 namespace fenlevio.application

@@ -6,7 +6,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using fenlevio.city;
 using fenlevio.foundation;
-using fenlevio.model;
 
 namespace fenlevio.application
 {

@@ -1,7 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using strange.extensions.command.impl;
-using fenlevio.character;
 using fenlevio.foundation;
 using fenlevio.gameplay;
 using System.Collections.Generic;

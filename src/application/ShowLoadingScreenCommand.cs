@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using JetBrains.Annotations;
 using fenlevio.city;
-using fenlevio.debug;
 using fenlevio.foundation;
-using JsonNetNode;
-using fenlevio.tracking;
 using Object = UnityEngine.Object;
 
 namespace fenlevio.application

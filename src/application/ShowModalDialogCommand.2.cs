@@ -1,4 +1,3 @@
-using Substance.Game;
 using UnityEngine;
 using fenlevio.city;
 using fenlevio.foundation;

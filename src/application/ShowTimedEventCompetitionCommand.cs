@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using strange.extensions.injector.api;
 using fenlevio.city;
 using fenlevio.foundation;
 

@@ -1,4 +1,3 @@
-using strange.extensions.injector.api;
 using fenlevio.foundation;
 
 namespace fenlevio.application

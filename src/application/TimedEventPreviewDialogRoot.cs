@@ -1,7 +1,6 @@
 using DG.Tweening;
 using System;
 using System.Collections;
-using strange.extensions.pool.api;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

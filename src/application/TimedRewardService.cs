@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using frame8.Logic.Misc.Other.Extensions;
-using Alsanor.UnityFramework;
-using Alsanor.SBCityBuilder.Timer;
 using fenlevio.foundation;
 using fenlevio.gameplay;
 

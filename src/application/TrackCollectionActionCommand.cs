@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Alsanor.Analytics;
-using Alsanor.Foundation.Dependencies;
 using fenlevio.application;
 using fenlevio.foundation;
 

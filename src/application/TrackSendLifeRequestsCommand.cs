@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using strange.extensions.command.impl;
-using strange.extensions.injector;
 using fenlevio.foundation;
 using System.Text;
 

@@ -2,9 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using Substance;
 using fenlevio.foundation;
-using stakkato;
 using TMPro;
 
 namespace fenlevio.application {

@@ -1,9 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using Stores;
 using TMPro;
-using Substance;
 using System.Collections.Generic;
 using fenlevio.foundation;
 

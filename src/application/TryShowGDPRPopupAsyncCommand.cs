@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using HubResourceManagement.CloudContent.BundleManifests;
 using UnityEngine;
 using Alsanor.Legal;
 using fenlevio;

@@ -1,10 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using alsanor.CloudServices;
 using Alsanor.Leagues;
 using Alsanor.Services.SBS;
-using strange.extensions.injector.api;
 using fenlevio.foundation;
 
 namespace fenlevio.application

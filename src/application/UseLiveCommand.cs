@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using strange.extensions.injector.api;
 using fenlevio.foundation;
 
 namespace fenlevio.application

@@ -1,16 +1,9 @@
 using System;
 using System.Collections.Generic;
-using Substance.Collections.Immutable;
 using UnityEngine;
 using Alsanor.LitJSON;
 using fenlevio.city;
-using fenlevio.customization;
 using fenlevio.foundation;
-using fenlevio.inventory;
-using fenlevio.series;
-using fenlevio.timedEvent;
-using fenlevio.application.commands;
-using fenlevio.utils;
 
 namespace fenlevio.application
 {

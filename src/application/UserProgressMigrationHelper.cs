@@ -1,10 +1,6 @@
 using UnityEngine;
 using fenlevio.city;
-using fenlevio.cityBuilding;
-using alsanor.utility.json;
 using System.Collections.Generic;
-using alsanor.stores;
-using fenlevio.simulation;
 
 namespace fenlevio.application
 {

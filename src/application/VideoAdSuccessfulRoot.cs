@@ -2,7 +2,6 @@ using DG.Tweening;
 using TMPro;
 using UnityEngine;
 using fenlevio.foundation;
-using fenlevio.utils;
 
 namespace fenlevio.application
 {

@@ -1,5 +1,4 @@
 using System;
-using json;
 using UnityEngine;
 
 namespace fenlevio.application
