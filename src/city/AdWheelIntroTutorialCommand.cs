@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using strange.extensions.command.api;
-using strange.extensions.command.impl;
 using fenlevio.application;
 
 namespace fenlevio.city

@@ -1,4 +1,3 @@
-using strange.extensions.mediation.api;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;

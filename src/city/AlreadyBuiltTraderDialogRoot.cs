@@ -1,7 +1,6 @@
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using AlsanorNode;
 using fenlevio.foundation;
 using fenlevio.city.config;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using AlsanorNode;
 using fenlevio.foundation;
 using DG.Tweening;
 using fenlevio.application;

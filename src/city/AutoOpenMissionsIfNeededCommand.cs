@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using strange.extensions.dispatcher.eventdispatcher.api;
 using UnityEngine;
 using fenlevio.application;
 using fenlevio.foundation;

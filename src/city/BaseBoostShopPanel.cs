@@ -2,12 +2,10 @@ using DG.Tweening;
 using Alsanor.Signals;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using alsanor.addictionengine.gameplay;
 using fenlevio.application;
 using fenlevio.gameplay;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using fenlevio.application.configdefinitions;
 using fenlevio.foundation;
 using TMPro;
 

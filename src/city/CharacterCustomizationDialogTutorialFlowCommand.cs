@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using fenlevio.application;
 using fenlevio.foundation;
-using AlsanorNode;
 using DG.Tweening;
 
 namespace fenlevio.city

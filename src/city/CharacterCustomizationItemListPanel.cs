@@ -7,7 +7,6 @@ using DG.Tweening;
 using Alsanor.Signals;
 using UnityEngine;
 using UnityEngine.UI;
-using fenlevio.rabbits.definition;
 
 namespace fenlevio.city
 {

@@ -1,6 +1,5 @@
 using System;
 using DG.Tweening;
-using Foundation;
 using Alsanor.Signals;
 using UnityEngine;
 using UnityEngine.Rendering;

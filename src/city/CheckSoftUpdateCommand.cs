@@ -5,10 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Versioning;
 using fenlevio.application;
-using fenlevio.city.viewmodel;
-using fenlevio.city.world;
 using fenlevio.foundation;
-using fenlevio.foundation.assets;
 
 namespace fenlevio.city
 {

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using fenlevio.map;
 using fenlevio.foundation;
-using fenlevio.collections;
 
 namespace fenlevio.city
 {

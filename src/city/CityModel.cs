@@ -696,7 +696,7 @@ public class CityModel : IInjectable
         LevelNodeConfig levelConfig = _cityConfig.GetLevelNodeConfig(tierPath.nodePath);
         BuilderTierConfig builderConfig = levelConfig.tiers[tierPath.tier-1].builder;
 
-        if (builderConfig != null && builderConfig.type != BuilderType.None)
+        if (builderConfig != null && builderConfig.type != BuildingType.None)
         {
             // A builder counts as uncollected only while its tier is above the highest beaten tier
             // and its target building is not built. Building the target therefore marks all its

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
-using Assets.Scripts.Application.Social.Facebook;
 using DG.Tweening;
 using TMPro;
 using UnityEngine;

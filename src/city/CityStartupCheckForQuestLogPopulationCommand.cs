@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System;
 using fenlevio.application;
 using UnityEngine;
-using strange.extensions.command.impl;
 using fenlevio.foundation;
 using fenlevio.gameplay;
 

@@ -1,4 +1,3 @@
-using strange.extensions.command.impl;
 using System.Collections;
 using fenlevio.application;
 using fenlevio.foundation;

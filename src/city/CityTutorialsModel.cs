@@ -1,4 +1,3 @@
-using AlsanorNode;
 using System.Collections.Generic;
 
 namespace fenlevio.city {

@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Com.Alsanor.Umbrella;
 using UnityEngine.Events;
-using strange.extensions.command.api;
 using fenlevio.application;
 using fenlevio.foundation;
 using System.Collections;

@@ -1,12 +1,10 @@
 using System.Collections;
-using Stores;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Serialization;
 using fenlevio.application;
 using fenlevio.foundation;
 using System.Collections.Generic;
-using ModestTree;
 using System.Linq;
 using DG.Tweening;
 

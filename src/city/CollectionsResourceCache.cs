@@ -4,13 +4,12 @@ using System.Collections.Generic;
 using UnityEngine;
 using Object = UnityEngine.Object;
 using Alsanor.Coroutines;
-using Alsanor.Foundation.Dependencies;
 using fenlevio.application;
 using fenlevio.foundation;
 
 namespace fenlevio.city
 {
-    public interface ICollectionsResourceCache
+    public interface ICollectionsResourceCache : IInjectable
     {
         IEnumerator LoadDialogResourcesRoutine();
         void UnloadDialogResources();

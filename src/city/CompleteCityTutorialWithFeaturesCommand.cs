@@ -1,6 +1,5 @@
 using fenlevio.application;
 using fenlevio.foundation;
-using fenlevio.utilities;
 
 namespace fenlevio.city
 {

@@ -1,5 +1,3 @@
-using ModestTree;
-using strange.extensions.command.impl;
 using fenlevio.application;
 using fenlevio.foundation;
 

@@ -1,5 +1,3 @@
-using strange.extensions.command.impl;
-using strange.extensions.context.api;
 using fenlevio.application;
 using fenlevio.foundation;
 

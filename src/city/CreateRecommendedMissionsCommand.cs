@@ -2,9 +2,7 @@ using System.Collections.Generic;
 using fenlevio.application;
 using fenlevio.foundation;
 using Random = UnityEngine.Random;
-using strange.extensions.signal.impl;
 using Facebook.Unity;
-using alsanor.lifecycle;
 
 namespace fenlevio.city
 {

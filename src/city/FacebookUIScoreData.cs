@@ -5,10 +5,10 @@ namespace fenlevio.city
     /// </summary>
     public struct FacebookUIScoreData
     {
-        public Alsanor.LitJSON.NodePath nodePath;
+        public NodePath nodePath;
         public int score;
         
-        public FacebookUIScoreData(Alsanor.LitJSON.NodePath nodePath, int score)
+        public FacebookUIScoreData(NodePath nodePath, int score)
         {
             this.nodePath = nodePath;
             this.score = score;

@@ -1,7 +1,5 @@
 using System.Collections;
-using Koby;
 using fenlevio.application;
-using Zenject;
 
 namespace fenlevio.city
 {

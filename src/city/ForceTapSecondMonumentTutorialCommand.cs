@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using fenlevio.application;
-using Zenject;
 
 namespace fenlevio.city
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using fenlevio.application;
-using fenlevio.commands;
 using fenlevio.foundation;
 
 namespace fenlevio.city

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using strange.extensions.command.impl;
 using fenlevio.application;
 using fenlevio.city.config;
 using fenlevio.foundation;

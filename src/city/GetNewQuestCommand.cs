@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using strange.extensions.command.impl;
+using fenlevio.application;
 using fenlevio.foundation;
 
 namespace fenlevio.city

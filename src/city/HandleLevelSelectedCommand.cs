@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using UnityEngine;
 using Alsanor;
-using Alsanor.Json;
 using fenlevio.application;
 using fenlevio.city.config;
-using fenlevio.common.util;
 using fenlevio.foundation;
 using fenlevio.gameplay.config;
 
@@ -120,7 +118,7 @@ namespace fenlevio.city {
             {
                 TierPath tierPath = new TierPath(_currentNodePath, i);
                 BuilderTierConfig builderTierConfig = _cityModel.GetUncollectedBuilderAtTier(tierPath);
-                if (builderTierConfig != null && builderTierConfig.type != BuilderType.None)
+                if (builderTierConfig != null && builderTierConfig.type != BuildingType.None)
                 {
                     dialogData.buildersPresence[i] = builderTierConfig;
                 }

@@ -1,5 +1,4 @@
 using System.Collections;
-using SB.Analytics;
 using UnityEngine;
 using fenlevio.foundation;
 

@@ -48,7 +48,7 @@ namespace fenlevio.city
 		Rect ScreenRectOfBuildingNode (NodePath nodePath);
 		void SetLevelLock (NodePath nodePath, bool locked, bool isCurrent);
 		void ShowInfoLabel (string text, float duration, NodePath buildingPath);
-		void UpdateFactorySprite(NodePath nodePath, gameplay.Resource.Type resourceType, int upgradeTierIndex);
+		void UpdateFactorySprite(NodePath nodePath, Resource.Type resourceType, int upgradeTierIndex);
 		Coroutine PlayBuildingConstructionAnimation(NodePath nodePath);
 		void DisableNodeVisuals(NodePath nodePath);
 		void DisableTeasingNode();

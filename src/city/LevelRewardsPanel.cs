@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using fenlevio.application;
 using fenlevio.city.config;
-using fenlevio.economy;
 using fenlevio.foundation;
 using fenlevio.gameplay.config;
 

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Alsanor.Foundation.DependencyInjection;
 using fenlevio.application;
 using fenlevio.city.config;
 using fenlevio.foundation;

@@ -4,7 +4,6 @@ using UnityEngine.Events;
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using Assets.Scripts.Application.Social.Facebook;
 
 using fenlevio.application;
 using fenlevio.foundation;

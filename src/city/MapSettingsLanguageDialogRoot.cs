@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using fenlevio.application;
-using fenlevio.application.localizationtools;
 using Object = UnityEngine.Object;
 
 namespace fenlevio.city

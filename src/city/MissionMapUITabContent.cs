@@ -4,8 +4,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using fenlevio.application;
-using fenlevio.application.conductor;
-using fenlevio.city.application;
 using fenlevio.city.config;
 
 namespace fenlevio.city

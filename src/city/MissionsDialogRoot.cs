@@ -1,4 +1,3 @@
-using administration;
 using DG.Tweening;
 using System;
 using System.Collections;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using strange.extensions.model.api;
 using fenlevio.application;
 using Object = UnityEngine.Object;
 

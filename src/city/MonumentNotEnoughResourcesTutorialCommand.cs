@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using AlsanorNode;
 using fenlevio.application;
 using fenlevio.city.config;
 using fenlevio.foundation;

@@ -1,8 +1,6 @@
 using System.Collections;
-using Koby;
 using UnityEngine;
 using fenlevio.application;
-using Zenject;
 
 namespace fenlevio.city
 {

@@ -3,6 +3,7 @@ using JetBrains.Annotations;
 namespace fenlevio.city
 {
     using application;
+    using foundation;
 
     public class NotificationCountProviders
     {

@@ -1,4 +1,3 @@
-using strange.extensions.command.impl;
 using fenlevio.application;
 using System.Collections.Generic;
 using fenlevio.foundation;

@@ -1,5 +1,4 @@
 using System;
-using strange.extensions.command.impl;
 using fenlevio.application;
 using fenlevio.foundation;
 

@@ -1,9 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
-using Koby;
 using UnityEngine;
 using fenlevio.application;
-using Zenject;
 
 namespace fenlevio.city
 {

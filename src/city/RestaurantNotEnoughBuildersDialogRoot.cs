@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using fenlevio.application;
 using fenlevio.city.config;
-using fenlevio.city.componentProvider;
 
 namespace fenlevio.city
 {

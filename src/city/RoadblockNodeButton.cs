@@ -1,6 +1,4 @@
 using fenlevio.foundation;
-using fenlevio.puzzle_game;
-using fenlevio.static_resources;
 
 namespace fenlevio.city
 {

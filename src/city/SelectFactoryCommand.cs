@@ -1,8 +1,8 @@
 using System.Collections;
 using DG.Tweening;
-using Refactoring.To;
 using TMPro;
 using UnityEngine;
+using fenlevio.application;
 using fenlevio.city;
 using fenlevio.foundation;
 

@@ -4,9 +4,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Alsanor.Signals;
-using fenlevio.config;
 using fenlevio.foundation;
-using L = fenlevio.city.Loca_UI_index;
 
 namespace fenlevio.city
 {

@@ -1,6 +1,5 @@
 using System.Collections;
 using Alsanor.Coroutines;
-using Alsanor.Foundation.Dependencies;
 using fenlevio.application;
 using fenlevio.foundation;
 

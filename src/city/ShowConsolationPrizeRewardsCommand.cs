@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Alsanor.Coroutines;
-using Alsanor.Foundation.Dependencies;
 using fenlevio.application;
 using fenlevio.foundation;
 

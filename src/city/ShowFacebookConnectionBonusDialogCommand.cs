@@ -3,7 +3,6 @@ using System.Collections;
 using Alsanor.Signals;
 
 using fenlevio.application;
-using fenlevio.core;
 using fenlevio.foundation;
 
 namespace fenlevio.city

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using strange.extensions.command.impl;
 using System.Collections;
 using UnityEngine;
 using fenlevio.application;

@@ -2,7 +2,7 @@ using System.Collections;
 using UnityEngine;
 using fenlevio.city.config;
 using fenlevio.foundation;
-using Object = UEObject;
+using Object = UnityEngine.Object;
 
 namespace fenlevio.city
 {

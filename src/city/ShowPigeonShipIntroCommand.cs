@@ -2,9 +2,8 @@ using System.Collections;
 using UnityEngine;
 using fenlevio.application;
 using fenlevio.city.config;
-using fenlevio.city.viewmodel;
 using fenlevio.foundation;
-using Object = UEObject;
+using Object = UnityEngine.Object;
 
 namespace fenlevio.city
 {

@@ -1,5 +1,4 @@
 using System.Collections;
-using strange.extensions.command.impl;
 using fenlevio.application;
 using fenlevio.foundation;
 

@@ -7,8 +7,6 @@ using UnityEngine.UI;
 using fenlevio.foundation;
 using fenlevio.application;
 using fenlevio.city.config;
-using fenlevio.city.componentProvider;
-using Assets.script.application.boosts.control;
 
 namespace fenlevio.city
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using strange.extensions.injector.api;
 using fenlevio.application;
 using fenlevio.city.config;
 

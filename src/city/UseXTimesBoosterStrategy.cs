@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using fenlevio.application;
 using fenlevio.city.config;
-using fenlevio.common;
 using fenlevio.gameplay;
 
 namespace fenlevio.city

@@ -3,7 +3,6 @@ using DG.Tweening;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;
-using Alsanor.Unity;
 using fenlevio.foundation;
 using fenlevio.application;
 

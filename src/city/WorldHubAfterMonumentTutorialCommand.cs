@@ -1,9 +1,7 @@
 using System.Collections;
-using Koby;
 using UnityEngine;
 using fenlevio.application;
 using fenlevio.foundation;
-using Zenject;
 
 namespace fenlevio.city
 {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using fenlevio.application;
 using fenlevio.foundation;
 
 namespace fenlevio.dailyReward

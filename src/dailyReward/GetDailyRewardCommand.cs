@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using fenlevio.application;
 using fenlevio.foundation;
 
 namespace fenlevio.dailyReward

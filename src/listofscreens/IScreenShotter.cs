@@ -1,11 +1,9 @@
 using Alsanor.Foundation;
 using UnityEngine;
 using UnityEngine.UI;
-using strange.extensions.mediation.impl;
 using Alsanor.Signals;
 using fenlevio.application;
 using fenlevio.foundation;
-using fenlevio.uifoundation;
 
 namespace fenlevio.listofscreens
 {

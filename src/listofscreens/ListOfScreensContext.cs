@@ -1,9 +1,4 @@
 using fenlevio.foundation;
-using fenlevio.gamestates;
-using fenlevio.orchestrator;
-using fenlevio.play;
-using fenlevio.interactive;
-using fenlevio.model;
 
 namespace fenlevio.listofscreens {
     /// <summary>

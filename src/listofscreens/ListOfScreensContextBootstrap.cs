@@ -1,7 +1,6 @@
 using UnityEngine;
 using fenlevio.application;
 using fenlevio.foundation;
-using fenlevio.signals;
 
 namespace fenlevio.listofscreens
 {

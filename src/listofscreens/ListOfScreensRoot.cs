@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using fenlevio.foundation;
-using fenlevio.mainmenu;
-using fenlevio.signals;
 using fenlevio.application;
 using fenlevio.gameplay;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using strange.extensions.signal.impl;
 using Alsanor.Foundation.Json;
 using fenlevio.application;
 using fenlevio.foundation;

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using Alsanor.Foundation;
 using UnityEngine.Events;
 using System.Collections.Generic;
-using alsanor.gameplay.config;
 using fenlevio.foundation;
 using fenlevio.application;
 

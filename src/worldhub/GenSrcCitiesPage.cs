@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using fenlevio.application;
 using fenlevio.foundation;
-using fenlevio.scene;
 using Alsanor.Signals;
 
 

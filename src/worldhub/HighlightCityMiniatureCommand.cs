@@ -1,5 +1,4 @@
 using System.Collections;
-using strange.extensions.injector.api;
 using UnityEngine;
 using UnityEngine.UI;
 using fenlevio.application;
@@ -58,7 +57,7 @@ namespace fenlevio.worldhub
 
 			// Loading starts only after the click sound, so the sound plays before the scene
 			// changes.
-			yield return _commandFactory.Get<SetAndLoadCityCommand>().ExecuteAsync(cityIndex);
+			yield return _commandFactory.Get<SelectAndLoadCityCommand>().ExecuteAsync(cityIndex);
 		}
 	}
 }

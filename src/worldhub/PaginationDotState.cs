@@ -1,6 +1,4 @@
 using UnityEngine;
-using strange.extensions.mediation.impl;
-using alsanor.gameplay.config;
 using fenlevio.foundation;
 
 namespace fenlevio.worldhub

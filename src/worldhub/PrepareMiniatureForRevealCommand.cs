@@ -1,5 +1,4 @@
 using System;
-using strange.extensions.injector.api;
 using fenlevio.application;
 using fenlevio.foundation;
 

@@ -1,7 +1,6 @@
 using fenlevio.application;
 using UnityEngine;
 using fenlevio.foundation;
-using fenlevio.command;
 
 namespace fenlevio.worldhub
 {

@@ -6,8 +6,6 @@ namespace fenlevio.worldhub
     using application;
     using DG.Tweening;
     using foundation;
-    using presentation.score;
-    using sound.config;
     using UnityEngine;
     using city;
     using UnityEngine.UI;
