@@ -8,7 +8,6 @@ using Alsanor.Services.ConfigServiceV2;
 
 // Localization
 
-// Conversion shorter
 
 namespace fenlevio.application
 {

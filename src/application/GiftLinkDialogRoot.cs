@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using fenlevio.foundation;
-using static fenlevio.application.BlockInputEngineExtensions;
 
 namespace fenlevio.application
 {

@@ -2,7 +2,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using fenlevio.foundation;
-using static fenlevio.application.BlockInputEngineExtensions;
 
 namespace fenlevio.application
 {
