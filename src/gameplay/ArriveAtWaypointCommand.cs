@@ -1,4 +1,3 @@
-using strange.extensions.command.impl;
 using UnityEngine;
 using fenlevio.foundation;
 using fenlevio.gameplay.config;

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using fenlevio.assethandler;
 using fenlevio.foundation;
 using System.Collections;
 using UnityEngine;

@@ -1,9 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
-using strange.extensions.context.api;
 using UnityEngine;
 using fenlevio.application;
-using fenlevio.audio;
 using fenlevio.foundation;
 
 namespace fenlevio.gameplay

@@ -1,4 +1,3 @@
-using fenlevio.assethandler;
 using fenlevio.foundation;
 using DG.Tweening;
 using System.Collections;

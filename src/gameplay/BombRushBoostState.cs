@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Stores;
 using UnityEngine;
 using fenlevio.application;
 using fenlevio.foundation;

@@ -5,13 +5,6 @@ using System.Collections.ObjectModel;
 
 namespace fenlevio.gameplay
 {
-  public enum BoostType 
-  {
-    RemoveHinge,
-    Fireball,
-    BombRush
-  }
-
   /// <summary>
   /// Fixed, read-only order of the boosts on offer.
   /// </summary>

@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using fenlevio.foundation;
-using Tags = fenlevio.foundation.Tags;
 
 namespace fenlevio.gameplay
 {

@@ -1,6 +1,5 @@
 using System;
 using DG.Tweening;
-using Substance.Game;
 
 using UnityEngine;
 using Alsanor.Signals;

@@ -30,6 +30,14 @@ namespace fenlevio.gameplay
 			GridNodeData = new GridNodeData(this);
 		}
 
+		/// <summary>
+		/// Starts the falling timeout, as a dropped bubble gets.
+		/// </summary>
+		public void MarkAsFalling()
+		{
+			TimeoutableHelper.MarkAsFalling(this);
+		}
+
 		public float FallingTimeLeft { get; set; }
 		public bool IsFalling { get; set; }
 		/// <summary>

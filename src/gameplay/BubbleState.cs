@@ -11,6 +11,14 @@ namespace fenlevio.gameplay
         Shot,
         Grid,
         Falling,
-        Destroyed
+        Destroyed,
+        CHARGING,
+        NEGBUBBLE,
+        Present,
+        Ready,
+        /// <summary>
+        /// The shot in flight: the same value as Shot.
+        /// </summary>
+        Active = Shot
     }
 }

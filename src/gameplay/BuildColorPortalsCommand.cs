@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using strange.extensions.command.api;
-using strange.extensions.context.api;
 using fenlevio.foundation;
 using fenlevio.gameplay.config;
 

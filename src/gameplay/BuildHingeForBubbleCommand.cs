@@ -1,5 +1,4 @@
 using UnityEngine;
-using strange.extensions.command.impl;
 using fenlevio.gameplay.config;
 
 namespace fenlevio.gameplay

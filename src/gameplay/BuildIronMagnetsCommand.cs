@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using strange.extensions.injector.api;
 using fenlevio.foundation;
 using fenlevio.gameplay.config;
 

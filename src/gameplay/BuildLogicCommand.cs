@@ -1,4 +1,3 @@
-using strange.extensions.injector.api;
 using fenlevio.foundation;
 using fenlevio.gameplay.config;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using strange.extensions.injector.api;
 using fenlevio.foundation;
 using fenlevio.gameplay.config;
 

@@ -1,6 +1,4 @@
-using strange.extensions.command.impl;
 using System.Collections.Generic;
-using strange.extensions.injector.api;
 using fenlevio.foundation;
 
 namespace fenlevio.gameplay

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using strange.extensions.command.impl;
 using fenlevio.foundation;
 using fenlevio.gameplay.config;
 using UnityEngine;

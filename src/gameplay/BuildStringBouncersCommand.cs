@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using strange.extensions.command.impl;
 using fenlevio.foundation;
 using fenlevio.gameplay.config;
-using strange.extensions.injector.api;
 
 namespace fenlevio.gameplay
 {

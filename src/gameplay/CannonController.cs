@@ -1,6 +1,4 @@
-using strange.extensions.command.impl;
 using UnityEngine;
-using fenlevio.analytics;
 using fenlevio.application;
 using fenlevio.city;
 using fenlevio.foundation;

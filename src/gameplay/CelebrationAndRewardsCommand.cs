@@ -1,4 +1,3 @@
-using strange.extensions.command.impl;
 using System;
 using fenlevio.application;
 using fenlevio.foundation;

@@ -1,9 +1,7 @@
 using System.Collections;
 using fenlevio.application;
 using fenlevio.foundation;
-using fenlevio.user;
 using UnityEngine;
-using Zenject;
 
 namespace fenlevio.gameplay
 {

@@ -1,4 +1,3 @@
-using strange.extensions.command.api;
 using fenlevio.foundation;
 
 namespace fenlevio.gameplay {

@@ -1,7 +1,5 @@
 using System;
 
-using strange.extensions.command.api;
-using strange.extensions.command.impl;
 
 using fenlevio.application;
 using fenlevio.foundation;

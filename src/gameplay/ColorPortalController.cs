@@ -1,5 +1,3 @@
-using strange.extensions.command.api;
-using strange.extensions.context.api;
 using fenlevio.foundation;
 
 namespace fenlevio.gameplay

@@ -1,5 +1,4 @@
 using UnityEngine;
-using strange.extensions.context.api;
 using fenlevio.foundation;
 
 namespace fenlevio.gameplay

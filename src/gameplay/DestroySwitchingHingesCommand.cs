@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using fenlevio.foundation;
-using fenlevio.foundation.StateMachines;
 
 namespace fenlevio.gameplay
 {

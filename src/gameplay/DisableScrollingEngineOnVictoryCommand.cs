@@ -1,5 +1,4 @@
 using fenlevio.foundation;
-using Zenject;
 
 namespace fenlevio.gameplay
 {

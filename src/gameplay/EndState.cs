@@ -3,9 +3,7 @@ using DG.Tweening;
 using fenlevio.application;
 using fenlevio.foundation;
 using fenlevio.gameplay;
-using fenlevio.user;
 using UnityEngine;
-using Zenject;
 using Random = System.Random;
 
 namespace fenlevio.gameplay

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Alsanor.AssetBridge;
 using Alsanor.Signals;
 using fenlevio.foundation;
 

@@ -1,19 +1,9 @@
 using Alsanor.Signals;
-using foundation;
 using fenlevio.gameplay.config;
 using fenlevio.foundation;
 
 namespace fenlevio.gameplay
 {
-	/// <summary>
-	/// None is the default value of the type, meaning no direction is set.
-	/// </summary>
-	public enum PowerUpSpawningDirection {
-		None,
-		TopLeft,
-		TopRight
-	}
-
 	/// <summary>
 	/// Where a spawned power-up starts from. None is the default value of the type.
 	/// </summary>

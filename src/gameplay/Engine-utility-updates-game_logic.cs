@@ -1,6 +1,4 @@
 using UnityEngine;
-using strange.extensions.mediation.impl;
-using Alsanor.AssetBridge;
 using fenlevio.foundation;
 using fenlevio.gameplay;
 using fenlevio.gameplay.config;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using strange.extensions.command.api;
 using UnityEngine;
 using fenlevio.gameplay;
 

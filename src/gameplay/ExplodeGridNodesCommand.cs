@@ -1,14 +1,7 @@
-using strange.extensions.command.impl;
-using strange.extensions.context.api;
 using UnityEngine;
 using fenlevio.foundation;
 using fenlevio.gameplay.config;
-using fenlevio.gameplay.data;
-using fenlevio.gameplay.state;
-using fenlevio.gameplay.ui;
-using fenlevio.gameplay.alert;
 using fenlevio.application;
-using Stores;
 
 namespace fenlevio.gameplay
 {

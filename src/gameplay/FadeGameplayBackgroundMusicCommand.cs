@@ -1,5 +1,3 @@
-using strange.extensions.command.impl;
-using strange.extensions.injector.api;
 using fenlevio.foundation;
 
 namespace fenlevio.gameplay

@@ -1,6 +1,4 @@
 using System.Collections;
-using strange.extensions.injector.api;
-using strange.extensions.signal.impl;
 using UnityEngine;
 using fenlevio.foundation;
 

@@ -1,10 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using alsanor.api.foundation.random;
 using Alsanor.Coroutines;
 using Alsanor.Signals;
-using Alsanor.UnityFramework;
 using fenlevio.foundation;
 
 namespace fenlevio.gameplay

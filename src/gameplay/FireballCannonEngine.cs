@@ -10,19 +10,6 @@ namespace fenlevio.gameplay
 
 	using static GameplayInputEngine;
 
-	public interface IFireballCannonEngine : IBaseEngine
-	{
-		void Show();
-		void Shoot();
-		void Hide();
-
-		void HandleDragInput(Vector2 position, GameplayInputEngine.DragInputState state);
-		void HandleTapInput(Vector2 position);
-		void HandleUpdate(float dt);
-
-		Signal<FireballCannonEngine.ShootFireballVO> RequestShootFireball { get; }
-	}
-
 	/// <summary>
 	/// Aims the cannon from drag input, draws the aiming line and dispatches RequestShootFireball
 	/// rather than spawning the fireball itself.

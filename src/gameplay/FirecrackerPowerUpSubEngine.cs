@@ -1,6 +1,4 @@
 using DG.Tweening;
-using strange.extensions.injector.api;
-using strange.extensions.signal.impl;
 using UnityEngine;
 using fenlevio.foundation;
 

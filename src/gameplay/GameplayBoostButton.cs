@@ -2,7 +2,6 @@ using System.Collections;
 using DG.Tweening;
 using JetBrains.Annotations;
 using TMPro;
-using Substance.Game;
 using UnityEngine;
 using UnityEngine.UI;
 using fenlevio.application;

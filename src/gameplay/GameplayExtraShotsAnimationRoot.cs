@@ -1,11 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Zenject;
-using Substance.Game;
 using DG.Tweening;
 
 using fenlevio.foundation;
-using fenlevio.gameplay.extensions;
 using fenlevio.gameplay.config;
 
 namespace fenlevio.gameplay {

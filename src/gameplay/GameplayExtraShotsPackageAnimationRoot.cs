@@ -1,11 +1,9 @@
 using DG.Tweening;
-using strange.extensions.mediation.impl;
 using UnityEngine;
 using UnityEngine.UI;
 using fenlevio.application;
 using fenlevio.foundation;
 using fenlevio.gameplay.config;
-using fenlevio.iap;
 
 namespace fenlevio.gameplay
 {

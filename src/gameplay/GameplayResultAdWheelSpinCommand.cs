@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using strange.extensions.command.api;
-using strange.extensions.command.impl;
 
 using fenlevio.application;
 using fenlevio.foundation;

@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using fenlevio.city.config;
-using fenlevio.companion;
 using System;
 using fenlevio.gameplay.config;
+using fenlevio.gameplay;
 
-namespace fenlevio.gameplay {
+namespace fenlevio.application {
     /// <summary>
     /// Results of one finished level, with the values sent for analytics tracking.
     /// </summary>

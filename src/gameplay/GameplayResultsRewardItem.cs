@@ -3,7 +3,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using fenlevio.foundation;
-using fenlevio.localization;
 
 namespace fenlevio.gameplay
 {

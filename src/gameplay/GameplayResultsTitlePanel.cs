@@ -1,6 +1,5 @@
 namespace fenlevio.gameplay {
     using config;
-    using common;
     using TMPro;
     using UnityEngine;
     using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using fenlevio.foundation;
-using Alsanor.QuickPoolSystem;
 
 namespace fenlevio.gameplay
 {

@@ -3,8 +3,6 @@ using System.Collections.ObjectModel;
 
 using UnityEngine;
 
-using strange.extensions.command.api;
-using strange.extensions.command.impl;
 
 using fenlevio.application;
 using fenlevio.foundation;

@@ -7,7 +7,6 @@ using TMPro;
 using System.Collections;
 using System.Linq;
 using fenlevio.gameplay.config;
-using fenlevio.foundation.util;
 
 namespace fenlevio.gameplay {
 	/// <summary>

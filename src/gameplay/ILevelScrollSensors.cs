@@ -1,7 +1,5 @@
 using UnityEngine;
-using Alsanor.AssetBridge;
 using fenlevio.foundation;
-using strange.extensions.mediation.impl;
 using Alsanor.Signals;
 using fenlevio.gameplay.config;
 

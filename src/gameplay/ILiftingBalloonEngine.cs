@@ -1,7 +1,5 @@
 using UnityEngine;
-using Alsanor.AssetBridge;
 using Alsanor.Signals;
-using Pooling;
 using fenlevio.gameplay.config;
 using fenlevio.foundation;
 

@@ -1,6 +1,4 @@
 using fenlevio.foundation;
-using Alsanor.AssetBridge;
-using Pooling;
 using Alsanor.Signals;
 using UnityEngine;
 using fenlevio.gameplay.config;

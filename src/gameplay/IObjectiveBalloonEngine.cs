@@ -1,6 +1,5 @@
 using UnityEngine;
 using Alsanor.Signals;
-using Alsanor.AssetBridge;
 using fenlevio.foundation;
 
 namespace fenlevio.gameplay

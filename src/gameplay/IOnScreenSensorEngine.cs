@@ -1,4 +1,3 @@
-using Alsanor.AssetBridge;
 using Alsanor.Signals;
 using fenlevio.foundation;
 

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Alsanor.AssetBridge;
 using Alsanor.Signals;
-using Pooling;
 using fenlevio.foundation;
 using fenlevio.gameplay.config;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Alsanor.AssetBridge;
 using fenlevio.foundation;
 
 namespace fenlevio.gameplay

@@ -1,11 +1,9 @@
-using strange.extensions.mediation.impl;
 using Alsanor.Foundation;
 using fenlevio.application;
 using fenlevio.gameplay;
 using fenlevio.gameplay.config;
 using fenlevio.foundation;
 using UnityEngine;
-using fenlevio.uifoundation;
 
 namespace fenlevio.gameplay
 {

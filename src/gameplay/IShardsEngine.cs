@@ -1,7 +1,5 @@
 using UnityEngine;
 using fenlevio.foundation;
-using Pooling;
-using Alsanor.AssetBridge;
 using Alsanor.Signals;
 
 namespace fenlevio.gameplay

@@ -1,7 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using Alsanor.AssetBridge;
-using Pooling;
 using Alsanor.Signals;
 using fenlevio.gameplay.config;
 using fenlevio.foundation;

@@ -1,7 +1,5 @@
 using UnityEngine;
 using fenlevio.foundation;
-using Pooling;
-using Alsanor.AssetBridge;
 using Alsanor.Signals;
 using fenlevio.gameplay.config;
 

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Alsanor.AssetBridge;
 using Alsanor.Signals;
 using Alsanor.Coroutines;
-using Pooling;
 using fenlevio.gameplay.config;
 using fenlevio.foundation;
 

@@ -1,7 +1,5 @@
 using UnityEngine;
 using fenlevio.foundation;
-using Alsanor.AssetBridge;
-using Pooling;
 using Alsanor.Signals;
 using fenlevio.gameplay.config;
 

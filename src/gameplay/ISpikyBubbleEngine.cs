@@ -1,7 +1,5 @@
 using UnityEngine;
-using UnityPooling;
 using fenlevio.foundation;
-using Alsanor.AssetBridge;
 using Alsanor.Signals;
 
 namespace fenlevio.gameplay

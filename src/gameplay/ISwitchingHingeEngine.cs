@@ -1,6 +1,5 @@
 using UnityEngine;
 using fenlevio.foundation;
-using Alsanor.AssetBridge;
 using Alsanor.Signals;
 
 namespace fenlevio.gameplay

@@ -1,4 +1,3 @@
-using Alsanor.AssetBridge;
 using fenlevio.application;
 using fenlevio.gameplay;
 using fenlevio.gameplay.config;

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Alsanor.AssetBridge;
-using Pooling;
 using Alsanor.Signals;
 using fenlevio.foundation;
 

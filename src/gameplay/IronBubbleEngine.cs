@@ -2,8 +2,6 @@ using System.Collections;
 using UnityEngine;
 using fenlevio.foundation;
 using fenlevio.gameplay;
-using fenlevio.globals;
-using fenlevio.injection;
 
 namespace fenlevio.gameplay {
 	/// <summary>

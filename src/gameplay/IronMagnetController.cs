@@ -1,5 +1,4 @@
 using fenlevio.foundation;
-using fenlevio.injection;
 using fenlevio.gameplay.config;
 
 

@@ -1,12 +1,10 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using fenlevio.atlas;
 using fenlevio.foundation;
 using fenlevio.gameplay;
 using fenlevio.gameplay.config;
 using IronMagnetStrength = fenlevio.gameplay.config.IronMagnetStrength;
-using fenlevio.injection;
 
 namespace fenlevio.gameplay {
 

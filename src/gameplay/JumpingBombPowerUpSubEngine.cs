@@ -1,5 +1,4 @@
 using System.Collections;
-using strange.extensions.injector.api;
 using UnityEngine;
 using fenlevio.foundation;
 

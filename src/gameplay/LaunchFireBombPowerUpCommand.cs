@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Alsanor.Spiritfarm;
 
 namespace fenlevio.gameplay
 {

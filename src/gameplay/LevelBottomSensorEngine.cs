@@ -4,38 +4,6 @@ using fenlevio.foundation;
 
 namespace fenlevio.gameplay
 {
-    /// <summary>
-    /// Sensor at the bottom of the scrolling level. Each kind of element it can touch has its own
-    /// signal, which carries that element's data.
-    /// </summary>
-    public interface ILevelBottomSensorEngine : fenlevio.foundation.IBaseEngine
-    {
-        Transform GetTransform();
-
-        Signal<SpikesData> SpikesTriggerSignal { get; }
-        Signal<SimpleBouncerData> SimpleBouncerTriggerSignal { get; }
-        Signal<SlidingBouncerData> SlidingBouncerTriggerSignal { get; }
-        Signal<StringBouncerData> StringBouncerTriggerSignal { get; }
-        Signal<StringBouncerConnectionData> StringBouncerConnectionTriggerSignal { get; }
-        Signal<GridNodeData> GridNodeTriggerSignal { get; }
-        Signal<BubbleData> BubbleCollectionTriggerSignal { get; }
-        Signal<ShardData> ShardCollectionTriggerSignal { get; }
-        Signal<FireObjectiveFlammableData> FlammableTriggerSignal { get; }
-        Signal<FireObjectiveDelimiterData> DelimiterTriggerSignal { get; }
-        Signal<ObjectiveBalloonData> ObjectiveBalloonTriggerSignal { get; }
-        Signal<IronMagnetData> IronMagnetTriggerSignal { get; }
-        Signal<ReactiveBouncerData> ReactiveBouncerTriggerSignal { get; }
-        Signal<BreakableBouncerData> BreakableBouncerTriggerSignal { get; }
-        Signal<MiniCannonData> MiniCannonTriggerSignal { get; }
-        Signal<GeyserData> GeyserTriggerSignal { get; }
-
-        /// <summary>
-        /// Shows or hides the bubble and shard collection sensor object. While it is inactive, its
-        /// collider raises no triggers, so no bubble or shard collection signals come from it.
-        /// </summary>
-        void SetBubbleCollectionSensorActive(bool active);
-    }
-
     public class LevelBottomSensorEngine : BaseEngine, ILevelBottomSensorEngine
     {
         public ColliderEventsReporter circleBouncerSensor;

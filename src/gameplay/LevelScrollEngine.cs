@@ -5,28 +5,6 @@ using fenlevio.foundation;
 
 namespace fenlevio.gameplay
 {
-    public interface ILevelScrollEngine : fenlevio.foundation.IBaseEngine
-    {
-        void Setup(float levelHeight, ObjectiveType objectiveType);
-        void JumpForward(float height);
-        void Move(float dt);
-        void StopWithDeceleration(float dt);
-        void Stop();
-        bool IsMoving();
-
-        float GetCurrentScreenTopY();
-        float GetCurrentScreenMiddleY();
-        float GetCurrentCullingTopY();
-
-        ILevelScrollSensors LevelScrollSensors { get; }
-        int GetLevelCompletionPercent();
-        
-        float DistanceAllowedToMove { get; }
-        Signal StartedScrollingSignal { get; }
-        Signal StoppedScrollingSignal { get; }
-        Signal ReachedLevelTopSignal { get; }
-    }
-
     public class LevelScrollEngine : BaseEngine, ILevelScrollEngine
     {
         /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using strange.extensions.context.api;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using fenlevio.foundation;

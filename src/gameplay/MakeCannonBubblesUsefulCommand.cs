@@ -1,14 +1,8 @@
-using strange.extensions.command.impl;
 using System;
 using UnityEngine;
-using strange.extensions.context.api;
-using strange.extensions.injector.api;
 
-using alsanor.core.stateful.api;
-using strange.extensions.promise.api;
 
 using fenlevio.gameplay;
-using alsanor.core.assets.api;
 
 namespace fenlevio.gameplay
 {

@@ -1,4 +1,3 @@
-using fenlevio.application.models;
 using fenlevio.foundation;
 
 namespace fenlevio.gameplay

@@ -48,10 +48,4 @@ namespace fenlevio.gameplay
         }
     }
 
-    public interface IObjectiveCollectibleEngine : IBaseEngine
-    {
-        void CreateCollectible(ObjectiveCollectibleData collectible, int gridX, int gridY);
-
-        void DestroyCollectible(ObjectiveCollectibleData collectible);
-    }
 }

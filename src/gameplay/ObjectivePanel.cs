@@ -1,7 +1,6 @@
 using TMPro;
 using UnityEngine.Assertions;
 using UnityEngine.UI;
-using UnityEject;
 using fenlevio.gameplay.config;
 
  namespace fenlevio.gameplay

@@ -1,5 +1,4 @@
 using fenlevio.foundation;
-using strange.extensions.context.api;
 using UnityEngine;
 
 namespace fenlevio.gameplay

@@ -1,4 +1,3 @@
-using strange.extensions.injector.api;
 using System.Collections;
 using System.Collections.Generic;
 

@@ -1,9 +1,5 @@
 using UnityEngine;
 
-using strange.extensions.command.api;
-using strange.extensions.command.impl;
-using strange.extensions.context.impl;
-using strange.extensions.signal.impl;
 
 using fenlevio.foundation;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using strange.extensions.signal.impl;
 using fenlevio.foundation;
 
 namespace fenlevio.gameplay

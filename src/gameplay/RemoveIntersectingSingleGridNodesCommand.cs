@@ -1,10 +1,6 @@
 using System.Collections.Generic;
-using strange.extensions.command.impl;
-using strange.extensions.context.api;
 using fenlevio.application;
 using fenlevio.foundation;
-using fenlevio.gameplay.data;
-using fenlevio.gameplay.turbine;
 
 namespace fenlevio.gameplay
 {

@@ -1,5 +1,4 @@
 namespace fenlevio.gameplay {
-    using Extensions;
     using UnityEngine;
 
     /// <summary>

@@ -1,5 +1,4 @@
 using System.Collections;
-using strange.extensions.command.impl;
 using UnityEngine;
 using fenlevio.foundation;
 using fenlevio.application;

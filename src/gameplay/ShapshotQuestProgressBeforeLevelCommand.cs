@@ -1,5 +1,4 @@
 using fenlevio.application;
-using strange.extensions.command.impl;
 using fenlevio.foundation;
 
 namespace fenlevio.gameplay

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Diagnostics;
 using UnityEngine;
-using fenlevio.analytics;
 using fenlevio.application;
 using fenlevio.city;
 using fenlevio.foundation;

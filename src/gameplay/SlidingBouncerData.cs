@@ -1,12 +1,5 @@
 using System;
 using fenlevio.foundation;
-using fenlevio.game_field;
-using fenlevio.game_field.foundation;
-using fenlevio.layout;
-using fenlevio.layout.foundation;
-using fenlevio.level;
-using fenlevio.reward.foundation;
-using fenlevio.utility;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

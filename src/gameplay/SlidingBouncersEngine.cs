@@ -1,7 +1,6 @@
 using UnityEngine;
 using fenlevio.foundation;
 using fenlevio.gameplay.config;
-using fenlevio.gameplay.extensions;
 
 namespace fenlevio.gameplay
 {

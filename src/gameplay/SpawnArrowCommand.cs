@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Alsanor.Spiritfarm;
 
 namespace fenlevio.gameplay
 {

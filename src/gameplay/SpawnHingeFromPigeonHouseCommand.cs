@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using fenlevio.application;
-using fenlevio.audio;
 using fenlevio.gameplay.config;
 
 namespace fenlevio.gameplay

@@ -1,5 +1,4 @@
 using fenlevio.foundation;
-using Alsanor.Utils.Wrappers;
 using fenlevio.gameplay.config;
 
 namespace fenlevio.gameplay

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using fenlevio.application;
 using fenlevio.foundation;
 using fenlevio.gameplay.config;
-using fenlevio.injection;
 using UnityEngine;
 
 namespace fenlevio.gameplay {

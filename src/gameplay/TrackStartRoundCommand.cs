@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using fenlevio.application;
-using fenlevio.application.logging;
 using fenlevio.city;
 using fenlevio.foundation;
 

@@ -1,4 +1,3 @@
-using strange.extensions.command.impl;
 using fenlevio.foundation;
 
 namespace fenlevio.gameplay

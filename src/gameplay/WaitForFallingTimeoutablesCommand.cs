@@ -1,6 +1,5 @@
 using System.Collections;
 using fenlevio.foundation;
-using strange.extensions.signal.impl;
 
 namespace fenlevio.gameplay
 {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
-using Alsanor.UnityFramework;
 using fenlevio.foundation;
 using fenlevio.gameplay.config;
 using Random = UnityEngine.Random;

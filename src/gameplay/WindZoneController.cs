@@ -1,8 +1,6 @@
 using UnityEngine;
 using fenlevio.gameplay.config;
-using Alsanor.UnityFramework;
 using fenlevio.foundation;
-using Alsanor.Flow;
 using Alsanor.Signals;
 
 namespace fenlevio.gameplay

@@ -1,5 +1,4 @@
 using UnityEngine;
-using alsanor.foundation.services;
 using fenlevio.foundation;
 
 namespace fenlevio.gameplay.Firecracker

@@ -1,5 +1,4 @@
 using System.Collections;
-using strange.extensions.command.api;
 using UnityEngine;
 using System.Collections.Generic;
 using fenlevio.application;

@@ -1,4 +1,3 @@
-using strange.extensions.signal.impl;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;

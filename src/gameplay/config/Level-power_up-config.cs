@@ -1,9 +1,6 @@
-using Alsanor.AssetBridge;
 using fenlevio.foundation;
-using Alsanor.ByteSerialization;
 using UnityEngine.UI;
 using UnityEngine;
-using Pooling;
 
 namespace fenlevio.gameplay.config
 {

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Substance.Game;
 using UnityEngine;
-using fenlevio.gameplay.settings;
-using fenlevio.sets.config;
 
 
 namespace fenlevio.gameplay.config

@@ -1,6 +1,4 @@
 using fenlevio.foundation;
-using Alsanor.ByteSerialization;
-using fenlevio.uifoundation;
 
 namespace fenlevio.gameplay.config
 {

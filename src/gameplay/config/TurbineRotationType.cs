@@ -1,5 +1,4 @@
 using fenlevio.foundation;
-using Alsanor.ByteSerialization;
 
 namespace fenlevio.gameplay.config
 {

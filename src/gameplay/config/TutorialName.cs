@@ -1,6 +1,5 @@
 using System;
 using fenlevio.foundation;
-using Alsanor.ByteSerialization;
 
 namespace fenlevio.gameplay.config
 {
