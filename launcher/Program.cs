@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 
 namespace Launcher
@@ -65,13 +66,9 @@ namespace Launcher
         static void Click(string name)
         {
             GameObject target = GameObject.Find(name);
-            Console.WriteLine(target == null ? "no active object named " + name : (ClickHandled(target) ? "clicked " : "nothing handles a click on ") + name);
+            Console.WriteLine(target == null ? "no active object named " + name : (EventSystem.Click(target) ? "clicked " : "nothing handles a click on ") + name);
             PlayerLoop.Frame();
         }
-
-        // Until the UI stand-in lands on main, its EventSystem.Click is reached by name.
-        static bool ClickHandled(GameObject target) =>
-            (bool)(typeof(PlayerLoop).Assembly.GetType("UnityEngine.EventSystems.EventSystem")?.GetMethod("Click")?.Invoke(null, new object[] { target }) ?? false);
 
         static Vector3 Point(string[] words, int at) =>
             new Vector3(float.Parse(words[at], CultureInfo.InvariantCulture), float.Parse(words[at + 1], CultureInfo.InvariantCulture), 0f);
