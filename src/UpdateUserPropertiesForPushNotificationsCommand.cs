@@ -1,7 +1,8 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Alsanor.Services.SBS;
+using Alsanor.Services;
+using static Alsanor.Services.SBS;
 using fenlevio.application;
 using fenlevio.city;
 using fenlevio.foundation;

@@ -1,3 +1,4 @@
+using Alsanor.Core.DeviceInfo;
 using UnityEngine;
 using System.Collections.Generic;
 using System;

@@ -1,6 +1,7 @@
 using System;
 using Alsanor.Foundation.Json;
-using Alsanor.Services.SBS;
+using Alsanor.Services;
+using static Alsanor.Services.SBS;
 using UnityEngine;
 
 namespace fenlevio.application

@@ -2,7 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Alsanor.Services.KeyValueStore;
-using Alsanor.Services.SBS;
+using Alsanor.Services;
+using static Alsanor.Services.SBS;
 using Alsanor.Core.Data;
 using Alsanor.Coroutines;
 

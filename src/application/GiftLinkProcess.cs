@@ -75,7 +75,7 @@ namespace fenlevio.application
 			SBDebug.AddBreadcrumb("GIFTLINKS: examining response");
 			// Any non-OK status or null response counts as a connection error, whatever the server
 			// body says.
-			if (response != null && response.StatusCode == HttpStatusCode.OK)
+			if (response != null && response.StatusCode == SbsNetworkingStatusCode.OK)
 			{
 				var j = response.ParseBody();
 

@@ -8,7 +8,8 @@ using Alsanor.Services.TrackingCore.Tools;
 using Alsanor.Services.TrackingV2.LifeCycle;
 using UnityEngine;
 using Alsanor.Services.TrackingV2;
-using Alsanor.Services.SBS;
+using Alsanor.Services;
+using static Alsanor.Services.SBS;
 using ITrackingService = Alsanor.Services.TrackingV2.ITrackingService;
 
 namespace fenlevio.application

@@ -1,7 +1,8 @@
 using System.Collections.Generic;
 using strange.extensions.injector.api;
 using Alsanor.Leagues;
-using Alsanor.Services.SBS;
+using Alsanor.Services;
+using static Alsanor.Services.SBS;
 using fenlevio.foundation;
 
 namespace fenlevio.application

@@ -8,7 +8,8 @@ using Alsanor.LitJSON;
 using Alsanor.Coroutines;
 using Debug = fenlevio.application.SBDebug;
 using Alsanor.Services.Payment;
-using Alsanor.Services.SBS;
+using Alsanor.Services;
+using static Alsanor.Services.SBS;
 using PaymentValidationResult = Alsanor.Services.Payment.PaymentValidationResult;
 using RuntimePlatform = UnityEngine.RuntimePlatform;
 

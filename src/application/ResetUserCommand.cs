@@ -1,6 +1,7 @@
 using System.Diagnostics;
 using UnityEngine;
-using Alsanor.Services.SBS;
+using Alsanor.Services;
+using static Alsanor.Services.SBS;
 using fenlevio.foundation;
 
 namespace fenlevio.application

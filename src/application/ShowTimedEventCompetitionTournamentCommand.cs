@@ -3,7 +3,8 @@ using System.Collections;
 using fenlevio.city;
 using fenlevio.foundation;
 using Alsanor.Leagues;
-using Alsanor.Services.SBS;
+using Alsanor.Services;
+using static Alsanor.Services.SBS;
 using UnityEngine;
 
 namespace fenlevio.application

@@ -4,7 +4,8 @@ using Alsanor.Core.Storage;
 using Alsanor.Coroutines;
 using Alsanor.Pushy;
 using Alsanor.Pushy.Storage;
-using Alsanor.Services.SBS;
+using Alsanor.Services;
+using static Alsanor.Services.SBS;
 using UnityEngine;
 using fenlevio.application;
 
@@ -50,7 +51,7 @@ namespace fenlevio.application {
         /// </summary>
         public void Init() {
             SBDebug.AddBreadcrumb("Initializing Social Push Service");
-            this.pushyService = new PushyService(Services.SBS.Networking, Services.SBS.Authentication, new PlayerPrefsStorage());
+            this.pushyService = new PushyService(SBS.Networking, SBS.Authentication, new PlayerPrefsStorage());
             _pushTokenGetter = new MockPushTokenGetter();
             _pushTokenGetter.RequestToken(this.UpdateToken);
 
@@ -72,7 +73,7 @@ namespace fenlevio.application {
         /// </summary>
         public void Send(string receiverSbsUserId, string templateId, Dictionary<string, string> vars) {
             SBDebug.AddBreadcrumb("Sending Social Push");
-            if (Services.SBS.Authentication.IsAuthenticated()) {
+            if (SBS.Authentication.IsAuthenticated()) {
                 pushyService.Send(receiverSbsUserId, templateId, vars, 10);
             } else {
                 SBDebug.LogWarning("Attempting to send social push notification when not authenticated with SBS");
@@ -114,7 +115,7 @@ namespace fenlevio.application {
 
             // Polls once per real-time second until the service is initialized and authenticated.
             // There is no timeout.
-            while (!Services.SBS.IsInitialized || !Authentication.IsAuthenticated()) {
+            while (!SBS.IsInitialized || !Authentication.IsAuthenticated()) {
                 yield return waitForOneSecond;
             }
 

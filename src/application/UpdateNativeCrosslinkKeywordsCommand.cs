@@ -1,3 +1,4 @@
+using Alsanor.Core.DeviceInfo;
 using System.Collections.Generic;
 using UnityEngine;
 using fenlevio.foundation;

@@ -3,7 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using alsanor.CloudServices;
 using Alsanor.Leagues;
-using Alsanor.Services.SBS;
+using Alsanor.Services;
+using static Alsanor.Services.SBS;
 using strange.extensions.injector.api;
 using fenlevio.foundation;
 

@@ -2,7 +2,8 @@ using System.Collections;
 using System.Collections.Generic;
 using FyberPlugin;
 using UnityEngine;
-using Alsanor.Services.SBS;
+using Alsanor.Services;
+using static Alsanor.Services.SBS;
 using Alsanor.Signals;
 
 namespace fenlevio.application {
