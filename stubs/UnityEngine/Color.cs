@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Color/Color32/Rect/RectInt/Bounds/Ray/Ray2D/Plane (Unity engine): plain value types.
+// Stand-in for UnityEngine.Color/Color32/Rect/Bounds/Ray (Unity engine): plain value types.
 using System;
 using System.Globalization;
 
@@ -22,27 +22,10 @@ namespace UnityEngine
         public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1);
         public static Color grey => gray;
         public static Color clear => new Color(0, 0, 0, 0);
-        public float grayscale => 0.299f * r + 0.587f * g + 0.114f * b;
         public float maxColorComponent => Math.Max(Math.Max(r, g), b);
         public Color linear => this;
-        public Color gamma => this;
         public static Color Lerp(Color x, Color y, float t) => LerpUnclamped(x, y, Mathf.Clamp01(t));
         public static Color LerpUnclamped(Color x, Color y, float t) => new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
-        public static void RGBToHSV(Color c, out float h, out float s, out float v)
-        {
-            var max = c.maxColorComponent; var min = Math.Min(Math.Min(c.r, c.g), c.b); var d = max - min; v = max; s = max > 0 ? d / max : 0;
-            if (d == 0) { h = 0; return; }
-            if (max == c.r) h = ((c.g - c.b) / d) / 6f; else if (max == c.g) h = (2 + (c.b - c.r) / d) / 6f; else h = (4 + (c.r - c.g) / d) / 6f;
-            if (h < 0) h += 1;
-        }
-        public static Color HSVToRGB(float h, float s, float v) => HSVToRGB(h, s, v, true);
-        public static Color HSVToRGB(float h, float s, float v, bool hdr)
-        {
-            if (s == 0) return new Color(v, v, v);
-            h = (h - (float)Math.Floor(h)) * 6f; int i = (int)Math.Floor(h); var f = h - i;
-            float p = v * (1 - s), q = v * (1 - s * f), t = v * (1 - s * (1 - f));
-            switch (i % 6) { case 0: return new Color(v, t, p); case 1: return new Color(q, v, p); case 2: return new Color(p, v, t); case 3: return new Color(p, q, v); case 4: return new Color(t, p, v); default: return new Color(v, p, q); }
-        }
         public static Color operator +(Color x, Color y) => new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a);
         public static Color operator -(Color x, Color y) => new Color(x.r - y.r, x.g - y.g, x.b - y.b, x.a - y.a);
         public static Color operator *(Color x, Color y) => new Color(x.r * y.r, x.g * y.g, x.b * y.b, x.a * y.a);
@@ -83,7 +66,6 @@ namespace UnityEngine
         public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
         public Rect(Rect source) : this(source.x, source.y, source.width, source.height) { }
         public static Rect zero => new Rect(0, 0, 0, 0);
-        public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax) => new Rect(xmin, ymin, xmax - xmin, ymax - ymin);
         public float x { get { return m_X; } set { m_X = value; } }
         public float y { get { return m_Y; } set { m_Y = value; } }
         public float width { get { return m_Width; } set { m_Width = value; } }
@@ -103,37 +85,12 @@ namespace UnityEngine
         public bool Contains(Vector3 p, bool allowInverse) => Contains((Vector2)p);
         public bool Overlaps(Rect o) => o.xMax > xMin && o.xMin < xMax && o.yMax > yMin && o.yMin < yMax;
         public bool Overlaps(Rect o, bool allowInverse) => Overlaps(o);
-        public static Vector2 NormalizedToPoint(Rect r, Vector2 n) => new Vector2(Mathf.Lerp(r.x, r.xMax, n.x), Mathf.Lerp(r.y, r.yMax, n.y));
-        public static Vector2 PointToNormalized(Rect r, Vector2 p) => new Vector2(Mathf.InverseLerp(r.x, r.xMax, p.x), Mathf.InverseLerp(r.y, r.yMax, p.y));
         public static bool operator ==(Rect a, Rect b) => a.m_X == b.m_X && a.m_Y == b.m_Y && a.m_Width == b.m_Width && a.m_Height == b.m_Height;
         public static bool operator !=(Rect a, Rect b) => !(a == b);
         public bool Equals(Rect o) => this == o;
         public override bool Equals(object o) => o is Rect r && this == r;
         public override int GetHashCode() => m_X.GetHashCode() ^ (m_Width.GetHashCode() << 2) ^ (m_Y.GetHashCode() >> 2) ^ (m_Height.GetHashCode() >> 1);
         public override string ToString() => string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", m_X, m_Y, m_Width, m_Height);
-    }
-
-    [Serializable]
-    public struct RectInt : IEquatable<RectInt>
-    {
-        public int x, y, width, height;
-        public RectInt(int x, int y, int width, int height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-        public RectInt(Vector2Int position, Vector2Int size) : this(position.x, position.y, size.x, size.y) { }
-        public int xMin { get { return Math.Min(x, x + width); } set { var o = xMax; x = value; width = o - x; } }
-        public int yMin { get { return Math.Min(y, y + height); } set { var o = yMax; y = value; height = o - y; } }
-        public int xMax { get { return Math.Max(x, x + width); } set { width = value - x; } }
-        public int yMax { get { return Math.Max(y, y + height); } set { height = value - y; } }
-        public Vector2Int position { get { return new Vector2Int(x, y); } set { x = value.x; y = value.y; } }
-        public Vector2Int size { get { return new Vector2Int(width, height); } set { width = value.x; height = value.y; } }
-        public Vector2Int min => new Vector2Int(xMin, yMin);
-        public Vector2Int max => new Vector2Int(xMax, yMax);
-        public Vector2 center => new Vector2(x + width / 2f, y + height / 2f);
-        public bool Contains(Vector2Int p) => p.x >= xMin && p.y >= yMin && p.x < xMax && p.y < yMax;
-        public bool Overlaps(RectInt o) => o.xMin < xMax && o.xMax > xMin && o.yMin < yMax && o.yMax > yMin;
-        public bool Equals(RectInt o) => x == o.x && y == o.y && width == o.width && height == o.height;
-        public override bool Equals(object o) => o is RectInt r && Equals(r);
-        public override int GetHashCode() => x ^ (y << 8) ^ (width << 16) ^ (height << 24);
-        public override string ToString() => string.Format("(x:{0}, y:{1}, width:{2}, height:{3})", x, y, width, height);
     }
 
     [Serializable]
@@ -152,9 +109,7 @@ namespace UnityEngine
         public void Expand(float a) { m_Extents += new Vector3(a, a, a) * 0.5f; }
         public void Expand(Vector3 a) { m_Extents += a * 0.5f; }
         public bool Contains(Vector3 p) { var a = min; var b = max; return p.x >= a.x && p.y >= a.y && p.z >= a.z && p.x <= b.x && p.y <= b.y && p.z <= b.z; }
-        public bool Intersects(Bounds o) { var a = min; var b = max; var c = o.min; var d = o.max; return a.x <= d.x && b.x >= c.x && a.y <= d.y && b.y >= c.y && a.z <= d.z && b.z >= c.z; }
         public Vector3 ClosestPoint(Vector3 p) => Vector3.Min(Vector3.Max(p, min), max);
-        public float SqrDistance(Vector3 p) => (ClosestPoint(p) - p).sqrMagnitude;
         public static bool operator ==(Bounds a, Bounds b) => a.m_Center == b.m_Center && a.m_Extents == b.m_Extents;
         public static bool operator !=(Bounds a, Bounds b) => !(a == b);
         public bool Equals(Bounds o) => m_Center.Equals(o.m_Center) && m_Extents.Equals(o.m_Extents);
@@ -171,32 +126,5 @@ namespace UnityEngine
         public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
         public Vector3 GetPoint(float d) => m_Origin + m_Direction * d;
         public override string ToString() => "Origin: " + m_Origin + ", Dir: " + m_Direction;
-    }
-
-    public struct Ray2D
-    {
-        Vector2 m_Origin, m_Direction;
-        public Ray2D(Vector2 origin, Vector2 direction) { m_Origin = origin; m_Direction = direction.normalized; }
-        public Vector2 origin { get { return m_Origin; } set { m_Origin = value; } }
-        public Vector2 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
-        public Vector2 GetPoint(float d) => m_Origin + m_Direction * d;
-    }
-
-    public struct Plane
-    {
-        Vector3 m_Normal; float m_Distance;
-        public Plane(Vector3 inNormal, Vector3 inPoint) { m_Normal = inNormal.normalized; m_Distance = -Vector3.Dot(m_Normal, inPoint); }
-        public Plane(Vector3 inNormal, float d) { m_Normal = inNormal.normalized; m_Distance = d; }
-        public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
-        public float distance { get { return m_Distance; } set { m_Distance = value; } }
-        public float GetDistanceToPoint(Vector3 p) => Vector3.Dot(m_Normal, p) + m_Distance;
-        public bool GetSide(Vector3 p) => GetDistanceToPoint(p) > 0f;
-        public Vector3 ClosestPointOnPlane(Vector3 p) => p - m_Normal * GetDistanceToPoint(p);
-        public bool Raycast(Ray ray, out float enter)
-        {
-            var vd = Vector3.Dot(ray.direction, m_Normal); var num = -Vector3.Dot(ray.origin, m_Normal) - m_Distance;
-            if (Mathf.Approximately(vd, 0f)) { enter = 0f; return false; }
-            enter = num / vd; return enter > 0f;
-        }
     }
 }

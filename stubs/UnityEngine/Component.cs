@@ -77,8 +77,6 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout { get; set; } = true;
-        public bool runInEditMode { get; set; }
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -98,7 +96,6 @@ namespace UnityEngine
             if (!gameObject.activeInHierarchy) return null;
             return Coroutines.Start(this, r, methodName);
         }
-        public Coroutine StartCoroutine_Auto(IEnumerator routine) => StartCoroutine(routine);
         public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(this, c => c.Routine == routine);
         public void StopCoroutine(Coroutine routine) => Coroutines.Stop(this, c => c == routine);
         public void StopCoroutine(string methodName) => Coroutines.Stop(this, c => c.MethodName == methodName);

@@ -4,7 +4,6 @@ using System;
 namespace UnityEngine
 {
     public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
-    public enum LogOption { None = 0, NoStacktrace = 1 }
 
     public interface ILogHandler
     {
@@ -76,7 +75,6 @@ namespace UnityEngine
         public static ILogger unityLogger => defaultLogger;
         public static ILogger logger => defaultLogger;
         public static bool isDebugBuild => true;
-        public static bool developerConsoleVisible { get; set; }
 
         public static void Log(object message) => defaultLogger.Log(LogType.Log, message);
         public static void Log(object message, Object context) => defaultLogger.Log(LogType.Log, message, context);
@@ -93,7 +91,6 @@ namespace UnityEngine
         public static void LogException(Exception exception) => defaultLogger.LogException(exception);
         public static void LogException(Exception exception, Object context) => defaultLogger.LogException(exception);
         public static void LogAssertion(object message) => defaultLogger.Log(LogType.Assert, message);
-        public static void LogAssertionFormat(string format, params object[] args) => defaultLogger.LogFormat(LogType.Assert, format, args);
         public static void Assert(bool condition) { if (!condition) defaultLogger.Log(LogType.Assert, "Assertion failed"); }
         public static void Assert(bool condition, object message) { if (!condition) defaultLogger.Log(LogType.Assert, message); }
         public static void Assert(bool condition, string message) { if (!condition) defaultLogger.Log(LogType.Assert, message); }
@@ -103,7 +100,6 @@ namespace UnityEngine
         public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f, bool depthTest = true) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0f, bool depthTest = true) { }
         public static void Break() { }
-        public static void ClearDeveloperConsole() { }
     }
 }
 

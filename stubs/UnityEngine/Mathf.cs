@@ -50,25 +50,11 @@ namespace UnityEngine
         public static float LerpAngle(float a, float b, float t) { var d = Repeat(b - a, 360); if (d > 180) d -= 360; return a + d * Clamp01(t); }
         public static float InverseLerp(float a, float b, float v) => a != b ? Clamp01((v - a) / (b - a)) : 0f;
         public static float MoveTowards(float c, float t, float d) => Math.Abs(t - c) <= d ? t : c + Sign(t - c) * d;
-        public static float MoveTowardsAngle(float c, float t, float d) { var da = DeltaAngle(c, t); if (-d < da && da < d) return t; return MoveTowards(c, c + da, d); }
         public static float SmoothStep(float from, float to, float t) { t = Clamp01(t); t = -2f * t * t * t + 3f * t * t; return to * t + from * (1f - t); }
         public static float Repeat(float t, float len) => Clamp(t - Floor(t / len) * len, 0, len);
         public static float PingPong(float t, float len) { t = Repeat(t, len * 2f); return len - Abs(t - len); }
         public static float DeltaAngle(float c, float t) { var d = Repeat(t - c, 360f); if (d > 180f) d -= 360f; return d; }
         public static bool Approximately(float a, float b) => Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
-        public static bool IsPowerOfTwo(int v) => v > 0 && (v & (v - 1)) == 0;
-        public static int NextPowerOfTwo(int v) { int p = 1; while (p < v) p <<= 1; return p; }
-        public static int ClosestPowerOfTwo(int v) { var n = NextPowerOfTwo(v); var p = n >> 1; return v - p < n - v ? p : n; }
-        public static float Gamma(float v, float absmax, float gamma) { var a = Math.Abs(v); if (a > absmax) return v; return Sign(v) * Pow(a / absmax, gamma) * absmax; }
-        public static float PerlinNoise(float x, float y)
-        {
-            // value noise with smooth interpolation on an integer lattice, in 0..1
-            int xi = FloorToInt(x), yi = FloorToInt(y); float xf = x - xi, yf = y - yi;
-            float u = xf * xf * (3 - 2 * xf), v = yf * yf * (3 - 2 * yf);
-            float a = Hash(xi, yi), b = Hash(xi + 1, yi), c = Hash(xi, yi + 1), d = Hash(xi + 1, yi + 1);
-            return LerpUnclamped(LerpUnclamped(a, b, u), LerpUnclamped(c, d, u), v);
-        }
-        static float Hash(int x, int y) { unchecked { uint h = (uint)(x * 374761393 + y * 668265263); h = (h ^ (h >> 13)) * 1274126177; return ((h ^ (h >> 16)) & 0xFFFFFF) / (float)0xFFFFFF; } }
         public static float SmoothDamp(float c, float t, ref float v, float st, float ms = Infinity) => SmoothDamp(c, t, ref v, st, ms, Time.deltaTime);
         public static float SmoothDamp(float c, float t, ref float v, float st, float ms, float dt)
         {
@@ -81,7 +67,6 @@ namespace UnityEngine
             if (orig - c > 0f == r > orig) { r = orig; v = (r - orig) / dt; }
             return r;
         }
-        public static float SmoothDampAngle(float c, float t, ref float v, float st, float ms = Infinity) => SmoothDamp(c, c + DeltaAngle(c, t), ref v, st, ms, Time.deltaTime);
     }
 
     public static class Random
@@ -104,7 +89,5 @@ namespace UnityEngine
         public static Vector2 insideUnitCircle { get { var a = (float)Next() * 2 * Mathf.PI; var r = Mathf.Sqrt((float)Next()); return new Vector2(Mathf.Cos(a) * r, Mathf.Sin(a) * r); } }
         public static Vector3 onUnitSphere { get { var z = (float)Next() * 2 - 1; var a = (float)Next() * 2 * Mathf.PI; var r = Mathf.Sqrt(1 - z * z); return new Vector3(r * Mathf.Cos(a), r * Mathf.Sin(a), z); } }
         public static Vector3 insideUnitSphere => onUnitSphere * Mathf.Pow((float)Next(), 1f / 3f);
-        public static Quaternion rotation => Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f));
-        public static Color ColorHSV() => Color.HSVToRGB(value, value, value);
     }
 }

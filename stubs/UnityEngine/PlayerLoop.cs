@@ -135,30 +135,20 @@ namespace UnityEngine
         internal static void ResetTime()
         {
             scaledTime = unscaled = fixedT = realtime = levelStart = dt = udt = 0; scale = 1; frames = 0; inFixed = false;
-            fixedDeltaTime = 0.02f; maximumDeltaTime = 1f / 3f; captureFramerate = 0;
+            fixedDeltaTime = 0.02f; maximumDeltaTime = 1f / 3f;
         }
 
         public static float time => inFixed ? fixedT : scaledTime;
-        public static double timeAsDouble => time;
         public static float deltaTime => inFixed ? fixedDeltaTime : dt;
         public static float unscaledTime => unscaled;
-        public static double unscaledTimeAsDouble => unscaled;
         public static float unscaledDeltaTime => udt;
         public static float smoothDeltaTime => dt;
         public static float fixedTime => fixedT;
-        public static float fixedUnscaledTime => fixedT;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedUnscaledDeltaTime => fixedDeltaTime;
         public static float maximumDeltaTime { get; set; } = 1f / 3f;
-        public static float maximumParticleDeltaTime { get; set; } = 0.03f;
         public static float timeScale { get { return scale; } set { scale = Math.Max(0, value); } }
         public static int frameCount => frames;
-        public static int renderedFrameCount => frames;
         public static float realtimeSinceStartup => realtime;
-        public static double realtimeSinceStartupAsDouble => realtime;
         public static float timeSinceLevelLoad => scaledTime - levelStart;
-        public static bool inFixedTimeStep => inFixed;
-        public static int captureFramerate { get; set; }
-        public static float captureDeltaTime { get; set; }
     }
 }

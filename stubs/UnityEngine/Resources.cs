@@ -101,10 +101,5 @@ namespace UnityEngine
             return r;
         }
         public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
-        public static void UnloadAsset(Object assetToUnload) { }
-        public static T GetBuiltinResource<T>(string path) where T : Object => (T)Blank(typeof(T), path);
-        public static Object GetBuiltinResource(Type type, string path) => Blank(type, path);
-        public static T[] FindObjectsOfTypeAll<T>() where T : Object => Object.FindObjectsOfType<T>(true);
-        public static Object[] FindObjectsOfTypeAll(Type type) => Object.FindObjectsOfType(type, true);
     }
 }

@@ -6,16 +6,6 @@ using System.Linq;
 namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode { Single = 0, Additive = 1 }
-    [Flags] public enum LocalPhysicsMode { None = 0, Physics2D = 1, Physics3D = 2 }
-    [Flags] public enum UnloadSceneOptions { None = 0, UnloadAllEmbeddedSceneObjects = 1 }
-
-    public struct LoadSceneParameters
-    {
-        public LoadSceneMode loadSceneMode;
-        public LocalPhysicsMode localPhysicsMode;
-        public LoadSceneParameters(LoadSceneMode mode) { loadSceneMode = mode; localPhysicsMode = LocalPhysicsMode.None; }
-        public LoadSceneParameters(LoadSceneMode mode, LocalPhysicsMode physicsMode) { loadSceneMode = mode; localPhysicsMode = physicsMode; }
-    }
 
     internal sealed class SceneData
     {
@@ -37,8 +27,6 @@ namespace UnityEngine.SceneManagement
         public string path => data == null ? "" : "Assets/Scenes/" + data.name + ".unity";
         public int buildIndex => data?.buildIndex ?? -1;
         public bool isLoaded => data != null && data.loaded;
-        public bool isDirty => false;
-        public int rootCount => data == null ? 0 : data.Roots.Count();
         public bool IsValid() => data != null;
         public GameObject[] GetRootGameObjects() => data == null ? new GameObject[0] : data.Roots.ToArray();
         public void GetRootGameObjects(List<GameObject> roots) { roots.Clear(); roots.AddRange(GetRootGameObjects()); }
@@ -82,7 +70,6 @@ namespace UnityEngine.SceneManagement
         internal static SceneData DontDestroyScene => dontDestroy ?? (dontDestroy = new SceneData { name = "DontDestroyOnLoad", loaded = true });
 
         public static int sceneCount => loaded.Count;
-        public static int loadedSceneCount => loaded.Count;
         public static int sceneCountInBuildSettings => table.Count;
         public static Scene GetActiveScene() => new Scene(Active);
         public static bool SetActiveScene(Scene scene)
@@ -94,24 +81,12 @@ namespace UnityEngine.SceneManagement
         }
         public static Scene GetSceneAt(int index) => new Scene(loaded[index]);
         public static Scene GetSceneByName(string name) => new Scene(loaded.FirstOrDefault(s => s.name == name || s.name == System.IO.Path.GetFileNameWithoutExtension(name ?? "")));
-        public static Scene GetSceneByPath(string path) => GetSceneByName(System.IO.Path.GetFileNameWithoutExtension(path ?? ""));
         public static Scene GetSceneByBuildIndex(int index) => new Scene(loaded.FirstOrDefault(s => s.buildIndex == index));
-        public static Scene CreateScene(string name)
-        {
-            var s = new SceneData { name = name, loaded = true };
-            loaded.Add(s); return new Scene(s);
-        }
-        public static void MoveGameObjectToScene(GameObject go, Scene scene)
-        {
-            if (go != null && go.transform.parent == null && scene.Data != null) go.MoveToScene(scene.Data);
-        }
-
         static string NameOf(int buildIndex) => buildIndex >= 0 && buildIndex < table.Count ? table[buildIndex].name : null;
 
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
         public static void LoadScene(int sceneBuildIndex) => LoadScene(NameOf(sceneBuildIndex), LoadSceneMode.Single);
         public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) => LoadScene(NameOf(sceneBuildIndex), mode);
-        public static Scene LoadScene(string sceneName, LoadSceneParameters parameters) { LoadScene(sceneName, parameters.loadSceneMode); return default(Scene); }
         public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
             if (!Known(sceneName)) return;
@@ -121,7 +96,6 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => LoadSceneAsync(NameOf(sceneBuildIndex), LoadSceneMode.Single);
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) => LoadSceneAsync(NameOf(sceneBuildIndex), mode);
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneParameters parameters) => LoadSceneAsync(sceneName, parameters.loadSceneMode);
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
             if (!Known(sceneName)) return null;
@@ -139,8 +113,6 @@ namespace UnityEngine.SceneManagement
 
         public static AsyncOperation UnloadSceneAsync(string sceneName) => UnloadSceneAsync(GetSceneByName(sceneName));
         public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) => UnloadSceneAsync(GetSceneByBuildIndex(sceneBuildIndex));
-        public static AsyncOperation UnloadSceneAsync(string sceneName, UnloadSceneOptions options) => UnloadSceneAsync(GetSceneByName(sceneName));
-        public static AsyncOperation UnloadSceneAsync(Scene scene, UnloadSceneOptions options) => UnloadSceneAsync(scene);
         public static AsyncOperation UnloadSceneAsync(Scene scene)
         {
             if (!scene.isLoaded) { Debug.LogError("Scene to unload is invalid"); return null; }
@@ -148,7 +120,6 @@ namespace UnityEngine.SceneManagement
             pending.Add(() => { Unload(scene.Data); op.Complete(); });
             return op;
         }
-        [Obsolete] public static bool UnloadScene(string sceneName) { var s = GetSceneByName(sceneName); if (!s.isLoaded) return false; Unload(s.Data); return true; }
 
         static bool Known(string name)
         {

@@ -73,7 +73,6 @@ namespace UnityEngine
             }
             return t;
         }
-        public Transform FindChild(string n) => Find(n);
 
         public int GetSiblingIndex() => parentValue != null ? parentValue.children.IndexOf(this) : Engine.RootIndex(this);
         public void SetSiblingIndex(int index)
@@ -113,8 +112,6 @@ namespace UnityEngine
         public Matrix4x4 worldToLocalMatrix => localToWorldMatrix.inverse;
 
         public void SetPositionAndRotation(Vector3 p, Quaternion r) { position = p; rotation = r; }
-        public void GetPositionAndRotation(out Vector3 p, out Quaternion r) { p = position; r = rotation; }
-        public void SetLocalPositionAndRotation(Vector3 p, Quaternion r) { localPosition = p; localRotation = r; }
 
         public Vector3 TransformPoint(Vector3 p) => localToWorldMatrix.MultiplyPoint3x4(p);
         public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
@@ -126,7 +123,6 @@ namespace UnityEngine
         public Vector3 InverseTransformDirection(float x, float y, float z) => InverseTransformDirection(new Vector3(x, y, z));
         public Vector3 TransformVector(Vector3 v) => localToWorldMatrix.MultiplyVector(v);
         public Vector3 TransformVector(float x, float y, float z) => TransformVector(new Vector3(x, y, z));
-        public Vector3 InverseTransformVector(Vector3 v) => worldToLocalMatrix.MultiplyVector(v);
 
         public void Translate(Vector3 t) => Translate(t, Space.Self);
         public void Translate(Vector3 t, Space relativeTo) { if (relativeTo == Space.World) position += t; else position += TransformDirection(t); }
@@ -164,8 +160,6 @@ namespace UnityEngine
     {
         public enum Edge { Left = 0, Right = 1, Top = 2, Bottom = 3 }
         public enum Axis { Horizontal = 0, Vertical = 1 }
-        public delegate void ReapplyDrivenProperties(RectTransform driven);
-        public static event ReapplyDrivenProperties reapplyDrivenProperties;
 
         Vector2 anchorMinValue = new Vector2(0.5f, 0.5f), anchorMaxValue = new Vector2(0.5f, 0.5f), sizeDeltaValue = new Vector2(100, 100), pivotValue = new Vector2(0.5f, 0.5f);
 
@@ -179,11 +173,6 @@ namespace UnityEngine
         public Vector2 anchorMax { get { return anchorMaxValue; } set { anchorMaxValue = value; } }
         public Vector2 sizeDelta { get { return sizeDeltaValue; } set { sizeDeltaValue = value; } }
         public Vector2 pivot { get { return pivotValue; } set { pivotValue = value; } }
-        public Vector3 anchoredPosition3D
-        {
-            get { var a = anchoredPosition; return new Vector3(a.x, a.y, localPosition.z); }
-            set { anchoredPosition = value; localPosition = new Vector3(localPosition.x, localPosition.y, value.z); }
-        }
         /// <summary>The pivot's position relative to the anchor reference point (localPosition less the anchors' point in the parent rect).</summary>
         public Vector2 anchoredPosition
         {
@@ -242,6 +231,6 @@ namespace UnityEngine
             var sd = sizeDeltaValue; sd[axis] = size; sizeDeltaValue = sd;
             var ap = anchoredPosition; ap[axis] = end ? -inset - size * (1 - pivotValue[axis]) : inset + size * pivotValue[axis]; anchoredPosition = ap;
         }
-        public void ForceUpdateRectTransforms() { reapplyDrivenProperties?.Invoke(this); }
+        public void ForceUpdateRectTransforms() { }
     }
 }
