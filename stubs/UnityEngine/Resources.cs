@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Resources, TextAsset and ResourceRequest (Unity engine): text assets from the Resources folder beside the running assembly; blank placeholders for other asset types.
+// Stand-in for UnityEngine.Resources, TextAsset and ResourceRequest (Unity engine): text assets (and ScriptableObjects as JSON) from the Resources folder beside the running assembly; blank placeholders for other asset types.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -51,7 +51,11 @@ namespace UnityEngine
                 if (f == null) return null;
                 return new TextAsset(File.ReadAllBytes(f)) { name = Path.GetFileName(path) };
             }
-            return Blank(systemTypeInstance, Path.GetFileName(path));
+            var asset = Blank(systemTypeInstance, Path.GetFileName(path));
+            // A ScriptableObject asset may be given as a JSON file of its serialized fields (Unity keeps it as an .asset).
+            var json = asset is ScriptableObject ? FindFile(path) : null;
+            if (json != null) JsonUtility.FromJsonOverwrite(File.ReadAllText(json), asset);
+            return asset;
         }
 
         /// <summary>Missing art is a blank placeholder: a fresh instance of the asked-for asset type.</summary>
