@@ -253,18 +253,21 @@ namespace UnityEngine
             if (typeof(Component).IsAssignableFrom(t))
             {
                 if (owner == null) return null;
-                foreach (var g in owner.SelfAndAncestors())
-                {
-                    var found = g.components.FirstOrDefault(x => t.IsInstanceOfType(x) && x != self);
-                    if (found != null) return found;
-                }
+                // A game type already on this object or an ancestor is reused (it ends A->B->A chains); engine types
+                // (Transform, renderers, UI ...) get a child of their own, as such fields mostly name a part of the prefab.
+                if (t.Assembly != stubs)
+                    foreach (var g in owner.SelfAndAncestors())
+                    {
+                        var found = g.components.FirstOrDefault(x => t.IsInstanceOfType(x) && x != self);
+                        if (found != null) return found;
+                    }
                 if (depth >= MaxDepth || t.IsAbstract) return null;
                 var child = Placeholder(fieldName, owner);
                 if (t == typeof(Transform) || t == typeof(RectTransform)) return child.transform;
                 return AddComponent(child.gameObject, t, true, depth + 1);
             }
             if (typeof(ScriptableObject).IsAssignableFrom(t))
-                return t.IsAbstract || depth >= MaxDepth ? null : CreateScriptable(t, true, depth + 1);
+                return t.IsAbstract || depth >= MaxDepth + 3 ? null : CreateScriptable(t, true, depth + 1); // makes no GameObjects: a deeper limit
             if (typeof(Object).IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null)
             {
                 var a = (Object)Activator.CreateInstance(t);
@@ -404,7 +407,8 @@ namespace UnityEngine
             {
                 foreach (var t in types)
                 {
-                    var g = new GameObject(t.Name, true); // scene data is missing: a RectTransform serves both UI and world roots
+                    // Scene data is missing: a RectTransform serves UI and world roots alike, and the root answers for its missing components.
+                    var g = new GameObject(t.Name, true) { isPlaceholder = true };
                     if (t != typeof(Transform) && t != typeof(RectTransform)) AddComponent(g, t, true, 0);
                 }
             }
