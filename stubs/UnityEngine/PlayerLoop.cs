@@ -37,10 +37,11 @@ namespace UnityEngine
         {
             Time.BeginFrame(FrameTime);
             SceneManager.ProcessPending();
+            StartPending();
             while (Time.fixedTime + Time.fixedDeltaTime <= Time.time + 1e-5f)
             {
                 Time.BeginFixed();
-                Each("FixedUpdate");
+                Each("FixedUpdate", b => b.started);
                 Hook(physicsStep, Time.fixedDeltaTime);
                 Coroutines.Resume(Coroutines.Phase.Fixed);
                 Time.EndFixed();
