@@ -5,15 +5,6 @@ using fenlevio.foundation;
 namespace fenlevio.gameplay
 {
 	/// <summary>
-	/// None is the default value of the type, meaning no direction is set.
-	/// </summary>
-	public enum PowerUpSpawningDirection {
-		None,
-		TopLeft,
-		TopRight
-	}
-
-	/// <summary>
 	/// Where a spawned power-up starts from. None is the default value of the type.
 	/// </summary>
 	public enum PowerUpSpawningOrigin {
