@@ -39,7 +39,7 @@ namespace fenlevio.city {
 
         // Out for 0.15s (400 units right, fading to 0), swap content at the halfway mark, then
         // back in over 0.15s: 0.3s in total.
-        _nameSlideSequence = spiritbubbles.foundation.TweenFactory.UISequence()
+        _nameSlideSequence = fenlevio.foundation.TweenFactory.UISequence()
           .SetAutoKill(true)
           .Insert(0f, nameContainer.transform.DOLocalMoveX(400f, 0.15f).SetEase(Ease.InQuad))
           .Insert(0f, nameContainer.DOFade(0f, 0.15f).SetEase(Ease.InQuad))

@@ -68,7 +68,7 @@ namespace fenlevio.city {
                 return;
             }
 
-            LevelNodeConfig blockerNodeConfig = _cityModel.GetBlockingNodeAt(nodePath);
+            BaseCityNodeConfig blockerNodeConfig = _cityModel.GetBlockingNodeAt(nodePath);
             if (blockerNodeConfig != null) {
                 _userDataModel.ModifyProgress(new UnlockBuildingForIntegrityTransaction(nodePath));
             }

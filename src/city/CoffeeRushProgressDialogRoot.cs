@@ -68,7 +68,7 @@ namespace fenlevio.city {
         var tier = (CoffeeRushConfig.Tier)i;
         // Tiers below the current one are Unlocked, the current tier is Active, and higher tiers
         // are Locked.
-        var state = i >= currentTier ? (i == currentTier ? CoffeeRushTierEntryPanel.State.Active : CoffeeRushTierEntryPanel.State.Locked) : CoffeeRushTierEntryPanel.State.Unlocked;
+        var state = i >= currentTier ? (i == currentTier ? CoffeeRushTierEntryPanel.State.Active : CoffeeRushTierEntryPanel.State.Default) : CoffeeRushTierEntryPanel.State.Used;
         // coffeeRushBonuses needs an entry for every panel index, or this throws.
         var rewards = _currentConfig.coffeeRushBonuses[i];
         var panelConfig = new CoffeeRushTierEntryPanel.Config() {

@@ -56,7 +56,7 @@ namespace fenlevio.city
                 ? CollectablePieceState.Claimed
                 : collected
                     ? CollectablePieceState.Collected
-                    : CollectablePieceState.Empty;
+                    : CollectablePieceState.Available;
             
             // Must come before ChangeState, which writes into the material built here.
             SetupStateMaterial();
@@ -156,7 +156,7 @@ namespace fenlevio.city
             var tintColor = Color.white;
             var bgColor = Color.white;
 
-            if (newState == CollectablePieceState.Empty)
+            if (newState == CollectablePieceState.Available)
             {
                 collected = 0.0f;
                 revealed = 0.0f;

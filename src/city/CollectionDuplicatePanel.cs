@@ -98,7 +98,7 @@ namespace fenlevio.city
                 // Offset by one, so after each fill the indicator shows the rarity of the next
                 // reward, wrapping round the list.
                 int rewardIndex = (i + 1) % _rewardRarities.Count;
-                var animation = progressbar.AnimateTo(_amountUntilReward, dur: dur);
+                var animation = progressbar.AnimateTo(_amountUntilReward, fillupDuration: dur);
                 // On filling, the bar snaps back to empty and the label goes up before the next
                 // fill starts.
                 animation.OnComplete(() =>
@@ -117,7 +117,7 @@ namespace fenlevio.city
             // With no whole rewards the leftover fill still waits for the first doobers; otherwise
             // it is appended after the last fill with no extra delay.
             float lastDelay = amountOfRewards != 0 ? 0 : initDelay;
-            var lastAnim = progressbar.AnimateTo(overflow, dur: duration, delay: lastDelay);
+            var lastAnim = progressbar.AnimateTo(overflow, initDelay: lastDelay, fillupDuration: duration);
             sequence.Append(lastAnim);
 
             _amountOfRewards = amountOfRewardsEver;

@@ -175,7 +175,7 @@ namespace fenlevio.city
             for (int i = 0; i < pieces.Count; i++)
             {
                 CollectablePiece piece = pieces[i];
-                if (piece.state == CollectablePieceState.Missing)
+                if (piece.state == CollectablePieceState.Available)
                 {
                     missing += 1;
                 }

@@ -97,7 +97,7 @@ namespace fenlevio.city
             for (int i = 0; i < collections.Count; i++)
             {
                 CollectionRow collectionRow = collections[i];
-                if (collectionRow.state == CollectionState.INCOMPLETE)
+                if (collectionRow.state == CollectionRowState.Available)
                     return false;
             }
 

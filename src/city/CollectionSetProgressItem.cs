@@ -87,8 +87,8 @@ namespace fenlevio.city
             var revealSeq = animated ? TweenFactory.UISequence() : null;
             // Claimed takes precedence over locked when both flags are set.
             CollectionSetProgressItemState newState = itemData.isClaimed ? 
-                CollectionSetProgressItemState.CLAIMED
-                : (itemData.isLocked ? CollectionSetProgressItemState.LOCKED : CollectionSetProgressItemState.AVAILABLE);
+                CollectionSetProgressItemState.Claimed
+                : (itemData.isLocked ? CollectionSetProgressItemState.Locked : CollectionSetProgressItemState.Available);
 
             float selectedAlpha = itemData.isSelected ? 1 : 0;
             float claimedAlpha = itemData.isClaimed ? 1 : 0;

@@ -3,7 +3,6 @@ using JetBrains.Annotations;
 namespace fenlevio.city
 {
     using application;
-    using foundation;
 
     public class NotificationCountProviders
     {
@@ -26,7 +25,7 @@ namespace fenlevio.city
         /// <summary>
         /// Must run before Update, since providers depend on injected fields.
         /// </summary>
-        public void Setup([NotNull] Injector injector)
+        public void Setup([NotNull] foundation.Injector injector)
         {
             for (int i = 0; i < _providers.Length; i++)
             {

@@ -1,3 +1,4 @@
+using fenlevio.application;
 using fenlevio.foundation;
 
 namespace fenlevio.city
