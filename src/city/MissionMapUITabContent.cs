@@ -437,7 +437,7 @@ namespace fenlevio.city
 
         public Sprite GetTimedEventIcon(TimedEvent timedEvent)
         {
-            BasicThemeDescriptionConfig contentConfig = _timedEventsContentModel.GetBasicThemeDescriptionConfig(timedEvent.Type, timedEvent.config.contentId);
+            TimedEventBasicThemeDescriptionConfig contentConfig = _timedEventsContentModel.GetBasicThemeDescriptionConfig(timedEvent.Type, timedEvent.config.contentId);
             return contentConfig.squareIcon;
         }
 
