@@ -656,7 +656,7 @@ namespace fenlevio.application
 			{
 				_userDataModel.ModifyInventory(new SetDailyChallengeTransaction(_commandFactory.Get<SetupNewDailyChallengeModelCommand>().Execute()));
 			}
-			IDailyChallengeModel challenge = _userDataModel.GetInventory().GetDailyChallengeInventory();
+			IDailyChallengeInventoryReadonly challenge = _userDataModel.GetInventory().GetDailyChallengeInventory();
 			challenge.GetRemainingNodes().Clear();
 			_applicationSignals.loadCitySignal.Dispatch(null);
 		}

@@ -35,7 +35,7 @@ namespace fenlevio.application
             });
 
             // Any other action leaves the player unregistered.
-            if (dialogCommand.UserAction == ModalDialog.UserAction.OK)
+            if (dialogCommand.UserAction == DefaultModalUserAction.Ok)
             {
                 yield return _commandFactory
                     .Get<ShowModalDialogCommand<TimedEventCompetitionHowToPlayDialogRoot>>()

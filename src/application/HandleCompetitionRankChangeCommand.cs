@@ -39,7 +39,7 @@ namespace fenlevio.application
             // One-based rank: list index 0 is rank 1.
             int playerRank = playerRankSortedMembersIndex + 1;
             
-            ITimedEventProgressReadonly progress = _userDataModel.GetProgress().GetTimedEventsProgress().GetEntryForEventWithUUID(timedEvent.id);
+            ITimedEventsProgressEntryReadonly progress = _userDataModel.GetProgress().GetTimedEventsProgress().GetEntryForEventWithUUID(timedEvent.id);
             ITimedEventCompetitionProgressReadonly competitionProgress = progress.GetCompetitionProgress();
 
             // Read before the update below, which overwrites it.

@@ -14,7 +14,7 @@ namespace fenlevio.application
             string version = Versioning.Version.Load().ToPaddedString();
             // Only LIVE builds use the Release endpoint; every other environment uses Development.
             AutoTune.Init(version, true, QualityOptions.DEFAULT_VALUES,
-                         SbsEnvironment.CurrentEnvironment == SbsEnvironment.EnvironmentType.LIVE
+                         SbsEnvironment.CurrentEnvironment == SbsEnvironment.Environment.PRODUCTION
                          ? AutoTune.Endpoint.Release : AutoTune.Endpoint.Development);
             _perfRecorder = AutoTune.GetPerfRecorder();
 
