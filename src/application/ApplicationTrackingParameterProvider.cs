@@ -8,7 +8,6 @@ using fenlevio;
 using fenlevio.application;
 using fenlevio.city;
 using fenlevio.gameplay;
-using ParameterProvider = Alsanor.Services.TrackingV2.Parameters.ParameterProvider;
 
 namespace fenlevio.application
 {
