@@ -2,6 +2,7 @@ namespace fenlevio.application
 {
 	using System;
 	using System.Diagnostics;
+	using fenlevio.city;
 
 	/// <summary>
 	/// Test-only reset of daily-deal state. Execute is empty, so only CI_Execute changes anything.

@@ -7,7 +7,6 @@ using UnityEngine;
 
 namespace fenlevio.application
 {
-    using static Prefabs.popups.RewardsPopupRoot;
 
     /// <summary>
     /// Pays out the current jackpot once its collected amount reaches the configured target, then

@@ -4,7 +4,6 @@ using fenlevio.foundation;
 
 namespace fenlevio.application
 {
-    using static Prefabs.popups.RewardsPopupRoot;
 
     /// <summary>
     /// Grants a finished quest's rewards, swaps in a new quest of the same difficulty, then shows

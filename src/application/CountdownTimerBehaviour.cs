@@ -3,6 +3,7 @@ using UnityEngine;
 using fenlevio.foundation;
 using TMPro;
 using Alsanor.Signals;
+using fenlevio.city;
 
 namespace fenlevio.application
 {

@@ -28,7 +28,7 @@ namespace fenlevio.application
         public RewardItemBehaviour[] rewardItems;
         public RewardItemDescriptionConfig rewardItemDescriptionConfig;
 
-        public fenlevio.city.CountdownTimerBehaviour timerBehaviour;
+        public CountdownTimerBehaviour timerBehaviour;
 
         public virtual void Setup(DailyDealSetupVo setupVo, ITimerServiceEngine timerServiceEngine)
         {

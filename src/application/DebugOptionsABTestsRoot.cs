@@ -2,6 +2,7 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using fenlevio.foundation;
 
 // Config 
 using Alsanor.Services.ConfigServiceV2;

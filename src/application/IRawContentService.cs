@@ -1,6 +1,5 @@
 namespace fenlevio.application
 {
-    using fenlevio.Application.RawContentLoading;
     using Alsanor.RawContent;
 
     /// <summary>

@@ -4,10 +4,6 @@ using Alsanor.Signals;
 using fenlevio.foundation;
 
 namespace fenlevio.application {
-    public interface ITimerServiceEngine : IBaseEngine {
-        Signal perSecondUpdateSignal { get; }
-    }
-
     /// <summary>
     /// Dispatches a signal about once per real second, unaffected by time scale.
     /// </summary>

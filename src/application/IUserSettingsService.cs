@@ -1,7 +1,5 @@
 namespace fenlevio.application
 {
-    using Boomlagoon.JSON;
-    using fenlevio.purchasing;
 
     /// <summary>
     /// Per-user settings: notification opt-outs per reason and ad consent.

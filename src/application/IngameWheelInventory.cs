@@ -11,5 +11,10 @@ namespace fenlevio.application
         public DateTime nextSpinTime;
         
         public DateTime NextSpinTime() { return nextSpinTime; }
+
+        /// <summary>
+        /// The in-game wheel spins on its timer only; it holds no tickets.
+        /// </summary>
+        public int GetSpinTickets() { return 0; }
     }
 }

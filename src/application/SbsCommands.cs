@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Alsanor.LitJSON;
+using fenlevio.foundation;
 
 namespace fenlevio.application
 {
@@ -9,7 +10,7 @@ namespace fenlevio.application
 	/// each marked with its result once consumed. Kept on the device and in the server bucket.
 	/// </summary>
 	[Serializable]
-	public class SbsCommands
+	public class SbsCommands : IConvertibleToFormatVersionedData
 	{
 		/// <summary>
 		/// Bump NUMBER when the stored shape changes; newer data is not read by this build.

@@ -4,7 +4,7 @@ using GooglePlayGames;
 using GooglePlayGames.BasicApi;
 using UnityEngine;
 
-namespace fenlevio.application
+namespace fenlevio
 {
 	/// <summary>
 	/// The player's platform identity (Google Play Games). A successful sign-in may bring another

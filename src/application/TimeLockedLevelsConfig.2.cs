@@ -3,7 +3,6 @@ namespace fenlevio.application
     using System;
     using System.Collections.Generic;
     using global::fenlevio.city;
-    using global::fenlevio.scriptableobjects;
 
     /// <summary>
     ///     Time-based unlocking of levels.<br />
