@@ -255,13 +255,17 @@ namespace UnityEngine
                 if (owner == null) return null;
                 // A game type already on this object or an ancestor is reused (it ends A->B->A chains); engine types
                 // (Transform, renderers, UI ...) get a child of their own, as such fields mostly name a part of the prefab.
-                if (t.Assembly != stubs)
+                // A body and its joints belong on the object they move, as Unity requires; the colliders of the
+                // prefab's parts (children) then attach to that body.
+                if (typeof(Joint2D).IsAssignableFrom(t) && !t.IsAbstract) return AddComponent(owner, t, true, depth + 1);
+                if (t.Assembly != stubs || t == typeof(Rigidbody2D))
                     foreach (var g in owner.SelfAndAncestors())
                     {
                         var found = g.components.FirstOrDefault(x => t.IsInstanceOfType(x) && x != self);
                         if (found != null) return found;
                     }
                 if (depth >= MaxDepth || t.IsAbstract) return null;
+                if (t == typeof(Rigidbody2D)) return AddComponent(owner, t, true, depth + 1);
                 var child = Placeholder(fieldName, owner);
                 if (t == typeof(Transform) || t == typeof(RectTransform)) return child.transform;
                 return AddComponent(child.gameObject, t, true, depth + 1);
