@@ -36,7 +36,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public Scene scene => new Scene(sceneData);
         public int layer { get; set; }
-        public bool isStatic { get; set; }
         public string tag { get { return tagValue; } set { tagValue = string.IsNullOrEmpty(value) ? "Untagged" : value; } }
         public bool CompareTag(string t) => tagValue == t;
         public bool activeSelf => activeSelfValue;
@@ -51,6 +50,16 @@ namespace UnityEngine
             if (was != activeInHierarchy) Engine.HierarchyActiveChanged(this, !was);
         }
 
+        /// <summary>Gives the GameObject a RectTransform in place of its Transform (as Unity does when a UI component is added).</summary>
+        internal RectTransform EnsureRect()
+        {
+            if (components[0] is RectTransform r) return r;
+            r = new RectTransform { go = this };
+            transform.HandOver(r);
+            components[0] = r;
+            return r;
+        }
+
         internal void MoveToScene(SceneData s)
         {
             sceneData = s;
@@ -63,6 +72,7 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             foreach (var c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
+            if (isPlaceholder && type == typeof(RectTransform)) return EnsureRect();
             if (isPlaceholder && Engine.CanPlaceholder(type)) return AddComponent(type);
             return null;
         }
@@ -125,7 +135,6 @@ namespace UnityEngine
         public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
         public static GameObject FindGameObjectWithTag(string tag) => Engine.all.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
         public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.all.Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
-        public static GameObject CreatePrimitive(PrimitiveType type) => new GameObject(type.ToString());
 
         public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
         public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
@@ -158,5 +167,4 @@ namespace UnityEngine
         }
     }
 
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 }

@@ -37,28 +37,40 @@ namespace UnityEngine
         {
             Time.BeginFrame(FrameTime);
             SceneManager.ProcessPending();
+            StartPending();
             while (Time.fixedTime + Time.fixedDeltaTime <= Time.time + 1e-5f)
             {
                 Time.BeginFixed();
-                Each("FixedUpdate");
-                physicsStep?.Invoke(Time.fixedDeltaTime);
+                Each("FixedUpdate", b => b.started);
+                Hook(physicsStep, Time.fixedDeltaTime);
                 Coroutines.Resume(Coroutines.Phase.Fixed);
                 Time.EndFixed();
             }
             StartPending();
             Each("Update", b => b.started);
-            updateHooks?.Invoke();
+            Hook(updateHooks);
             Invokes.Run();
             Coroutines.Resume(Coroutines.Phase.Frame);
             StartPending();
             Each("LateUpdate", b => b.started);
-            lateUpdateHooks?.Invoke();
+            Hook(lateUpdateHooks);
             Coroutines.Resume(Coroutines.Phase.EndOfFrame);
             foreach (var d in timedDestroys.Where(x => x.at <= Time.time).ToArray()) { timedDestroys.Remove(d); ScheduleDestroy(d.obj, 0); }
             while (destroyQueue.Count > 0)
             {
                 var o = destroyQueue[0]; destroyQueue.RemoveAt(0);
                 Engine.DestroyNow(o);
+            }
+        }
+
+        /// <summary>Runs each hook on its own; an exception is logged, as Unity logs script exceptions, and the frame goes on.</summary>
+        static void Hook(Delegate hooks, params object[] args)
+        {
+            if (hooks == null) return;
+            foreach (var h in hooks.GetInvocationList())
+            {
+                try { h.DynamicInvoke(args); }
+                catch (System.Reflection.TargetInvocationException ex) { Debug.LogException(ex.InnerException ?? ex); }
             }
         }
 
@@ -124,30 +136,20 @@ namespace UnityEngine
         internal static void ResetTime()
         {
             scaledTime = unscaled = fixedT = realtime = levelStart = dt = udt = 0; scale = 1; frames = 0; inFixed = false;
-            fixedDeltaTime = 0.02f; maximumDeltaTime = 1f / 3f; captureFramerate = 0;
+            fixedDeltaTime = 0.02f; maximumDeltaTime = 1f / 3f;
         }
 
         public static float time => inFixed ? fixedT : scaledTime;
-        public static double timeAsDouble => time;
         public static float deltaTime => inFixed ? fixedDeltaTime : dt;
         public static float unscaledTime => unscaled;
-        public static double unscaledTimeAsDouble => unscaled;
         public static float unscaledDeltaTime => udt;
         public static float smoothDeltaTime => dt;
         public static float fixedTime => fixedT;
-        public static float fixedUnscaledTime => fixedT;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedUnscaledDeltaTime => fixedDeltaTime;
         public static float maximumDeltaTime { get; set; } = 1f / 3f;
-        public static float maximumParticleDeltaTime { get; set; } = 0.03f;
         public static float timeScale { get { return scale; } set { scale = Math.Max(0, value); } }
         public static int frameCount => frames;
-        public static int renderedFrameCount => frames;
         public static float realtimeSinceStartup => realtime;
-        public static double realtimeSinceStartupAsDouble => realtime;
         public static float timeSinceLevelLoad => scaledTime - levelStart;
-        public static bool inFixedTimeStep => inFixed;
-        public static int captureFramerate { get; set; }
-        public static float captureDeltaTime { get; set; }
     }
 }

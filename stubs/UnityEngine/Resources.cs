@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Resources, TextAsset and ResourceRequest (Unity engine): text assets from the Resources folder beside the running assembly; blank placeholders for other asset types.
+// Stand-in for UnityEngine.Resources, TextAsset and ResourceRequest (Unity engine): text assets (and ScriptableObjects as JSON) from the Resources folder beside the running assembly; blank placeholders for other asset types.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -27,15 +27,8 @@ namespace UnityEngine
 
     public static class Resources
     {
-        /// <summary>Folder of Resources files: UNITY_RESOURCES_PATH, else Resources beside the running assembly.</summary>
-        internal static string Root
-        {
-            get
-            {
-                var env = Environment.GetEnvironmentVariable("UNITY_RESOURCES_PATH");
-                return string.IsNullOrEmpty(env) ? Path.Combine(AppContext.BaseDirectory, "Resources") : env;
-            }
-        }
+        /// <summary>Folder of Resources files: Resources beside the running assembly.</summary>
+        internal static string Root => Path.Combine(AppContext.BaseDirectory, "Resources");
 
         static string FindFile(string path)
         {
@@ -58,7 +51,11 @@ namespace UnityEngine
                 if (f == null) return null;
                 return new TextAsset(File.ReadAllBytes(f)) { name = Path.GetFileName(path) };
             }
-            return Blank(systemTypeInstance, Path.GetFileName(path));
+            var asset = Blank(systemTypeInstance, Path.GetFileName(path));
+            // A ScriptableObject asset may be given as a JSON file of its serialized fields (Unity keeps it as an .asset).
+            var json = asset is ScriptableObject ? FindFile(path) : null;
+            if (json != null) JsonUtility.FromJsonOverwrite(File.ReadAllText(json), asset);
+            return asset;
         }
 
         /// <summary>Missing art is a blank placeholder: a fresh instance of the asked-for asset type.</summary>
@@ -66,7 +63,7 @@ namespace UnityEngine
         {
             Object o;
             if (t == typeof(GameObject)) o = AssetObject(name);
-            else if (typeof(ScriptableObject).IsAssignableFrom(t) && !t.IsAbstract) o = ScriptableObject.CreateInstance(t);
+            else if (typeof(ScriptableObject).IsAssignableFrom(t) && !t.IsAbstract) o = Engine.CreateScriptable(t, true);
             else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract)
             {
                 o = AssetObject(name).AddComponent(t);
@@ -80,7 +77,7 @@ namespace UnityEngine
         /// <summary>A prefab-like GameObject outside every scene (never awake); Instantiate makes live copies.</summary>
         static GameObject AssetObject(string name)
         {
-            var g = new GameObject(name) { isPlaceholder = true };
+            var g = new GameObject(name, true) { isPlaceholder = true };
             Engine.all.Remove(g); g.sceneData = null;
             return g;
         }
@@ -108,10 +105,5 @@ namespace UnityEngine
             return r;
         }
         public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
-        public static void UnloadAsset(Object assetToUnload) { }
-        public static T GetBuiltinResource<T>(string path) where T : Object => (T)Blank(typeof(T), path);
-        public static Object GetBuiltinResource(Type type, string path) => Blank(type, path);
-        public static T[] FindObjectsOfTypeAll<T>() where T : Object => Object.FindObjectsOfType<T>(true);
-        public static Object[] FindObjectsOfTypeAll(Type type) => Object.FindObjectsOfType(type, true);
     }
 }
