@@ -1,5 +1,6 @@
 // Stand-in for the Facebook SDK's result types (Facebook.Unity): IResult, IGraphResult, ILoginResult, IAppRequestResult, IShareResult.
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace Facebook.Unity
 {
@@ -14,6 +15,7 @@ namespace Facebook.Unity
     public interface IGraphResult : IResult
     {
         IList<object> ResultList { get; }
+        Texture2D Texture { get; }
     }
 
     public interface ILoginResult : IResult
@@ -48,6 +50,10 @@ namespace Facebook.Unity
         public string RawResult { get; private set; }
         public bool Cancelled { get; private set; }
         public IList<object> ResultList
+        {
+            get { return null; }
+        }
+        public Texture2D Texture
         {
             get { return null; }
         }
