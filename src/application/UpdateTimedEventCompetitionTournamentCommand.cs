@@ -2,7 +2,8 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Alsanor.Leagues;
-using Alsanor.Services.SBS;
+using Alsanor.Services;
+using static Alsanor.Services.SBS;
 using fenlevio.foundation;
 
 namespace fenlevio.application

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI.Text (Unity UI): a label's string, font and size, with an estimated preferred size; nothing is drawn.
+// Stand-in for UnityEngine.UI.Text (Unity UI): a label's string and size, with an estimated preferred size; nothing is drawn.
 namespace UnityEngine.UI
 {
     public class Text : MaskableGraphic, ILayoutElement
@@ -9,7 +9,7 @@ namespace UnityEngine.UI
         [SerializeField] private bool m_HorizontalWrap = true;
         [SerializeField] protected string m_Text = string.Empty;
 
-        private TextGenerator m_TextCache;
+        [System.NonSerialized] private TextGenerator m_TextCache;
 
         public virtual string text
         {
