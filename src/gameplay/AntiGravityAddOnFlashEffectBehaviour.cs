@@ -14,7 +14,7 @@ namespace fenlevio.gameplay
 	{
 		public SpriteRenderer spriteRenderer;
 		
-		public spiritbubbles.gameplay.config.BubbleColorSpriteCollectionMap bubbleAppearance;
+		public fenlevio.gameplay.config.BubbleColorSpriteCollectionMap bubbleAppearance;
 
 		public Coroutine StartEffectAnimation(BubbleColor color)
 		{

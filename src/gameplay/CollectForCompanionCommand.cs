@@ -1,4 +1,5 @@
 using UnityEngine;
+using fenlevio.foundation;
 
 namespace fenlevio.gameplay
 {

@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using fenlevio.foundation;
 
 namespace fenlevio.gameplay
 {

@@ -1,5 +1,6 @@
 namespace fenlevio.gameplay {
     using config;
+    using application;
     using TMPro;
     using UnityEngine;
     using UnityEngine.UI;

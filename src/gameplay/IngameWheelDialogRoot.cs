@@ -409,7 +409,7 @@ namespace fenlevio.gameplay {
 			public readonly Type type;
 			public readonly ExtraShotsPackageConfig package;
 
-			public Result(Type type, ExtraShotsPackageConfig package = null) {
+			public Result(Type type, ExtraShotsPackageConfig package = default) {
 				this.type = type;
 				this.package = package;
 			}

@@ -1,4 +1,5 @@
 using fenlevio.gameplay.config;
+using fenlevio.foundation;
 
 namespace fenlevio.gameplay
 {

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using fenlevio.application;
 
 namespace fenlevio.gameplay
 {
@@ -10,14 +11,14 @@ namespace fenlevio.gameplay
             return bombPowerUpData.PowerUpData;
         }
 
-        protected override List<BaseSpawnPowerUpFilter> GetSpawningFilters()
+        protected override List<BaseFilter<BubbleData>> GetSpawningFilters()
         {
             // Adds three rules to the base filters: not next to a power-up, a cap of one power-up
             // within two layers, and closeness to a power-up within two layers.
-            List<BaseSpawnPowerUpFilter> filters = base.GetSpawningFilters();
+            List<BaseFilter<BubbleData>> filters = base.GetSpawningFilters();
             filters.Add(new NotAdjacentToPowerUpFilter());
-            filters.Add(new CloseToMaxAmountOfPowerUpsFilter(maximumPowerUpAmount: 1, aroundLayers: 2));
-            filters.Add(new CloseToPowerUpFilter(aroundLayers: 2));
+            filters.Add(new CloseToMaxAmountOfPowerUpsFilter(maxAmount: 1, gridDistanceToCheck: 2));
+            filters.Add(new CloseToPowerUpFilter(gridDistanceToCheck: 2));
 
             return filters;
         }

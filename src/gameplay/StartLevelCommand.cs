@@ -71,7 +71,7 @@ namespace fenlevio.gameplay {
         yield return _commandFactory.Get<ShowModalDialogCommand<GameplayTimedRewardsStartupAnimationRoot>>().ExecuteAsync();
       }
 
-      if (config.GetLevelConfigProperties().designatedCompanion != CompanionIDs.None) {
+      if (config.GetLevelConfigProperties().designatedCompanion != PowerUpType.None) {
         _commandFactory.Get<UnlockCompanionAchievementsCommand>().Execute(_levelModel.gameplayParameters.companionId);
       }
 

@@ -1,0 +1,9 @@
+namespace fenlevio.gameplay
+{
+	/// <summary>
+	/// Marks what the companion gauge collects: bubbles and shards.
+	/// </summary>
+	public interface ICompanionCollectible
+	{
+	}
+}

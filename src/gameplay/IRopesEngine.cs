@@ -1,0 +1,8 @@
+namespace fenlevio.gameplay
+{
+    using config;
+
+    public interface IRopesEngine : ISegmentedConnectionEngine<RopeBehaviour, RopeConfig, RopeData>
+    {
+    }
+}

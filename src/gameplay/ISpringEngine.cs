@@ -1,0 +1,8 @@
+namespace fenlevio.gameplay
+{
+    using config;
+
+    public interface ISpringEngine : ISegmentedConnectionEngine<SpringBehaviour, SpringConfig, SpringData>
+    {
+    }
+}

@@ -1,0 +1,97 @@
+using fenlevio.foundation;
+
+namespace fenlevio.gameplay
+{
+	/// <summary>
+	/// The player aims and shoots. A boost button starts that boost on top of this state; each
+	/// shot is finished once its bubble has settled, and the level ends when the objective is met
+	/// or the shots run out.
+	/// </summary>
+	public class ShootingState : InGameState
+	{
+		[Inject] protected GameplayUISignals _gameplayUISignals;
+		[Inject] protected GameplayNoAllocCommands _gameplayNoAllocCommands;
+		[Inject] protected GameplayStateModel _gameplayStateModel;
+		[Inject] protected ObjectivesModel _objectivesModel;
+		[Inject] protected CannonModel _cannonModel;
+
+		private bool _isShotInProgress;
+
+		protected override void HandleStart(State previousState)
+		{
+			base.HandleStart(previousState);
+			_isShotInProgress = _gameplayStateModel.activeShotBubble != null;
+
+			_gameplayUISignals.fromUI.boostButtonPressed.AddListener(HandleBoostButtonPressed);
+			_gameplayUISignals.fromUI.beatLevel.AddListener(HandleBeatLevel);
+			_gameplayUISignals.fromUI.loseLevel.AddListener(HandleLoseLevel);
+
+			// A boost may have met the objective, or bought shots may have run out, before this
+			// state came back.
+			CheckForLevelEnd();
+		}
+
+		protected override void HandleEnd(State nextState)
+		{
+			_gameplayUISignals.fromUI.boostButtonPressed.RemoveListener(HandleBoostButtonPressed);
+			_gameplayUISignals.fromUI.beatLevel.RemoveListener(HandleBeatLevel);
+			_gameplayUISignals.fromUI.loseLevel.RemoveListener(HandleLoseLevel);
+			base.HandleEnd(nextState);
+		}
+
+		/// <summary>
+		/// A shot is in progress from the state change that shows its bubble in flight until the
+		/// one that no longer does; then the after-shot steps run before the end check.
+		/// </summary>
+		protected override void OnGameplayStateChanged()
+		{
+			if (_gameplayStateModel.activeShotBubble != null)
+			{
+				_isShotInProgress = true;
+			}
+			else if (_isShotInProgress)
+			{
+				_isShotInProgress = false;
+				_gameplayNoAllocCommands.ShotBubbleFinishedCommand.Execute();
+			}
+
+			base.OnGameplayStateChanged();
+		}
+
+		/// <summary>
+		/// Boosts start only between shots.
+		/// </summary>
+		private void HandleBoostButtonPressed(BoostType boostType)
+		{
+			if (_isShotInProgress || _gameplayStateModel.activeShotBubble != null)
+			{
+				return;
+			}
+
+			switch (boostType)
+			{
+				case BoostType.RemoveHinge:
+					PushState(new RemoveHingeBoostState());
+					break;
+				case BoostType.Fireball:
+					PushState(new FireballBoostState());
+					break;
+				case BoostType.BombRush:
+					PushState(new BombRushBoostState());
+					break;
+			}
+		}
+
+		private void HandleBeatLevel()
+		{
+			_objectivesModel.progress = _objectivesModel.goal;
+			CheckForLevelEnd();
+		}
+
+		private void HandleLoseLevel()
+		{
+			_cannonModel.shotsLeft = 0;
+			CheckForLevelEnd();
+		}
+	}
+}
