@@ -1,11 +1,9 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using alsanor.CloudServices;
 using Alsanor.Leagues;
 using Alsanor.Services;
 using static Alsanor.Services.SBS;
-using strange.extensions.injector.api;
 using fenlevio.foundation;
 
 namespace fenlevio.application
