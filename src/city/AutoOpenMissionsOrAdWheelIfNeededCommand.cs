@@ -39,6 +39,9 @@ namespace fenlevio.city {
         [Inject]
         public IReachabilityService _reachabilityService;
 
+        [Inject]
+        protected IDateTimeService _dateTimeService;
+
         protected override IEnumerator Run() {
             // Skipped while the context is invalid or right after a tutorial, so no dialog stacks
             // on top of tutorial flow.
@@ -62,7 +65,7 @@ namespace fenlevio.city {
             if(minutesSinceLastAutoOpen > minMinutesBetweenAutoOpens) {
                 // The ad wheel only follows a mission auto-open; if ads are unavailable the
                 // missions branch runs instead.
-                if(_featureFlags.adWheelAutoOpen && wasLastAutoOpenMission && AdWheelQueries.IsPossibleToWatchAnAd(_userDataModel, _configService, _videoAdsService, _reachabilityService)) {
+                if(_featureFlags.adWheelAutoOpen && wasLastAutoOpenMission && AdWheelQueries.IsPossibleToWatchAnAd(_userDataModel, _configService, _videoAdsService, _reachabilityService, _dateTimeService)) {
                     // The time is stamped and saved before the dialog shows, so closing or killing
                     // the app mid-dialog still counts as an open.
                     _userDataModel.ModifyInventory(new SetAdWheelLastAutoOpenTimeTransaction(now));

@@ -57,7 +57,7 @@ namespace fenlevio.city
                 .Insert(0f, canvasGroup.transform.DOLocalMoveX(-1500f, 0.3f).From())
                 .InsertCallback(0f, () =>
                 {
-                    AudioEngine.Instance.PlaySFX(Sounds.UI.MENU_OPEN, looping: false);
+                    AudioEngine.Instance.PlaySFX(Sounds.UI.MENU_OPEN);
                 });
         }
 

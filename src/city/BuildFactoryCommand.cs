@@ -18,7 +18,7 @@ namespace fenlevio.city {
         public BuildFactoryCommand() {
         }
 
-        public void Configure(Resource.Type resourceType, bool shouldChargeCoins, HardCurrencyFlowTrackingData hardCurrencyFlowTrackingData) {
+        public void Configure(Resource.Type resourceType, bool shouldChargeCoins = false, HardCurrencyFlowTrackingData hardCurrencyFlowTrackingData = null) {
             _hardCurrencyFlowTrackingData = hardCurrencyFlowTrackingData;
             _resourceType = resourceType;
             _chargeCoins = shouldChargeCoins;

@@ -43,7 +43,7 @@ namespace fenlevio.city
                         // overwrites the current quest for this difficulty.
                         _commandFactory.Get<TrackQuestActionCommand>().Execute(
                             action: TrackQuestActionCommand.Action.AbortQuest, 
-                            progress: questProgressOfDifficulty);
+                            singleQuestProgress: questProgressOfDifficulty);
                         // The quest config is read before the check but only consumed here.
                         _userDataModel.ModifyProgress(new RegisterQuestTransaction(newQuest, difficulty, questConfig, _dateTimeService));
                         return true;

@@ -153,7 +153,7 @@ namespace fenlevio.city {
                 default:
                     // Any unmapped tutorial whose name contains "boost" logs an error, so a new
                     // boost tutorial must be added to this switch.
-                    if (tutorial.ToString().Contains("boost", false)) {
+                    if (tutorial.ToString().Contains("boost", System.StringComparison.OrdinalIgnoreCase)) {
                         SBDebug.LogError("Integrity check, forgot to map a gameplay feature to: " + tutorial);
                     }
                     return null;

@@ -40,6 +40,10 @@ namespace fenlevio.city
 
         [Inject]
         public ConfigService _configService { private get; set; }
+        [Inject]
+        public IDateTimeService _dateTimeService { private get; set; }
+        [Inject]
+        public ITimedRewardService _timedRewardService { private get; set; }
 
         public CanvasScaler canvasScaler;
 
@@ -103,7 +107,7 @@ namespace fenlevio.city
             _hasNextLevel   = data.hasNextLevel;
             _hasPreviousLevel = data.hasPreviousLevel;
             IDailyChallengeInventoryReadonly dailyChallengeInventory = _userDataModel.GetInventory().GetDailyChallengeInventory();
-            bool isDailyChallengeActive = _featureFlags.dailyChallenge && _userDataModel.GetProgress().IsFeatureUnlocked(UnlockableFeatures.DAILY_CHALLENGE) && dailyChallengeInventory.IsActive();
+            bool isDailyChallengeActive = _featureFlags.dailyChallenge && _userDataModel.GetProgress().IsFeatureUnlocked(UnlockableFeatures.DAILY_CHALLENGE) && dailyChallengeInventory.IsActive(_dateTimeService.Now(DateTimeType.Local));
             // A level only counts as a daily challenge level while that feature is flagged on,
             // unlocked and active, and the node is still among the remaining nodes.
             bool isDailyChallengeLevel = isDailyChallengeActive && dailyChallengeInventory.GetRemainingNodes().Contains(data.nodePath);
@@ -142,14 +146,14 @@ namespace fenlevio.city
 
             if (isSinglePreGameBoostShopEnabled)
             {
-                boostShopPanelB.Setup(_userDataModel.GetInventory(), GetRecommendedBoost(data.objective), unlockMapping, unlockLevels);
+                boostShopPanelB.Setup(_userDataModel.GetInventory(), _timedRewardService, GetRecommendedBoost(data.objective), unlockMapping, unlockLevels);
                 // A listener is added on every Configure call, so configuring the same instance
                 // twice would open the shop twice per click.
                 boostShopPanelB.boostClickedSignal.AddListener(HandleBoostButtonClicked);
             }
             else
             {
-                boostShopPanelA.Setup(_userDataModel.GetInventory(), GetRecommendedBoost(data.objective), unlockMapping, unlockLevels);
+                boostShopPanelA.Setup(_userDataModel.GetInventory(), _timedRewardService, GetRecommendedBoost(data.objective), unlockMapping, unlockLevels);
                 boostShopPanelA.boostClickedSignal.AddListener(HandleBoostButtonClicked);
             }
 

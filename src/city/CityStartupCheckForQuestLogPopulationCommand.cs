@@ -28,7 +28,7 @@ namespace fenlevio.city
         public void Execute()
         {
             IUserInventoryReadonly userInventoryReadonly = _userDataModel.GetInventory();
-            DateTime now = _dateTimeService.Now();
+            DateTime now = _dateTimeService.Now(DateTimeType.Local);
             bool isChallengePhaseActive = userInventoryReadonly.GetDailyChallengeInventory().IsActive(now);
             
             if(_featureFlags.quests && !isChallengePhaseActive)

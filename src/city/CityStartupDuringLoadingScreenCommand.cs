@@ -24,7 +24,7 @@ namespace fenlevio.city
 			_commandFactory.Get<fenlevio.application.AwardPendingCoinsFromMigrationCommand>().Execute();
 			// No popup is shown because this runs during the loading screen, and lives are
 			// refilled right away.
-			_commandFactory.Get<fenlevio.application.ResolveLifeAtRiskCommand>().Execute(showPopup: false, refillNow: true);
+			_commandFactory.Get<fenlevio.application.ResolveLifeAtRiskCommand>().Execute(didWin: false, isOutsideGameplay: true);
 			_commandFactory.Get<RefreshDailyChallengeModelCommand>().Execute();
 			_commandFactory.Get<RefreshTimedEventsCommand>().Execute();
 			_commandFactory.Get<StartDownloadRequiredTimedEventContentCommand>().Execute();

@@ -34,7 +34,7 @@ namespace fenlevio.city
 					{
 						// Tier0 maps to Tier1, and every other tier below Tier3 maps to Tier2.
 						// Progress uses the same mapping.
-						Mission.Type type = (currentTier == CoffeeRushConfig.Tier.Tier0) ? Mission.Type.CoffeeRushUpgradeTier1 : Mission.Type.CoffeeRushUpgradeTier2;
+						Mission.Type type = (currentTier == CoffeeRushConfig.Tier.Tier1) ? Mission.Type.CoffeeRushUpgradeToTier2 : Mission.Type.CoffeeRushUpgradeToTier3;
 						Mission mission2 = new Mission
 						{
 							type = type,
@@ -44,7 +44,7 @@ namespace fenlevio.city
 						mission = mission2;
 						this.SetLevelOptions(progressionState, mission);
 						int coffeRushBeatenLevels = coffeeRushProgress.GetCoffeRushBeatenLevels();
-						CoffeeRushConfig.Tier tier = (currentTier == CoffeeRushConfig.Tier.Tier0) ? CoffeeRushConfig.Tier.Tier1 : CoffeeRushConfig.Tier.Tier2;
+						CoffeeRushConfig.Tier tier = (currentTier == CoffeeRushConfig.Tier.Tier1) ? CoffeeRushConfig.Tier.Tier2 : CoffeeRushConfig.Tier.Tier3;
 						int roundsRequiredForCoffeeTier = config2.GetRoundsRequiredForCoffeeTier(tier);
 						// Progress counts beaten coffee-rush levels against the rounds the next
 						// tier needs.

@@ -33,7 +33,7 @@ namespace fenlevio.city
 			// Every tracked action sends the action name with the stored show count as a string.
 			TrackFacebookPopupAction("pop_up_displayed");
 
-			facebookPanel.Configure(new FacebookUIDataProvider(_facebookService, _facebookModel, _userDataModel));
+			facebookPanel.Configure(new FacebookUIDataProvider(_facebookService, _facebookModel, _userDataModel, default(FacebookUIScoreData)));
 			coinsAmountLabel.text = L.FormatNumber(
 				_configService.GetConfig<GeneralConfig>().facebookConnectionBonusConfig.rewardAmount);
 		}

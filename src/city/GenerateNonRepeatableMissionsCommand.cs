@@ -92,15 +92,15 @@ namespace fenlevio.city
 
                     break;
                 case MissionConfig.MissionType.BeatASidebranchLevelT1:
-                    result = _commandFactory.Get<CreateBeatALevelMissionCommand>().Execute(config, progressionState, 1, ofMainPath: false);
+                    result = _commandFactory.Get<CreateBeatALevelMissionCommand>().Execute(config, progressionState, 1, mainBranch: false);
 
                     break;
                 case MissionConfig.MissionType.BeatASidebranchLevelT2:
-                    result = _commandFactory.Get<CreateBeatALevelMissionCommand>().Execute(config, progressionState, 2, ofMainPath: false);
+                    result = _commandFactory.Get<CreateBeatALevelMissionCommand>().Execute(config, progressionState, 2, mainBranch: false);
 
                     break;
                 case MissionConfig.MissionType.BeatASidebranchLevelT3:
-                    result = _commandFactory.Get<CreateBeatALevelMissionCommand>().Execute(config, progressionState, 3, ofMainPath: false);
+                    result = _commandFactory.Get<CreateBeatALevelMissionCommand>().Execute(config, progressionState, 3, mainBranch: false);
 
                     break;
                 case MissionConfig.MissionType.Trade:
@@ -173,7 +173,7 @@ namespace fenlevio.city
         /// </summary>
         protected override BaseInventoryTransaction GetHistoryTransaction(MissionBucketPath path, MissionBucketHistory history)
         {
-            return new SetMissionHistoryTransaction(path, history, repeatable: false);
+            return new SetMissionHistoryTransaction(path, history, isRepeatable: false);
         }
     }
 }

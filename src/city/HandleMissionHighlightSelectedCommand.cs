@@ -31,7 +31,7 @@ namespace fenlevio.city
             };
             // Tracking happens before any selection, so the tap is recorded even for an
             // unsupported mission type.
-            _commandFactory.Get<TrackMissionsCommand>().Execute(eventName: "tap_highlight", data);
+            _commandFactory.Get<TrackMissionsCommand>().Execute(action: "tap_highlight", data: data);
             
             string missionId = mission.GetTrackingID();
             

@@ -34,14 +34,14 @@ namespace fenlevio.city
 		/// The zoom value is normalized rather than a camera size.
 		/// </summary>
 		Coroutine Zoom (float normalizedZoomIn, float duration);
-		Coroutine FocusOnLevelNode(NodePath nodePath, float duration, Vector3 offset);
+		Coroutine FocusOnLevelNode(NodePath nodePath, float duration = 0.4f, Vector3 offset = default(Vector3));
 		Coroutine FocusOnTeasingNode(float duration);
-		Coroutine FocusOnBuildingNode(NodePath nodePath, float duration, Vector3 offset);
+		Coroutine FocusOnBuildingNode(NodePath nodePath, float duration = 0.4f, Vector3 offset = default(Vector3));
 		Coroutine FocusOnPosition (Vector3 position, float duration);
 		/// <summary>
 		/// The time is per node, so the total grows with the number of nodes.
 		/// </summary>
-		Coroutine FocusOnSeriesOfLevelNodes (List<NodePath> nodePaths, float timePer);
+		Coroutine FocusOnSeriesOfLevelNodes (List<NodePath> nodePaths, float timePer = 0.5f);
 		Coroutine FocusAndZoomOnPosition (Vector3 position, float normalizedZoomIn, float duration);
 		Rect ScreenRectOfLevelNode (NodePath nodePath);
 		Bounds GetLevelNodeBounds(NodePath nodePath);

@@ -168,10 +168,10 @@ namespace fenlevio.city
             // GeneralConfig whether or not the bonus is active.
             var isFacebookConnectBonusAvailable = _commandFactory
                 .Get<IsFacebookConnectBonusAvailableCommand> ()
-                .Execute (providerMightHaveMismatch: false);
+                .Execute (isCityStartup: false);
             facebookPanel.SetFacebookConnectionBonusState (
-                rewardAmount: _configService.GetConfig<GeneralConfig>().facebookConnectionBonusConfig.rewardAmount, 
-                active: isFacebookConnectBonusAvailable);
+                amount: _configService.GetConfig<GeneralConfig>().facebookConnectionBonusConfig.rewardAmount, 
+                isFacebookConnectionBonusEnable: isFacebookConnectBonusAvailable);
         }
 
         private void HandleFacebookStateChange()

@@ -15,7 +15,7 @@ namespace fenlevio.city
         /// Stores the config that GetNodePath reads during Run, then starts the base flow with
         /// tracking data.
         /// </summary>
-        public Coroutine ExecuteAsync(IBuildersDependentConfig missingBuildersConfig, ShowMeButtonFlowTrackingData showMeButtonFlowTrackingData)
+        public Coroutine ExecuteAsync(IBuildersDependentConfig missingBuildersConfig, ShowMeButtonFlowTrackingData showMeButtonFlowTrackingData = null)
         {
             _missingBuildersConfig = missingBuildersConfig;
             return ExecuteAsync(showMeButtonFlowTrackingData);

@@ -11,7 +11,7 @@ namespace fenlevio.city
     {
         private IEnumerable<Resource.Type> _missingResourceTypes;
 
-        public Coroutine ExecuteAsync(IEnumerable<Resource.Type> missingResourceTypes, ShowMeButtonFlowTrackingData showMeButtonFlowTrackingData)
+        public Coroutine ExecuteAsync(IEnumerable<Resource.Type> missingResourceTypes, ShowMeButtonFlowTrackingData showMeButtonFlowTrackingData = null)
         {
             _missingResourceTypes = missingResourceTypes;
             return ExecuteAsync(showMeButtonFlowTrackingData);

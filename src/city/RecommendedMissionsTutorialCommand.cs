@@ -42,7 +42,7 @@ namespace fenlevio.city
             // The recommended list is made fresh from the current progression state, not read from
             // the missions model.
             PlayerProgressionState state = _commandFactory.Get<GetCurrentCityProgressionStateCommand>().Execute();
-            List<Mission> missions = _commandFactory.Get<CreateRecommendedMissionsCommand>().Execute(state, onlyReadyMissions: true);
+            List<Mission> missions = _commandFactory.Get<CreateRecommendedMissionsCommand>().Execute(state, isDryRun: true);
             foreach (Mission mission in missions) {
                 if (mission.type == Mission.Type.BuildFactory || 
                     mission.type == Mission.Type.BuildRestaurant || 

@@ -1,8 +1,8 @@
-using UnityEngine;
-
 namespace fenlevio.city
 {
 	public partial class ScrollView<TCellView, TItemData>
+		where TCellView : UnityEngine.MonoBehaviour, IScrollCellItem<TItemData>
+		where TItemData : IItemData
 	{
 		/// <summary>
 		/// Scrolls so the first selected cell is in view; nothing happens when no cell is selected.

@@ -312,7 +312,7 @@ namespace fenlevio.city
         {
             // Subscribes to login and logout so the connection bonus state stays current;
             // OnDestroy removes both listeners.
-            _facebookUIDataProvider = new FacebookUIDataProvider(_facebookService, _facebookModel, _userDataModel);
+            _facebookUIDataProvider = new FacebookUIDataProvider(_facebookService, _facebookModel, _userDataModel, default(FacebookUIScoreData));
             facebookPanel.Configure(_facebookUIDataProvider);
 
             UpdateFacebookConnectionBonusState();

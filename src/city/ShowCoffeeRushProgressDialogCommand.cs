@@ -21,7 +21,7 @@ namespace fenlevio.city {
         var coffeeRushProgress = progress.GetCoffeeRushProgress();
         var coffeeRushConfig = _configService.GetConfig<CoffeeRushConfig>();
 
-        var beatenLevels = coffeeRushProgress.GetCoffRushBeatenLevels();
+        var beatenLevels = coffeeRushProgress.GetCoffeRushBeatenLevels();
         var levelsSeen = coffeeRushProgress.GetLastSeenBeatenLevels();
         var currentTier = CoffeeRushQueries.GetCurrentTier(coffeeRushProgress, coffeeRushConfig);
         var coffeeRushBonuses = coffeeRushConfig.GetCoffeeTierBonuses();

@@ -46,7 +46,7 @@ namespace fenlevio.city
 
             ShowModalDialogCommand<PiggyBankDialogRoot, PiggyBankDialogRoot.Result> showPiggyBankCommand = _commandFactory.Get<ShowModalDialogCommand<PiggyBankDialogRoot, PiggyBankDialogRoot.Result>>();
             yield return showPiggyBankCommand.ExecuteAsync(
-                configureDialog: (PiggyBankDialogRoot root) =>
+                beforeShowCallback: (PiggyBankDialogRoot root) =>
                 {
                     // previousAmount is where the bar starts and currentAmount is where it fills
                     // to during the open animation.
@@ -66,7 +66,7 @@ namespace fenlevio.city
             {
                 // The bought amount is saved with an in-progress flag before the reveal, so the
                 // reveal reads the paid amount from progress rather than from this command.
-                _userDataModel.ModifyProgress(new SetIsInProgressOfOpeningPiggyBankTransaction(isInProgress: true, boughtAmountOfPiggyBankOpeningInProgress: currentAmount));
+                _userDataModel.ModifyProgress(new SetIsInProgressOfOpeningPiggyBankTransaction(isInProgress: true, boughtAmount: currentAmount));
                 yield return _commandFactory.Get<ShowPiggyBankRevealDialogCommand>().ExecuteAsync();
             }
         }

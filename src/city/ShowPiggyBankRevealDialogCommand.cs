@@ -45,7 +45,7 @@ namespace fenlevio.city
 
                 // The in-progress state is cleared once the reward list holds the amount; the
                 // reward dialog is started afterwards.
-                _userDataModel.ModifyProgress(new SetIsInProgressOfOpeningPiggyBankTransaction(isInProgress: false, boughtAmountOfPiggyBankOpeningInProgress: 0));
+                _userDataModel.ModifyProgress(new SetIsInProgressOfOpeningPiggyBankTransaction(isInProgress: false, boughtAmount: 0));
 
                 showRewardDialogRoutine = _commandFactory.Get<ShowModalDialogCommand<RewardsDialogRoot>>().ExecuteAsync(r =>
                 {

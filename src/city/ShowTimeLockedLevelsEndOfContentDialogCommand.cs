@@ -41,7 +41,7 @@ namespace fenlevio.city {
                         TimeLockedLevelsEndOfContentDialogRoot,
                         TimeLockedLevelsEndOfContentDialogRoot.Result>>();
 
-                yield return showTimeLockedLevelsEndOfContentDialogCommand.ExecuteAsync(parameter: null);
+                yield return showTimeLockedLevelsEndOfContentDialogCommand.ExecuteAsync(beforeShowCallback: null);
 
                 // Ok opens recommended missions when there are any, else falls back to the teasing
                 // tooltip.

@@ -32,7 +32,7 @@ namespace fenlevio.city
 
         public override bool CanTrigger(Quest quest)
         {
-            UserProgress progress = _userDataModel.GetProgress();
+            IUserProgressReadonly progress = _userDataModel.GetProgress();
             return progress.IsFeatureUnlocked(UnlockableFeatures.COIN_WHEEL) ||
                    progress.IsFeatureUnlocked(UnlockableFeatures.AD_WHEEL);
         }
