@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 
 using fenlevio.city;
-using Resource = fenlevio.city.Resource;
+using Resource = fenlevio.Resource;
 
 namespace fenlevio.application
 {

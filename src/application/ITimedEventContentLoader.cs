@@ -2,6 +2,7 @@ namespace fenlevio.application
 {
     using gameplay;
     using Alsanor;
+    using fenlevio.city;
 
     /// <summary>
     /// Loads timed event assets asynchronously; generic configs are shared, theme configs and

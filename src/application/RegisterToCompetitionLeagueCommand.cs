@@ -1,5 +1,6 @@
 using UnityEngine;
 using fenlevio.foundation;
+using fenlevio.city;
 
 namespace fenlevio.application
 {

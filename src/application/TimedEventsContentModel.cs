@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using JetBrains.Annotations;
 
 using UnityEngine;
+using fenlevio.city;
 
 namespace fenlevio.application
 {
