@@ -55,6 +55,11 @@ namespace fenlevio.gameplay
             return collisionCollider.radius;
         }
 
+        public void ConfigureForGrid(bool isLastShotBubble)
+        {
+            GameElementPhysicsSetupHelper.ConfigureForGrid(this, isLastShotBubble);
+        }
+
         public float GetPreCollisionRadius()
         {
             return preCollisionEventsReporter.GetComponent<CircleCollider2D>().radius;

@@ -71,7 +71,7 @@ namespace fenlevio.gameplay
 
 		IEnumerator CollectAnimationRoutine<T>(CollectionEffectVo collectionEffectVo, BehaviourPool<T> effectPool) where T : BaseCollectionEffectBehaviour
 		{
-			T collectionEffectBehaviour = effectPool.Get();
+			T collectionEffectBehaviour = effectPool.Spawn();
 
 			collectionEffectBehaviour.transform.position = collectionEffectVo.position;
 			collectionEffectBehaviour.transform.rotation = collectionEffectVo.rotation;
@@ -124,7 +124,7 @@ namespace fenlevio.gameplay
 				yield return null;
 			}
 
-			effectPool.Return(collectionEffectBehaviour);
+			effectPool.Despawn(collectionEffectBehaviour);
 		}
 
 		void PlayCollectionSound()
