@@ -5,15 +5,6 @@ using fenlevio.foundation;
 namespace fenlevio.gameplay
 {
 	/// <summary>
-	/// Ammo that a pigeon house can supply.
-	/// </summary>
-	public enum PigeonHouseAmmo
-	{
-		Hinge,
-		Shell
-	}
-
-	/// <summary>
 	/// Bubble slots around a house; DestroyJoints uses them to pick which joints to remove.
 	/// </summary>
 	public enum PigeonHouseBubblePosition
