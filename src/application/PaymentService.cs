@@ -1,14 +1,14 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Stores.Purchasing;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Alsanor.LitJSON;
 using Alsanor.Coroutines;
 using Debug = fenlevio.application.SBDebug;
 using Alsanor.Services.Payment;
-using Alsanor.Services.SBS;
+using Alsanor.Services;
+using static Alsanor.Services.SBS;
 using PaymentValidationResult = Alsanor.Services.Payment.PaymentValidationResult;
 using RuntimePlatform = UnityEngine.RuntimePlatform;
 

@@ -1,10 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
-using Stores;
 using UnityEngine;
 using fenlevio.application;
 using fenlevio.foundation;
-using fenlevio.gameplay.foundation;
 
 namespace fenlevio.gameplay
 {
