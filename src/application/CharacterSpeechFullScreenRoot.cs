@@ -1,7 +1,6 @@
 using DG.Tweening;
 using Digger;
 using Fabric;
-using SpineMecanim.Extension;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;

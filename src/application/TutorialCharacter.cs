@@ -10,7 +10,6 @@ using TMPro;
 using DG.Tweening;
 using Digger;
 using Fabric;
-using SpineMecanim.Extension;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
