@@ -134,7 +134,7 @@ namespace fenlevio.city
             var trackingData = new HardCurrencyFlowTrackingData("pay_for_monument", "city_map", false, new TierPath(_nodePath, 0));
             var flowTrackingData = new PaymentFlowTrackingData(trackingData);
             // This isn't awaited, so the dialog isn't refreshed when the shop closes.
-            _commandFactory.Get<ShowCoinsShopCommand>().ExecuteAsync(flowTrackingData);
+            _commandFactory.Get<ShowCoinsShopCommand>().ExecuteAsync(flowTrackingData, false);
         }
     }
 }

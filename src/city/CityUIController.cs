@@ -167,7 +167,7 @@ namespace fenlevio.city
 			var hardCurrencyFlowTrackingData = new HardCurrencyFlowTrackingData("shop", "city_shop_button");
 			var flowTrackingData = new PaymentFlowTrackingData(hardCurrencyFlowTrackingData, checkForSpecialOffers);
 
-			yield return _commandFactory.Get<ShowCoinsShopCommand>().ExecuteAsync(flowTrackingData);
+			yield return _commandFactory.Get<ShowCoinsShopCommand>().ExecuteAsync(flowTrackingData, false);
 			
 			// Sent after the shop closes so the button reflects any purchase.
 			_citySignals.toUI.updateShopButtonSignal.Dispatch();

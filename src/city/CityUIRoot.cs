@@ -97,7 +97,7 @@ namespace fenlevio.city
 			}
 			
 			// The debug button stays visible only in the Testing environment.
-			if(SbsEnvironment.CurrentEnvironment != SbsEnvironment.EnvironmentType.Testing)
+			if(SbsEnvironment.CurrentEnvironment != SbsEnvironment.Environment.CI)
 				debugOptionsButton.gameObject.SetActive(false);
 			helpshiftNotificationBadge.Setup (_helpshiftService);
 			uiCamera.depth = UICameraDepthHelper.GetUICameraDepthViaSceneRoot (this);
@@ -193,8 +193,8 @@ namespace fenlevio.city
 			yield return centralPlayButton.WaitUntilShown();
 		
 			HighlightAreaRoot.Data highlightData = new HighlightAreaRoot.Data()
-				.SetupHighlightArea(new ScreenRectCameraHighlightAreaProvider(centralPlayButton.transform as RectTransform, uiCamera))
-				.SetupCharacter(CharacterType.Raccoon, textKey)
+				.SetupHighlightArea(new ScreenRectCameraHighlightAreaProvider(centralPlayButton.transform as RectTransform, uiCamera), 1.1f, HighlightShape.Circle)
+				.SetupCharacter(CharacterType.Raccoon, textKey, CharacterSpeechPanelLocation.Middle)
 				.SetupHandInCenter(45f);
 			
 			yield return _commandFactory.Get<HighlightScreenRectCommand>().ExecuteAsync(highlightData);
@@ -264,7 +264,7 @@ namespace fenlevio.city
 		
 		private void HandleMissionsButtonPressed()
 		{
-			_commandFactory.Get<ShowMissionsDialogCommand>().ExecuteAsync(_missionsModel.recommendedMissions, userCanSkipSwipe: false, userCanSkipGather: false);
+			_commandFactory.Get<ShowMissionsDialogCommand>().ExecuteAsync(_missionsModel.recommendedMissions, isAutoOpen: false, isTutorial: false);
 		}
 
 		/// <summary>
@@ -335,7 +335,7 @@ namespace fenlevio.city
 		private void HandleTimedEventButtonPressed(TimedEvent timedEvent)
 		{
 			_commandFactory.Get<TrackTimedEventCityButtonTapCommand>().Execute(timedEvent);
-			_commandFactory.Get<ShowTimedEventOverviewCommand>().ExecuteAsync(timedEvent, wasProactivelyOpened: false);
+			_commandFactory.Get<ShowTimedEventOverviewCommand>().ExecuteAsync(timedEvent);
 		}
 		
 		private void InitCharacterCustomizationButton()

@@ -124,7 +124,7 @@ namespace fenlevio.city {
                 }
             }
 
-            BalancingGeneralConfig.OneTimeRewards oneTimeRewards = _configService.GetConfig<BalancingGeneralConfig>().GetAllRewards();
+            List<LevelTierRewards> oneTimeRewards = _configService.GetConfig<BalancingGeneralConfig>().GetAllRewards();
             dialogData.oneTimeRewards = oneTimeRewards;
 
             TierPath currentTierPath = new TierPath(_currentNodePath, currentTier);

@@ -330,7 +330,7 @@ namespace fenlevio.city
             userIdLabel.text = L.Format(LocaKeys.SETTINGS_sbs_user_id, Authentication.GetUserContext().user_id);
             // The build date is shown only in the Staging environment.
             buildTimeLabel.gameObject.SetActive (false);
-            if (SbsEnvironment.CurrentEnvironment == SbsEnvironment.Environment.Staging)
+            if (SbsEnvironment.CurrentEnvironment == SbsEnvironment.Environment.STAGING)
             {
                 buildTimeLabel.gameObject.SetActive (true);
                 buildTimeLabel.text = "CI_BuildDate: " + buildInfo.buildDate;

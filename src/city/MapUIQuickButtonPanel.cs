@@ -172,7 +172,7 @@ namespace fenlevio.city
         {
             var flow = new HardCurrencyFlowTrackingData("shop", "city_shop_button");
             var data = new PaymentFlowTrackingData(flow);
-            _commandFactory.Get<ShowCoinsShopCommand>().ExecuteAsync(data);
+            _commandFactory.Get<ShowCoinsShopCommand>().ExecuteAsync(data, false);
         }
 
         private void SetupWheelButton()

@@ -292,7 +292,7 @@ namespace fenlevio.city {
             if (handlePanelSelected.ShouldCloseMissionsPanel) {
                 Dismiss();
             } else if (showTutorialHandInHighlight) {
-                highlightPanelTutorialHand.Show(new Vector2(0.5f, 0.4f));
+                highlightPanelTutorialHand.Show(new Vector2(0.5f, 0.4f), 0f);
             }
         }
 

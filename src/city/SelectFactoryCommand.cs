@@ -28,7 +28,7 @@ namespace fenlevio.city
             {
                 switch (selectionType)
                 {
-                    case BuildingSelectionType.CollectButton:
+                    case BuildingSelectionType.Building:
                         _commandFactory.Get<PlaySoundCommand>().Execute(Sounds.UI.SMALL_BUTTON_CLICK);
                         yield return _coroutineRunner.StartRoutine(CollectResources(nodePath));
                         break;

@@ -394,7 +394,7 @@ namespace fenlevio.city
             userIdLabel.text = L.Format(LocaKeys.SETTINGS_sbs_user_id, Alsanor.Services.SBS.Authentication.GetUserContext().user_id );
 
             buildDateLabel.gameObject.SetActive(false);
-            if (SbsEnvironment.CurrentEnvironment == SbsEnvironment.EnvironmentType.CI)
+            if (SbsEnvironment.CurrentEnvironment == SbsEnvironment.Environment.CI)
             {
                 buildDateLabel.gameObject.SetActive(true);
                 buildDateLabel.text = $"CI_BuildDate: {buildInfo.buildDate}";

@@ -88,7 +88,7 @@ namespace fenlevio.city
 				// after a trade does not log a second Show step.
 				if (_hardCurrencyFlowTrackingData == null)
 				{
-					_hardCurrencyFlowTrackingData = new HardCurrencyFlowTrackingData("trader_request", "city_map", false, new TierPath(_nodePath));
+					_hardCurrencyFlowTrackingData = new HardCurrencyFlowTrackingData("trader_request", "city_map", false, new TierPath(_nodePath, 0));
 					_hardCurrencyFlowTrackingData.ProductSelected("trader_request", 1, coinsRequest);
 					_commandFactory.Get<TrackHardCurrencyFunnelCommand>().Execute(_hardCurrencyFlowTrackingData, HardCurrencyFunnelStep.Show);
 				}
