@@ -45,7 +45,9 @@ namespace fenlevio.city
                             action: TrackQuestActionCommand.Action.AbortQuest, 
                             singleQuestProgress: questProgressOfDifficulty);
                         // The quest config is read before the check but only consumed here.
-                        _userDataModel.ModifyProgress(new RegisterQuestTransaction(newQuest, difficulty, questConfig, _dateTimeService));
+                        var rewards = questConfig.GetRewards(questConfig.GetRandomRewardForDifficulty(difficulty));
+                        var availableRewards = _commandFactory.Get<CalculateAvailableRewardItemCommand>().Execute(rewards);
+                        _userDataModel.ModifyProgress(new RegisterQuestTransaction(newQuest, difficulty, questConfig, _dateTimeService, availableRewards));
                         return true;
                     }
                     else

@@ -23,7 +23,7 @@ namespace fenlevio.city {
                 coinsReward.type = RewardItemType.Coins.ToString();
                 coinsReward.amount = restaurantNodeConfig.coinsReward;
                 var trackingData = new ClaimRewardItemTrackingData(); 
-                _commandFactory.Get<ClaimRewardItemCommand>().Execute(coinsReward, "build_restaurant", restaurantNodeConfig.name, trackingData: trackingData);
+                _commandFactory.Get<ClaimRewardItemCommand>().Execute(coinsReward, "build_restaurant", restaurantNodeConfig.name, false, ref trackingData);
             }
             yield return null;
         }

@@ -31,7 +31,7 @@ namespace fenlevio.city
         [Inject]
         protected FeatureFlags _featureFlags;
 
-        public GameplayStartParameters Execute(TierPath tierPath, string showMeId, string missionId)
+        public GameplayStartParameters Execute(TierPath tierPath, string showMeId = null, string missionId = null)
         {
             LevelNodeConfig config = _cityModel.GetCityConfig().GetLevelNodeConfig(tierPath.nodePath);
             string companionId = _contentService.GetCurrentCityContent().GetWorldCityConfig().companionId;

@@ -47,7 +47,7 @@ namespace fenlevio.city
 			// even if the selection step never returns.
 			_commandFactory.Get<CompleteTutorialCommand>().Execute(Tutorials.FACTORIES);
 
-			yield return _commandFactory.Get<SelectFactoryCommand>().ExecuteAsync(focusedNodePath);
+			yield return _commandFactory.Get<SelectFactoryCommand>().ExecuteAsync(focusedNodePath, BuildingSelectionType.Building);
 
 			_cityEngine.SetPinchZoomEnabled(true);
 		}

@@ -45,7 +45,7 @@ namespace fenlevio.city
 
                 if (nextNodePath.IsValid())
                 {
-                    yield return _commandFactory.Get<FocusOnLevelNodeCommand>().ExecuteAsync(nextNodePath, focusChildren : 0.7f);
+                    yield return _commandFactory.Get<FocusOnLevelNodeCommand>().ExecuteAsync(nextNodePath, duration: 0.7f);
                     // The next node is unlocked only after the camera focus finishes, so the
                     // unlock shows on screen.
                     _cityEngine.SetLevelLock(nextNodePath, false, true);

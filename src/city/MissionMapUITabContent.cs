@@ -284,8 +284,6 @@ namespace fenlevio.city
         {
             // Random pitch between 0.8 and 1 keeps repeated taps from sounding identical.
             AudioEngine.Instance.PlaySFX(Sounds.UI.SMALL_BUTTON_CLICK,
-                                         loop: false,
-                                         priority: 0,
                                          pitch: UnityEngine.Random.Range( 0.8f, 1f ) );
 
             cityBadgesPanel.HideTooltip();

@@ -86,7 +86,7 @@ namespace fenlevio.city
             }
 
             yield return _commandFactory.Get<ShowModalDialogCommand<WheelDialogRoot>>().ExecuteAsync(
-                configure: root =>
+                beforeShowCallback: root =>
                 {
                     root.Configure(firstWheelType);
                     root.adWheelPanel.Configure(predeterminedAdWheelSpinIndexes);

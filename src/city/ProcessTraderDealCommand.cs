@@ -57,7 +57,7 @@ namespace fenlevio.city
 
         //Reward the items tracking the source
         var trackingData = new ClaimRewardItemTrackingData();
-        _commandFactory.Get<ClaimRewardItemCommand>().Execute(rewards, "trader_deal", nodePath.ToString(), trackingData: trackingData);
+        _commandFactory.Get<ClaimRewardItemCommand>().Execute(rewards, "trader_deal", nodePath.ToString(), false, ref trackingData);
       };
 
       //Make HC payment if needs be

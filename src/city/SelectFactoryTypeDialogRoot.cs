@@ -43,7 +43,7 @@ namespace fenlevio.city
 		public override void Configure(NodePath nodePath)
 		{
 			_nodePath = nodePath;
-			_hardCurrencyFlowTrackingData = new HardCurrencyFlowTrackingData("build_factory", "city_map", false, new TierPath(_nodePath));
+			_hardCurrencyFlowTrackingData = new HardCurrencyFlowTrackingData("build_factory", "city_map", false, new TierPath(_nodePath, 0));
 			// The Show funnel step is tracked on every Configure, before any choice is made.
 			_commandFactory.Get<TrackHardCurrencyFunnelCommand>().Execute(_hardCurrencyFlowTrackingData, HardCurrencyFunnelStep.Show);
 

@@ -110,9 +110,7 @@ namespace fenlevio.city
 									gameplayResultsParameters.competitionResourceAmount,
 									justPlayedNodeRect.center,
 									timedEventButtonScreenPosition,
-									competitionResourceSprite,
-									addToSave: true,
-									doResourceScoreTweening: false)
+									competitionResourceSprite)
 								.WaitForCompletion();
 
 							yield return competitionResourceRoutine;
@@ -123,8 +121,7 @@ namespace fenlevio.city
 								AnimateLevelRewardNoTargetSequence(
 									competitionResourceSprite,
 									justPlayedNodeRect.center,
-									gameplayResultsParameters.competitionResourceAmount,
-									addToSave: true)
+									gameplayResultsParameters.competitionResourceAmount)
 								.WaitForCompletion();
 
 							yield return competitionResourceRoutine;

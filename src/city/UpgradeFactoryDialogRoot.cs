@@ -71,7 +71,7 @@ namespace fenlevio.city
 				tierPanel.Configure(tierPanelData);
 			}
 
-			_hardCurrencyFlowTrackingData = new HardCurrencyFlowTrackingData("upgrade_factory", "city_map", false, new TierPath(_nodePath));
+			_hardCurrencyFlowTrackingData = new HardCurrencyFlowTrackingData("upgrade_factory", "city_map", false, new TierPath(_nodePath, 0));
 			// The funnel product id is the zero-based index of the next tier.
 			string productId = upgradeParameters.nextTierIndex.ToString();
 			_hardCurrencyFlowTrackingData.ProductSelected(productId, 1, upgradeParameters.upgradePrice);

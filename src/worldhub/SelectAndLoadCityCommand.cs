@@ -35,7 +35,7 @@ namespace fenlevio.worldhub
 
             // The chosen city is saved before loading, so the selection is kept even if loading
             // does not finish.
-            _userDataModel.progress.worldProgress.currentCity = city;
+            _userDataModel.ModifyProgress(new SetCurrentCityTransaction(city));
             _commandFactory.Get<SaveUserDataCommand>().Execute();
 
             var worldCities = _contentService.GetWorldCities();

@@ -72,7 +72,7 @@ namespace fenlevio.worldhub
                 }
                 else
                 {
-                    SBDebug.LogWarning($"City config for city {destinationCity} has no monuments", null);
+                    fenlevio.SBDebug.LogWarning($"City config for city {destinationCity} has no monuments", null);
                 }
 
                 // Only cities numbered 20 and up get the animated reveal, after a half-second
@@ -174,7 +174,7 @@ namespace fenlevio.worldhub
                     break;
 
                 default:
-                    SBDebug.LogError($"Unsupported parameter: {worldHubStartParameter.type.ToString()}", (string)null);
+                    fenlevio.SBDebug.LogError($"Unsupported parameter: {worldHubStartParameter.type.ToString()}", (string)null);
                     break;
             }
         }
