@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
+using fenlevio.application;
 
 namespace fenlevio.city {
   public class AdWheelDialogJackpotPanel : MonoBehaviour {

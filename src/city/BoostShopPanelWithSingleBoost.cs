@@ -5,6 +5,7 @@ using UnityEngine;
 using fenlevio.application;
 using fenlevio.gameplay;
 using TMPro;
+using fenlevio.foundation;
 
 namespace fenlevio.city
 {

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using fenlevio.foundation;
 using DG.Tweening;
+using fenlevio.application;
 
 namespace fenlevio.city {
 

@@ -14,6 +14,7 @@ using static fenlevio.application.FacebookService;
 using DG.Tweening.Plugins.Options;
 using Object = UnityEngine.Object;
 using Alsanor.Utils;
+using Versioning;
 using static Alsanor.Services.SBS;
 using Input = UnityEngine.Input;
 

@@ -3,6 +3,7 @@ using System.Collections;
 using UnityEngine;
 using Alsanor.Signals;
 using fenlevio.foundation;
+using fenlevio.application;
 
 namespace fenlevio.city
 {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using fenlevio.foundation;
+using fenlevio.application;
 
 namespace fenlevio.city
 {

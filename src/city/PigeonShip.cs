@@ -2,6 +2,7 @@ using System.Linq;
 using UnityEngine;
 using DG.Tweening;
 using fenlevio.foundation;
+using fenlevio.application;
 
 namespace fenlevio.city
 {

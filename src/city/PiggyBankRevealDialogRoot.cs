@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using DG.Tweening;
 using fenlevio.foundation;
 using System.Collections;
+using fenlevio.application;
 
 namespace fenlevio.city
 {

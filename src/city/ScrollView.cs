@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using DG.Tweening;
 using fenlevio.foundation;
 using Alsanor.Signals;
+using fenlevio.application;
 
 namespace fenlevio.city
 {
