@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using fenlevio.application;
 
 namespace fenlevio {
     public class FrameRateService : MonoBehaviour, IFrameRateService, IInjectable {

@@ -3,6 +3,7 @@ using UnityEngine;
 using fenlevio;
 using fenlevio.gameplay;
 using fenlevio.gameplay.config;
+using fenlevio.application;
 
 /// <summary>
 /// Marks every completely on-screen bubble that has a hinge, switching hinge or rotating hinge as a

@@ -22,7 +22,7 @@ namespace fenlevio.application
 		public void SetAmount(int amount)
 		{
 			// Shows the amount with the plus-label format, for example 3 becomes a localized "+3".
-			amountLabel.text = L.Format(common.LocaKeys.GENERAL_plus_label, L.FormatNumber(amount));
+			amountLabel.text = L.Format(LocaKeys.GENERAL_plus_label, L.FormatNumber(amount));
 		}
 
 		public void SetInteractable(bool isInteractable)

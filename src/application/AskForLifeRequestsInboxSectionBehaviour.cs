@@ -69,7 +69,7 @@ namespace fenlevio.application
 
 		public void UpdateUIState()
 		{
-			infoLabel.text = L.Format(common.LocaKeys.FACEBOOK_inbox_outgoing_message, RequestCount);
+			infoLabel.text = L.Format(LocaKeys.FACEBOOK_inbox_outgoing_message, RequestCount);
 		}
 
 		public void SetSendButtonEnabled(bool isEnabled)

@@ -58,7 +58,7 @@ namespace fenlevio.application
 					additionalFriendsItem.transform.SetAsLastSibling();
 				}
 
-				additionalFriendsCounterLabel.text = L.Format(common.LocaKeys.GENERAL_plus_label, L.FormatNumber(addedAdditionalFriends));
+				additionalFriendsCounterLabel.text = L.Format(LocaKeys.GENERAL_plus_label, L.FormatNumber(addedAdditionalFriends));
 			}
 		}
 		

@@ -121,7 +121,7 @@ namespace fenlevio.application
 			return _currentCityContentLoader;
 		}
 
-		public IGeneralContentLoader GetGeneralContentLoader()
+		public GeneralContentLoader GetGeneralContentLoader()
 		{
 			return _generalContentLoader;
 		}

@@ -36,7 +36,7 @@ namespace fenlevio.application
 		//  EVENT HANDLING
 		private void HandleShowDealButton()
 		{
-			var trackingData = new HardCurrencyFlowTrackingData("shop", "daily_deal_popup", false, default(application.TierPath));
+			var trackingData = new HardCurrencyFlowTrackingData("shop", "daily_deal_popup", false, default(fenlevio.city.TierPath));
 			var paymentTrackingData = new PaymentFlowTrackingData(trackingData);
 			
 			// The shop is opened after this dialog is set to dismiss on resume, so the dialog

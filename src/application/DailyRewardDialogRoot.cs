@@ -241,7 +241,7 @@ namespace fenlevio.application
 			yield return commandInstance.ExecuteAsync("daily_bonus", false);
 			this._isWatchingVideo = false;
 
-			if (commandInstance.Result == ShowVideoAdCommand.CommandResult.Succeeded)
+			if (commandInstance.Result == ShowVideoAdCommand.ShowResult.End)
 			{
 				this.StartCoroutine(this.EnableDoubleRewardRoutine());
 			}

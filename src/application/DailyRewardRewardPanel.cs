@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using TMPro;
+using fenlevio.foundation;
 
 namespace fenlevio.application
 {

@@ -9,6 +9,7 @@ using UnityEngine.UI;
 
 using fenlevio.city;
 using Resource = fenlevio.Resource;
+using Alsanor.RawContent.Storage.DiskSpaceUtil;
 
 namespace fenlevio.application
 {
@@ -202,7 +203,7 @@ namespace fenlevio.application
 				});
 			}
 
-            if (SbsEnvironment.CurrentEnvironment != SbsEnvironment.Type.PRODUCTION)
+            if (SbsEnvironment.CurrentEnvironment != SbsEnvironment.Environment.PRODUCTION)
             {
                 foreach (RectTransform r in elementsToHideInStaging)
                     r.gameObject.SetActive(false);
@@ -412,7 +413,7 @@ namespace fenlevio.application
 
 		IEnumerator ShowListOfLevelsRoutine()
 		{
-			CityContent cityContent = _contentService.GetCurrentCityContent();
+			ICityContentListing cityContent = _contentService.GetCurrentCityContent();
 			List<string> listOfLevels = cityContent.GetLevels();
 			listOfLevels.AddRange(_contentService.ListAdditionalLevels());
 
@@ -758,8 +759,8 @@ namespace fenlevio.application
         void HandleShowDailyDealDialog()
         {
             // A city visit is counted before the dialog is tried.
-            _commandFactory.Get<fenlevio.city.IncrementDailyDealCityVisitsCommand>().Execute();
-			_commandFactory.Get<fenlevio.city.ShowDailyDealDialogIfPossibleCommand>().ExecuteAsync();
+            _commandFactory.Get<IncrementDailyDealCityVisitsCommand>().Execute();
+			_commandFactory.Get<ShowDailyDealDialogIfPossibleCommand>().ExecuteAsync();
         }
 
 		void HandleShowQuestProgressDialog()

@@ -25,6 +25,11 @@ namespace fenlevio
 		public bool batchTrackingCalls;
 		public bool calculateLevel;
 		public bool capFpsOnSlowDevices;
+		public bool cdnStatisticsTracking;
+		public bool cdnUseCacheBreaker;
+		public bool cdnUseFallback;
+		public bool cdnUseLongTimeout;
+		public bool cdnUseWebRequest;
 		public bool centralPlayButton;
 		public bool characterCustomization;
 		public bool characterCustomizationSharing;
@@ -49,6 +54,7 @@ namespace fenlevio
 		public bool helpshift;
 		public bool helpshiftInbox;
 		public bool hideInsufficientCoinPackages;
+		public bool highLoadPriority;
 		public bool highlightBoostButtons;
 		public bool improvedAdWheelButton;
 		public bool improvedIngameWheel;

@@ -21,6 +21,11 @@ namespace fenlevio.application
 		public T batchTrackingCalls;
 		public T calculateLevel;
 		public T capFpsOnSlowDevices;
+		public T cdnStatisticsTracking;
+		public T cdnUseCacheBreaker;
+		public T cdnUseFallback;
+		public T cdnUseLongTimeout;
+		public T cdnUseWebRequest;
 		public T centralPlayButton;
 		public T characterCustomization;
 		public T characterCustomizationSharing;
@@ -45,6 +50,7 @@ namespace fenlevio.application
 		public T helpshift;
 		public T helpshiftInbox;
 		public T hideInsufficientCoinPackages;
+		public T highLoadPriority;
 		public T highlightBoostButtons;
 		public T improvedAdWheelButton;
 		public T improvedIngameWheel;

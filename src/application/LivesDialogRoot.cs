@@ -201,7 +201,7 @@ namespace fenlevio.application
 			ShowVideoAdCommand.ShowResult showVideoAdResult = showVideoAdCommand.Result;
 			// Any result other than Success resets the panel and returns. No life is granted and
 			// no funnel step is tracked.
-			if (showVideoAdResult != ShowVideoAdCommand.ShowResult.Success)
+			if (showVideoAdResult != ShowVideoAdCommand.ShowResult.End)
 			{
 				// Not successful video, or no video shown, things stop here
 				videoAdPanel.SetToWatchingState(false);

@@ -35,7 +35,7 @@ namespace fenlevio.application
         /// Passing null gameplay results means the city is entered without returning from a level.
         /// An application launch skips the loading screen and the early sync.
         /// </summary>
-        public Coroutine ExecuteAsync(GameplayResultsParameters gameplayResultsParameters, bool isApplicationLaunch)
+        public Coroutine ExecuteAsync(GameplayResultsParameters gameplayResultsParameters, bool isApplicationLaunch = false)
         {
             return StartCoroutine(Run(gameplayResultsParameters, isApplicationLaunch));
         }

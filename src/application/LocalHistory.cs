@@ -95,7 +95,7 @@ namespace fenlevio.application
 		{
 			if (firstInstalledVersion == Constants.INVALID_VERSION)
 			{
-				firstInstalledVersion = alsanor.Versioning.Version.Load().ToString();
+				firstInstalledVersion = Versioning.Version.Load().ToString();
 			}
 			sessionCount++;
 
@@ -124,11 +124,11 @@ namespace fenlevio.application
 		{
 			bool isUpdate = false;
 
-			var currentVersion = alsanor.Versioning.Version.Load();
+			var currentVersion = Versioning.Version.Load();
 			var lastShownForVersion = rateMe.versionWhereLastShowed;
 			if (lastShownForVersion != Constants.INVALID_VERSION)
 			{
-				var lastShownFor = alsanor.Versioning.Version.GetVersionFromString(lastShownForVersion);
+				var lastShownFor = Versioning.Version.GetVersionFromString(lastShownForVersion);
 				isUpdate = lastShownFor.IsLowerThan(currentVersion);
 			}
 
@@ -139,7 +139,7 @@ namespace fenlevio.application
 		{
 			rateMe.forceTrigger = false;
 			
-			var currentVersion = alsanor.Versioning.Version.Load();
+			var currentVersion = Versioning.Version.Load();
 			var isUpdate = ShouldRateMeBeConsideredUpdate();
 			if (isUpdate)
 			{

@@ -302,7 +302,7 @@ namespace fenlevio.application
 
             switch (result)
             {
-                case ShowVideoAdCommand.ShowResult.Success:
+                case ShowVideoAdCommand.ShowResult.End:
                     DismissOnResume();
                     _commandFactory.Get<TrackHardCurrencyFunnelCommand>().Execute(_hardCurrencyFlowTrackingData, HardCurrencyFunnelStep.WatchVideo);
                     yield return _commandFactory.Get<ShowModalDialogCommand<VideoAdSuccessfulRoot>>().ExecuteAsync(root =>

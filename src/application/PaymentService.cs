@@ -97,7 +97,7 @@ namespace fenlevio.application {
 		private ConfigurationBuilder CreateConfigBuilderAndProductTypeDictionary(
 			out Dictionary<string, ProductConfigType> productIDTypes) {
 			var module = StandardPurchasingModule.Instance();
-			if (SbsEnvironment.CurrentEnvironment == SbsEnvironment.Environment.Local) {
+			if (SbsEnvironment.CurrentEnvironment == SbsEnvironment.Environment.CI) {
 				// The local environment always uses the fake store, so no real store purchase is
 				// made.
 				module.useFakeStoreAlways = true;

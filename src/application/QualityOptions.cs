@@ -80,7 +80,7 @@ namespace fenlevio.application
 						SBDebug.LogError($"Could not set value {pair.Key} with {pair.Value} - type is {pair.Value.GetType()}. Ex: {e}", null);
 					}
 				}
-				else if (SbsEnvironment.CurrentEnvironment != SbsEnvironment.EEnvironment.PRD)
+				else if (SbsEnvironment.CurrentEnvironment != SbsEnvironment.Environment.PRODUCTION)
 				{
 					SBDebug.LogError($"Could not set value {pair.Key} with {pair.Value} - type is {pair.Value.GetType()}. Property not found!", null);
 				}

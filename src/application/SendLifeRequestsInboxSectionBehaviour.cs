@@ -90,7 +90,7 @@ namespace fenlevio.application
             {
                 acceptLivesButton.SetInteractable(false);
             }
-            infoLabel.text = L.Format(common.LocaKeys.FACEBOOK_inbox_incoming_message, RequestCount);
+            infoLabel.text = L.Format(LocaKeys.FACEBOOK_inbox_incoming_message, RequestCount);
         }
     }
 }

@@ -24,7 +24,7 @@ namespace fenlevio.application
 			{
 				// Open up a shop that allows buying Coin packages
 				yield return _commandFactory.Get<ShowModalDialogCommand<CoinsShopRoot, BaseRealMoneyShopRoot.Result>>().ExecuteAsync(
-					setupAction: (CoinsShopRoot shopRoot) =>
+					beforeShowCallback: (CoinsShopRoot shopRoot) =>
 					{
 						shopRoot.ConfigureFlowTrackingData(flowTrackingData);
 						// Configured without tabs, so only coin packages can be bought.
@@ -35,7 +35,7 @@ namespace fenlevio.application
 			else
 			{
 				yield return _commandFactory.Get<ShowModalDialogCommand<TabbedShopRoot, BaseRealMoneyShopRoot.Result>>().ExecuteAsync(
-					setupAction: (TabbedShopRoot shopRoot) =>
+					beforeShowCallback: (TabbedShopRoot shopRoot) =>
 					{
 						shopRoot.ConfigureFlowTrackingData(flowTrackingData);
 					}

@@ -34,7 +34,7 @@ namespace fenlevio.application
 
 			var showModalCommand = _commandFactory.Get<ShowModalDialogCommand<LivesDialogRoot, LivesDialogRoot.Result>>();
 			yield return showModalCommand.ExecuteAsync(
-				setupAction: (root) =>
+				beforeShowCallback: (root) =>
 				{
 					root.Configure(inGameplay, prefixedFlow, locationInCity);
 				}

@@ -22,7 +22,7 @@ namespace fenlevio.application
             // An invalid tier path leaves the stored value as it was.
             if (maxTierPath.IsValid())
             {
-                SessionHistory.Instance.maxLevelOnSessionStart = maxTierPath.ToFormattedId();
+                SessionHistory.Instance.maxLevelOnSessionStart = maxTierPath.ToFormattedId().ToString();
             }
         }
     }

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using fenlevio.foundation;
+using fenlevio.dailyReward;
 
 
 namespace fenlevio.application {
