@@ -1,10 +1,7 @@
 using DG.Tweening;
-using Digger;
-using Fabric;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using fenlevio.ui;
 using TMPro;
 using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;

@@ -2,14 +2,11 @@ using UnityEngine;
 
 using System;
 using System.Collections;
-using strange.extensions.context.api;
 using fenlevio.foundation;
 using fenlevio.gameplay;
 using System.Collections.Generic;
 using TMPro;
 using DG.Tweening;
-using Digger;
-using Fabric;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
