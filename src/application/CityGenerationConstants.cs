@@ -13,7 +13,7 @@ namespace fenlevio.application
 		public static readonly GeneratorSourceData.Theme[] predeterminedThemes = new GeneratorSourceData.Theme[0];
 		public static readonly string[] predeterminedCompanions = new string[0];
 		public static readonly string[] predeterminedCityLocaKeys = new string[0];
-		public static readonly string[][] predeterminedMonuments = new string[0][];
+		public static readonly List<string>[] predeterminedMonuments = new List<string>[0];
 		public static readonly string[] predeterminedRestaurants = new string[0];
 		public static readonly List<string>[] predeterminedGameplayBackgrounds = new List<string>[0];
 

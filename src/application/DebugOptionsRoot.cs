@@ -624,7 +624,7 @@ namespace fenlevio.application
 			if (rewardType != TimedRewardType.None)
 			{
 				// Each timed reward lasts five minutes.
-				_commandFactory.Get<ClaimTimedRewardCommand>().Execute(type: rewardType, duration: TimeSpan.FromMinutes(5));
+				_commandFactory.Get<ClaimTimedRewardCommand>().Execute(reward: rewardType, timeAdded: TimeSpan.FromMinutes(5));
 			}
 		}
 
@@ -705,7 +705,7 @@ namespace fenlevio.application
 		void HandleAddInfiniteLivesButtonClicked()
 		{
 			_commandFactory.Get<GiveUnlimitedLivesTimeCommand>().Execute(
-				duration: new System.TimeSpan(0, 3, 0),
+				time: new System.TimeSpan(0, 3, 0),
 				source: "debug_panel");
         }
         void HandleTimedEventsButtonClicked()

@@ -11,6 +11,7 @@ using Alsanor.Services.TrackingV2;
 using Alsanor.Services;
 using static Alsanor.Services.SBS;
 using ITrackingService = Alsanor.Services.TrackingV2.ITrackingService;
+using System.Web;
 
 namespace fenlevio.application
 {
