@@ -64,7 +64,7 @@ namespace fenlevio.application
 		public List<Quest> GetQuests(QuestDifficulty difficulty)
 		{
 			List<Quest> quests = new List<Quest>();
-			string[] questIds = this.questsByDifficulty.GetFromDictionary(difficulty);
+			string[] questIds = DictionaryUtils.GetFromDictionary(this.questsByDifficulty, difficulty);
 			
 			// questIds comes from GetFromDictionary and is used without a null check, so a
 			// difficulty with no entry depends on that helper's behaviour.
@@ -121,12 +121,12 @@ namespace fenlevio.application
 
 		public int GetCooldown (QuestDifficulty difficulty)
 		{
-			return this.cooldowns.GetFromDictionary (difficulty);
+			return DictionaryUtils.GetFromDictionary(this.cooldowns, difficulty);
 		}
 
 		public int GetSkipCooldownPrices (QuestDifficulty difficulty)
 		{
-			return this.skipCooldownPrices.GetFromDictionary (difficulty);
+			return DictionaryUtils.GetFromDictionary(this.skipCooldownPrices, difficulty);
 		}
 
 		public int GetNeededAmountForJackpot()

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
 using fenlevio.city;
+using fenlevio.gameplay;
 
 namespace fenlevio.application
 {
@@ -365,6 +366,35 @@ namespace fenlevio.application
 		public void TrackCollection(Dictionary<string, object> data)
 		{
 			Send("collection", data);
+		}
+
+		/// <summary>
+		/// Writes a coin change into a tracking call ("nc").
+		/// </summary>
+		public static void AddNetCoinsToParameters(int netCoins, Dictionary<string, object> data)
+		{
+			data[TrackingConstants.CityTransactions.NET_COINS] = netCoins;
+		}
+
+		/// <summary>
+		/// Writes the common, rare and epic resource changes into a tracking call ("nr1".."nr3").
+		/// </summary>
+		public static void AddNetResourcesToParameters(IResourceCollectionReadonly netResources, Dictionary<string, object> data)
+		{
+			data[TrackingConstants.CityTransactions.NET_RESOURCE1] = netResources.GetAmountOfType(Resource.Type.Common);
+			data[TrackingConstants.CityTransactions.NET_RESOURCE2] = netResources.GetAmountOfType(Resource.Type.Rare);
+			data[TrackingConstants.CityTransactions.NET_RESOURCE3] = netResources.GetAmountOfType(Resource.Type.Epic);
+		}
+
+		/// <summary>
+		/// Writes the hinge remover, fireball and bomb rush changes into a tracking call
+		/// ("nb1".."nb3").
+		/// </summary>
+		public static void AddNetBoostsToParameters(List<Boost> netBoosts, Dictionary<string, object> data)
+		{
+			data[TrackingConstants.CityTransactions.NET_BOOST1] = Boost.GetNumberOfBoostInAList(netBoosts, BoostType.RemoveHinge);
+			data[TrackingConstants.CityTransactions.NET_BOOST2] = Boost.GetNumberOfBoostInAList(netBoosts, BoostType.Fireball);
+			data[TrackingConstants.CityTransactions.NET_BOOST3] = Boost.GetNumberOfBoostInAList(netBoosts, BoostType.BombRush);
 		}
 
 		/// <summary>
