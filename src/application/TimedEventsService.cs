@@ -219,7 +219,7 @@ namespace fenlevio.application
             
             var currentProgress = _userDataModel.GetProgress().GetTimedEventsProgress().GetEntryForEventWithUUID(sbsTimedEventConfig.id);
             var timedEventType = TimedEventConfigHelper.ParseType(sbsTimedEventConfig.config.type);
-            if (timedEventType == TimedEventConstants.Type.Unknown)
+            if (timedEventType == TimedEventConstants.Type.Invalid)
             {
                 SBDebug.LogError("Could not parse timed event type: " + sbsTimedEventConfig.config.type, null);
                 return null;
