@@ -12,7 +12,7 @@ namespace fenlevio.gameplay
     protected override bool Predicate(BubbleData bubbleData)
     {
       var isFilterCheckMatching = false;
-      GridNodeData[] gridNodeDatas = bubbleData.GridNodeData.adjacentNodes;
+      var gridNodeDatas = bubbleData.GridNodeData.adjacentNodes;
       foreach (GridNodeData adjacentNode in gridNodeDatas)
       {
         if (GetFilterCheck(adjacentNode, bubbleData))

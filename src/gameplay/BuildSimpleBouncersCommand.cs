@@ -57,14 +57,14 @@ namespace fenlevio.gameplay
         {
             if (scl.x > 1)
             {
-                return ReactiveBouncerData.Size.Big;
+                return ReactiveBouncerData.Size.Large;
             }
             if (scl.x < 1)
             {
                 return ReactiveBouncerData.Size.Small;
             }
 
-            return ReactiveBouncerData.Size.Default;
+            return ReactiveBouncerData.Size.Medium;
         }
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections;
 using fenlevio.application;
+using fenlevio.city;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -12,7 +12,7 @@ namespace fenlevio.gameplay
     {
       bool isRestrictedByCloseNeighbor = false;
       if (!bubbleData.IsSometimesFixed) {
-        GridNodeData[] adjacentNodes = bubbleData.GridNodeData.adjacentNodes;
+        var adjacentNodes = bubbleData.GridNodeData.adjacentNodes;
         foreach (var node in adjacentNodes) {
           if (node.BubbleData != null && node.BubbleData.IsSometimesFixed) {
             isRestrictedByCloseNeighbor = true;

@@ -59,7 +59,7 @@ public class FireBombPowerUpSubEngine : BaseEngine, IFireBombPowerUpSubEngine
 	{
 		effect.transform.SetParent(transform);
 		yield return effect.StopBurnEffect();
-		DetachDataBehaviour(effect.data);
+		DetachDataBehaviour<FireBombBurningEffectData, FireBombBurningEffectBehaviour>(effect.data);
 		burningEffectPool.Despawn(effect);
 	}
 

@@ -110,7 +110,7 @@ namespace fenlevio.gameplay
 
 		private void Awake()
 		{
-			_cannonInputHelper = new CannonInputHelper(inputAnchor, gameCamera, cannonBodyTransform: null);
+			_cannonInputHelper = new CannonInputHelper(inputAnchor, gameCamera, bubblesSwapArea: null);
 			_aimingLineBuilder = new FireballAimingLineBuilder();
 			// A zero-duration move starts the cannon lowered at -10, so Show raises it into view.
 			TweenFactory.GameplaySequence().Append(cannonContainer.DOLocalMoveY(-10, 0.0f));

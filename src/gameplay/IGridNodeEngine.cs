@@ -29,11 +29,11 @@ namespace fenlevio.gameplay
         /// <summary>
         /// scanRadiusCoefficient scales the scan radius.
         /// </summary>
-        List<GridNodeData> GetSurroundingNodes(GridNodeData gridNodeData, float scanRadiusCoefficient, bool onlyInGrid);
+        List<GridNodeData> GetSurroundingNodes(GridNodeData gridNodeData, float scanRadiusCoefficient, bool onlyInGrid = true);
         /// <summary>
         /// This variant scans around the contact point of a collision.
         /// </summary>
-        List<GridNodeData> GetSurroundingNodesAtCollision(GridNodeData gridNodeData, float scanRadiusCoefficient, ContactPoint2D contactPoint, bool onlyInGrid);
+        List<GridNodeData> GetSurroundingNodesAtCollision(GridNodeData gridNodeData, float scanRadiusCoefficient, ContactPoint2D contactPoint, bool onlyInGrid = true);
 
         /// <summary>
         /// Scans with the default radius.

@@ -47,7 +47,7 @@ namespace fenlevio.gameplay
 		{
 			// With no fully visible colours, the bubble keeps its colour.
 			if (_gameplayStateModel.completelyOnScreenColors.HasAny ()) {
-				BubbleColor colorToSet = _cannonModel.CurrentCannonRule.GetNextColor (_gameplayStateModel.completelyOnScreenColors);
+				BubbleColor colorToSet = _cannonModel.CurrentCannonRule.GetNextColor (_gameplayStateModel.completelyOnScreenColors, new BubbleColorHashSet ());
 				// Set the colour first, so the engine receives the updated bubble.
 				cannonBubble.color = colorToSet;
 				_cannonEngine.ChangeBubbleColor (cannonBubble);

@@ -59,7 +59,7 @@ namespace fenlevio.gameplay
 
         private void UpdateExplosionsHistory(ScoreEarningReason reason, GridNodesExplosionReason explosionReason)
         {
-            if (reason == ScoreEarningReason.Chain && GridNodesExplosionReasonHelper.IsChainContinuingReason(explosionReason))
+            if (reason == ScoreEarningReason.Explosion && GridNodesExplosionReasonHelper.IsChainContinuingReason(explosionReason))
             {
                 _scoreModel.didLastShotCauseExplosions = true;
             }
@@ -67,7 +67,7 @@ namespace fenlevio.gameplay
 
         private int GetScorePerNode(ScoreEarningReason reason, List<GridNodeData> gridNodes)
         {
-            if (reason == ScoreEarningReason.Chain)
+            if (reason == ScoreEarningReason.Explosion)
             {
                 // A single firework bubble scores its flat reward, without the combo multiplier.
                 bool culpritIsFireworkBubble = gridNodes.Count == 1 && gridNodes[0].BubbleData != null && gridNodes[0].BubbleData.isFireworkBubble;
