@@ -1,0 +1,61 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using fenlevio.city;
+using fenlevio.gameplay;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    [Collection("engine")]
+    public class EngineTests
+    {
+        /// <summary>A condition that holds once the routine has finished, seen by a coroutine yielding on it.</summary>
+        internal static Func<bool> Finished(MonoBehaviour host, Coroutine routine)
+        {
+            bool done = false;
+            host.StartCoroutine(Wait());
+            return () => done;
+            IEnumerator Wait() { yield return routine; done = true; }
+        }
+
+        [Fact]
+        public void GameBehavioursRunAwakeStartUpdateAndCoroutinesOnThePlayerLoop()
+        {
+            PlayerLoop.Reset();
+            // Awake hides the arrows; the coroutine shows them, slides them with Time.time each frame and hides them when stopped.
+            var holder = new GameObject("arrows");
+            holder.SetActive(false);
+            var arrows = holder.AddComponent<BombRushButtonArrowsBehaviour>();
+            var arrow = new GameObject("arrow").AddComponent<SpriteRenderer>();
+            arrows.rightArrows = new List<SpriteRenderer> { arrow };
+            holder.SetActive(true);
+            Assert.False(arrow.gameObject.activeSelf);
+            arrows.StartAnimation();
+            Assert.True(arrow.gameObject.activeSelf);
+            PlayerLoop.RunFrames(100);
+            Assert.Equal(2.8f - Time.time % 1.5f / 1.5f * 1.8f, arrow.transform.localPosition.x, 3);
+            arrows.StopAnimation();
+            PlayerLoop.Frame();
+            Assert.False(arrow.gameObject.activeSelf);
+
+            // Update steps one sprite a frame and wraps.
+            var switcher = new GameObject("switcher").AddComponent<SpriteSwitcherPerFrame>();
+            switcher.sprites = new[] { Sprite.Create(null, default, default), Sprite.Create(null, default, default), Sprite.Create(null, default, default) };
+            PlayerLoop.RunFrames(4);
+            Assert.Same(switcher.sprites[0], switcher.spriteRenderer.sprite);
+            PlayerLoop.Frame();
+            Assert.Same(switcher.sprites[1], switcher.spriteRenderer.sprite);
+
+            // Start caches the ring's shared material; the fade coroutine writes its opacity along the curve until the duration is up.
+            var portal = new GameObject("portal").AddComponent<PortalRecolorizer>();
+            PlayerLoop.Frame();
+            var fading = Finished(portal, portal.TurnOff());
+            PlayerLoop.RunFrames(30);
+            Assert.Equal(0.5f, portal.ring.sharedMaterial.GetFloat("_Opacity"), 1);
+            Assert.False(fading());
+            Assert.True(PlayerLoop.RunUntil(fading, 40));
+        }
+    }
+}
