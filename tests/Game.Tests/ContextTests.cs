@@ -86,5 +86,16 @@ namespace Game.Tests
             context.shardCollected.Dispatch();
             Assert.Equal(5, context.shards.activeShardsCount);
         }
+
+        [Fact]
+        public void WaitingForShardsGivesUpAfterTenSecondsOfFrameTime()
+        {
+            PlayerLoop.Reset();
+            var context = new GameplayContext(new GameObject("Gameplay").AddComponent<ContextView>());
+            context.Start();
+            var waiting = EngineTests.Finished((Runner)context.injector.GetInstance<ICoroutineRunner>(), WaitForShards(context));
+            Assert.False(PlayerLoop.RunUntil(waiting, 590));
+            Assert.True(PlayerLoop.RunUntil(waiting, 15));
+        }
     }
 }

@@ -26,9 +26,11 @@ namespace Game.Tests
         {
             public SbsNetworkingStatusCode status;
             public int requests;
+            public Exception error;
             public IEnumerator<SbsResponse> Send(SbsRequest sbsRequest)
             {
                 requests++;
+                if (error != null) throw error;
                 yield return new SbsResponse { StatusCode = status, BodyString = "{\"error\":{\"error_message\":\"bad token\"}}" };
             }
         }
@@ -38,7 +40,7 @@ namespace Game.Tests
             PushyRegisterResult result = null;
             var service = new PushyService(networking, SBS.Authentication, new PlayerPrefsStorage());
             Coroutines.Start(service.Register("user-1", "token-1", "en", tags).ContinueWith(r => { result = r; }));
-            Assert.True(PlayerLoop.RunUntil(() => result != null, 10));
+            PlayerLoop.RunUntil(() => result != null, 10);
             return result;
         }
 
@@ -50,13 +52,17 @@ namespace Game.Tests
             Assert.False(offline.IsSuccess);
             Assert.Equal("/pushy/register most likely timed out", offline.ErrorMessage);
 
-            var server = new PushServer { status = SbsNetworkingStatusCode.BadRequest };
+            // Only a failed request is caught: another error ends the chain without a result.
+            var server = new PushServer { error = new InvalidOperationException() };
+            Assert.Null(Register(server, "a"));
+            server.error = null;
+            server.status = SbsNetworkingStatusCode.BadRequest;
             Assert.Equal("bad token", Register(server, "a").ErrorMessage);
             server.status = SbsNetworkingStatusCode.NoContent;
             Assert.True(Register(server, "a", "b").IsSuccess);
             // The stored registration answers the same data (tags in any order) without a request.
             Assert.True(Register(server, "b", "a").IsSuccess);
-            Assert.Equal(2, server.requests);
+            Assert.Equal(3, server.requests);
         }
 
         static string Md5(string text) { return RawContentHelpers.GetMd5Hash(System.Text.Encoding.UTF8.GetBytes(text)); }
@@ -72,30 +78,38 @@ namespace Game.Tests
             return "\"" + group + "\"" + ":\"/" + manifestName + "\"";
         }
 
+        static byte[] Load(string master, string group)
+        {
+            DefaultRawLoader.TearDown();
+            DefaultRawLoader.Bootstrap(new[] { master });
+            DefaultRawLoader.RequestAssetGroup(group);
+            if (!PlayerLoop.RunUntil(() => DefaultRawLoader.IsAssetGroupReady(group), 600)) return null;
+            var op = DefaultRawLoader.LoadAsset<SdkBlob>(group, "hat1");
+            Assert.True(PlayerLoop.RunUntil(() => op.IsDone, 600));
+            Assert.False(op.IsError, op.LastError);
+            return op.Result.bytes;
+        }
+
         [Fact]
         public void RawContentIsDownloadedCheckedByItsMd5StoredAndLoaded()
         {
             PlayerLoop.Reset();
-            DefaultRawLoader.TearDown();
             var cdn = Path.Combine(Application.persistentDataPath, "cdn");
             Directory.CreateDirectory(cdn);
             var data = new byte[] { 1, 2, 3, 4, 5 };
             var hats = ServeGroup(cdn, "hats", data, false).Split(':');
             var caps = ServeGroup(cdn, "caps", data, true).Split(':');
             var master = "{\"cdnBaseUrls\":[\"" + new Uri(cdn).AbsoluteUri + "\"],\"manifests\":{\"keys\":[" + hats[0] + "," + caps[0] + "],\"values\":[" + hats[1] + "," + caps[1] + "]}}";
-            var masterName = "master_" + Md5(master) + ".json";
-            File.WriteAllText(Path.Combine(cdn, masterName), master);
+            var masterPath = Path.Combine(cdn, "master_" + Md5(master) + ".json");
+            File.WriteAllText(masterPath, master);
+            var masterUrl = new Uri(masterPath).AbsoluteUri;
 
-            DefaultRawLoader.Bootstrap(new[] { new Uri(Path.Combine(cdn, masterName)).AbsoluteUri });
-            DefaultRawLoader.RequestAssetGroup("hats");
-            DefaultRawLoader.RequestAssetGroup("caps");
-            Assert.True(PlayerLoop.RunUntil(() => DefaultRawLoader.IsAssetGroupReady("hats"), 3000));
-            var op = DefaultRawLoader.LoadAsset<SdkBlob>("hats", "hat1");
-            Assert.True(PlayerLoop.RunUntil(() => op.IsDone, 600));
-            Assert.False(op.IsError, op.LastError);
-            Assert.Equal(data, op.Result.bytes);
+            Assert.Equal(data, Load(masterUrl, "hats"));
+            // The stored file serves the next session without the server's copy.
+            File.Delete(Path.Combine(cdn, "hats_" + RawContentHelpers.GetMd5Hash(data) + ".bin"));
+            Assert.Equal(data, Load(masterUrl, "hats"));
             // Bytes that do not match the MD5 in their name are not stored: that group never gets ready.
-            Assert.False(PlayerLoop.RunUntil(() => DefaultRawLoader.IsAssetGroupReady("caps"), 600));
+            Assert.Null(Load(masterUrl, "caps"));
         }
     }
 }
