@@ -39,5 +39,27 @@ namespace Game.Tests
             Assert.True(PlayerLoop.RunUntil(() => reached != null, 120));
             Assert.Same(circle, reached);
         }
+        [Fact]
+        public void WeakSwingOnTheHingeIsPushedUpToTheSpeedLimitAndNoFurther()
+        {
+            PlayerLoop.Reset();
+            var helicopter = new GameObject("helicopter");
+            helicopter.transform.position = new Vector3(0, -1);
+            var motion = helicopter.AddComponent<GoldenHelicopterMotionBehaviour>();
+            helicopter.AddComponent<CircleCollider2D>().radius = 0.2f;
+            motion.rigidbodyHere.mass = 0.01f;
+            motion.hingeJointHere.anchor = new Vector2(0, 1);
+            // About 20 degrees a second around the hinge above it.
+            motion.rigidbodyHere.velocity = new Vector2(0.35f, 0);
+
+            PlayerLoop.RunFrames(240);
+            float peak = 0;
+            for (int i = 0; i < 120; i++)
+            {
+                PlayerLoop.Frame();
+                peak = Mathf.Max(peak, Mathf.Abs(motion.hingeJointHere.jointSpeed));
+            }
+            Assert.InRange(peak, 50f, 60f);
+        }
     }
 }
