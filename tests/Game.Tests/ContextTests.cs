@@ -5,6 +5,7 @@ using fenlevio;
 using fenlevio.foundation;
 using fenlevio.gameplay;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests
@@ -96,6 +97,31 @@ namespace Game.Tests
             var waiting = EngineTests.Finished((Runner)context.injector.GetInstance<ICoroutineRunner>(), WaitForShards(context));
             Assert.False(PlayerLoop.RunUntil(waiting, 590));
             Assert.True(PlayerLoop.RunUntil(waiting, 15));
+        }
+
+        [Fact]
+        public void LoadingTheNextSceneTearsDownTheOldScenesContextWhileSdkCoroutinesGoOn()
+        {
+            PlayerLoop.Reset();
+            SceneManager.RegisterScene("Gameplay", typeof(ContextView));
+            SceneManager.RegisterScene("Empty");
+            SceneManager.LoadScene("Gameplay");
+            PlayerLoop.Frame();
+            var view = Object.FindObjectOfType<ContextView>();
+            var context = new GameplayContext(view);
+            context.Start();
+            int ticks = 0;
+            Alsanor.Coroutines.Coroutines.Start(Tick());
+            IEnumerator Tick() { while (true) { ticks++; yield return null; } }
+
+            SceneManager.LoadScene("Empty");
+            PlayerLoop.Frame();
+            Assert.True(view == null);
+            context.shardCollected.Dispatch();
+            Assert.Equal(2, context.shards.activeShardsCount);
+            int before = ticks;
+            PlayerLoop.RunFrames(3);
+            Assert.Equal(before + 3, ticks);
         }
     }
 }
