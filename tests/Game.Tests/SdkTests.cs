@@ -67,7 +67,7 @@ namespace Game.Tests
 
         static string Md5(string text) { return RawContentHelpers.GetMd5Hash(System.Text.Encoding.UTF8.GetBytes(text)); }
 
-        /// <summary>Serves a group holding hat1/data.bin as file_MD5.bin; tampered bytes do not match the name's MD5.</summary>
+        /// <summary>Serves a group holding hat1/data.bin as group_MD5.bin (tampered bytes do not match that MD5); gives its manifest file name.</summary>
         static string ServeGroup(string cdn, string group, byte[] data, bool tampered)
         {
             var name = group + "_" + RawContentHelpers.GetMd5Hash(data) + ".bin";
@@ -75,7 +75,7 @@ namespace Game.Tests
             var manifest = "{\"assetGroup\":\"" + group + "\",\"assets\":{\"keys\":[\"hat1/data.bin\"],\"values\":[\"" + name + "\"]},\"valueJsons\":{\"keys\":[],\"values\":[]}}";
             var manifestName = group + "_" + Md5(manifest) + ".json";
             File.WriteAllText(Path.Combine(cdn, manifestName), manifest);
-            return "\"" + group + "\"" + ":\"/" + manifestName + "\"";
+            return manifestName;
         }
 
         static byte[] Load(string master, string group)
@@ -97,9 +97,9 @@ namespace Game.Tests
             var cdn = Path.Combine(Application.persistentDataPath, "cdn");
             Directory.CreateDirectory(cdn);
             var data = new byte[] { 1, 2, 3, 4, 5 };
-            var hats = ServeGroup(cdn, "hats", data, false).Split(':');
-            var caps = ServeGroup(cdn, "caps", data, true).Split(':');
-            var master = "{\"cdnBaseUrls\":[\"" + new Uri(cdn).AbsoluteUri + "\"],\"manifests\":{\"keys\":[" + hats[0] + "," + caps[0] + "],\"values\":[" + hats[1] + "," + caps[1] + "]}}";
+            var hats = ServeGroup(cdn, "hats", data, false);
+            var caps = ServeGroup(cdn, "caps", data, true);
+            var master = "{\"cdnBaseUrls\":[\"" + new Uri(cdn).AbsoluteUri + "\"],\"manifests\":{\"keys\":[\"hats\",\"caps\"],\"values\":[\"/" + hats + "\",\"/" + caps + "\"]}}";
             var masterPath = Path.Combine(cdn, "master_" + Md5(master) + ".json");
             File.WriteAllText(masterPath, master);
             var masterUrl = new Uri(masterPath).AbsoluteUri;
