@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Alsanor.Signals;
 using fenlevio;
+using fenlevio.application;
 using fenlevio.foundation;
 using fenlevio.gameplay;
 using UnityEngine;
@@ -13,13 +14,6 @@ namespace Game.Tests
     [Collection("engine")]
     public class ContextTests
     {
-        class Runner : MonoBehaviour, ICoroutineRunner
-        {
-            public Coroutine StartRoutine(IEnumerator coroutine) { return StartCoroutine(coroutine); }
-            public void StopRoutine(Coroutine coroutine) { StopCoroutine(coroutine); }
-            public void StopAllRoutines() { StopAllCoroutines(); }
-        }
-
         /// <summary>Collects a shard on each dispatch of the bound signal.</summary>
         class ShardsController : BaseCommandController
         {
@@ -37,7 +31,7 @@ namespace Game.Tests
             public GameplayContext(ContextView view) : base(view) { }
             protected override void MapBindings()
             {
-                injector.Bind<ICoroutineRunner>(view.gameObject.AddComponent<Runner>());
+                injector.Bind<ICoroutineRunner>(view.gameObject.AddComponent<CoroutineRunner>());
                 injector.Bind(shards);
                 injector.Bind(shardCollected);
             }
@@ -63,7 +57,7 @@ namespace Game.Tests
             var view = new GameObject("Gameplay").AddComponent<ContextView>();
             var context = new GameplayContext(view);
             context.Start();
-            var runner = (Runner)context.injector.GetInstance<ICoroutineRunner>();
+            var runner = (CoroutineRunner)context.injector.GetInstance<ICoroutineRunner>();
 
             // The command waits on the injected model until the controller, listening to the signal, has collected every shard.
             var waiting = EngineTests.Finished(runner, WaitForShards(context));
@@ -94,7 +88,7 @@ namespace Game.Tests
             PlayerLoop.Reset();
             var context = new GameplayContext(new GameObject("Gameplay").AddComponent<ContextView>());
             context.Start();
-            var waiting = EngineTests.Finished((Runner)context.injector.GetInstance<ICoroutineRunner>(), WaitForShards(context));
+            var waiting = EngineTests.Finished((CoroutineRunner)context.injector.GetInstance<ICoroutineRunner>(), WaitForShards(context));
             Assert.False(PlayerLoop.RunUntil(waiting, 590));
             Assert.True(PlayerLoop.RunUntil(waiting, 15));
         }
