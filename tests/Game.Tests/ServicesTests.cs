@@ -29,5 +29,26 @@ namespace Game.Tests
             PlayerLoop.RunFrames(2);
             Assert.NotNull(answer);
         }
+
+        [Fact]
+        public void PushTokenRequestFailsWithoutAToken()
+        {
+            PlayerLoop.Reset();
+            var warnings = new List<string>();
+            Application.LogCallback log = (message, trace, type) => { if (type == LogType.Warning) warnings.Add(message); };
+            Application.logMessageReceived += log;
+            try
+            {
+                string token = null;
+                new AndroidPushTokenGetter().RequestToken(t => token = t);
+                Assert.True(PlayerLoop.RunUntil(() => warnings.Count > 0, 3));
+                Assert.Contains("Google Cloud Messaging registration failed", warnings[0]);
+                Assert.Null(token);
+            }
+            finally
+            {
+                Application.logMessageReceived -= log;
+            }
+        }
     }
 }
