@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using fenlevio.foundation;
 
-namespace fenlevio.application
+namespace fenlevio
 {
 	/// <summary>
 	/// Plays sound effects and music by id from the registered sound collections. Nothing is
