@@ -6,13 +6,6 @@ using Alsanor.Signals;
 using UnityEngine;
 using fenlevio.foundation;
 
-public interface ILocalNotificationServiceEngine
-{
-    Signal OnShouldScheduleLocalNotifications { get; }
-    void ScheduleNotification(string body, TimeSpan delay);
-    void RequestPermissions();
-}
-
 namespace fenlevio.application
 {
 /// <summary>
