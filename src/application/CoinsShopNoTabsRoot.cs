@@ -50,7 +50,7 @@ namespace fenlevio.application
 
         void HandleBuyCoinsButtonPressed (string productId)
         {
-            BuyShopItem(productId);
+            BuyRealMoneyShopItem(productId);
         }
 
         /// <summary>

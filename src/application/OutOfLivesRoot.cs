@@ -208,7 +208,7 @@ namespace fenlevio.application
             var extendedLivesProduct = _paymentService.GetExtendedLivesProduct();
             // This assumes the product still exists. The button can only be reached while
             // SetupExtendedLivesPanel found a non-null product.
-            BuyShopItem(extendedLivesProduct.productId);
+            BuyRealMoneyShopItem(extendedLivesProduct.productId);
         }
 
         protected override IEnumerator OnPurchaseWasSuccessfulAnimationRoutine(string productId)
