@@ -9,6 +9,7 @@ using UnityEngine.UI;
 
 using fenlevio.city;
 using Resource = fenlevio.Resource;
+using Alsanor.RawContent.Storage.DiskSpaceUtil;
 
 namespace fenlevio.application
 {
@@ -202,7 +203,7 @@ namespace fenlevio.application
 				});
 			}
 
-            if (SbsEnvironment.CurrentEnvironment != SbsEnvironment.Type.PRODUCTION)
+            if (SbsEnvironment.CurrentEnvironment != SbsEnvironment.Environment.PRODUCTION)
             {
                 foreach (RectTransform r in elementsToHideInStaging)
                     r.gameObject.SetActive(false);
@@ -412,7 +413,7 @@ namespace fenlevio.application
 
 		IEnumerator ShowListOfLevelsRoutine()
 		{
-			CityContent cityContent = _contentService.GetCurrentCityContent();
+			ICityContentListing cityContent = _contentService.GetCurrentCityContent();
 			List<string> listOfLevels = cityContent.GetLevels();
 			listOfLevels.AddRange(_contentService.ListAdditionalLevels());
 
@@ -623,7 +624,7 @@ namespace fenlevio.application
 			if (rewardType != TimedRewardType.None)
 			{
 				// Each timed reward lasts five minutes.
-				_commandFactory.Get<ClaimTimedRewardCommand>().Execute(type: rewardType, duration: TimeSpan.FromMinutes(5));
+				_commandFactory.Get<ClaimTimedRewardCommand>().Execute(reward: rewardType, timeAdded: TimeSpan.FromMinutes(5));
 			}
 		}
 
@@ -704,7 +705,7 @@ namespace fenlevio.application
 		void HandleAddInfiniteLivesButtonClicked()
 		{
 			_commandFactory.Get<GiveUnlimitedLivesTimeCommand>().Execute(
-				duration: new System.TimeSpan(0, 3, 0),
+				time: new System.TimeSpan(0, 3, 0),
 				source: "debug_panel");
         }
         void HandleTimedEventsButtonClicked()
@@ -758,8 +759,8 @@ namespace fenlevio.application
         void HandleShowDailyDealDialog()
         {
             // A city visit is counted before the dialog is tried.
-            _commandFactory.Get<fenlevio.city.IncrementDailyDealCityVisitsCommand>().Execute();
-			_commandFactory.Get<fenlevio.city.ShowDailyDealDialogIfPossibleCommand>().ExecuteAsync();
+            _commandFactory.Get<IncrementDailyDealCityVisitsCommand>().Execute();
+			_commandFactory.Get<ShowDailyDealDialogIfPossibleCommand>().ExecuteAsync();
         }
 
 		void HandleShowQuestProgressDialog()
