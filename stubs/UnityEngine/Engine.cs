@@ -114,6 +114,8 @@ namespace UnityEngine
                 foreach (var c in g.components.ToArray())
                 {
                     if (nowActive && !c.awoken) Awaken(c); else UpdateLive(c);
+                    // Deactivating the object stops its coroutines, even those of a behaviour that was already disabled.
+                    if (!nowActive && c is MonoBehaviour mb) Coroutines.Stop(mb, x => true);
                 }
         }
 
@@ -257,7 +259,7 @@ namespace UnityEngine
                 // (Transform, renderers, UI ...) get a child of their own, as such fields mostly name a part of the prefab.
                 // A body and its joints belong on the object they move, as Unity requires; the colliders of the
                 // prefab's parts (children) then attach to that body.
-                if (typeof(Joint2D).IsAssignableFrom(t) && !t.IsAbstract) return AddComponent(owner, t, true, depth + 1);
+                if (typeof(Joint2D).IsAssignableFrom(t) && !t.IsAbstract) return owner.components.FirstOrDefault(t.IsInstanceOfType) ?? AddComponent(owner, t, true, depth + 1);
                 if (t.Assembly != stubs || t == typeof(Rigidbody2D))
                     foreach (var g in owner.SelfAndAncestors())
                     {

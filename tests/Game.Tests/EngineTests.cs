@@ -59,7 +59,7 @@ namespace Game.Tests
             Assert.True(PlayerLoop.RunUntil(fading, 40));
         }
 
-        [Fact(Skip = "engine stand-in fault: deactivating the GameObject of an already disabled behaviour leaves its coroutines running (Engine.UpdateLive stops them only on the enabled-to-disabled step)")]
+        [Fact]
         public void CoroutinesGoOnWhileTheBehaviourIsDisabledAndStopWhenItsObjectIsDeactivated()
         {
             PlayerLoop.Reset();
