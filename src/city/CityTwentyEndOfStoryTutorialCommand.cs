@@ -10,8 +10,7 @@ namespace fenlevio.city {
         /// </summary>
         protected override IEnumerator Run() {
             yield return _commandFactory.Get<ShowCharacterSpeechCommand>().ExecuteAsync(CharacterType.Beaver, L.Format(LocaKeys.CITY20_speech_city_intro_1));
-            yield return _commandFactory.Get<ShowCharacterSpeechCommand>().ExecuteAsync(CharacterType.Raccoon, L.Format(LocaKeys.CITY20_speech_city_intro_2), default(TutorialCharacter.Data),
-                hideAfter: true);
+            yield return _commandFactory.Get<ShowCharacterSpeechCommand>().ExecuteAsync(CharacterType.Raccoon, L.Format(LocaKeys.CITY20_speech_city_intro_2), default(TutorialCharacter.Data));
             yield return _commandFactory.Get<ShowCharacterSpeechCommand>().ExecuteAsync(CharacterType.SeaLion, L.Format(LocaKeys.CITY20_speech_city_intro_3),
                 new TutorialCharacter.Data() {IdleAnimationOverrideId = "idle_main_loop"});
         }

@@ -31,8 +31,7 @@ namespace fenlevio.city {
             yield return _commandFactory.Get<HighlightScreenRectCommand>().ExecuteAsync(highlightData);
             _commandFactory.Get<TrackFunnelCommand>().Execute(FunnelStep.restaurant_info_tapped);
 
-            yield return _commandFactory.Get<ShowCharacterSpeechCommand>().ExecuteAsync(CharacterType.Beaver, L.Format(LocaKeys.TUTORIAL_speech_beaver_intro), default(TutorialCharacter.Data),
-                hideAfter: true);
+            yield return _commandFactory.Get<ShowCharacterSpeechCommand>().ExecuteAsync(CharacterType.Beaver, L.Format(LocaKeys.TUTORIAL_speech_beaver_intro), default(TutorialCharacter.Data));
             _commandFactory.Get<TrackFunnelCommand>().Execute(FunnelStep.restaurant_info_continue);
 
             // Every step from here on targets level node (1,1,6).
@@ -76,8 +75,7 @@ namespace fenlevio.city {
             var waitForStartDialogLoading = _commandFactory.Get<WaitForAnimatedSceneToAppearCommand<CityStartLevelImprovedDialogRoot>>();
             yield return waitForStartDialogLoading.ExecuteAsync();
             var startLevelDialogRoot = waitForStartDialogLoading.LoadedSceneRoot;
-            yield return _commandFactory.Get<ShowCharacterSpeechCommand>().ExecuteAsync(CharacterType.Raccoon, L.Format(LocaKeys.TUTORIAL_speech_rico_stages), default(TutorialCharacter.Data),
-                hideAfter: true);
+            yield return _commandFactory.Get<ShowCharacterSpeechCommand>().ExecuteAsync(CharacterType.Raccoon, L.Format(LocaKeys.TUTORIAL_speech_rico_stages), default(TutorialCharacter.Data));
 
             var startLevelDialogCamera = startLevelDialogRoot.canvas.worldCamera;
             highlightAreaProvider = new ScreenRectCameraHighlightAreaProvider(startLevelDialogRoot.levelRewardsPanel.transform as RectTransform, startLevelDialogCamera);

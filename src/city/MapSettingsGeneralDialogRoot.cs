@@ -247,7 +247,7 @@ namespace fenlevio.city
             switch (currentState)
             {
                 case LoginState.LoggedOut:
-                case LoginState.Unknown:
+                case LoginState.None:
                     _socialIdentityService.Login();
                     _socialLoginButton.button.interactable = false;
                     break;

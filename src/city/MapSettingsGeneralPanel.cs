@@ -116,7 +116,7 @@ namespace fenlevio.city {
 			var loginState = _socialIdentityService.LoginState;
 			// A failed login may be tried again. The button is disabled at once so a second tap
 			// can't start another login before the state becomes LoggingIn.
-			if (loginState == LoginState.LoggedOut || loginState == LoginState.ScriptableFailure) {
+			if (loginState == LoginState.LoggedOut || loginState == LoginState.None) {
 				_socialIdentityService.Login();
 				_socialLoginButton.button.interactable = false;
 			} else if (loginState == LoginState.LoggedIn) {

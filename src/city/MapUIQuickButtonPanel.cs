@@ -315,7 +315,7 @@ namespace fenlevio.city
         void SetupDebugButton()
         {
             // Outside the local environment the debug button is hidden and gets no click handler.
-            if (SbsEnvironment.CurrentEnvironment != SbsEnvironmentId.Local)
+            if (SbsEnvironment.CurrentEnvironment != SbsEnvironment.Environment.CI)
             {
                 debugButton.gameObject.SetActive(false);
                 return;

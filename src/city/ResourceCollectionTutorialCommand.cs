@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using fenlevio.application;
+using fenlevio.foundation;
 
 namespace fenlevio.city
 {

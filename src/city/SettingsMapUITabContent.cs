@@ -251,7 +251,7 @@ namespace fenlevio.city
 
             // A failed login can be retried. The button is disabled at once, before the state
             // reaches LoggingIn.
-            if (state == LoginState.LoggedOut || state == LoginState.LoginFailed)
+            if (state == LoginState.LoggedOut || state == LoginState.None)
             {
                 _socialIdentityService.Login();
                 _socialLoginButton.button.interactable = false;

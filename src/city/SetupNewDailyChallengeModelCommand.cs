@@ -87,7 +87,7 @@ namespace fenlevio.city
 			{
 				// With nothing unlocked, entry 0 is returned and the challenge is marked invalid;
 				// an empty reward list would fail at that index.
-				if (SbsEnvironment.CurrentEnvironment != SbsEnvironmentType.Production)
+				if (SbsEnvironment.CurrentEnvironment != SbsEnvironment.Environment.PRODUCTION)
 				{
 					SBDebug.LogError("No boosts unlocked to reward for daily challenge. This really shouldn't happen.");
 				}

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using UnityEngine;
 using fenlevio.application;
+using fenlevio.foundation;
 using Hashtable = System.Collections.Generic.Dictionary<string, System.Object>;
 
 namespace fenlevio.city
