@@ -107,7 +107,7 @@ namespace fenlevio.city
             {
                 // Appended after the open sequence, so the 1.5s count-up starts once the intro
                 // tweens end.
-                sequence.Append(DOTween.To(() => _config.previousAmount, SetFloatAmount, _config.currentAmount, 1.5f).SetEase(Ease.Linear));
+                sequence.Append(DOTween.To(() => (float)_config.previousAmount, SetFloatAmount, _config.currentAmount, 1.5f).SetEase(Ease.Linear));
                 // Checks isQualified after the count-up has reached the current amount.
                 sequence.AppendCallback(HandleProgressAnimationComplete);
             }

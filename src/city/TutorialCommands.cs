@@ -44,7 +44,7 @@ namespace fenlevio.city
 			//highlight on state node
 			var levelNodeRect = _cityEngine.ScreenRectOfLevelNode(firstNodePath);
 			var highlightData = new HighlightAreaRoot.Data()
-				.SetupHighlightArea(levelNodeRect, HighlightConstants.LEVEL_NODE_SCALE, HighlightShape.Circle)
+				.SetupHighlightArea(new RectHighlightAreaProvider(levelNodeRect), HighlightConstants.LEVEL_NODE_SCALE, HighlightShape.Circle)
 				.SetupCharacter(
 						CharacterType.Raccoon,
 						LocaKeys.TUTORIAL_speech_welcome_tap_level,
@@ -54,7 +54,7 @@ namespace fenlevio.city
 
 			//fake tap on node and wait for dialog
 			_commandFactory.Get<HandleLevelSelectedCommand>().ExecuteAsync(firstNodePath, default(StartLevelDialogHighlightData));
-			var waitForStartDialogLoading = _commandFactory.Get<WaitForAnimatedSceneToAppearCommand<CityStartLevelDialogRoot>>();
+			var waitForStartDialogLoading = _commandFactory.Get<WaitForAnimatedSceneToAppearCommand<CityStartLevelImprovedDialogRoot>>();
 			yield return waitForStartDialogLoading.ExecuteAsync();
 			var startLevelDialogRoot = waitForStartDialogLoading.LoadedSceneRoot;
 
@@ -63,7 +63,7 @@ namespace fenlevio.city
 			// the dialog renders the button.
 			var playButtonRect = (startLevelDialogRoot.playButton.transform as RectTransform).GetScreenRect(startLevelDialogCamera);
 			highlightData = new HighlightAreaRoot.Data()
-				.SetupHighlightArea(playButtonRect, 1.6f, HighlightShape.Circle)
+				.SetupHighlightArea(new RectHighlightAreaProvider(playButtonRect), 1.6f, HighlightShape.Circle)
 				.SetupHandInCenter();
 			yield return _commandFactory.Get<HighlightScreenRectCommand>().ExecuteAsync(highlightData);
 
@@ -124,7 +124,7 @@ namespace fenlevio.city
 			//highlight on state node
 			var levelNodeRect = _cityEngine.ScreenRectOfLevelNode(focusedNodePath);
 			var highlightData = new HighlightAreaRoot.Data()
-				.SetupHighlightArea(levelNodeRect, HighlightConstants.LEVEL_NODE_SCALE, HighlightShape.Circle)
+				.SetupHighlightArea(new RectHighlightAreaProvider(levelNodeRect), HighlightConstants.LEVEL_NODE_SCALE, HighlightShape.Circle)
 				.SetupCharacter(
 						CharacterType.Raccoon,
 					LocaKeys.TUTORIAL_speech_pockets_intro_tap_incentive,
@@ -135,14 +135,14 @@ namespace fenlevio.city
 
 			//fake tap on node and wait for dialog
 			_commandFactory.Get<HandleLevelSelectedCommand>().ExecuteAsync(focusedNodePath, default(StartLevelDialogHighlightData));
-			var waitForStartDialogLoading = _commandFactory.Get<WaitForAnimatedSceneToAppearCommand<CityStartLevelDialogRoot>>();
+			var waitForStartDialogLoading = _commandFactory.Get<WaitForAnimatedSceneToAppearCommand<CityStartLevelImprovedDialogRoot>>();
 			yield return waitForStartDialogLoading.ExecuteAsync();
 			var startLevelDialogRoot = waitForStartDialogLoading.LoadedSceneRoot;
 
 			var startLevelDialogCamera = startLevelDialogRoot.canvas.worldCamera;
 			var playButtonRect = (startLevelDialogRoot.playButton.transform as RectTransform).GetScreenRect(startLevelDialogCamera);
 			highlightData = new HighlightAreaRoot.Data()
-				.SetupHighlightArea(playButtonRect, 1.6f, HighlightShape.Circle)
+				.SetupHighlightArea(new RectHighlightAreaProvider(playButtonRect), 1.6f, HighlightShape.Circle)
 				.SetupHandInCenter();
 			yield return _commandFactory.Get<HighlightScreenRectCommand>().ExecuteAsync(highlightData);
 
