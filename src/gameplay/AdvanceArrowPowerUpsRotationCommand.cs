@@ -16,7 +16,7 @@ namespace fenlevio.gameplay {
             for (int i = 0; i < levelModel.powerUpDataList.Count; i++) {
                 var powerUp = levelModel.powerUpDataList[i];
 
-                if(powerUp.ArrowPowerUpData != null && powerUp.state == BubbleState.Grid) {
+                if(powerUp.ArrowPowerUpData != null && powerUp.state == PowerUpState.OnBubble) {
                     _powerUpsEngine.ArrowSubEngine.AdvancePowerUpRotation(powerUp.ArrowPowerUpData);
                     didRotate = true;
                 }

@@ -27,7 +27,7 @@ namespace fenlevio.gameplay
 				bubble = bubble,
 				direction = direction,
 				launchPosition = _companionEngine.GetPowerUpLaunchPosition(),
-				origin = withCharacterAnimation ? PowerUpSpawningOrigin.Character : PowerUpSpawningOrigin.Bubble
+				origin = withCharacterAnimation ? PowerUpSpawningOrigin.Position : PowerUpSpawningOrigin.Foreground
 			};
 
 			if(withCharacterAnimation)
