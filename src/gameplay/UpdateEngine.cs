@@ -78,13 +78,5 @@ namespace fenlevio.gameplay
 		{
 			ApplicationPauseSignal.Dispatch(isPaused);
 		}
-
-		/// <summary>
-		/// Leaving gameplay must not leave the rest of the game paused or slowed.
-		/// </summary>
-		private void OnDestroy()
-		{
-			Time.timeScale = 1f;
-		}
 	}
 }
