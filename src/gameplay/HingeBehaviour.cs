@@ -8,9 +8,6 @@ namespace fenlevio.gameplay
 	/// </summary>
 	public class HingeBehaviour : BaseHingeBehaviour
 	{
-		public Rigidbody2D rigidBody2d;
-		public SpriteRenderer spriteRenderer;
-
 		private HingeJoint2D _hingeJoint;
 
 		public override void ConnectRigidbody2D(Rigidbody2D rigidbody2D)
@@ -21,8 +18,9 @@ namespace fenlevio.gameplay
 				throw new UnityException("Trying to connect a hinge twice");
 			}
 
-			rigidBody2d.bodyType = RigidbodyType2D.Static;
 			_hingeJoint = gameObject.AddComponent<HingeJoint2D>();
+			// The hinge's own body (the joint requires one) stays where the hinge is.
+			_hingeJoint.attachedRigidbody.bodyType = RigidbodyType2D.Static;
 			_hingeJoint.connectedBody = rigidbody2D;
 		}
 
