@@ -22,8 +22,7 @@ namespace fenlevio.city {
             // completed speech.
             _commandFactory.Get<TrackFunnelCommand>().Execute(FunnelStep.companion_intro_info);
 
-            yield return _commandFactory.Get<ShowCharacterSpeechCommand>().ExecuteAsync(CharacterType.Raccoon, L.Format(LocaKeys.TUTORIAL_speech_companion_intro_2), default(TutorialCharacter.Data),
-                hideAfter: true);
+            yield return _commandFactory.Get<ShowCharacterSpeechCommand>().ExecuteAsync(CharacterType.Raccoon, L.Format(LocaKeys.TUTORIAL_speech_companion_intro_2), default(TutorialCharacter.Data));
             _commandFactory.Get<TrackFunnelCommand>().Execute(FunnelStep.companion_intro_continue_1);
 
             yield return _commandFactory.Get<ShowCharacterSpeechCommand>().ExecuteAsync(CharacterType.SeaLion, L.Format(LocaKeys.TUTORIAL_speech_companion_intro_3));

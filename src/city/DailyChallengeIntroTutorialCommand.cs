@@ -30,8 +30,7 @@ namespace fenlevio.city {
                 yield return _commandFactory.Get<ShowCharacterSpeechCommand>().ExecuteAsync(
                     CharacterType.Raccoon,
                     L.Format(LocaKeys.TUTORIAL_speech_daily_challenge_intro_concept),
-                    default(TutorialCharacter.Data),
-                    hideAfter: true);
+                    default(TutorialCharacter.Data));
 
                 if(_mapUIModel.IsUsingMapUI) {
                     var mapUIRoot = SceneRoot.GetInstance<MapUIRoot>();
