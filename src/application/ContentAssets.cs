@@ -8,15 +8,18 @@ using UnityEngine;
 namespace fenlevio.application
 {
 	/// <summary>
-	/// Reads content assets by path ("CityConfigs/01_SF_config", "Levels/1-1-1"). Content shipped
-	/// with the app is a Resources text asset of that path. Downloaded content comes in the
-	/// packages' asset bundle files from the CDN: a bundle file here is a JSON object from asset
-	/// path to the asset's text, or "base64:" and the bytes for binary assets.
+	/// Reads content assets by path ("CityConfigs/01_SF_config", "Levels/L001_T1"), newest source
+	/// first: the packages' downloaded asset bundles (a bundle file here is a JSON object from
+	/// asset path to the asset's text, or "base64:" and the bytes for binary assets), then a CDN on
+	/// this machine serving the asset as a file, then the content shipped with the app (a
+	/// Resources text asset of that path).
 	/// </summary>
 	public static class ContentAssets
 	{
 		private const string BASE64_PREFIX = "base64:";
 		private const string FILE_SCHEME = "file://";
+		private const string CDN_CONFIG_PATH = "CDNConfig";
+		private const string CDN_URL_ENVIRONMENT_VARIABLE = "GAME_CDN_URL";
 
 		private static readonly Dictionary<string, JObject> _bundleCache = new Dictionary<string, JObject>(StringComparer.Ordinal);
 
@@ -26,19 +29,57 @@ namespace fenlevio.application
 		/// </summary>
 		public static byte[] ReadBytes(string packageName, string assetPath)
 		{
-			TextAsset bundled = Resources.Load<TextAsset>(assetPath);
-			if (bundled != null)
-			{
-				return bundled.bytes;
-			}
 			string value = FindInBundles(packageName, assetPath);
-			if (value == null)
+			if (value != null)
+			{
+				return value.StartsWith(BASE64_PREFIX, StringComparison.Ordinal)
+					? Convert.FromBase64String(value.Substring(BASE64_PREFIX.Length))
+					: System.Text.Encoding.UTF8.GetBytes(value);
+			}
+			byte[] served = ReadFromContentFolder(assetPath);
+			if (served != null)
+			{
+				return served;
+			}
+			TextAsset bundled = Resources.Load<TextAsset>(assetPath);
+			return bundled != null ? bundled.bytes : null;
+		}
+
+		/// <summary>
+		/// The CDN's base URL: the CDN config's, or the GAME_CDN_URL setting where it is given.
+		/// </summary>
+		public static string GetContentBaseUrl()
+		{
+			string url = Environment.GetEnvironmentVariable(CDN_URL_ENVIRONMENT_VARIABLE);
+			if (string.IsNullOrEmpty(url))
+			{
+				CDNConfig config = Resources.Load<CDNConfig>(CDN_CONFIG_PATH);
+				url = config != null ? config.baseUrl : null;
+			}
+			return url;
+		}
+
+		/// <summary>
+		/// A CDN on this machine (file:// base URL) also serves single assets as files: the asset
+		/// path, with ".json" for text assets or as it is for others.
+		/// </summary>
+		private static byte[] ReadFromContentFolder(string assetPath)
+		{
+			string baseUrl = GetContentBaseUrl();
+			if (string.IsNullOrEmpty(baseUrl) || !baseUrl.StartsWith(FILE_SCHEME, StringComparison.Ordinal))
 			{
 				return null;
 			}
-			return value.StartsWith(BASE64_PREFIX, StringComparison.Ordinal)
-				? Convert.FromBase64String(value.Substring(BASE64_PREFIX.Length))
-				: System.Text.Encoding.UTF8.GetBytes(value);
+			string root = new Uri(baseUrl).LocalPath;
+			foreach (string candidate in new[] { assetPath + ".json", assetPath + ".bytes", assetPath })
+			{
+				string path = Path.Combine(root, candidate);
+				if (File.Exists(path))
+				{
+					return File.ReadAllBytes(path);
+				}
+			}
+			return null;
 		}
 
 		public static string ReadText(string packageName, string assetPath)

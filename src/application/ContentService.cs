@@ -1,12 +1,13 @@
 using System.Collections;
 using System.Collections.Generic;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using fenlevio.city.config;
 
 namespace fenlevio.application
 {
 	/// <summary>
-	/// What content exists (the content listing shipped with the app, Resources "ContentListing"),
+	/// What content exists (the content listing, asset "ContentListing"),
 	/// which city is current, the loaders for each kind of content, and whether a package is on
 	/// the device or still to download. Packages shipped with the app are always there; the others
 	/// come through the CDN service. Hats come as raw content.
@@ -35,14 +36,16 @@ namespace fenlevio.application
 
 		public void Init()
 		{
-			ContentListingWrapper wrapper = Resources.Load<ContentListingWrapper>(CONTENT_LISTING_PATH);
-			if (wrapper != null && wrapper.contentListing != null)
+			// Stored as its wrapper asset's serialized fields: { "contentListing": { ... } }.
+			JObject wrapper = ContentAssets.ReadJson<JObject>(null, CONTENT_LISTING_PATH);
+			JToken listing = wrapper != null ? wrapper["contentListing"] : null;
+			if (listing != null && listing.Type == JTokenType.Object)
 			{
-				_contentListing = wrapper.contentListing;
+				_contentListing = listing.ToObject<ContentListing>();
 			}
 			else
 			{
-				SBDebug.LogError("No content listing in Resources", CONTENT_LISTING_PATH);
+				SBDebug.LogError("No content listing", CONTENT_LISTING_PATH);
 			}
 			_worldCities = new WorldCitiesContentHelper(_contentListing);
 			_generalContentLoader = new GeneralContentLoader(_coroutineRunner);

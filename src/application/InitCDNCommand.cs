@@ -33,7 +33,7 @@ namespace fenlevio.application
 				SBDebug.LogError(e, "Error loading streamingAssetsManifest");
 			}
 
-			string baseUrl = cdnConfig.baseUrl;
+			string baseUrl = ContentAssets.GetContentBaseUrl();
 
 			var platformPath = cdnConfig.platformPath;
 
