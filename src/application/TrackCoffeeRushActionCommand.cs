@@ -22,7 +22,7 @@ namespace fenlevio.application {
     public void Execute(Action action) {
       var userProgress = _userDataModel.GetProgress();
       var coffeeRushProgress = userProgress.GetCoffeeRushProgress();
-      var coffeeRushRounds = coffeeRushProgress.GetCoffRushBeatenLevels();
+      var coffeeRushRounds = coffeeRushProgress.GetCoffeRushBeatenLevels();
       var coffeeRushNumber = coffeeRushProgress.GetCoffeeRushId();
 
       // Ordinal comparison keeps field keys exact and culture-independent.
