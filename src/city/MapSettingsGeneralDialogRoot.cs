@@ -14,6 +14,7 @@ using static fenlevio.application.FacebookService;
 using DG.Tweening.Plugins.Options;
 using Object = UnityEngine.Object;
 using Alsanor.Utils;
+using Versioning;
 using static Alsanor.Services.SBS;
 using Input = UnityEngine.Input;
 
@@ -246,7 +247,7 @@ namespace fenlevio.city
             switch (currentState)
             {
                 case LoginState.LoggedOut:
-                case LoginState.Unknown:
+                case LoginState.None:
                     _socialIdentityService.Login();
                     _socialLoginButton.button.interactable = false;
                     break;
