@@ -369,7 +369,7 @@ namespace fenlevio.application
                 rewardItem.type = RewardItemTypeHelper.FromBoostType(_boostType).ToString();
                 rewardItem.amount = boostAmount;
                 var trackingData = new ClaimRewardItemTrackingData();
-                _commandFactory.Get<ClaimRewardItemCommand>().Execute(rewardItem, "purchased_with_coins", _hardCurrencyFlowTrackingData.uuid, trackingData: ref trackingData);
+                _commandFactory.Get<ClaimRewardItemCommand>().Execute(rewardItem, "purchased_with_coins", _hardCurrencyFlowTrackingData.uuid, false, ref trackingData);
 
                 // The in-game statistics record the boost and its coin price only when the shop
                 // was opened during gameplay.

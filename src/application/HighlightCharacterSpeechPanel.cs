@@ -24,7 +24,7 @@ namespace fenlevio.application
 		                      CharacterSpeechPanelLocation panelLocation)
 		{
 			// Invalid means no speech panel is shown.
-			if(characterType == CharacterType.Invalid)
+			if(characterType == CharacterType.None)
 			{
 				Hide();
 			}
@@ -106,7 +106,7 @@ namespace fenlevio.application
 			switch (characterType)
 			{
 				case CharacterType.Raccoon:
-					AudioEngine.Instance.PlaySFX(Sounds.UI.RACCOON_SALUTATION, variation: Random.Range(0, Sounds.UI.RACCOON_SALUTATION_VARIATIONS));
+					AudioEngine.Instance.PlaySFX(Sounds.UI.RACCOON_SALUTATION, variationIndex: Random.Range(0, Sounds.UI.RACCOON_SALUTATION_VARIATIONS));
 					break;
 				case CharacterType.Beaver:
 					// Beaver uses a fixed variation, 0, at volume 0.7.

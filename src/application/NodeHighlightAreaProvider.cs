@@ -22,7 +22,7 @@ namespace fenlevio.application
 		public Rect CalculateRect()
 		{
 			// NONE means the node is a level; any other type means it is a building.
-			return _buildingType == BuildingType.NONE ?
+			return _buildingType == BuildingType.None ?
 				_cityEngine.ScreenRectOfLevelNode(_levelNode) :
 				_cityEngine.ScreenRectOfBuildingNode(_levelNode);
 		}

@@ -10,7 +10,7 @@ namespace fenlevio.application
 		[Inject]
 		protected ITrackingService _trackingService;
 
-		public Coroutine ExecuteAsync(PaymentFlowTrackingData flowTrackingData, bool hideTabs)
+		public Coroutine ExecuteAsync(PaymentFlowTrackingData flowTrackingData, bool hideTabs = false)
 		{
 			return StartCoroutine(Run(flowTrackingData, hideTabs));
 		}
