@@ -1660,4 +1660,7 @@ public static class LocaKeys
 	/// separate entry from all of them.
 	/// </summary>
 	public static readonly string CITY_next_city_teaser = "CITY_next_city_teaser";
+	public static readonly string FACEBOOK_inbox_incoming_message = "FACEBOOK_inbox_incoming_message";
+	public static readonly string FACEBOOK_inbox_outgoing_message = "FACEBOOK_inbox_outgoing_message";
+	public static readonly string SHOP_extended_lives_in_out_of_lives = "SHOP_extended_lives_in_out_of_lives";
 }

@@ -20,5 +20,10 @@ namespace fenlevio.application
 		public string bonusValueType;
 		public float bonusValue;
 		public List<RewardItemConfig> rewards = new List<RewardItemConfig>();
+
+		public DailyDeal.BonusValueType GetBonusValueType()
+		{
+			return EnumUtils.GetEnum<DailyDeal.BonusValueType>(bonusValueType);
+		}
 	}
 }

@@ -47,6 +47,13 @@ namespace fenlevio.application {
 			return cityContent;
 		}
 
+		/// <summary>
+		/// The indices of the cities the content listing holds.
+		/// </summary>
+		public List<int> GetCityIndices () {
+			return _contentListing.ListCityContent ().ConvertAll (city => city.GetWorldCityConfig ().cityIndex);
+		}
+
 		private static readonly Converter<ICityContentListing, WorldCityConfig> CastToWorldCityConfig = city => city.GetWorldCityConfig ();
 		public List<WorldCityConfig> GetWorldCityConfigs () {
 			return _contentListing.ListCityContent ().ConvertAll (CastToWorldCityConfig);
