@@ -138,6 +138,34 @@ namespace fenlevio
 			}
 		}
 
+		public bool IsSFXPlaying(string soundId, int variationIndex = 0)
+		{
+			RemoveFinishedSfx();
+			foreach (PlayingSound sound in _playingSfx.Values)
+			{
+				if (sound.soundId == soundId && sound.variationIndex == variationIndex)
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// Stops every variation of the sound once the fade is over.
+		/// </summary>
+		public void StopSFXWithFadeOut(string soundId, float fadeDuration)
+		{
+			float endTime = Time.realtimeSinceStartup + Mathf.Max(0f, fadeDuration);
+			foreach (PlayingSound sound in _playingSfx.Values)
+			{
+				if (sound.soundId == soundId && sound.endTime > endTime)
+				{
+					sound.endTime = endTime;
+				}
+			}
+		}
+
 		public void PlayMusic(string soundId, int variationIndex = 0, float pitch = 1f, float volume = 1f)
 		{
 			if (GetClip(soundId, variationIndex) == null)
