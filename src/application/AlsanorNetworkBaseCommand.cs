@@ -39,7 +39,7 @@ public class AlsanorNetworkBaseCommand : BaseCommand
         long convertedUniqueID;
         // A device id that does not parse as a 64-bit integer is never excluded; the failure is
         // only logged.
-        if (Int64.TryParse(Alsanor.DeviceInfo.DeviceId.uniqueIdentifier, out convertedUniqueID))
+        if (Int64.TryParse(Alsanor.Core.DeviceInfo.DeviceId.uniqueIdentifier, out convertedUniqueID))
         {
             int deviceABTestDivide = _configService.GetConfig<GeneralConfig>().alsanorNetworkXLinkABTestDivider;
             // A remainder of 3 marks the holdout group. For example, with a divider of 10, id
