@@ -113,7 +113,7 @@ namespace fenlevio.gameplay
 			{
 				// The target left the grid first, so the miss sound plays instead of the attach.
 				var sound = new PlaySoundCommand.Data().ConfigureAsSFX(Sounds.Gameplay.PIGEON_DISAPPOINTED,
-					variations: Sounds.Gameplay.PIGEON_DISAPPOINTED_VARIATIONS);
+					variationsCount: Sounds.Gameplay.PIGEON_DISAPPOINTED_VARIATIONS);
 				_gameplayNoAllocCommands.PlaySoundCommand.Execute(sound);
 			}
 		}

@@ -13,6 +13,7 @@ namespace fenlevio.gameplay
         Falling,
         Destroyed,
         CHARGING,
+        FLOATING,
         NEGBUBBLE,
         Present,
         Ready,

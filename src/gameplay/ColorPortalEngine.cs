@@ -135,7 +135,7 @@ namespace fenlevio.gameplay
 			changeColorParticleSystem.Play(true);
 
 			// Pitch varies by up to 5% either way.
-			AudioEngine.Instance.PlaySFX(Sounds.Gameplay.COLOR_SPLASH_RECOLORING, pitch: Random.Range(0.95f, 1.05f), volume: 0.9f, loop: false);
+			AudioEngine.Instance.PlaySFX(Sounds.Gameplay.COLOR_SPLASH_RECOLORING, pitch: Random.Range(0.95f, 1.05f), volume: 0.9f);
 		}
 		#endregion
 	}

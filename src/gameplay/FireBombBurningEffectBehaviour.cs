@@ -77,7 +77,7 @@ public class FireBombBurningEffectBehaviour : DataBehaviour<FireBombBurningEffec
 		if (!hasBeenStopped)
 		{
 			fireParticleSystem.Play();
-			AudioEngine.Instance.PlaySFX(Sounds.Gameplay.GP_MOLOTOV_FIRE_PARTICLE, variation: Random.Range(0, Sounds.Gameplay.GP_MOLOTOV_FIRE_PARTICLE_VARIATIONS), pitch: Random.Range(0.9f, 1.1f), volume: Random.Range(0.1f, 0.2f));
+			AudioEngine.Instance.PlaySFX(Sounds.Gameplay.GP_MOLOTOV_FIRE_PARTICLE, variationIndex: Random.Range(0, Sounds.Gameplay.GP_MOLOTOV_FIRE_PARTICLE_VARIATIONS), pitch: Random.Range(0.9f, 1.1f), volume: Random.Range(0.1f, 0.2f));
 		}
 	}
 

@@ -131,7 +131,7 @@ namespace fenlevio.gameplay
 		{
 			if (_collectionSoundCooldown <= 0)
 			{
-				AudioEngine.Instance.PlaySFX(Sounds.Gameplay.ImprovedLevelBottomUI.COLLECT_COLLECTIBLE, pitch: Random.Range(1.0f, 1.3f), priority: 0, volume: 0.2f);
+				AudioEngine.Instance.PlaySFX(Sounds.Gameplay.ImprovedLevelBottomUI.COLLECT_COLLECTIBLE, pitch: Random.Range(1.0f, 1.3f), volume: 0.2f);
 
 				// At most one collect sound per 0.03 s, however many effects arrive together.
 				_collectionSoundCooldown += 0.03f;

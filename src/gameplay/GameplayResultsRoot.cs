@@ -110,7 +110,7 @@ namespace fenlevio.gameplay {
 
             var config = _configService.GetConfig<GameplayResultAdWheelConfig>();
             int unlockLevel = config.unlockLevel;
-            bool isUserHighEnough = _commandFactory.Get<IsUserProgressHighEnoughCommand>().Execute(unlockLevel, 1);
+            bool isUserHighEnough = _commandFactory.Get<application.IsUserProgressHighEnoughCommand>().Execute(unlockLevel, 1);
 
             // The double-claim layout is only offered with the feature flag on, enough user
             // progress and at least one reward. Otherwise the layout is shrunk at once, without
@@ -255,7 +255,7 @@ namespace fenlevio.gameplay {
                 }
             }
             else {
-                SBDebug.LogWarning("Attempt to shrink the results root multiple times.");
+                foundation.SBDebug.LogWarning("Attempt to shrink the results root multiple times.");
             }
         }
 
@@ -338,7 +338,7 @@ namespace fenlevio.gameplay {
                         _gameplayResultsParameters);
                 },
                 root => {
-                    if (root.userAction == GameplayResultsAdWheelDialogRoot.UserAction.ClaimDefault) {
+                    if (root.userAction == DefaultModalUserAction.Cancel) {
                         ShrinkToSimpleClaimLayout(false);
                     }
                 });

@@ -32,6 +32,8 @@ namespace fenlevio.gameplay
         Pixie,
         MiniCannon,
         ArrowPowerUp,
-        SpikyBubble
+        SpikyBubble,
+        EmptyCollectibleDestroyedBySpike,
+        BubbleDestroyedBySpike
     }
 }

@@ -13,7 +13,7 @@ namespace fenlevio.gameplay {
         }
 
         protected override GridNodesExplosionReason GetExplosionReason() {
-            return PowerUpData.BombPowerUpData.isPartOfBombRush ? GridNodesExplosionReason.BombRush : GridNodesExplosionReason.BombPowerUp;
+            return PowerUpData.BombPowerUpData.isPartOfBombRush ? GridNodesExplosionReason.BombRushBoost : GridNodesExplosionReason.BombPowerUp;
         }
     }
 }

@@ -38,7 +38,7 @@ namespace fenlevio.gameplay
 					var gameplayStartParameters = gameplayResultsParameters.startParameters;
 					// A restart of a competition level that has since ended drops the event and
 					// shows the score again, so the replay counts as a plain level.
-					if (gameplayStartParameters.IsPartOfTimedEventType(application.TimedEventConstants.Type.Competition) && !gameplayStartParameters.timedEvent.IsActive(_dateTimeService.Now()))
+					if (gameplayStartParameters.IsPartOfTimedEventType(application.TimedEventConstants.Type.Competition) && !gameplayStartParameters.timedEvent.IsActive(_dateTimeService.Now(application.DateTimeType.Local)))
 					{
 						gameplayStartParameters.timedEvent = null;
 						gameplayStartParameters.suppressScoreDisplay = false;

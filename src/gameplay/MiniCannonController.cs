@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using fenlevio.foundation;
+using fenlevio.gameplay.config;
 
 namespace fenlevio.gameplay
 {

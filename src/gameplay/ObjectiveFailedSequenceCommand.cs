@@ -65,7 +65,7 @@ namespace fenlevio.gameplay
             {
                 // Gameplay stays paused for as long as the animation dialog is awaited, and the
                 // pause is lifted only after it finishes.
-                _gameplayNoAllocCommands.AddPauseStateCommand.Execute(UI.PauseReason.RecievingExtraShots);
+                _gameplayNoAllocCommands.AddPauseStateCommand.Execute(PauseReason.RecievingExtraShots);
 
                 IUserInventoryReadonly userInventory = _userDataModel.GetInventory();
                 IExtraShotsInventoryReadonly extraShotsInventory = userInventory.GetExtraShotsInventory();
@@ -89,7 +89,7 @@ namespace fenlevio.gameplay
                     });
                 }
 
-                _gameplayNoAllocCommands.RemovePauseStateCommand.Execute(UI.PauseReason.RecievingExtraShots);
+                _gameplayNoAllocCommands.RemovePauseStateCommand.Execute(PauseReason.RecievingExtraShots);
             }
 
             // This is checked before the purchase flag, so objective completion takes precedence

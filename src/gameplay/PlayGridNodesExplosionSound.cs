@@ -40,7 +40,7 @@ namespace fenlevio.gameplay
 					float volume = Mathf.Lerp(0.5f, 1f, Mathf.Clamp01(bubbleCount / 10f));
 					
 					var sfxData =
-						new PlaySoundCommand.Data().ConfigureAsSFX(Sounds.Gameplay.BUBBLE_EXPLOSION, volume, loop: false);
+						new PlaySoundCommand.Data().ConfigureAsSFX(Sounds.Gameplay.BUBBLE_EXPLOSION, volume);
 
 					_gameplayNoAllocCommands.PlaySoundCommand.Execute(sfxData);
 
@@ -54,7 +54,7 @@ namespace fenlevio.gameplay
 						
 					var toneData =
 						new PlaySoundCommand.Data().ConfigureAsSFXVariation(Sounds.Gameplay.BUBBLE_EXPLOSION_TONE,
-							Random.Range(0, Sounds.Gameplay.BUBBLE_EXPLOSION_TONE_VARIATIONS), toneVolume, pitch, loop: false);
+							Random.Range(0, Sounds.Gameplay.BUBBLE_EXPLOSION_TONE_VARIATIONS), toneVolume, pitch);
 					_gameplayNoAllocCommands.PlaySoundCommand.Execute(toneData);
 				}
 			}

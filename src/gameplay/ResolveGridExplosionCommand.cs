@@ -82,7 +82,7 @@ namespace fenlevio.gameplay
 				// still exist.
 				RemoveSurroundingShelledBubbles( bubble1FillResult );
 
-				GridNodesExplosionReason reason		= (isCausedByShot) ? GridNodesExplosionReason.ShotToGridCollision : GridNodesExplosionReason.DroppingToGridCollision;
+				GridNodesExplosionReason reason		= (isCausedByShot) ? GridNodesExplosionReason.ShotToGrid : GridNodesExplosionReason.GridOrFallingToGrid;
 				
 				_gameplayNoAllocCommands.ResolveJumpingBombOnBubbleCollisionCommand .Execute( bubble1, bubble2 );
 

@@ -23,7 +23,7 @@ namespace fenlevio.gameplay {
             if (rotatingFinished) {
                 AudioEngine.Instance.PlaySFX(
                     Sounds.Gameplay.RotatingHinge.EFFORT,
-                    volumeScale: Random.Range(0.7f, 0.9f)
+                    volume: Random.Range(0.7f, 0.9f)
                 );
             }
         }

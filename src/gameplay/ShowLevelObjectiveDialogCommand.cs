@@ -78,7 +78,7 @@ namespace fenlevio.gameplay {
       var highlightData =
         new HighlightAreaRoot.Data()
           .SetupCharacter(CharacterType.Raccoon, LocaKeys.GAMEPLAY_objective_dialog_watch_ad_tutorial, CharacterSpeechPanelLocation.MiddleTop)
-          .SetupHighlightArea(highlightAreaProvider);
+          .SetupHighlightArea(highlightAreaProvider, 1f, HighlightShape.RoundRect);
 
       yield return _commandFactory.Get<HighlightScreenRectCommand>().ExecuteAsync(highlightData);
     }

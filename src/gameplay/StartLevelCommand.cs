@@ -56,7 +56,7 @@ namespace fenlevio.gameplay {
           var trackPerformanceCommand = _commandFactory.Get<TrackPerformanceCommand>().Start(trackPerformanceData, !isTierPathValid);
 
           // Frame-rate detection covers only the overview scroll.
-          _frameRateService.StartPerformanceDetection();
+          _frameRateService.StartPerformanceDetection(float.MaxValue);
 
           yield return _commandFactory.Get<ShowLevelOverviewCommand>().ExecuteAsync();
 

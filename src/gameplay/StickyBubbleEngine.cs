@@ -97,7 +97,6 @@ namespace fenlevio.gameplay
         {
             AudioEngine.Instance.PlaySFX(
                 Sounds.Gameplay.STICKY_BUBBLE_EXPLOSION,
-            loop: false,
             pitch: Random.Range(.9f, 1.1f),
             volume: Random.Range(0.8f, 1f));
             ParticleExplosionEffectBehaviour explosionBehaviour = ParticleExplosionEffectPool.Spawn(transform);

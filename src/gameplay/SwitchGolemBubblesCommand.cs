@@ -49,7 +49,7 @@ namespace fenlevio.gameplay
 			if (hasSound)
 			{
 				const float FADE_OUT_DURATION_IN_SECONDS = 0.15f;
-				_audioEngine.PlaySFX(Sounds.Gameplay.GolemBubble.SWITCH, fadeOutDuration: FADE_OUT_DURATION_IN_SECONDS);
+				_audioEngine.PlaySFX(Sounds.Gameplay.GolemBubble.SWITCH);
 			}
 		}
 	}

@@ -35,7 +35,7 @@ namespace fenlevio.gameplay
             }
             String levelId = gameplayResultsParameters.startParameters.levelNameForTracking;
             TierPath tierPath = gameplayResultsParameters.startParameters.tierPath;
-            TrackingRoundOutcome outcome = gameplayResultsParameters.isObjectiveComplete ? TrackingRoundOutcome.LevelComplete : TrackingRoundOutcome.LevelFail;
+            TrackingRoundOutcome outcome = gameplayResultsParameters.isObjectiveComplete ? TrackingRoundOutcome.RoundWon : TrackingRoundOutcome.RoundLost;
 
             // A cancel overrides the result, even when the objective was complete.
             if (wasCanceled)
