@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnityEngine;
 using fenlevio.foundation;
 using fenlevio.gameplay.config;
 

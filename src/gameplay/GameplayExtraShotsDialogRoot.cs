@@ -110,7 +110,7 @@ namespace fenlevio.gameplay
             {
                 // The life at risk is resolved before dismissing, so it is settled before the
                 // Cancel result is delivered.
-                _commandFactory.Get<ResolveLifeAtRiskCommand>().Execute();
+                _commandFactory.Get<ResolveLifeAtRiskCommand>().Execute(false, false);
 
                 Dismiss(new GameplayExtraShotsDialogRoot.Result(Result.Type.Cancel));
             }
@@ -121,7 +121,7 @@ namespace fenlevio.gameplay
             _gameplayStartParameters = gameplayStartParameters;
             _isShowingExtraShotsTutorial = isShowingExtraShotsTutorial;
 
-            extraShotsPanel.Configure(panelConfig, isShowingExtraShotsTutorial);
+            extraShotsPanel.Configure(new ExtraShotsPanel.ExtraShotsPanelConfig { packages = panelConfig.packages }, isShowingExtraShotsTutorial);
             buyCoinsButton.buyButton.interactable = !isShowingExtraShotsTutorial;
 
             // Checked after the tutorial rule so the flag always wins; with it on, the coin shop

@@ -76,7 +76,7 @@ namespace fenlevio.gameplay
 
             if (command.IsConfirmed)
             {
-                _commandFactory.Get<ResolveLifeAtRiskCommand>().Execute(false);
+                _commandFactory.Get<ResolveLifeAtRiskCommand>().Execute(false, false);
                 Dismiss(DefaultModalUserAction.Cancel);
             }
         }

@@ -129,12 +129,11 @@ namespace fenlevio.gameplay
 			videoAdPanel.SetToWatchingState(true);
 
 			ShowVideoAdCommand showVideoAdCommand = _commandFactory.Get<ShowVideoAdCommand>();
-			// forceShowAd is passed so the ad is requested for this offer regardless of other ad
-			// gating in the command.
-			yield return showVideoAdCommand.ExecuteAsync("companion_charge", forceShowAd: true);
+			// The ad is requested from within gameplay.
+			yield return showVideoAdCommand.ExecuteAsync("companion_charge", true);
 
-			VideoAdResult videoAdResult = showVideoAdCommand.Result;
-			if (videoAdResult == VideoAdResult.ADCOMPLETED)
+			ShowVideoAdCommand.ShowResult videoAdResult = showVideoAdCommand.Result;
+			if (videoAdResult == ShowVideoAdCommand.ShowResult.End)
 			{
 				Dismiss(Result.WatchVideoAd);
 			}

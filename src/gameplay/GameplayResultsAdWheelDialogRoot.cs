@@ -392,7 +392,7 @@ namespace fenlevio.gameplay
 
 				yield return videoAdCommand.ExecuteAsync ("eor_ad_wheel", true);
 
-				if (videoAdCommand.Result == ShowVideoAdCommandResult.Completed) {
+				if (videoAdCommand.Result == ShowVideoAdCommand.ShowResult.End) {
 					// A watched video is recorded only when the ad result is Completed.
 					_userDataModel.ModifyInventory (new GameplayResultAdWheelIncreaseWatchedVideosTransaction (_adWheelConfig, _dateTimeService));
 

@@ -37,12 +37,12 @@ namespace fenlevio.gameplay
             _gameplayUISignals.fromUI.boostButtonPressed.Dispatch(boostType);
         }
 
-        static Rect GetScreenRectForBoostType(BoostType boostType)
+        static IHighlightAreaProvider GetScreenRectForBoostType(BoostType boostType)
         {
             var gameplayUIRoot = SceneRoot.GetInstance<GameplayUIRoot>();
             if (gameplayUIRoot)
             {
-                return gameplayUIRoot.GetBoostButtonRectTransform(boostType).GetScreenRect(gameplayUIRoot.uiCamera);
+                return new ScreenRectCameraHighlightAreaProvider(gameplayUIRoot.GetBoostButtonRectTransform(boostType), gameplayUIRoot.uiCamera);
             }
             throw new UnityException("A loaded GameplayUiRoot is required for this command.");
         }

@@ -70,7 +70,7 @@ namespace fenlevio.gameplay
                 {
                     root.SetupWithNewTrackingFlow(boostType, true, "game");
                 },
-                userAction: null
+                beforeDismissCallback: null
             );
 
             WaitForAnimatedSceneToAppearCommand<BoostShopDialogRoot> waitForBoostShopToAppear = _commandFactory.Get<WaitForAnimatedSceneToAppearCommand<BoostShopDialogRoot>>();
