@@ -133,7 +133,7 @@ namespace fenlevio.application
         private CityBadge CreateBadge(CityBadge.Type type, int collected, int needed)
         {
             MissionsConfig config = _configService.GetConfig<MissionsConfig>();
-            CityBadgeConfig badgeConfig = config.GetCityBadgeConfig(type);
+            CityBadgesConfig badgeConfig = config.GetCityBadgeConfig(type);
             int rarity = badgeConfig.rarity;
 
             CityBadge result = new CityBadge();

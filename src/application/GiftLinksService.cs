@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using Alsanor.Services.Tracking;
 using Alsanor.Services.Tracking.Calls;
-using Alsanor.Services.TrackingCore.Tools;
 using Alsanor.Services.TrackingV2.LifeCycle;
 using UnityEngine;
 using Alsanor.Services.TrackingV2;

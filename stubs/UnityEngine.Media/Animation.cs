@@ -132,7 +132,15 @@ namespace UnityEngine
         /// <summary>Plays the clip of this name; false if this component has no such clip.</summary>
         public bool Play(string animation)
         {
-            return _clips.ContainsKey(animation);
+            AnimationClip clip;
+            if (!_clips.TryGetValue(animation, out clip)) return false;
+            _playingUntil = Time.time + clip.length;
+            return true;
         }
+
+        float _playingUntil = float.NegativeInfinity;
+
+        /// <summary>True while the clip last played has not run its length.</summary>
+        public bool isPlaying => Time.time < _playingUntil;
     }
 }

@@ -67,6 +67,7 @@ namespace UnityEngine
         public static string dataPath => AppContext.BaseDirectory.TrimEnd('/', '\\');
         public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
 
+        public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.BelowNormal;
         public static void OpenURL(string url) => Debug.Log("Application.OpenURL: " + url);
         public static void Quit() => Quit(0);
         public static void Quit(int exitCode)

@@ -34,6 +34,7 @@ namespace Alsanor.Core.Network
         public bool SendAsBytes;
         public int TimeoutInSeconds;
         public string ETag;
+        public string Protocol;
     }
 
     public class SbsResponse
@@ -41,6 +42,7 @@ namespace Alsanor.Core.Network
         public SbsNetworkingStatusCode StatusCode;
         public string BodyString;
         public string ETag;
+        public string Protocol;
         public List<Exception> Exceptions = new List<Exception>();
 
         public bool HasError()
