@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -18,6 +19,7 @@ namespace Launcher
 
         public static int Main(string[] args)
         {
+            PointContentServerAtThisMachine();
             SceneTable.Register();
             SceneManager.LoadScene("Application");
             bool firstSceneUp = PlayerLoop.RunUntil(FirstSceneUp, 60 * 120);
@@ -42,6 +44,22 @@ namespace Launcher
                 }
             }
             return 0;
+        }
+
+        /// <summary>
+        /// The game's CDN host is a placeholder: unless the setting GAME_CDN_URL says otherwise, the content
+        /// server is the stubs/cdn folder of this checkout, read through file://.
+        /// </summary>
+        static void PointContentServerAtThisMachine()
+        {
+            if (!string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_CDN_URL"))) return;
+            for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
+            {
+                string cdn = Path.Combine(dir.FullName, "stubs", "cdn");
+                if (!Directory.Exists(cdn)) continue;
+                Environment.SetEnvironmentVariable("GAME_CDN_URL", new Uri(cdn + Path.DirectorySeparatorChar).AbsoluteUri);
+                return;
+            }
         }
 
         static bool FirstSceneUp()
