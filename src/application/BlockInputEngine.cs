@@ -14,11 +14,25 @@ namespace fenlevio.application
 	{
 		private readonly List<BlockInputToken> _tokens = new List<BlockInputToken>();
 		private int _blockedUntilFrame = -1;
+		private static readonly HashSet<BlockInputEngine> _lockedEngines = new HashSet<BlockInputEngine>();
+
+		public static bool IsAnyBlockInputEngineLocked()
+		{
+			foreach (BlockInputEngine engine in _lockedEngines)
+			{
+				if (engine != null && engine.IsBlocked())
+				{
+					return true;
+				}
+			}
+			return false;
+		}
 
 		public BlockInputToken LockInput(string cause)
 		{
 			BlockInputToken token = new BlockInputToken(cause);
 			_tokens.Add(token);
+			_lockedEngines.Add(this);
 			UpdateEventSystem();
 			return token;
 		}
@@ -35,6 +49,7 @@ namespace fenlevio.application
 		public void LockInputOneFrame()
 		{
 			_blockedUntilFrame = Time.frameCount + 1;
+			_lockedEngines.Add(this);
 			UpdateEventSystem();
 		}
 

@@ -17,7 +17,7 @@ namespace fenlevio.city
             // Only a successful ad view grants the spin; any other result leaves the inventory
             // untouched.
             yield return watchVideoCommand.ExecuteAsync("ad_wheel", false);
-            if (watchVideoCommand.Result == LiveOpsRewardedVideoResult.Success)
+            if (watchVideoCommand.Result == ShowVideoAdCommand.ShowResult.End)
             {
                 var config = _configService.GetConfig<AdWheelConfig>();
                 // The transaction gets the cooldown, the daily reset window and the double-spin

@@ -180,7 +180,7 @@ namespace fenlevio.city {
 
 		public void SetupBuildInfo() {
 			userIdLabel.text = L.Format(LocaKeys.SETTINGS_sbs_user_id, Alsanor.Services.SBS.Authentication.GetUserContext().user_id);
-			versionLabel.text = L.Format(LocaKeys.SETTINGS_version, Versioning.BuildInfo.AsPlayerInfoString());
+			versionLabel.text = L.Format(LocaKeys.SETTINGS_version, Versioning.BuildInfo.Load().GetBuildNumberString());
 		}
 	}
 
