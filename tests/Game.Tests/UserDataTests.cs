@@ -20,7 +20,7 @@ namespace Game.Tests
         }
 
         /// <summary>The user data services bound as ApplicationContextBootstrap binds them, on a context of their own.</summary>
-        static Context UserDataContext()
+        internal static Context UserDataContext(System.Action<Injector> bindMore = null)
         {
             var view = new GameObject("Application").AddComponent<ContextView>();
             var context = new Context(view, null);
@@ -30,18 +30,19 @@ namespace Game.Tests
             var config = new ConfigService();
             config.Init();
             context.injector.Bind(config);
-            context.injector.Bind<IDateTimeService>(new DateTimeService());
+            if (bindMore == null) context.injector.Bind<IDateTimeService>(new DateTimeService());
             var local = new LocalUserDataService();
             context.injector.Bind<ILocalUserDataService>(local);
             var remote = new RemoteUserDataService();
             context.injector.Bind(remote);
+            if (bindMore != null) bindMore(context.injector);
             context.Start();
             local.Init();
             remote.Init();
             return context;
         }
 
-        static UserDataModel Load(Context context)
+        internal static UserDataModel Load(Context context)
         {
             context.injector.GetInstance<CommandFactory>().Get<LoadUserDataCommand>().Execute();
             return context.injector.GetInstance<UserDataModel>();
