@@ -64,5 +64,40 @@ namespace Game.Tests
             Assert.Equal("01_SF_bg_01", start.backgroundId);
             Assert.Equal(new TierPath(new NodePath(1, 1, 1), 1), start.tierPath);
         }
+
+        [Fact]
+        public void BuiltFactoryFillsWithTimeUpToItsCapacityAndCollectingAndARestaurantClaimFillTheInventory()
+        {
+            var clock = new MockDateTimeService();
+            clock.SetNow(new DateTime(2026, 1, 1, 12, 0, 0, DateTimeKind.Utc));
+            var context = City(clock);
+            var commands = context.injector.GetInstance<CommandFactory>();
+            var user = context.injector.GetInstance<UserDataModel>();
+            var tier = context.injector.GetInstance<ConfigService>().GetConfig<BalancingGeneralConfig>().GetFactoryUpgradeTier(0, Resource.Type.Common);
+            var factory = new NodePath(1, 1, 3);
+            var build = new BuildFactoryTransaction(clock, factory, context.injector.GetInstance<ConfigService>().GetConfig<BalancingGeneralConfig>(), Resource.Type.Common);
+            user.ModifyProgress(build);
+            Assert.Throws<UnityException>(() => user.ModifyProgress(build));
+
+            // A day later the factory is full: collecting takes its capacity.
+            int common = user.GetProgress().GetCityProgress(1).GetResources().GetAmountOfType(Resource.Type.Common);
+            clock.SetNow(clock.Now(DateTimeType.Utc).AddDays(1));
+            var collect = commands.Get<CollectFactoryResourcesCommand>();
+            Assert.True(PlayerLoop.RunUntil(Done(context, collect.ExecuteAsync(factory)), 3));
+            Assert.Equal(common + tier.capacity, user.GetProgress().GetCityProgress(1).GetResources().GetAmountOfType(Resource.Type.Common));
+            Assert.Equal(tier.capacity, collect.netResources.GetAmountOfType(Resource.Type.Common));
+
+            // Collected again at once, it is empty.
+            var again = commands.Get<CollectFactoryResourcesCommand>();
+            Assert.True(PlayerLoop.RunUntil(Done(context, again.ExecuteAsync(factory)), 3));
+            Assert.Equal(0, again.netResources.GetAmountOfType(Resource.Type.Common));
+
+            // The restaurant's claim pays its coins and resources from the city config.
+            int coins = user.GetInventory().GetCoins();
+            var claim = commands.Get<ClaimRestaurantRewardsCommand>();
+            Assert.True(PlayerLoop.RunUntil(Done(context, claim.ExecuteAsync(new NodePath(1, 1, 2))), 3));
+            Assert.Equal(coins + 50, user.GetInventory().GetCoins());
+            Assert.Equal(10, claim.netResources.GetAmountOfType(Resource.Type.Common));
+        }
     }
 }
