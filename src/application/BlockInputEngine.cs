@@ -14,6 +14,29 @@ namespace fenlevio.application
 	{
 		private readonly List<BlockInputToken> _tokens = new List<BlockInputToken>();
 		private int _blockedUntilFrame = -1;
+		private static readonly List<BlockInputEngine> _engines = new List<BlockInputEngine>();
+
+		public static bool IsAnyBlockInputEngineLocked()
+		{
+			foreach (BlockInputEngine engine in _engines)
+			{
+				if (engine != null && engine.IsBlocked())
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		private void OnEnable()
+		{
+			_engines.Add(this);
+		}
+
+		private void OnDisable()
+		{
+			_engines.Remove(this);
+		}
 
 		public BlockInputToken LockInput(string cause)
 		{

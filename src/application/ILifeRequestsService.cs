@@ -14,6 +14,7 @@ namespace fenlevio.application
         ILifeRequestsInboxDataReadonly InboxData { get; }
 
         void ConsumeLifeRequest(LifeRequest lifeRequest);
+        void ConsumeNextRequestOfType(LifeRequestType lifeRequestType);
         void ConsumeAllRequestsOfTypeForUsers(LifeRequestType lifeRequestType, IEnumerable<string> userIds);
         Signal<LifeRequest> ConsumeLifeRequestStartedSignal { get; }
         Signal<LifeRequestsService.ConsumeRequestResult> ConsumeLifeRequestResultSignal { get; }

@@ -49,6 +49,19 @@ namespace fenlevio.application
         /// Does nothing until an inbox refresh has finished. Matching requests are queued, and each
         /// delete callback starts the next one. Duplicate user ids collapse in the set.
         /// </summary>
+        public void ConsumeNextRequestOfType(LifeRequestType lifeRequestType)
+        {
+            if (_inboxData != null) {
+                foreach (var request in _inboxData.LifeRequestList) {
+                    if (request.type == lifeRequestType && !_pendingRequestsToConsume.Contains(request)) {
+                        _pendingRequestsToConsume.Enqueue(request);
+                        break;
+                    }
+                }
+                ConsumeNextPendingRequest();
+            }
+        }
+
         public void ConsumeAllRequestsOfTypeForUsers(LifeRequestType lifeRequestType, IEnumerable<string> userIds)
         {
             if (_inboxData != null) {

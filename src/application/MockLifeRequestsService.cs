@@ -37,6 +37,11 @@ namespace fenlevio.application
 			return;
 		}
 
+		public void ConsumeNextRequestOfType(LifeRequestType lifeRequestType)
+		{
+			return;
+		}
+
 		public void ConsumeAllRequestsOfTypeForUsers(LifeRequestType lifeRequestType, System.Collections.Generic.IEnumerable<string> userIds)
 		{
 			return;

@@ -46,7 +46,7 @@ namespace fenlevio.city
 				_userDataModel.ModifyProgress(new MarkTimedEventAsStartedTransaction(activeEvent));
 
 				// Rechecked with the same server time taken before the dialog.
-				if (infoDialogCommand.UserAction == ModalDialogRoot.UserActionResult.Continue && activeEvent.IsActive(dateTime))
+				if (infoDialogCommand.UserAction == DefaultModalUserAction.Ok && activeEvent.IsActive(dateTime))
 				{
 					_commandFactory.Get<TrackTimedEventAutoOpenCommand>().Execute(activeEvent);
 					yield return _commandFactory.Get<ShowTimedEventOverviewCommand>().ExecuteAsync(activeEvent);

@@ -27,6 +27,10 @@ namespace fenlevio.listofscreens
         {
         }
 
+        public void ConsumeNextRequestOfType(LifeRequestType lifeRequestType)
+        {
+        }
+
         public void ConsumeAllRequestsOfTypeForUsers(LifeRequestType lifeRequestType, IEnumerable<string> userIds)
         {
         }
