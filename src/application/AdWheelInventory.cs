@@ -13,6 +13,7 @@ namespace fenlevio.application {
         public DateTime nextSecondSpinTime; // "per day"
         public DateTime nextDailyResetTime;
         public int jackpotBarCounter;       // counts progress to jackpot, is displayed
+        public DateTime lastAutoOpenTime;
         public int jackpotsWonCounter;      // keeps track of which jackpot we are currently on
 
         /// <summary>

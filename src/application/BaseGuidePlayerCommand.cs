@@ -37,7 +37,7 @@ namespace fenlevio.application
 		public Coroutine RunSpeechCommand(int cityIndex)
 		{
 			var speechTextForCity = GetSpeechTextForCity(cityIndex);
-			return _commandFactory.Get<ShowCharacterSpeechCommand>().ExecuteAsync(CharacterType.Raccoon, speechTextForCity, true);
+			return _commandFactory.Get<ShowCharacterSpeechCommand>().ExecuteAsync(CharacterType.Raccoon, speechTextForCity, isFacingRight: true);
 		}
 
 		protected abstract string GetSpeechTextForCity(int cityIndex);

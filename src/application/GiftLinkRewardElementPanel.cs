@@ -17,12 +17,12 @@ namespace fenlevio.application
 			{
 				switch (type)
 				{
-					case GiftLinkReward.Type.Energy:
+					case GiftLinkReward.Type.UnlimitedLives:
 						countLabel.text = L.Format(LocaKeys.GIFT_LINK_minutes_counter,
 							giftLinkReward.amount);
 						break;
-					case GiftLinkReward.Type.Ticket:
-					case GiftLinkReward.Type.Belly:
+					case GiftLinkReward.Type.SpinTickets:
+					case GiftLinkReward.Type.CoinWheelSpinTickets:
 					default:
 						countLabel.text = L.Format(LocaKeys.GENERAL_x_label, giftLinkReward.amount);
 						break;

@@ -12,5 +12,6 @@ namespace fenlevio.application
         DateTime GetTimeLifeMarkedAtRisk();
         DateTime GetNextIncrementTime();
         DateTime GetUnlimitedLivesEndTime();
+        bool GetHasBoughtExtendedLives();
     }
 }

@@ -6,5 +6,6 @@ namespace fenlevio.application
     public interface ISharedInventoryReadonly
     {
         IDeviceBasedFloatReadonly GetDeviceBasedPlayerSpending();
+        bool HasUnlockedExtendedLives();
     }
 }

@@ -22,6 +22,7 @@ namespace fenlevio.application
         IDailyRewardsInventoryReadonly GetDailyRewardsInventory();
         ICoinWheelInventoryReadonly GetCoinWheelInventory();
         IExtraShotsInventoryReadonly GetExtraShotsInventory();
+        IWheelInventoryReadonly GetIngameWheelInventory();
         int GetBoostAmount(BoostType boostType);
         /// <summary>
         /// Serializes the inventory with its format version for storage.

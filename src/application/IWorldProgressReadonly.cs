@@ -7,5 +7,7 @@ namespace fenlevio.application
     {
         int GetCurrentCity();
         int GetCitiesUnlocked();
+        int GetHighestSeenCity();
+        int GetMainBranchLevelsCountInHighestSeenCity();
     }
 }

@@ -42,7 +42,7 @@ namespace fenlevio.application
             {
                 // A payload that fails to apply is logged rather than thrown into the fetch
                 // callback.
-                QualityOptions.Apply(settings);
+                QualityOptions.Apply(segmentId, settings);
             }
             catch (System.Exception ex)
             {

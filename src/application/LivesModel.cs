@@ -16,6 +16,8 @@ namespace fenlevio.application
         public DateTime unlimitedLivesEndTime;
         public bool isAtRiskOfLosingLife;
         public DateTime timeLifeMarkedAtRisk;
+        public int livesFromVideoAdsToday;
+        public bool hasBoughtExtendedLives;
 
         public LivesModel()
         {
@@ -38,6 +40,11 @@ namespace fenlevio.application
         public DateTime GetNextIncrementTime()
         {
             return nextIncrementTime;
+        }
+
+        public bool GetHasBoughtExtendedLives()
+        {
+            return hasBoughtExtendedLives;
         }
 
         public DateTime GetUnlimitedLivesEndTime()

@@ -1,3 +1,4 @@
+using DG.Tweening;
 using fenlevio.foundation;
 
 namespace fenlevio.application

@@ -30,6 +30,7 @@ namespace fenlevio.application
         AddExtraShotPackages = 22,
         AddQuestCollectibles = 23,
         AddUnclaimedCollectable = 24,
-        AddCollectableToSet = 25
+        AddCollectableToSet = 25,
+        UnlockExtendedLives = 26
     }
 }

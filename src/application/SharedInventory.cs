@@ -5,6 +5,7 @@ namespace fenlevio.application {
 	[Serializable]
 	public class SharedInventory : ISharedInventoryReadonly {
 		public DeviceBasedFloat deviceBasedPlayerSpending = new DeviceBasedFloat();
+		public bool hasUnlockedExtendedLives;
 
 		public SharedInventory ()
 		{
@@ -25,6 +26,7 @@ namespace fenlevio.application {
 
 			// Combining the two spending values is left entirely to DeviceBasedFloat.Merge; no
 			// other field is merged.
+			mergedInventory.hasUnlockedExtendedLives = localSharedInventory.hasUnlockedExtendedLives || remoteSharedInventory.hasUnlockedExtendedLives;
 			mergedInventory.deviceBasedPlayerSpending = DeviceBasedFloat.Merge (localSharedInventory.deviceBasedPlayerSpending, remoteSharedInventory.deviceBasedPlayerSpending);
 
 			return mergedInventory;
@@ -32,6 +34,11 @@ namespace fenlevio.application {
 		#endregion
 
 		#region ISharedInventoryReadonlyImplementation
+		public bool HasUnlockedExtendedLives ()
+		{
+			return hasUnlockedExtendedLives;
+		}
+
 		public IDeviceBasedFloatReadonly GetDeviceBasedPlayerSpending ()
 		{
 			return deviceBasedPlayerSpending;

@@ -89,7 +89,7 @@ namespace fenlevio.application
 			_flowTrackingData = new PaymentFlowTrackingData(hcflow);
 			_trackingService.TrackPaymentFunnel(
 				_flowTrackingData,
-				"open_shop"
+				"open_shop", string.Empty, string.Empty, string.Empty
 			);
 		}
 
@@ -404,10 +404,10 @@ namespace fenlevio.application
 			_purchaseBlockToken = _blockInputEngine.LockInput("Purchase timed event offer");
 			_paymentService.BuyProduct(
 				productId: _product.definition.id,
-				flowData: _flowTrackingData,
+				flowTrackingData: _flowTrackingData,
 				onSuccess: OnPurchaseSuccess, 
 				onFailure: OnPurchaseFailure,
-				onFraud: OnFraudSuspected);
+				onFraudSuspected: OnFraudSuspected);
         }
 
 		private void OnPurchaseSuccess(string productId)
@@ -473,7 +473,7 @@ namespace fenlevio.application
 		{
 			_trackingService.TrackPaymentFunnel(
 				_flowTrackingData,
-				"cancelled"
+				"cancelled", string.Empty, string.Empty, string.Empty
 			);
 			// A default UserAction reports no purchase, and its hat id list is null.
 			Dismiss(new UserAction());

@@ -87,7 +87,7 @@ namespace fenlevio.application
             _timedEvent = timedEvent;
 
             buyLivesButton.SetupWithUserInventory(_userDataModel.GetInventory(),
-                _configService.GetConfig<LivesConfig>(), _timedEventsService, _dateTimeService);
+                _configService.GetConfig<LivesConfig>(), _timedEventsService, _dateTimeService, true);
             buyCoinsButton.coinsLabel.SetupWithUserInventory(_userDataModel.GetInventory());
 
             // Runs on every Configure, including reopening the overview.

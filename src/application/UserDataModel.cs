@@ -33,6 +33,10 @@ namespace fenlevio.application
             _progress = progress;
         }
 
+        public UserInventory inventory { get { return _inventory; } }
+
+        public UserProgress progress { get { return _progress; } }
+
         public IUserInventoryReadonly GetInventory()
         {
             return _inventory;

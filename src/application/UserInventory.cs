@@ -30,6 +30,7 @@ namespace fenlevio.application {
         public DailyRewardsInventory dailyRewardsInventory = new DailyRewardsInventory();
         public CoinWheelInventory coinWheelInventory = new CoinWheelInventory();
         public ExtraShotsInventory extraShotsInventory = new ExtraShotsInventory();
+        public IngameWheelInventory ingameWheelInventory = new IngameWheelInventory();
 
         /// <summary>
         /// MinValue marks a time that has not been recorded yet.
@@ -94,6 +95,10 @@ namespace fenlevio.application {
 
         public ICoinWheelInventoryReadonly GetCoinWheelInventory() {
             return coinWheelInventory;
+        }
+
+        public IWheelInventoryReadonly GetIngameWheelInventory() {
+            return ingameWheelInventory;
         }
 
         public IExtraShotsInventoryReadonly GetExtraShotsInventory() {

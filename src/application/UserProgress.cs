@@ -353,6 +353,8 @@ namespace fenlevio.application
     {
         public int currentCity = 1;
         public int citiesUnlocked = 1;
+        public int highestSeenCity;
+        public int mainBranchLevelsCountInHighestSeenCity;
 
 		public WorldProgress()
         {}
@@ -366,11 +368,24 @@ namespace fenlevio.application
             // 3).
             result.citiesUnlocked = Mathf.Max(localProgress.citiesUnlocked, remoteProgress.citiesUnlocked);
             result.currentCity = Mathf.Max(localProgress.currentCity, remoteProgress.currentCity);
+            var highest = localProgress.highestSeenCity >= remoteProgress.highestSeenCity ? localProgress : remoteProgress;
+            result.highestSeenCity = highest.highestSeenCity;
+            result.mainBranchLevelsCountInHighestSeenCity = highest.mainBranchLevelsCountInHighestSeenCity;
 
             return result;
         }
 
         #region IWorldProgressReadonly implementation
+
+        public int GetHighestSeenCity()
+        {
+            return highestSeenCity;
+        }
+
+        public int GetMainBranchLevelsCountInHighestSeenCity()
+        {
+            return mainBranchLevelsCountInHighestSeenCity;
+        }
 
         public int GetCurrentCity()
         {

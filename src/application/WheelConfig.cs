@@ -7,6 +7,7 @@ namespace fenlevio.application
 	public class IngameWheelConfig : BaseWheelConfig
 	{
 		public int spinCost = 100;
+		public int blockNextSpinDurationInSeconds;
 		
 		public IngameWheelConfig()
 		{
