@@ -39,6 +39,10 @@ namespace fenlevio.application {
             return jackpotBarCounter;
         }
 
+        public DateTime GetLastAutoOpenTime() {
+            return lastAutoOpenTime;
+        }
+
         public int GetJackpotsWonCounter() {
             return jackpotsWonCounter;
         }

@@ -56,13 +56,13 @@ namespace fenlevio.application
             // Event levels never get the churn prevention difficulty adjustment.
             result.bubbleColorDifficultyAdjustment = 0;
 
-            result.timedEventUuid = timedEvent.uuid;
+            result.timedEvent = timedEvent;
             result.timedEventLevel = nextLevel + 1;
             result.suppressResourcePayout = true;
             result.suppressScoreDisplay = true;
             result.skipWinDialog = true;
 
-            result.timedEventBasicThemeDescriptionConfig = _timedEventsContentModel.GetBasicThemeDescriptionConfig(timedEvent.config.contentId);
+            result.timedEventBasicThemeDescriptionConfig = _timedEventsContentModel.GetBasicThemeDescriptionConfig(timedEvent.Type, timedEvent.config.contentId);
 
             return result;
         }

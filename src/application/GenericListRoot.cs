@@ -87,7 +87,7 @@ namespace fenlevio.application
         /// </summary>
         private List<string> GetFilteredItems( string filterText )
         {
-            List<string> matches = _allItems.FindAll( l => l.Contains( filterText , false ));
+            List<string> matches = _allItems.FindAll( l => l.IndexOf( filterText , System.StringComparison.OrdinalIgnoreCase ) >= 0);
             return matches;
         }
     }

@@ -12,6 +12,7 @@ namespace fenlevio.application
         int GetVideosWatchedToday();
         int GetJackpotBarCounter();
         int GetJackpotsWonCounter();
+        DateTime GetLastAutoOpenTime();
         /// <summary>
         /// Takes the current time from the caller.
         /// </summary>

@@ -15,5 +15,10 @@ namespace fenlevio.application
         {
             priceLabel.text = product.priceText;
         }
+
+        public void ConfigureWithProduct(Alsanor.Services.InAppPurchase.Product product)
+        {
+            priceLabel.text = product.priceText;
+        }
     }
 }

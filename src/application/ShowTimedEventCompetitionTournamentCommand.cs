@@ -94,11 +94,11 @@ namespace fenlevio.application
 							var lowerOpponentScoreDiff = lowerOpponent == null ? 0 : Mathf.Abs(lowerOpponent.competitionResourceAmount - player.competitionResourceAmount);
 
 							yield return _commandFactory.Get<ShowTimedEventCompetitionResultCommand>().ExecuteAsync(
-								timedEvent: timedEvent,
-								currentPlayerRank: rank,
-								currentPlayerCompetitionResourceAmount: player.competitionResourceAmount,
-								upperOpponentRelativeScoreDiff: upperOpponentScoreDiff,
-								lowerOpponentRelativeScoreDiff: lowerOpponentScoreDiff
+								timedEvent,
+								rank,
+								player.competitionResourceAmount,
+								upperOpponentScoreDiff,
+								lowerOpponentScoreDiff
 							);
 						}
 						else
@@ -150,7 +150,7 @@ namespace fenlevio.application
 						yield return expiredDialogCommand.ExecuteAsync(root => root.Configure(timedEvent));
 
 						// Ok starts another update round.
-						if ((int)expiredDialogCommand.UserAction == (int)TimedEventCompetitionExpiredNoConnectionDialogRoot.UserAction.Ok)
+						if ((int)expiredDialogCommand.UserAction == (int)DefaultModalUserAction.Ok)
 						{
 							isUpdateRequested = true;
 						}

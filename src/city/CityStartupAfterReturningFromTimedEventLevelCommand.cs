@@ -55,7 +55,7 @@ namespace fenlevio.city
         /// flag.
         /// </summary>
         private IEnumerator Run(GameplayResultsParameters gameplayResultsParameters){
-            var timedEventUuid = gameplayResultsParameters.startParameters.timedEventUuid;
+            var timedEventUuid = gameplayResultsParameters.startParameters.timedEvent.id;
             var task = _timedEventsService.GetTimedEvent(timedEventUuid);
             if (task == null) {
                 SBDebug.LogError("Could not find timed event with id: " + timedEventUuid, null);

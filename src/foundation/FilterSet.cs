@@ -8,6 +8,12 @@ namespace fenlevio.application
 	/// </summary>
 	public class FilterSet<T> : List<BaseFilter<T>>
 	{
+		public new FilterSet<T> Add(BaseFilter<T> filter)
+		{
+			base.Add(filter);
+			return this;
+		}
+
 		public List<T> GetFilterResult(List<T> list)
 		{
 			List<T> result = list;
