@@ -13,6 +13,7 @@ namespace fenlevio.application {
         public DateTime nextSecondSpinTime; // "per day"
         public DateTime nextDailyResetTime;
         public int jackpotBarCounter;       // counts progress to jackpot, is displayed
+        public DateTime lastAutoOpenTime;
         public int jackpotsWonCounter;      // keeps track of which jackpot we are currently on
 
         /// <summary>
@@ -36,6 +37,10 @@ namespace fenlevio.application {
 
         public int GetJackpotBarCounter() {
             return jackpotBarCounter;
+        }
+
+        public DateTime GetLastAutoOpenTime() {
+            return lastAutoOpenTime;
         }
 
         public int GetJackpotsWonCounter() {
