@@ -219,7 +219,7 @@ public class RemoveHingeBoostState : BaseBoostState
         }
         else
         {
-            SBDebug.LogWarning("Invalid bubble data for remove hinge boost tap target.");
+            fenlevio.SBDebug.LogWarning("Invalid bubble data for remove hinge boost tap target.");
         }
 
         return hingePosition;

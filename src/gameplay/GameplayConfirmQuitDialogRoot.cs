@@ -127,7 +127,7 @@ namespace fenlevio.gameplay
             coffeeRushContainer.gameObject.SetActive(isRiskingCoffeeRush);
             // The icon is set even when the container is hidden, so this lookup runs on every open
             // whether or not the rush is at risk.
-            var tier = _userDataModel.GetProgress().GetCoffeeRushProgress().GetCurrentTier(_configService.GetConfig<CoffeeRushConfig>());
+            var tier = _configService.GetConfig<CoffeeRushConfig>().GetCoffeeTier(_userDataModel.GetProgress().GetCoffeeRushProgress().GetCoffeRushBeatenLevels());
             var icons = this.coffeeRushDescriptionConfig.GetCoffeeRushIcons(tier);
             this.coffeeRushIcon.sprite = icons.defaultIcon;
         }
