@@ -1,4 +1,5 @@
 using fenlevio.foundation;
+using DG.Tweening;
 
 namespace fenlevio.application
 {
