@@ -76,9 +76,10 @@ namespace DG.Tweening
             else Play(t);
         }
 
-        public static void Restart(this Tween t, bool includeDelay = true)
+        public static void Restart(this Tween t, bool includeDelay = true, float changeDelayTo = -1f)
         {
             if (t == null || !t.active || t.sequenceParent != null) return;
+            if (changeDelayTo >= 0f) t.delay = changeDelayTo;
             t.isBackwards = false;
             t.ResetToStart(includeDelay);
             t.isPlaying = true;
