@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using fenlevio;
 using fenlevio.application;
 using fenlevio.city;
 using fenlevio.foundation;
+using fenlevio.worldhub;
 using UnityEngine;
 using Xunit;
 
@@ -36,10 +38,13 @@ namespace Game.Tests
                 injector.Bind<ITimedEventsService>(new TimedEventsService());
                 injector.Bind(new TimedEventsContentModel());
                 injector.Bind(new FeatureFlags());
+                injector.Bind<ICDNService>(new GameObject("CDN").AddComponent<CDNService>());
+                injector.Bind<IBlockInputEngine>(new GameObject("BlockInput").AddComponent<BlockInputEngine>());
             });
+            var commands = context.injector.GetInstance<CommandFactory>();
+            commands.Get<InitCDNCommand>().Execute();
             context.injector.GetInstance<ContentService>().Init();
             UserDataTests.Load(context);
-            var commands = context.injector.GetInstance<CommandFactory>();
             commands.Get<SelectCurrentCityContentCommand>().Execute();
             commands.Get<LoadCityConfigAndSetupMetagameCommand>().Execute();
             return context;
@@ -98,6 +103,44 @@ namespace Game.Tests
             Assert.True(PlayerLoop.RunUntil(Done(context, claim.ExecuteAsync(new NodePath(1, 1, 2))), 3));
             Assert.Equal(coins + 50, user.GetInventory().GetCoins());
             Assert.Equal(10, claim.netResources.GetAmountOfType(Resource.Type.Common));
+        }
+
+        class WorldHubContext : BaseControllerContext
+        {
+            public WorldHubEngine engine;
+            public WorldHubContext(Context parent) : base(new GameObject("WorldHub").AddComponent<ContextView>(), parent) { }
+            protected override void MapBindings()
+            {
+                engine = view.gameObject.AddComponent<WorldHubEngine>();
+                injector.Bind<IWorldHubEngine>(engine);
+            }
+            protected override List<BaseController> CreateControllers() { return new List<BaseController> { new WorldHubController() }; }
+        }
+
+        [Fact]
+        public void PickingACityInTheWorldHubMakesItCurrentAndLoadsItButNotALockedOrUndownloadedOne()
+        {
+            var app = City(new MockDateTimeService());
+            var user = app.injector.GetInstance<UserDataModel>();
+            int loads = 0;
+            app.injector.GetInstance<ApplicationSignals>().loadCitySignal.AddListener(results => loads++);
+            var hub = new WorldHubContext(app);
+            hub.Start();
+
+            // City 2 is locked, then unlocked but its content is not on this device.
+            hub.engine.MiniatureSelectedSignal.Dispatch(2);
+            user.ModifyProgress(new SetCitiesUnlockedTransaction(2));
+            hub.engine.MiniatureSelectedSignal.Dispatch(2);
+            PlayerLoop.RunFrames(3);
+            Assert.Equal(1, user.GetProgress().GetWorldProgress().GetCurrentCity());
+            Assert.Equal(0, loads);
+
+            // Back from city 2 to city 1, whose content is there.
+            user.ModifyProgress(new SetCurrentCityTransaction(2));
+            hub.engine.MiniatureSelectedSignal.Dispatch(1);
+            Assert.True(PlayerLoop.RunUntil(() => loads == 1, 5));
+            Assert.Equal(1, user.GetProgress().GetWorldProgress().GetCurrentCity());
+            Assert.Equal("01_SF", app.injector.GetInstance<ContentService>().GetCurrentCityContent().GetWorldCityConfig().cityId);
         }
     }
 }
