@@ -34,7 +34,6 @@ namespace Game.Tests
                 injector.Bind(new ContentService());
                 injector.Bind(new CityModel());
                 injector.Bind(new FactoryResourceCalculator());
-                injector.Bind<ITrackingService>(new GameObject("Tracking").AddComponent<TrackingService>());
                 injector.Bind<ITimedEventsService>(new TimedEventsService());
                 injector.Bind(new TimedEventsContentModel());
                 injector.Bind(new FeatureFlags());

@@ -25,6 +25,7 @@ namespace Game.Tests
             var view = new GameObject("Application").AddComponent<ContextView>();
             var context = new Context(view, null);
             context.injector.Bind<ICoroutineRunner>(view.gameObject.AddComponent<CoroutineRunner>());
+            context.injector.Bind<ITrackingService>(view.gameObject.AddComponent<TrackingService>());
             context.injector.Bind(new ApplicationSignals());
             context.injector.Bind(new UserDataModel());
             var config = new ConfigService();
