@@ -14,11 +14,11 @@ namespace fenlevio.application
 	{
 		private readonly List<BlockInputToken> _tokens = new List<BlockInputToken>();
 		private int _blockedUntilFrame = -1;
-		private static readonly HashSet<BlockInputEngine> _lockedEngines = new HashSet<BlockInputEngine>();
+		private static readonly List<BlockInputEngine> _engines = new List<BlockInputEngine>();
 
 		public static bool IsAnyBlockInputEngineLocked()
 		{
-			foreach (BlockInputEngine engine in _lockedEngines)
+			foreach (BlockInputEngine engine in _engines)
 			{
 				if (engine != null && engine.IsBlocked())
 				{
@@ -28,11 +28,20 @@ namespace fenlevio.application
 			return false;
 		}
 
+		private void OnEnable()
+		{
+			_engines.Add(this);
+		}
+
+		private void OnDisable()
+		{
+			_engines.Remove(this);
+		}
+
 		public BlockInputToken LockInput(string cause)
 		{
 			BlockInputToken token = new BlockInputToken(cause);
 			_tokens.Add(token);
-			_lockedEngines.Add(this);
 			UpdateEventSystem();
 			return token;
 		}
@@ -49,7 +58,6 @@ namespace fenlevio.application
 		public void LockInputOneFrame()
 		{
 			_blockedUntilFrame = Time.frameCount + 1;
-			_lockedEngines.Add(this);
 			UpdateEventSystem();
 		}
 
