@@ -13,5 +13,6 @@ namespace fenlevio.application
         DateTime GetNextIncrementTime();
         DateTime GetUnlimitedLivesEndTime();
         bool GetHasBoughtExtendedLives();
+        DateTime GetNextDailyVideoAdResetTime();
     }
 }

@@ -19,6 +19,7 @@ namespace fenlevio.application
         /// </summary>
         void FreezeDisplayAmountLabels();
         void UnfreezeDisplayAmountLabels();
+        void ForceRefreshDisplayAmountLabels();
         void RefreshDailyChallengePanel();
         void SetupCoffeeRushTimerPanel();
         /// <summary>

@@ -18,6 +18,7 @@ namespace fenlevio.application
         public DateTime timeLifeMarkedAtRisk;
         public int livesFromVideoAdsToday;
         public bool hasBoughtExtendedLives;
+        public DateTime nextDailyVideoAdResetTime;
 
         public LivesModel()
         {
@@ -40,6 +41,11 @@ namespace fenlevio.application
         public DateTime GetNextIncrementTime()
         {
             return nextIncrementTime;
+        }
+
+        public DateTime GetNextDailyVideoAdResetTime()
+        {
+            return nextDailyVideoAdResetTime;
         }
 
         public bool GetHasBoughtExtendedLives()

@@ -175,6 +175,12 @@ namespace fenlevio.application {
 			timedRewardsListPanel.UnfreezeDisplayLabels();
 		}
 
+		public void ForceRefreshDisplayAmountLabels()
+		{
+			FreezeDisplayAmountLabels();
+			UnfreezeDisplayAmountLabels();
+		}
+
 		/// <summary>
 		/// Same condition as SetupDailyChallengePanel, but adds no listeners, so it can be called
 		/// repeatedly.

@@ -10,7 +10,7 @@ namespace fenlevio.foundation
 	{
 		public Canvas canvas;
 
-		private const int CANVAS_Z_INDEX_OFFSET = 100;
+		protected const int CANVAS_Z_INDEX_OFFSET = 100;
 
 		private CanvasScaler _canvasScaler;
 		private bool _isDismissed;
