@@ -1,5 +1,6 @@
 using DG.Tweening;
 using fenlevio.foundation;
+using DG.Tweening;
 
 namespace fenlevio.application
 {
