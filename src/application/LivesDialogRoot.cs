@@ -76,7 +76,7 @@ namespace fenlevio.application
 			_livesConfig = _configService.GetConfig<LivesConfig>();
 			_videoAdsConfig = _configService.GetConfig<VideoAdsConfig>();
 
-			var facebookUIDataProvider = new FacebookUIDataProvider(_facebookService, _facebookModel, _userDataModel, default(FacebookUIScoreData));
+			var facebookUIDataProvider = new FacebookUIDataProvider(_facebookService, _facebookModel, _userDataModel, default(city.FacebookUIScoreData));
 
 			refillPanel.Configure(_livesShopConfig, _livesConfig, _userDataModel.GetInventory().GetLivesModel(),
 				_featureFlags, _dateTimeService, _timedEventsService);

@@ -1,5 +1,5 @@
-using fenlevio.foundation;
 using DG.Tweening;
+using fenlevio.foundation;
 
 namespace fenlevio.application
 {

@@ -76,13 +76,19 @@ namespace DG.Tweening
             else Play(t);
         }
 
-        public static void Restart(this Tween t, bool includeDelay = true, float changeDelayTo = -1f)
+        public static void Restart(this Tween t, bool includeDelay = true)
         {
             if (t == null || !t.active || t.sequenceParent != null) return;
-            if (changeDelayTo >= 0f) t.delay = changeDelayTo;
             t.isBackwards = false;
             t.ResetToStart(includeDelay);
             t.isPlaying = true;
+        }
+
+        public static void Restart(this Tween t, bool includeDelay, float changeDelayTo)
+        {
+            if (t == null || !t.active || t.sequenceParent != null) return;
+            if (changeDelayTo >= 0) t.delay = changeDelayTo;
+            Restart(t, includeDelay);
         }
 
         public static void Rewind(this Tween t, bool includeDelay = true)
