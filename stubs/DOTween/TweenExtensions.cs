@@ -85,13 +85,6 @@ namespace DG.Tweening
             t.isPlaying = true;
         }
 
-        public static void Restart(this Tween t, bool includeDelay, float changeDelayTo)
-        {
-            if (t == null || !t.active || t.sequenceParent != null) return;
-            if (changeDelayTo >= 0) t.delay = changeDelayTo;
-            Restart(t, includeDelay);
-        }
-
         public static void Rewind(this Tween t, bool includeDelay = true)
         {
             if (t == null || !t.active || t.sequenceParent != null) return;
