@@ -1,6 +1,5 @@
 using DG.Tweening;
 using fenlevio.foundation;
-using DG.Tweening;
 
 namespace fenlevio.application
 {
