@@ -215,7 +215,7 @@ namespace UnityEngine
         static bool IsList(Type t) => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
         internal static bool CanPlaceholder(Type t) => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(RectTransform);
 
-        const int MaxDepth = 3;
+        const int MaxDepth = 5;
         static void Fill(Component c, GameObject owner, int depth) => FillObject(c, owner, depth, new HashSet<object>(), true);
 
         /// <summary>Gives null serialized fields the blank values Unity's scene/prefab data would have held.</summary>
