@@ -1,0 +1,60 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using fenlevio.application;
+using fenlevio.city;
+using fenlevio.foundation;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Issue 8: the real application bootstrap and launch chain on the stand-ins.</summary>
+    [Collection("engine")]
+    public class LaunchTests
+    {
+        internal static bool SceneUp(string name)
+        {
+            Scene scene = SceneManager.GetSceneByName(name);
+            return scene.IsValid() && scene.isLoaded;
+        }
+
+        /// <summary>Starts the app from its "Application" scene as the player does, and runs it until the named scene is up.</summary>
+        internal static Context Launch(string firstScene)
+        {
+            Launcher.SceneTable.Register();
+            SceneManager.LoadScene("Application");
+            Assert.True(PlayerLoop.RunUntil(() => SceneUp(firstScene), 60 * 60), firstScene + " did not come up");
+            return AppContext();
+        }
+
+        /// <summary>The context ApplicationContextBootstrap made, as the gameplay and city bootstraps are handed it.</summary>
+        internal static Context AppContext()
+        {
+            var view = Object.FindObjectOfType<ApplicationContextBootstrap>();
+            var contexts = (List<Context>)typeof(ContextView).GetField("_contexts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
+            return contexts[0];
+        }
+
+        [Fact]
+        public void NewPlayerLaunchesIntoTheFirstLevelAndOnceItHasProgressTheNextLaunchOpensTheCity()
+        {
+            UserDataTests.FreshDevice();
+            var app = Launch("Gameplay");
+            var holder = ApplicationServicesHolder.FindInstance();
+            Assert.True(holder.ConfigService.IsSetup());
+            Assert.IsType<PaymentService>(holder.PaymentService);
+            Assert.Same(holder.UserDataModel, app.injector.GetInstance<UserDataModel>());
+            Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "sbs", "user_progress.json")));
+
+            // The saved progress shows the first level played: the next launch reads it back and goes to the city.
+            var commands = app.injector.GetInstance<CommandFactory>();
+            commands.Get<SetLevelProgressCommand>().Execute(new NodePath(1, 1, 1), new LevelProgress(1, 100));
+            commands.Get<ForceSaveUserDataCommand>().Execute();
+            PlayerLoop.Reset();
+            Launch("City");
+            Assert.NotNull(AppContext().injector.GetInstance<UserDataModel>().GetProgress().GetCityProgress(1).GetLevelProgress(new NodePath(1, 1, 1)));
+        }
+    }
+}
