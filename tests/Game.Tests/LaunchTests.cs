@@ -47,6 +47,9 @@ namespace Game.Tests
             Assert.IsType<PaymentService>(holder.PaymentService);
             Assert.Same(holder.UserDataModel, app.injector.GetInstance<UserDataModel>());
             Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "sbs", "user_progress.json")));
+            var gameplayView = Object.FindObjectOfType<fenlevio.gameplay.GameplayContextBootstrap>();
+            var gameplay = ((List<Context>)typeof(ContextView).GetField("_contexts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(gameplayView))[0];
+            Assert.True(PlayerLoop.RunUntil(() => gameplay.injector.GetInstance<fenlevio.gameplay.LevelModel>().gridNodeList.Count > 0, 600), "the first level built no board");
 
             // The saved progress shows the first level played: the next launch reads it back and goes to the city.
             var commands = app.injector.GetInstance<CommandFactory>();
