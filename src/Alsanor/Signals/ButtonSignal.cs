@@ -10,8 +10,7 @@ namespace fenlevio
 	/// </summary>
 	public class ButtonSignal : Signal
 	{
-		private Button _boundButton;
-		private UnityAction _clickAction;
+		private readonly ButtonBinding _binding = new ButtonBinding();
 
 		/// <summary>
 		/// The signal itself, for code that exposes only the Signal side.
@@ -23,23 +22,7 @@ namespace fenlevio
 
 		public void BindToButton(Button button)
 		{
-			Unbind();
-			_boundButton = button;
-			_clickAction = Dispatch;
-			if (button != null)
-			{
-				button.onClick.AddListener(_clickAction);
-			}
-		}
-
-		private void Unbind()
-		{
-			if (_boundButton != null && _clickAction != null)
-			{
-				_boundButton.onClick.RemoveListener(_clickAction);
-			}
-			_boundButton = null;
-			_clickAction = null;
+			_binding.Bind(button, Dispatch);
 		}
 	}
 
@@ -49,8 +32,7 @@ namespace fenlevio
 	/// </summary>
 	public class ButtonSignal<T> : Signal<T>
 	{
-		private Button _boundButton;
-		private UnityAction _clickAction;
+		private readonly ButtonBinding _binding = new ButtonBinding();
 
 		/// <summary>
 		/// The signal itself, for code that exposes only the Signal side.
@@ -62,23 +44,30 @@ namespace fenlevio
 
 		public void BindToButton(Button button, T value)
 		{
-			Unbind();
-			_boundButton = button;
-			_clickAction = () => Dispatch(value);
-			if (button != null)
-			{
-				button.onClick.AddListener(_clickAction);
-			}
+			_binding.Bind(button, () => Dispatch(value));
 		}
+	}
 
-		private void Unbind()
+	/// <summary>
+	/// The one button a button signal is bound to: binding again removes the previous click action first.
+	/// </summary>
+	internal class ButtonBinding
+	{
+		private Button _boundButton;
+		private UnityAction _clickAction;
+
+		public void Bind(Button button, UnityAction clickAction)
 		{
 			if (_boundButton != null && _clickAction != null)
 			{
 				_boundButton.onClick.RemoveListener(_clickAction);
 			}
-			_boundButton = null;
-			_clickAction = null;
+			_boundButton = button;
+			_clickAction = clickAction;
+			if (button != null)
+			{
+				button.onClick.AddListener(_clickAction);
+			}
 		}
 	}
 }
