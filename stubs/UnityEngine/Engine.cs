@@ -215,7 +215,7 @@ namespace UnityEngine
         static bool IsList(Type t) => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
         internal static bool CanPlaceholder(Type t) => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(RectTransform);
 
-        const int MaxDepth = 5;
+        const int MaxDepth = 7;
         static void Fill(Component c, GameObject owner, int depth) => FillObject(c, owner, depth, new HashSet<object>(), true);
 
         /// <summary>Gives null serialized fields the blank values Unity's scene/prefab data would have held.</summary>
@@ -225,6 +225,9 @@ namespace UnityEngine
             foreach (var f in SerializedFields(target.GetType(), false))
             {
                 var t = f.FieldType;
+                // Sprite lists (animation frames, colour sets) hold one blank sprite, as missing art does.
+                if (refs && t == typeof(List<Sprite>)) { var l = (List<Sprite>)f.GetValue(target) ?? new List<Sprite>(); if (l.Count == 0) l.Add(new Sprite { name = f.Name }); f.SetValue(target, l); continue; }
+                if (refs && t == typeof(Sprite[]) && (f.GetValue(target) as Sprite[] ?? new Sprite[0]).Length == 0) { f.SetValue(target, new[] { new Sprite { name = f.Name } }); continue; }
                 if (t.IsValueType || f.GetValue(target) != null) { if (!t.IsValueType && IsPlainSerializable(t) && depth < 8) FillObject(f.GetValue(target), owner, depth + 1, seen, refs); continue; }
                 object v = null;
                 try { v = Blank(t, f.Name, owner, target as Component, depth, seen, refs); }
