@@ -5,7 +5,8 @@ namespace fenlevio.gameplay
 	/// <summary>
 	/// The player aims and shoots. A boost button starts that boost on top of this state; each
 	/// shot is finished once its bubble has settled, and the level ends when the objective is met
-	/// or the shots run out.
+	/// or the shots run out. The cannon takes input only while this state runs and no shot is in
+	/// flight.
 	/// </summary>
 	public class ShootingState : InGameState
 	{
@@ -14,6 +15,7 @@ namespace fenlevio.gameplay
 		[Inject] protected GameplayStateModel _gameplayStateModel;
 		[Inject] protected ObjectivesModel _objectivesModel;
 		[Inject] protected CannonModel _cannonModel;
+		[Inject] protected ICannonEngine _cannonEngine;
 
 		private bool _isShotInProgress;
 
@@ -21,6 +23,7 @@ namespace fenlevio.gameplay
 		{
 			base.HandleStart(previousState);
 			_isShotInProgress = _gameplayStateModel.activeShotBubble != null;
+			_cannonEngine.UpdateLock(_isShotInProgress);
 
 			_gameplayUISignals.fromUI.boostButtonPressed.AddListener(HandleBoostButtonPressed);
 			_gameplayUISignals.fromUI.beatLevel.AddListener(HandleBeatLevel);
@@ -36,6 +39,7 @@ namespace fenlevio.gameplay
 			_gameplayUISignals.fromUI.boostButtonPressed.RemoveListener(HandleBoostButtonPressed);
 			_gameplayUISignals.fromUI.beatLevel.RemoveListener(HandleBeatLevel);
 			_gameplayUISignals.fromUI.loseLevel.RemoveListener(HandleLoseLevel);
+			_cannonEngine.UpdateLock(true);
 			base.HandleEnd(nextState);
 		}
 
@@ -48,10 +52,12 @@ namespace fenlevio.gameplay
 			if (_gameplayStateModel.activeShotBubble != null)
 			{
 				_isShotInProgress = true;
+				_cannonEngine.UpdateLock(true);
 			}
 			else if (_isShotInProgress)
 			{
 				_isShotInProgress = false;
+				_cannonEngine.UpdateLock(false);
 				_gameplayNoAllocCommands.ShotBubbleFinishedCommand.Execute();
 			}
 
