@@ -1,0 +1,182 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using fenlevio;
+using fenlevio.application;
+using fenlevio.foundation;
+using fenlevio.gameplay;
+using fenlevio.gameplay.config;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Issue 9: levels given as JSON, started by LoadGameplayCommand and played with the gameplay input engine.</summary>
+    [Collection("engine")]
+    public class ShotTests : IDisposable
+    {
+        // The launched app stays up otherwise; and PaymentService keeps its store controller in statics (once per
+        // process in the game), so a later test's fresh PaymentService would never initialize its products.
+        public void Dispose()
+        {
+            SceneManager.sceneLoaded -= SceneData;
+            UserDataTests.FreshDevice();
+            typeof(PaymentService).GetField("_storeController", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            typeof(PaymentService).GetField("_storeExtensionProvider", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        }
+
+        // Golden hinge on purple bubble 1; purple 2 beside it, yellow 3 beside that. The cannon only spawns purple.
+        static string Level(int shots) => @"{""numberOfShots"":" + shots + @",""objectiveType"":0,""objectiveGoal"":1,""heightWhereBubblesEnd"":11,
+            ""cannonSpawningRules"":[{""repeatedColorsReductionType"":0,""spawningProbabilities"":[1,0,0,0,0]}],
+            ""bubbles"":[{""id"":1,""gridX"":3,""gridY"":10,""colorGroupsMask"":[true,false,false,false,false],""hinge"":{""type"":0,""isGolden"":true}},
+             {""id"":2,""gridX"":4,""gridY"":10,""colorGroupsMask"":[true,false,false,false,false],""hinge"":{""type"":-1,""isGolden"":false}},
+             {""id"":3,""gridX"":5,""gridY"":10,""colorGroupsMask"":[false,true,false,false,false],""hinge"":{""type"":-1,""isGolden"":false}}]}";
+
+        static Context GameplayContext()
+        {
+            var view = UnityEngine.Object.FindObjectOfType<GameplayContextBootstrap>();
+            return ((List<Context>)typeof(ContextView).GetField("_contexts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view))[0];
+        }
+
+        /// <summary>What the scenes' data would hold (the stand-in fills it with blanks): a camera for each
+        /// screen-space canvas, the objective descriptions asset listing every objective type, and in the gameplay
+        /// scene a bubble prefab laid out for the shot physics, the dropping-hinge effect, the on-screen sensor, the
+        /// walls and the cannon below the board with its camera on it.</summary>
+        static void SceneData(Scene scene, LoadSceneMode mode)
+        {
+            foreach (var canvas in UnityEngine.Object.FindObjectsOfType<Canvas>(true))
+                if (canvas.worldCamera == null)
+                {
+                    var camera = new GameObject("Camera").AddComponent<Camera>();
+                    camera.transform.SetParent(canvas.transform, false);
+                    canvas.worldCamera = camera;
+                }
+            foreach (var behaviour in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>(true))
+                foreach (var field in behaviour.GetType().GetFields().Where(f => f.FieldType == typeof(ObjectiveDescriptionsConfig)))
+                {
+                    var config = (ObjectiveDescriptionsConfig)field.GetValue(behaviour);
+                    if (config != null && config.descriptions.Count == 0)
+                        foreach (ObjectiveType type in Enum.GetValues(typeof(ObjectiveType)))
+                            config.descriptions.Add(new ObjectiveDescription { type = type, progressBarIcon = new Sprite(), menuIcon = new Sprite() });
+                }
+            if (scene.name != "Gameplay") return;
+            var boot = UnityEngine.Object.FindObjectOfType<GameplayContextBootstrap>();
+
+            var prefab = new GameObject("Bubble");
+            prefab.SetActive(false);
+            prefab.tag = Tags.BUBBLE;
+            prefab.layer = LayerMask.NameToLayer(Layers.GRID);
+            prefab.AddComponent<Rigidbody2D>();
+            var collider = prefab.AddComponent<CircleCollider2D>();
+            collider.radius = 0.5f;
+            prefab.AddComponent<GridNodeBehaviour>();
+            prefab.AddComponent<MaintainSpeedBehaviour>();
+            var bubble = prefab.AddComponent<BubbleBehaviour>();
+            UnityEngine.Object.DestroyImmediate(bubble.collisionCollider.gameObject);
+            bubble.collisionCollider = collider;
+            var preCollision = bubble.preCollisionEventsReporter.gameObject.AddComponent<CircleCollider2D>();
+            preCollision.isTrigger = true;
+            preCollision.radius = 0.55f;
+            boot.bubblesEngine.bubblesPool.prefab = bubble;
+
+            var droppingHinge = new GameObject("DroppingHinge");
+            droppingHinge.SetActive(false);
+            boot.hingesEngine.droppingHingePool.prefab = droppingHinge.AddComponent<DroppingHingeEffectBehaviour>();
+
+            var sensor = boot.onScreenSensorEngine.colliderEventsReporter.gameObject.AddComponent<BoxCollider2D>();
+            sensor.isTrigger = true;
+            sensor.offset = new Vector2(5.5f, 7f);
+            sensor.size = new Vector2(11f, 24f);
+            foreach (var x in new[] { 0f, 11f })
+            {
+                var wall = new GameObject("Wall") { tag = Tags.WALL };
+                wall.transform.position = new Vector3(x, 7f, 0f);
+                wall.AddComponent<BoxCollider2D>().size = new Vector2(0.2f, 24f);
+            }
+            var cannon = boot.cannonEngine;
+            foreach (var t in new[] { cannon.cannonBody, cannon.inputAnchor, cannon.aimingLineAnchor }) t.position = new Vector3(4f, 0f, 0f);
+            cannon.gameCamera.orthographicSize = 10f;
+            cannon.gameCamera.transform.position = new Vector3(5.5f, 8f, -10f);
+        }
+
+        /// <summary>Launches the app, then plays the JSON level as the city starts a level: LoadGameplayCommand.</summary>
+        static Context Play(int shots)
+        {
+            PlayerLoop.Reset();
+            UserDataTests.FreshDevice();
+            var app = LaunchTests.Launch("Gameplay");
+            Assert.True(PlayerLoop.RunUntil(() => GameplayContext().injector.GetInstance<LevelModel>().gridNodeList.Count > 0, 600), "the first level built no board");
+
+            // The bundled balancing holds no scoring table; a pop reads it.
+            var scoring = app.injector.GetInstance<ConfigService>().GetConfig<ScoringConfig>();
+            scoring.chainRewards = new List<ChainRewards> { new ChainRewards { bubbleExplodedScore = 10, bubbleDroppedScore = 20, shardsMin = 1, shardsMax = 2 } };
+            scoring.comboMultipliers = new List<float> { 1f, 2f };
+            scoring.fireworkRewards = new FireworkRewards { fireworkExplodedBubbleScore = 50 };
+
+            SceneManager.sceneLoaded += SceneData;
+            var start = new GameplayStartParameters { levelName = LoadLevelConfigCommand.JSON_PREFIX + Convert.ToBase64String(Encoding.UTF8.GetBytes(Level(shots))) };
+            var load = app.injector.GetInstance<CommandFactory>().Get<LoadGameplayCommand>();
+            var done = EngineTests.Finished((CoroutineRunner)app.injector.GetInstance<ICoroutineRunner>(), load.ExecuteAsync(start));
+            Assert.True(EventSystem.Click(Shown<GameplayObjectiveDialogRoot>(r => r.DidAppear).playButton.gameObject));
+            Assert.True(PlayerLoop.RunUntil(done, 60 * 60), "the JSON level's gameplay did not start");
+
+            var gameplay = GameplayContext();
+            var level = gameplay.injector.GetInstance<LevelModel>();
+            Assert.Equal(start.levelName, level.gameplayParameters.levelName);
+            Assert.Equal(3, level.gridNodeList.Count);
+            Assert.Single(level.hingeDataList);
+            Assert.True(level.hingeDataList[0].isGolden);
+            // The level scrolls to its board before the player shoots.
+            Assert.True(PlayerLoop.RunUntil(() => level.gridNodeList.All(n => n.isOnScreen), 60 * 10), "the board never came on screen");
+            return gameplay;
+        }
+
+        static Vector3 OnScreen(float x, float y)
+        {
+            return UnityEngine.Object.FindObjectOfType<GameplayContextBootstrap>().cannonEngine.gameCamera.WorldToScreenPoint(new Vector3(x, y, 0f));
+        }
+
+        static T Shown<T>(Func<T, bool> appeared) where T : MonoBehaviour
+        {
+            T root = null;
+            Assert.True(PlayerLoop.RunUntil(() => (root = UnityEngine.Object.FindObjectOfType<T>()) != null && appeared(root), 60 * 60), typeof(T).Name + " was not shown");
+            return root;
+        }
+
+        [Fact]
+        public void TappedShotPopsAThreeMatchDropsTheRestAndTheMetObjectiveEndsInTheResults()
+        {
+            var gameplay = Play(3);
+            var level = gameplay.injector.GetInstance<LevelModel>();
+            var state = gameplay.injector.GetInstance<GameplayStateModel>();
+            var bubbles = level.gridNodeList.Select(n => n.BubbleData).ToArray();
+
+            // A tap straight above the cannon, under the two purple bubbles.
+            var target = OnScreen(4f, 6f);
+            Input.SetMouse(target, true);
+            PlayerLoop.RunFrames(3);
+            Input.SetMouse(target, false);
+            Assert.True(PlayerLoop.RunUntil(() => state.lastShotBubble != null, 30), "the tap shot nothing");
+            var shot = state.lastShotBubble;
+            Assert.Equal(2, gameplay.injector.GetInstance<CannonModel>().shotsLeft);
+
+            // It snaps under 1 and 2, the three purples pop, the golden hinge goes with 1 and yellow 3 drops.
+            Assert.True(PlayerLoop.RunUntil(() => shot.state == BubbleState.Destroyed, 120), "the shot popped nothing");
+            Assert.Equal(BubbleState.Destroyed, bubbles[0].state);
+            Assert.Equal(BubbleState.Destroyed, bubbles[1].state);
+            Assert.Equal(BubbleState.Falling, bubbles[2].state);
+            Assert.Empty(level.hingeDataList);
+            Assert.True(gameplay.injector.GetInstance<ObjectivesModel>().IsComplete);
+
+            // The met objective ends the level: the results screen (with no ad to double the rewards it comes
+            // down to the plain claim button), then back to the city on claim.
+            var results = Shown<GameplayResultsRoot>(r => r.DidAppear && r.defaultClaimContainer.alpha == 1f);
+            Assert.True(EventSystem.Click(results.defaultClaimButton.gameObject));
+            Assert.True(PlayerLoop.RunUntil(() => LaunchTests.SceneUp("City"), 60 * 60), "gameplay was not left for the city");
+        }
+    }
+}
