@@ -43,7 +43,8 @@ namespace Game.Tests
         }
 
         /// <summary>What the scenes' data would hold (the stand-in fills it with blanks): a camera for each
-        /// screen-space canvas, the objective descriptions asset listing every objective type, and in the gameplay
+        /// screen-space canvas, the objective descriptions asset listing every objective type, the four bubble images of the
+        /// extra-shots offer (its packages hold four shots), and in the gameplay
         /// scene a bubble prefab laid out for the shot physics, the dropping-hinge effect, the on-screen sensor, the
         /// walls and the cannon below the board with its camera on it.</summary>
         static void SceneData(Scene scene, LoadSceneMode mode)
@@ -63,6 +64,9 @@ namespace Game.Tests
                         foreach (ObjectiveType type in Enum.GetValues(typeof(ObjectiveType)))
                             config.descriptions.Add(new ObjectiveDescription { type = type, progressBarIcon = new Sprite(), menuIcon = new Sprite() });
                 }
+            foreach (var offer in UnityEngine.Object.FindObjectsOfType<GameplayExtraShotsSinglePackageDialogRoot>(true))
+                while (offer.bubbleImages.Count < 4)
+                    offer.bubbleImages.Add(new GameObject("Bubble").AddComponent<UnityEngine.UI.Image>());
             if (scene.name != "Gameplay") return;
             var boot = UnityEngine.Object.FindObjectOfType<GameplayContextBootstrap>();
 
@@ -73,6 +77,7 @@ namespace Game.Tests
             prefab.AddComponent<Rigidbody2D>();
             var collider = prefab.AddComponent<CircleCollider2D>();
             collider.radius = 0.5f;
+            collider.sharedMaterial = new PhysicsMaterial2D { bounciness = 1f, friction = 0f };
             prefab.AddComponent<GridNodeBehaviour>();
             prefab.AddComponent<MaintainSpeedBehaviour>();
             var bubble = prefab.AddComponent<BubbleBehaviour>();
@@ -97,6 +102,12 @@ namespace Game.Tests
                 wall.transform.position = new Vector3(x, 7f, 0f);
                 wall.AddComponent<BoxCollider2D>().size = new Vector2(0.2f, 24f);
             }
+            var top = new GameObject("ScreenTop") { layer = LayerMask.NameToLayer(Layers.SCREEN_TOP) };
+            top.transform.position = new Vector3(5.5f, 14f, 0f);
+            top.AddComponent<BoxCollider2D>().size = new Vector2(11f, 0.2f);
+            var floor = new GameObject("Floor");
+            floor.transform.position = new Vector3(5.5f, -2f, 0f);
+            floor.AddComponent<BoxCollider2D>().size = new Vector2(11f, 0.2f);
             var cannon = boot.cannonEngine;
             foreach (var t in new[] { cannon.cannonBody, cannon.inputAnchor, cannon.aimingLineAnchor }) t.position = new Vector3(4f, 0f, 0f);
             cannon.gameCamera.orthographicSize = 10f;
@@ -177,6 +188,37 @@ namespace Game.Tests
             var results = Shown<GameplayResultsRoot>(r => r.DidAppear && r.defaultClaimContainer.alpha == 1f);
             Assert.True(EventSystem.Click(results.defaultClaimButton.gameObject));
             Assert.True(PlayerLoop.RunUntil(() => LaunchTests.SceneUp("City"), 60 * 60), "gameplay was not left for the city");
+        }
+
+        [Fact]
+        public void DraggedShotThatMatchesNothingBouncesUntilItsLivesRunOutAndTheLastShotEndsTheLevel()
+        {
+            var gameplay = Play(1);
+            var level = gameplay.injector.GetInstance<LevelModel>();
+            var state = gameplay.injector.GetInstance<GameplayStateModel>();
+            var bubbles = level.gridNodeList.Select(n => n.BubbleData).ToArray();
+
+            // A drag aims up and right at the yellow bubble; the release shoots.
+            Input.SetMouse(OnScreen(4.5f, 3f), true);
+            PlayerLoop.Frame();
+            Input.SetMouse(OnScreen(6f, 8.23f), true);
+            PlayerLoop.RunFrames(20);
+            Input.SetMouse(OnScreen(6f, 8.23f), false);
+            Assert.True(PlayerLoop.RunUntil(() => state.lastShotBubble != null, 30), "the drag shot nothing");
+            var shot = state.lastShotBubble;
+            Assert.Equal(0, gameplay.injector.GetInstance<CannonModel>().shotsLeft);
+
+            // Purple sticks to nothing yellow: it bounces off the bubble and the walls until its lives run out.
+            Assert.True(PlayerLoop.RunUntil(() => shot.state == BubbleState.Destroyed, 60 * 30), "the shot never ended");
+            Assert.True(shot.shotHealth <= 0);
+            Assert.All(bubbles, b => Assert.Equal(BubbleState.Grid, b.state));
+            Assert.False(gameplay.injector.GetInstance<ObjectivesModel>().IsComplete);
+
+            // Out of shots: the extra-shots offer; declined, the level ends without results and goes back to the city.
+            var offer = Shown<GameplayExtraShotsSinglePackageDialogRoot>(r => r.DidAppear);
+            Assert.True(EventSystem.Click(offer.closeButton.gameObject));
+            Assert.True(PlayerLoop.RunUntil(() => LaunchTests.SceneUp("City"), 60 * 60), "gameplay was not left for the city");
+            Assert.Null(UnityEngine.Object.FindObjectOfType<GameplayResultsRoot>());
         }
     }
 }
