@@ -42,11 +42,12 @@ namespace Game.Tests
             return ((List<Context>)typeof(ContextView).GetField("_contexts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view))[0];
         }
 
-        /// <summary>What the scenes' data would hold (the stand-in fills it with blanks): a camera for each
-        /// screen-space canvas, the objective descriptions asset listing every objective type, the four bubble images of the
-        /// extra-shots offer (its packages hold four shots), and in the gameplay
-        /// scene a bubble prefab laid out for the shot physics, the dropping-hinge effect, the on-screen sensor, the
-        /// walls and the cannon below the board with its camera on it.</summary>
+        /// <summary>What the scenes' data would hold where the stand-in has only blanks: a camera for each
+        /// screen-space canvas, the objective descriptions asset listing every objective type, the four bubble images
+        /// of the extra-shots offer (its packages hold four shots); in the gameplay scene a bubble prefab laid out for
+        /// the shot physics (bouncy, as shots keep their speed through bounces), the dropping-hinge effect, the
+        /// on-screen sensor, the walls, screen top and floor closing the play area (a shot ends only by matching or by
+        /// running out of lives), and the cannon below the board with its camera on it.</summary>
         static void SceneData(Scene scene, LoadSceneMode mode)
         {
             foreach (var canvas in UnityEngine.Object.FindObjectsOfType<Canvas>(true))
@@ -175,7 +176,8 @@ namespace Game.Tests
             var shot = state.lastShotBubble;
             Assert.Equal(2, gameplay.injector.GetInstance<CannonModel>().shotsLeft);
 
-            // It snaps under 1 and 2, the three purples pop, the golden hinge goes with 1 and yellow 3 drops.
+            // Near the purples it snaps into the grid under 1 and 2 and the three pop (no pop without the snap);
+            // the golden hinge goes with 1 and yellow 3, hung from nothing now, drops.
             Assert.True(PlayerLoop.RunUntil(() => shot.state == BubbleState.Destroyed, 120), "the shot popped nothing");
             Assert.Equal(BubbleState.Destroyed, bubbles[0].state);
             Assert.Equal(BubbleState.Destroyed, bubbles[1].state);
