@@ -18,6 +18,14 @@ namespace fenlevio.application
 			return spinTickets;
 		}
 
+		/// <summary>
+		/// The coin wheel spins on tickets only; it has no cooldown.
+		/// </summary>
+		public DateTime NextSpinTime()
+		{
+			return DateTime.MinValue;
+		}
+
 		public int GetJackpotBarCounter()
 		{
 			return jackpotBarCounter;

@@ -7,7 +7,6 @@ namespace fenlevio.application
     /// </summary>
     public interface IAdWheelInventoryReadonly : IWheelInventoryReadonly
     {
-        DateTime NextSpinTime();
         DateTime NextDailyResetTime();
         int GetVideosWatchedToday();
         int GetJackpotBarCounter();

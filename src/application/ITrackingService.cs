@@ -100,6 +100,8 @@ namespace fenlevio.application
 
         void TrackCoinWheelSpin(Dictionary<string, object> data);
 
+        void TrackIngameWheelSpin(Dictionary<string, object> data);
+
         void TrackGameplayResultAdWheelSpin(Dictionary<string, object> data);
 
         void TrackMonumentChurnPrediction(Dictionary<string, object> data);

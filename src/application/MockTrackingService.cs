@@ -166,6 +166,10 @@ namespace fenlevio.application
 		{
 
 		}
+		public void TrackIngameWheelSpin(Dictionary<string, object> data)
+		{
+
+		}
 		public void TrackGameplayResultAdWheelSpin(Dictionary<string, object> data)
 		{
 

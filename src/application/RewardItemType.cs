@@ -21,6 +21,7 @@ namespace fenlevio.application
         CoinWheelSpin = 12,
         CoffeeRush = 13,
         QuestCollectible = 14,
+        ExtraShots = 15,
 
         TimedRewardBoosterMagnet = 21,
         TimedRewardBoosterFireball = 22,

@@ -303,6 +303,11 @@ namespace fenlevio.application
 			Send("coin_wheel_spin", data);
 		}
 
+		public void TrackIngameWheelSpin(Dictionary<string, object> data)
+		{
+			Send("ingame_wheel_spin", data);
+		}
+
 		public void TrackGameplayResultAdWheelSpin(Dictionary<string, object> data)
 		{
 			Send("gameplay_result_ad_wheel_spin", data);

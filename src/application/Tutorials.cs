@@ -32,6 +32,7 @@ namespace fenlevio.application {
         public static readonly string CENTRAL_PLAY_BUTTON = "CENTRAL_PLAY_BUTTON";
         public static readonly string CENTRAL_PLAY_BUTTON_BUILD_MONUMENT = "CENTRAL_PLAY_BUTTON_BUILD_MONUMENT";
         public static readonly string EXTRA_SHOTS = "EXTRA_SHOTS";
+        public static readonly string INGAME_WHEEL = "INGAME_WHEEL";
         public static readonly string VIDEO_AD_POWERUP_SPAWNING = "VIDEO_AD_POWERUP_SPAWNING";
         public static readonly string GAMEPLAY_RESULT_AD_WHEEL_SPIN = "GAMEPLAY_RESULT_AD_WHEEL_SPIN";
         public static readonly string CHOOSE_NEXT_CITY = "CHOOSE_NEXT_CITY";

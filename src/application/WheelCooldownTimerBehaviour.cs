@@ -12,13 +12,13 @@ namespace fenlevio.application
     {
         public TextMeshProUGUI label;
 
-        private IAdWheelInventoryReadonly _wheelInventory;
+        private IWheelInventoryReadonly _wheelInventory;
         private bool _isTimerActive;
         private IDateTimeService _dateTimeService;
 
         public readonly Signal timerWentInactiveSignal = new Signal();
 
-        public void Setup(IAdWheelInventoryReadonly wheelInventory, IDateTimeService dateTimeService)
+        public void Setup(IWheelInventoryReadonly wheelInventory, IDateTimeService dateTimeService)
         {
             _wheelInventory = wheelInventory;
             _dateTimeService = dateTimeService;

@@ -49,6 +49,8 @@ namespace fenlevio.gameplay
         public Camera uiCamera;
         public ExtraShotsPanel extraShotsPanel;
         public BuyCoinsButton buyCoinsButton;
+        public Button ingameWheelButton;
+        public Transform ingameWheelButtonTutorialButton;
 
         HardCurrencyFlowTrackingData _hardCurrencyFlowTrackingData;
         bool _isShowingExtraShotsTutorial;
@@ -60,6 +62,28 @@ namespace fenlevio.gameplay
             extraShotsPanel.packageSelectedSignal.AddListener(HandleExtraShotsPanelPackageSelected);
             buyCoinsButton.buyButtonPressedSignal.AddListener(HandleBuyCoinsButtonPressed);
             buyCoinsButton.coinsLabel.SetupWithUserInventory(_userDataModel.GetInventory());
+            ingameWheelButton.AddClickListener(() => ShowIngameWheelRoutine(false));
+        }
+
+        /// <summary>
+        /// Opens the in-game wheel over this dialog; extra shots won on it end this dialog with
+        /// WonPackage.
+        /// </summary>
+        public Coroutine ShowIngameWheelRoutine(bool showIngameTutorial)
+        {
+            return StartCoroutine(IngameWheelRoutine(showIngameTutorial));
+        }
+
+        IEnumerator IngameWheelRoutine(bool showIngameTutorial)
+        {
+            var wheelPackages = _commandFactory.Get<PrepareIngameWheelExtraShotsCommand>().Execute();
+            var wheelDialogCommand = _commandFactory.Get<ShowModalDialogCommand<IngameWheelDialogRoot, IngameWheelDialogRoot.Result>>();
+            yield return wheelDialogCommand.ExecuteAsync(root => root.Configure(showIngameTutorial, wheelPackages));
+
+            if (wheelDialogCommand.UserAction.type == IngameWheelDialogRoot.Result.Type.WonExtraShots)
+            {
+                Dismiss(new Result(Result.Type.WonPackage, wheelDialogCommand.UserAction.package));
+            }
         }
 
         /// <summary>

@@ -23,10 +23,10 @@ namespace fenlevio.gameplay {
         public override void SetupWithReward(int index, WheelSegmentData segmentData) {
             base.SetupWithReward(index, segmentData);
 
-            extraShotsBubbleContainer.SetActive(_segmentRewardType == WheelRewardType.ExtraShots);
+            extraShotsBubbleContainer.SetActive(GetRewardType() == RewardItemType.ExtraShots);
 
             // Only lives show an amount label; extra shots show bubble icons instead.
-            amountLabel.enabled = _segmentRewardType == WheelRewardType.Lives;
+            amountLabel.enabled = GetRewardType() == RewardItemType.Lives;
 
             // Clears any red flash UI left over from the last spin.
             ResetRewardNoneUI();
@@ -43,8 +43,8 @@ namespace fenlevio.gameplay {
         /// normal flash.
         /// </summary>
         public override Coroutine PlayFlashAnimation() {
-            return _segmentRewardType switch {
-                WheelRewardType.None => StartCoroutine(RedFlashAnimationRoutine()),
+            return GetRewardType() switch {
+                RewardItemType.None => StartCoroutine(RedFlashAnimationRoutine()),
                 _ => StartCoroutine(FlashAnimationRoutine())
             };
         }

@@ -6,6 +6,7 @@ namespace fenlevio.gameplay {
 	using UnityEngine.UI;
 	using fenlevio.application;
 	using fenlevio.foundation;
+	using SBDebug = fenlevio.SBDebug;
 
 	/// <summary>
 	/// Modal wheel dialog. It either ends with Close or with WonExtraShots carrying the package
@@ -19,6 +20,8 @@ namespace fenlevio.gameplay {
 		[Inject] protected ICoroutineRunner _coroutineRunner;
 		[Inject] protected IAudioEngine _audioEngine;
 		[Inject] protected FeatureFlags _featureFlags;
+		[Inject] protected IDateTimeService _dateTimeService;
+		[Inject] protected ITimedEventsService _timedEventsService;
 
 		public Camera uiCamera;
 
@@ -68,7 +71,7 @@ namespace fenlevio.gameplay {
 
 			// setup panels and UI
 			cooldownPriceLabel.text = L.FormatNumber(_configService.GetConfig<IngameWheelConfig>().spinCost);
-			cooldownTimerBehaviour.Setup(_userDataModel.GetInventory().GetIngameWheelInventory());
+			cooldownTimerBehaviour.Setup(_userDataModel.GetInventory().GetIngameWheelInventory(), _dateTimeService);
 			closeButton.AddClickListener(HandleCloseButtonClicked);
 			buySpinButton.AddClickListener(HandleBuySpinButtonClicked);
 			// With the improved wheel flag set, the dialog offers neither the coin purchase nor
@@ -98,7 +101,7 @@ namespace fenlevio.gameplay {
 		}
 
 		private void ConfigureExtraShotsWheelSegments() {
-			var extraShotSegments = spinPanel.GetSegmentsForRewardType(WheelRewardType.ExtraShots);
+			var extraShotSegments = spinPanel.GetSegmentsForRewardType(RewardItemType.ExtraShots);
 			foreach (var segmentBehaviour in extraShotSegments) {
 				// Segments of any other behaviour type are skipped, so their labels stay unset.
 				var ingameSegmentBehaviour = segmentBehaviour as IngameSpinningWheelSegmentBehaviour;
@@ -131,14 +134,14 @@ namespace fenlevio.gameplay {
 			yield return null;
 			while (true) {
 				SetupCoinsButton();
-				livesCountAndTimer.SetupWithUserInventory(_userDataModel.GetInventory(), _configService.GetConfig<LivesConfig>());
+				livesCountAndTimer.SetupAndStartUpdateRoutine(_userDataModel.GetInventory(), _configService.GetConfig<LivesConfig>(), _timedEventsService, _dateTimeService);
 
 				yield return null;
 			}
 		}
 
 		private IEnumerator CoinShopRoutine() {
-			yield return _commandFactory.Get<ShowModalDialogCommand<CoinsShopRoot, BaseShopRoot.Result>>()
+			yield return _commandFactory.Get<ShowModalDialogCommand<CoinsShopRoot, BaseRealMoneyShopRoot.Result>>()
 				.ExecuteAsync(root => { root.Configure(false, 0); });
 		}
 
@@ -203,7 +206,7 @@ namespace fenlevio.gameplay {
 
 			var reward = _wheelRewardList[spinResult.index].reward;
 			switch (reward.GetRewardType()) {
-				case WheelRewardType.Lives:
+				case RewardItemType.Lives:
 					// close original process
 					if (_featureFlags.improvedIngameWheel) {
 						// Dismissal is deferred until this dialog resumes after the rewards dialog
@@ -216,9 +219,9 @@ namespace fenlevio.gameplay {
 
 					// Show rewards dialog
 					yield return _commandFactory.Get<ShowModalDialogCommand<WheelRewardsDialogRoot>>()
-						.ExecuteAsync(root => root.Configure(_wheelRewardList[spinResult.index]));
+						.ExecuteAsync(root => root.Configure(_wheelRewardList[spinResult.index], false));
 					break;
-				case WheelRewardType.ExtraShots:
+				case RewardItemType.ExtraShots:
 					// Same string-index key as ConfigureExtraShotsWheelSegments, so the won index
 					// must be in the dictionary.
 					var package = _ingameWheelExtraShotsList[spinResult.index.ToString()];

@@ -34,13 +34,13 @@ namespace fenlevio.gameplay {
             var transaction = new IngameWheelSpinTransaction(_ingameWheelConfig.blockNextSpinDurationInSeconds);
             _userDataModel.ModifyInventory(transaction);
 
-            WheelRewardConfig rewardConfig = _wheelRewardList[reward.index].reward;
+            RewardItemConfig rewardConfig = _wheelRewardList[reward.index].reward;
 
             _trackingData["rwd_i"] = reward.index;
             _trackingData["rwd_t"] = rewardConfig.type;
             _trackingData["rwd_a"] = rewardConfig.amount;
             // Lives are also reported on their own; every other reward type sends 0.
-            _trackingData["nlive"] = rewardConfig.GetRewardType() == WheelRewardType.Lives ? rewardConfig.amount : 0;
+            _trackingData["nlive"] = rewardConfig.GetRewardType() == RewardItemType.Lives ? rewardConfig.amount : 0;
 
             TrackWheel(_trackingData);
 

@@ -1,6 +1,7 @@
 using System.Collections;
 using UnityEngine;
 using fenlevio.application;
+using fenlevio.foundation;
 
 namespace fenlevio.gameplay {
 
@@ -12,6 +13,9 @@ namespace fenlevio.gameplay {
         [Inject]
         protected ITrackingService _trackingService;
 
+        [Inject]
+        protected LevelModel _levelModel;
+
         /// <summary>
         /// Gameplay stays paused from start to finish; the pause is only lifted at the end, so a
         /// failure partway leaves it paused.
@@ -19,13 +23,13 @@ namespace fenlevio.gameplay {
         protected override IEnumerator Run() {
             _gameplayNoAllocCommands.AddPauseStateCommand.Execute(PauseReason.GameLogic);
 
-            GameplayExtraShotsDialogRoot.ExtraShotsPanelConfig extraShotsPanelConfig = _commandFactory.Get<PrepareExtraShotsPanelConfigCommand>().Execute();
+            GameplayExtraShotsDialogRoot.ExtraShotsPanelConfig extraShotsPanelConfig = new GameplayExtraShotsDialogRoot.ExtraShotsPanelConfig { packages = _commandFactory.Get<PrepareExtraShotsPanelConfigCommand>().Execute() };
             var extraShotsDialogCommand = _commandFactory.Get<ShowModalDialogCommand<GameplayExtraShotsDialogRoot, GameplayExtraShotsDialogRoot.Result>>();
             // The dialog coroutine is started but not awaited here; it is awaited after the
             // tutorial steps, and its result is read then.
             Coroutine extraShotsDialogRoutine = extraShotsDialogCommand.ExecuteAsync(
                 root => {
-                    root.Configure(extraShotsPanelConfig, true);
+                    root.Configure(extraShotsPanelConfig, _levelModel.gameplayParameters, true);
                     root.TrackHardCurrencyFunnel();
                 }
             );

@@ -19,7 +19,7 @@ namespace fenlevio.gameplay {
             for(int i = 0; i < _configService.GetConfig<IngameWheelConfig>().rewardConfig.ToList().Count; i++) {
                 WheelEntryConfig entry = _configService.GetConfig<IngameWheelConfig>().rewardConfig.ToList()[i];
 
-                if(entry.reward.GetRewardType() == WheelRewardType.ExtraShots) {
+                if(entry.reward.GetRewardType() == RewardItemType.ExtraShots) {
                     extraShotsPackages.Add(i.ToString(), CreateRandomPackage());
                 }
             }
