@@ -16,6 +16,8 @@ namespace fenlevio.gameplay
         [Inject] protected UserDataModel _userDataModel;
         [Inject] protected FeatureFlags _featureFlags;
         [Inject] protected GameplayNoAllocCommands _gameplayNoAllocCommands;
+        [Inject] protected ConfigService _configService;
+        [Inject] protected LevelModel _levelModel;
 
         public bool ShouldRestartDueToChanges
         {
@@ -53,6 +55,10 @@ namespace fenlevio.gameplay
             if(shouldShowExtraShotsTutorial)
             {
                 extraShotsSequenceCommand = _commandFactory.Get<ExtraShotsTutorialSequenceCommand>();    
+            }
+            else if (IsIngameWheelTutorialDue())
+            {
+                extraShotsSequenceCommand = _commandFactory.Get<IngameWheelTutorialSequenceCommand>();
             }
             else
             {
@@ -105,6 +111,17 @@ namespace fenlevio.gameplay
                 HasPurchasedExtraShots = true;
                 yield break;
             }
+        }
+
+        /// <summary>
+        /// The in-game wheel is introduced once, on a loss from its unlock level of the first city
+        /// onwards.
+        /// </summary>
+        private bool IsIngameWheelTutorialDue()
+        {
+            var nodePath = _levelModel.gameplayParameters.tierPath.nodePath;
+            bool isUnlocked = nodePath.IsValid() && (nodePath.city > 1 || nodePath.level >= _configService.GetConfig<IngameWheelConfig>().unlockLevel);
+            return isUnlocked && !_userDataModel.GetProgress().IsTutorialCompleted(Tutorials.INGAME_WHEEL);
         }
 
         /// <summary>
