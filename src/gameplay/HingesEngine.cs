@@ -18,27 +18,7 @@ namespace fenlevio.gameplay
 		public void Create(HingeData hinge)
 		{
 			HingeBehaviour hingeBehaviour = Instantiate(!hinge.isGolden ? hingePrefab : goldenHingePrefab, transform);
-			Rigidbody2D rb = null;
-
-			if (hinge.connectedBubble != null)
-			{
-				BubbleBehaviour bubble = GetBehaviourFromData<BubbleBehaviour>(hinge.connectedBubble);
-				rb = bubble.rigidbody2DHere;
-				// A bubble held by a hinge is kept from rotating. A bouncer's constraints are left
-				// unchanged.
-				rb.constraints = RigidbodyConstraints2D.FreezeRotation;
-			}
-			else if (hinge.connectedBouncer != null)
-			{
-				SlidingBouncerBehaviour bouncer = GetBehaviourFromData<SlidingBouncerBehaviour>(hinge.connectedBouncer);
-				rb = bouncer.rigidbody2DHere;
-			}
-
-			// The hinge sits on the body before the joint connects, so the joint holds the body
-			// where it is.
-			hingeBehaviour.transform.position = rb.transform.position;
-			hingeBehaviour.ConnectRigidbody2D(rb);
-			AttachBehaviourToData<BaseHingeBehaviour, HingeData>(hinge, hingeBehaviour);
+			SlidingHingeEngine.ConnectHinge(hinge, hingeBehaviour);
 		}
 
 		/// <summary>

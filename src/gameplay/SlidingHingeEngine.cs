@@ -31,28 +31,37 @@ namespace fenlevio.gameplay
 
 			if(hingeBehaviour != null)
 			{
-				Rigidbody2D rb = null;
-
-				if( hinge.connectedBubble != null )
-				{
-					BubbleBehaviour bubble = GetBehaviourFromData<BubbleBehaviour>(hinge.connectedBubble);
-					rb = bubble.rigidbody2DHere;
-					// A bubble held by a hinge is kept from rotating. A bouncer's constraints are
-					// left unchanged.
-					rb.constraints = RigidbodyConstraints2D.FreezeRotation;
-				}
-				else if( hinge.connectedBouncer != null )
-				{
-					SlidingBouncerBehaviour bouncer = GetBehaviourFromData<SlidingBouncerBehaviour>(hinge.connectedBouncer);
-					rb = bouncer.rigidbody2DHere;
-				}
-
-				// The hinge is moved onto the body before the joint connects, so the joint starts
-				// at the body's position.
-				hingeBehaviour.transform.position = rb.transform.position;
-				hingeBehaviour.ConnectRigidbody2D(rb);
-				AttachBehaviourToData<BaseHingeBehaviour, HingeData>(hinge, hingeBehaviour);
+				ConnectHinge(hinge, hingeBehaviour);
 			}
+		}
+
+		/// <summary>
+		/// Connects a placed hinge to its bubble's or bouncer's body and links it to its data. The
+		/// normal hinges' engine uses it as well.
+		/// </summary>
+		public static void ConnectHinge(HingeData hinge, BaseHingeBehaviour hingeBehaviour)
+		{
+			Rigidbody2D rb = null;
+
+			if( hinge.connectedBubble != null )
+			{
+				BubbleBehaviour bubble = GetBehaviourFromData<BubbleBehaviour>(hinge.connectedBubble);
+				rb = bubble.rigidbody2DHere;
+				// A bubble held by a hinge is kept from rotating. A bouncer's constraints are
+				// left unchanged.
+				rb.constraints = RigidbodyConstraints2D.FreezeRotation;
+			}
+			else if( hinge.connectedBouncer != null )
+			{
+				SlidingBouncerBehaviour bouncer = GetBehaviourFromData<SlidingBouncerBehaviour>(hinge.connectedBouncer);
+				rb = bouncer.rigidbody2DHere;
+			}
+
+			// The hinge is moved onto the body before the joint connects, so the joint starts
+			// at the body's position.
+			hingeBehaviour.transform.position = rb.transform.position;
+			hingeBehaviour.ConnectRigidbody2D(rb);
+			AttachBehaviourToData<BaseHingeBehaviour, HingeData>(hinge, hingeBehaviour);
 		}
 
 		public void Destroy(HingeData hinge)
