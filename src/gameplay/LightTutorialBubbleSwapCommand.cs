@@ -12,6 +12,14 @@ namespace fenlevio.gameplay
         [Inject]
         protected ModalDialogModel _modalDialogModel;
 
+        /// <summary>
+        /// TutorialBubbleSwapCommand shows the same dialog in its full variant by answering false.
+        /// </summary>
+        protected virtual bool IsLight
+        {
+            get { return true; }
+        }
+
         protected override IEnumerator Run()
         {
             // Polls once per frame until no other popup blocks a suspending dialog.
@@ -22,7 +30,7 @@ namespace fenlevio.gameplay
             yield return _commandFactory.Get<ShowModalDialogCommand<GameplayTutorialBubbleSwapRoot>>()
                 .ExecuteAsync((root) =>
                 {
-                    root.Configure(true);
+                    root.Configure(IsLight);
                 });
         }
     }

@@ -1,29 +1,14 @@
-using System.Collections;
-using fenlevio.application;
-using fenlevio.foundation;
-
 namespace fenlevio.gameplay
 {
     /// <summary>
-    /// Shows the full bubble swap tutorial dialog; the light variant is LightTutorialBubbleSwapCommand.
+    /// Shows the full bubble swap tutorial dialog: the light variant's command with the light
+    /// flag off.
     /// </summary>
-    public class TutorialBubbleSwapCommand : AsyncCommand
+    public class TutorialBubbleSwapCommand : LightTutorialBubbleSwapCommand
     {
-        [Inject]
-        protected ModalDialogModel _modalDialogModel;
-
-        protected override IEnumerator Run()
+        protected override bool IsLight
         {
-            // Polls once per frame until no other popup blocks a suspending dialog.
-            while (!_modalDialogModel.sceneRootStack.CanSuspendFromAsyncPopup())
-            {
-                yield return null;
-            }
-            yield return _commandFactory.Get<ShowModalDialogCommand<GameplayTutorialBubbleSwapRoot>>()
-                .ExecuteAsync((root) =>
-                {
-                    root.Configure(false);
-                });
+            get { return false; }
         }
     }
 }
