@@ -12,8 +12,24 @@ namespace Game.Tests
 {
     /// <summary>Issue 8: the real application bootstrap and launch chain on the stand-ins.</summary>
     [Collection("engine")]
-    public class LaunchTests
+    public class LaunchTests : System.IDisposable
     {
+        /// <summary>
+        /// Cleans up after a test that started the app or its PaymentService: a fresh device, and PaymentService's static store
+        /// controller let go, so the next PaymentService initializes a store of its own.
+        /// </summary>
+        internal static void CleanUp()
+        {
+            UserDataTests.FreshDevice();
+            typeof(PaymentService).GetField("_storeController", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            typeof(PaymentService).GetField("_storeExtensionProvider", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        }
+
+        public void Dispose()
+        {
+            CleanUp();
+        }
+
         internal static bool SceneUp(string name)
         {
             Scene scene = SceneManager.GetSceneByName(name);

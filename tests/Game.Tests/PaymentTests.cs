@@ -9,15 +9,20 @@ namespace Game.Tests
 {
     /// <summary>Issue 6: the store stand-in under the game's PaymentService.</summary>
     [Collection("engine")]
-    public class PaymentTests
+    public class PaymentTests : System.IDisposable
     {
+        public void Dispose()
+        {
+            LaunchTests.CleanUp();
+        }
+
         const string Balancing = @"{""CoinsShopConfig"":{""entries"":{""small"":{""productName"":""coins_small"",""coins"":100,""extraCoins"":20}},
             ""productIdToUSDollar"":{""coins_small"":0.99},""displayOrder"":[""coins_small""]}}";
 
         [Fact]
         public void CoinPackPurchaseIsDeclinedByTheStoreAndASecondBuyWhilePendingIsRefused()
         {
-            UserDataTests.FreshDevice();
+            LaunchTests.CleanUp();
             Directory.CreateDirectory(Application.persistentDataPath);
             File.WriteAllText(Path.Combine(Application.persistentDataPath, "balancing.json"), Balancing);
 
