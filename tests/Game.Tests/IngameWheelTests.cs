@@ -14,8 +14,13 @@ namespace Game.Tests
 {
     /// <summary>The in-game wheel: a lost level offers it from the extra-shots dialog, and its extra shots land in the cannon.</summary>
     [Collection("engine")]
-    public class IngameWheelTests
+    public class IngameWheelTests : IDisposable
     {
+        public void Dispose()
+        {
+            LaunchTests.CleanUp();
+        }
+
         static Context GameplayContext()
         {
             Assert.True(PlayerLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<GameplayContextBootstrap>() != null, 600));
@@ -59,7 +64,7 @@ namespace Game.Tests
         [Fact]
         public void LostLevelIntroducesTheWheelWhoseSpinAddsItsExtraShotsAndBlocksTheNextSpinUnlessBoughtWithCoins()
         {
-            UserDataTests.FreshDevice();
+            LaunchTests.CleanUp();
             SceneManager.sceneLoaded += SceneData;
             try
             {
