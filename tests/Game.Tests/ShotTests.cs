@@ -19,14 +19,10 @@ namespace Game.Tests
     [Collection("engine")]
     public class ShotTests : IDisposable
     {
-        // The launched app stays up otherwise; and PaymentService keeps its store controller in statics (once per
-        // process in the game), so a later test's fresh PaymentService would never initialize its products.
         public void Dispose()
         {
             SceneManager.sceneLoaded -= SceneData;
-            UserDataTests.FreshDevice();
-            typeof(PaymentService).GetField("_storeController", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-            typeof(PaymentService).GetField("_storeExtensionProvider", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            LaunchTests.CleanUp();
         }
 
         // Golden hinge on purple bubble 1; purple 2 beside it, yellow 3 beside that. The cannon only spawns purple.
@@ -119,7 +115,7 @@ namespace Game.Tests
         static Context Play(int shots)
         {
             PlayerLoop.Reset();
-            UserDataTests.FreshDevice();
+            LaunchTests.CleanUp();
             var app = LaunchTests.Launch("Gameplay");
             Assert.True(PlayerLoop.RunUntil(() => GameplayContext().injector.GetInstance<LevelModel>().gridNodeList.Count > 0, 600), "the first level built no board");
 
