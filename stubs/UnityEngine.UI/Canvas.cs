@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     public sealed class Canvas : Behaviour
     {
-        private Camera m_WorldCamera;
+        [SerializeField] private Camera m_WorldCamera;
         private int m_SortingOrder;
         private float m_ScaleFactor = 1f;
         private float m_ReferencePixelsPerUnit = 100f;

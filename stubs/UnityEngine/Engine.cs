@@ -191,13 +191,18 @@ namespace UnityEngine
         }
 
         // ---------- serialized fields ----------
-        /// <summary>Fields Unity would serialize on a src type: public or [SerializeField], not static/const/readonly/[NonSerialized].</summary>
+        /// <summary>Fields Unity would serialize on a src type: public or [SerializeField], not static/const/readonly/[NonSerialized]; of a stand-in type, its [SerializeField] component references.</summary>
         internal static IEnumerable<FieldInfo> SerializedFields(Type t, bool stubsToo)
         {
             for (var k = t; k != null && k != typeof(object); k = k.BaseType)
             {
-                if (k.Assembly == stubs && !stubsToo) yield break;
                 if (k == typeof(MonoBehaviour) || k == typeof(Behaviour) || k == typeof(Component) || k == typeof(Object) || k == typeof(ScriptableObject)) yield break;
+                if (k.Assembly == stubs && !stubsToo)
+                {
+                    // An engine component's own [SerializeField] reference to another part of its scene (a canvas's camera) is scene data too.
+                    foreach (var f in k.GetFields(Inst)) if (f.IsDefined(typeof(SerializeField), true) && typeof(Component).IsAssignableFrom(f.FieldType)) yield return f;
+                    continue;
+                }
                 foreach (var f in k.GetFields(Inst))
                 {
                     if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false) || IsDelegates(f.FieldType)) continue;
@@ -228,6 +233,8 @@ namespace UnityEngine
                 // Sprite lists (animation frames, colour sets) hold one blank sprite, as missing art does.
                 if (refs && t == typeof(List<Sprite>)) { var l = (List<Sprite>)f.GetValue(target) ?? new List<Sprite>(); if (l.Count == 0) l.Add(new Sprite { name = f.Name }); f.SetValue(target, l); continue; }
                 if (refs && t == typeof(Sprite[]) && (f.GetValue(target) as Sprite[] ?? new Sprite[0]).Length == 0) { f.SetValue(target, new[] { new Sprite { name = f.Name } }); continue; }
+                // An object reference hidden from the inspector cannot be set in the editor: the code sets it.
+                if (typeof(Object).IsAssignableFrom(t) && f.IsDefined(typeof(HideInInspector), true)) continue;
                 if (t.IsValueType || f.GetValue(target) != null) { if (!t.IsValueType && IsPlainSerializable(t) && depth < 8) FillObject(f.GetValue(target), owner, depth + 1, seen, refs); continue; }
                 object v = null;
                 try { v = Blank(t, f.Name, owner, target as Component, depth, seen, refs); }
@@ -271,8 +278,15 @@ namespace UnityEngine
                     }
                 if (depth >= MaxDepth || t.IsAbstract) return null;
                 if (t == typeof(Rigidbody2D)) return AddComponent(owner, t, true, depth + 1);
+                // One physical object: a component that moves a body (it has a Rigidbody2D field) has its collision
+                // shapes and the other game components moving that body beside it, as their layer, tag and
+                // GetComponent between them need.
+                if (self != null && MovesBody(self.GetType()) && (typeof(Collider2D).IsAssignableFrom(t) || (t.Assembly != stubs && MovesBody(t))))
+                    return AddComponent(owner, t, true, depth + 1);
                 var child = Placeholder(fieldName, owner);
                 if (t == typeof(Transform) || t == typeof(RectTransform)) return child.transform;
+                // A prefab's tag names what it is: the placeholder for an XBehaviour is tagged X.
+                if (t.Assembly != stubs && t.Name.EndsWith("Behaviour") && t.Name.Length > "Behaviour".Length) child.gameObject.tag = t.Name.Substring(0, t.Name.Length - "Behaviour".Length);
                 return AddComponent(child.gameObject, t, true, depth + 1);
             }
             if (typeof(ScriptableObject).IsAssignableFrom(t))
@@ -285,6 +299,8 @@ namespace UnityEngine
             }
             return null;
         }
+
+        static bool MovesBody(Type t) => SerializedFields(t, false).Any(f => f.FieldType == typeof(Rigidbody2D));
 
         /// <summary>A blank child standing in for missing prefab/scene content; a RectTransform so UI code finds one too.</summary>
         static Transform Placeholder(string name, GameObject owner)
