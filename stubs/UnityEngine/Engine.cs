@@ -276,6 +276,8 @@ namespace UnityEngine
                         var found = g.components.FirstOrDefault(x => t.IsInstanceOfType(x) && x != self);
                         if (found != null) return found;
                     }
+                // A scene's objects look through its one camera: the first Camera reference in a scene makes it, the others name it.
+                if (t == typeof(Camera) && owner.transform.root.gameObject.SelfAndDescendants().SelectMany(g => g.components).FirstOrDefault(x => x is Camera) is Component camera) return camera;
                 if (depth >= MaxDepth || t.IsAbstract) return null;
                 if (t == typeof(Rigidbody2D)) return AddComponent(owner, t, true, depth + 1);
                 // One physical object: a component that moves a body (it has a Rigidbody2D field) has its collision
@@ -290,7 +292,13 @@ namespace UnityEngine
                 return AddComponent(child.gameObject, t, true, depth + 1);
             }
             if (typeof(ScriptableObject).IsAssignableFrom(t))
-                return t.IsAbstract || depth >= MaxDepth + 3 ? null : CreateScriptable(t, true, depth + 1); // makes no GameObjects: a deeper limit
+            {
+                if (t.IsAbstract || depth >= MaxDepth + 3) return null; // makes no GameObjects: a deeper limit
+                // The project's asset of that type: its data is Resources/<type name>.json where the stand-in data gives one.
+                var so = CreateScriptable(t, true, depth + 1);
+                Resources.ReadJson(so, t.Name);
+                return so;
+            }
             if (typeof(Object).IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null)
             {
                 var a = (Object)Activator.CreateInstance(t);

@@ -52,10 +52,15 @@ namespace UnityEngine
                 return new TextAsset(File.ReadAllBytes(f)) { name = Path.GetFileName(path) };
             }
             var asset = Blank(systemTypeInstance, Path.GetFileName(path));
-            // A ScriptableObject asset may be given as a JSON file of its serialized fields (Unity keeps it as an .asset).
-            var json = asset is ScriptableObject ? FindFile(path) : null;
-            if (json != null) JsonUtility.FromJsonOverwrite(File.ReadAllText(json), asset);
+            if (asset is ScriptableObject so) ReadJson(so, path);
             return asset;
+        }
+
+        /// <summary>A ScriptableObject asset may be given as a JSON file of its serialized fields (Unity keeps it as an .asset).</summary>
+        internal static void ReadJson(ScriptableObject asset, string path)
+        {
+            var json = FindFile(path);
+            if (json != null) JsonUtility.FromJsonOverwrite(File.ReadAllText(json), asset);
         }
 
         /// <summary>Missing art is a blank placeholder: a fresh instance of the asked-for asset type.</summary>
