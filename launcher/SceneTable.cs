@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Text;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -40,9 +42,21 @@ namespace Launcher
                 // LoadGameplayEnginesCommand loads each engine from the scene of its own name.
                 else if (name.EndsWith("Engine")) Add(name, type);
             }
+            // Content scenes: each gameplay background the content listing names is a scene of the background kind
+            // (its art is missing, so it holds what "BackgroundScene" holds).
+            foreach (string id in GameplayBackgroundIds()) foreach (var type in scenes["BackgroundScene"]) Add(id, type);
             // A root that another root of the scene references through a serialized field comes to life as that field's content.
             foreach (var scene in scenes)
                 SceneManager.RegisterScene(scene.Key, scene.Value.Where(t => !scene.Value.Any(o => o != t && SerializedFieldTypes(o).Contains(t))).ToArray());
+        }
+
+        /// <summary>The background ids of every city in the content listing, read as the game reads content.</summary>
+        static IEnumerable<string> GameplayBackgroundIds()
+        {
+            byte[] listing = fenlevio.application.ContentAssets.ReadBytes(null, "ContentListing");
+            if (listing == null) return Enumerable.Empty<string>();
+            var json = JObject.Parse(Encoding.UTF8.GetString(listing));
+            return json.SelectTokens("contentListing.cities[*].gameplayBackgroundIds[*]").Select(t => (string)t).Distinct();
         }
 
         static IEnumerable<Type> SerializedFieldTypes(Type t) =>
