@@ -80,6 +80,8 @@ namespace fenlevio.gameplay {
       cameraTransform.position = targetPosition;
 
       _levelScrollModel.state = oldLevelScrollState;
+      // The overview is over: the pause menu may open again.
+      _gameplayUISignals.toUI.setPauseButtonEnabled.Dispatch(true);
     }
 
     private void HandleTap(Vector2 position) {
