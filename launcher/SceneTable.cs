@@ -45,6 +45,8 @@ namespace Launcher
             // Content scenes: each gameplay background the content listing names is a scene of the background kind
             // (its art is missing, so it holds what "BackgroundScene" holds).
             foreach (string id in GameplayBackgroundIds()) foreach (var type in scenes["BackgroundScene"]) Add(id, type);
+            // A city's content holds its map under the one name the city loader asks for.
+            foreach (var type in scenes["CityBackground"]) Add(fenlevio.application.ContentConstants.CITY_MAP_SCENE_NAME, type);
             // A root that another root of the scene references through a serialized field comes to life as that field's content.
             foreach (var scene in scenes)
                 SceneManager.RegisterScene(scene.Key, scene.Value.Where(t => !scene.Value.Any(o => o != t && SerializedFieldTypes(o).Contains(t))).ToArray());
