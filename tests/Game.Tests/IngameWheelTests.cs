@@ -29,15 +29,13 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// What the dialog scenes hold and placeholders cannot give: a camera for each canvas, and the wheel's eight
+        /// What the dialog scenes hold and placeholders cannot give: the wheel's eight
         /// segments, whose flash is over at once (the scene's particles would run on unscaled time while the game is paused).
         /// </summary>
         static void SceneData(Scene scene, LoadSceneMode mode)
         {
             foreach (var root in scene.GetRootGameObjects())
             {
-                foreach (var canvas in root.GetComponentsInChildren<Canvas>(true))
-                    if (canvas.worldCamera == null) canvas.worldCamera = new GameObject("camera").AddComponent<Camera>();
                 var wheel = root.GetComponentInChildren<SpinningWheelBehaviour>(true);
                 if (scene.name != "IngameWheelDialog" || wheel == null || wheel.wheelEntryList.Count > 0) continue;
                 for (int i = 0; i < 8; i++)

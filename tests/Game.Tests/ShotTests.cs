@@ -38,29 +38,13 @@ namespace Game.Tests
             return ((List<Context>)typeof(ContextView).GetField("_contexts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view))[0];
         }
 
-        /// <summary>What the scenes' data would hold where the stand-in has only blanks: a camera for each
-        /// screen-space canvas, the objective descriptions asset listing every objective type, the four bubble images
+        /// <summary>What the scenes' data would hold where the stand-in has only blanks: the four bubble images
         /// of the extra-shots offer (its packages hold four shots); in the gameplay scene a bubble prefab laid out for
         /// the shot physics (bouncy, as shots keep their speed through bounces), the dropping-hinge effect, the
         /// on-screen sensor, the walls, screen top and floor closing the play area (a shot ends only by matching or by
         /// running out of lives), and the cannon below the board with its camera on it.</summary>
         static void SceneData(Scene scene, LoadSceneMode mode)
         {
-            foreach (var canvas in UnityEngine.Object.FindObjectsOfType<Canvas>(true))
-                if (canvas.worldCamera == null)
-                {
-                    var camera = new GameObject("Camera").AddComponent<Camera>();
-                    camera.transform.SetParent(canvas.transform, false);
-                    canvas.worldCamera = camera;
-                }
-            foreach (var behaviour in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>(true))
-                foreach (var field in behaviour.GetType().GetFields().Where(f => f.FieldType == typeof(ObjectiveDescriptionsConfig)))
-                {
-                    var config = (ObjectiveDescriptionsConfig)field.GetValue(behaviour);
-                    if (config != null && config.descriptions.Count == 0)
-                        foreach (ObjectiveType type in Enum.GetValues(typeof(ObjectiveType)))
-                            config.descriptions.Add(new ObjectiveDescription { type = type, progressBarIcon = new Sprite(), menuIcon = new Sprite() });
-                }
             foreach (var offer in UnityEngine.Object.FindObjectsOfType<GameplayExtraShotsSinglePackageDialogRoot>(true))
                 while (offer.bubbleImages.Count < 4)
                     offer.bubbleImages.Add(new GameObject("Bubble").AddComponent<UnityEngine.UI.Image>());
@@ -71,15 +55,9 @@ namespace Game.Tests
             prefab.SetActive(false);
             prefab.tag = Tags.BUBBLE;
             prefab.layer = LayerMask.NameToLayer(Layers.GRID);
-            prefab.AddComponent<Rigidbody2D>();
-            var collider = prefab.AddComponent<CircleCollider2D>();
-            collider.radius = 0.5f;
-            collider.sharedMaterial = new PhysicsMaterial2D { bounciness = 1f, friction = 0f };
-            prefab.AddComponent<GridNodeBehaviour>();
-            prefab.AddComponent<MaintainSpeedBehaviour>();
             var bubble = prefab.AddComponent<BubbleBehaviour>();
-            UnityEngine.Object.DestroyImmediate(bubble.collisionCollider.gameObject);
-            bubble.collisionCollider = collider;
+            bubble.collisionCollider.radius = 0.5f;
+            bubble.collisionCollider.sharedMaterial = new PhysicsMaterial2D { bounciness = 1f, friction = 0f };
             var preCollision = bubble.preCollisionEventsReporter.gameObject.AddComponent<CircleCollider2D>();
             preCollision.isTrigger = true;
             preCollision.radius = 0.55f;
@@ -118,12 +96,6 @@ namespace Game.Tests
             LaunchTests.CleanUp();
             var app = LaunchTests.Launch("Gameplay");
             Assert.True(PlayerLoop.RunUntil(() => GameplayContext().injector.GetInstance<LevelModel>().gridNodeList.Count > 0, 600), "the first level built no board");
-
-            // The bundled balancing holds no scoring table; a pop reads it.
-            var scoring = app.injector.GetInstance<ConfigService>().GetConfig<ScoringConfig>();
-            scoring.chainRewards = new List<ChainRewards> { new ChainRewards { bubbleExplodedScore = 10, bubbleDroppedScore = 20, shardsMin = 1, shardsMax = 2 } };
-            scoring.comboMultipliers = new List<float> { 1f, 2f };
-            scoring.fireworkRewards = new FireworkRewards { fireworkExplodedBubbleScore = 50 };
 
             SceneManager.sceneLoaded += SceneData;
             var start = new GameplayStartParameters { levelName = LoadLevelConfigCommand.JSON_PREFIX + Convert.ToBase64String(Encoding.UTF8.GetBytes(Level(shots))) };
