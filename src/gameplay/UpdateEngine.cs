@@ -7,7 +7,8 @@ namespace fenlevio.gameplay
 	/// <summary>
 	/// The gameplay tick: dispatches Update and LateUpdate with the scaled frame time while the
 	/// game runs, and UnscaledUpdate every frame. Pausing stops time (timeScale 0), slow motion
-	/// slows it for chain reactions.
+	/// slows it for chain reactions. It stays still until the pause state first sets it running,
+	/// so nothing ticks while the level is still being built.
 	/// </summary>
 	public class UpdateEngine : BaseEngine, IUpdateEngine
 	{
@@ -16,7 +17,7 @@ namespace fenlevio.gameplay
 		/// </summary>
 		public float slowMoTimeScale = 0.3f;
 
-		private bool _isRunning = true;
+		private bool _isRunning;
 		private bool _isSlowMo;
 
 		public Signal<float> UpdateSignal { get; private set; }
