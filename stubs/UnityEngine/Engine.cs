@@ -278,6 +278,8 @@ namespace UnityEngine
                     }
                 // A scene's objects look through its one camera: the first Camera reference in a scene makes it, the others name it.
                 if (t == typeof(Camera) && owner.transform.root.gameObject.SelfAndDescendants().SelectMany(g => g.components).FirstOrDefault(x => x is Camera) is Component camera) return camera;
+                // A reference of an abstract game type names the concrete part its scene holds (a root the host's scene table lists).
+                if (t.IsAbstract && t.Assembly != stubs && all.Where(g => g.sceneData == owner.sceneData).SelectMany(g => g.components).FirstOrDefault(x => t.IsInstanceOfType(x) && x != self) is Component part) return part;
                 if (depth >= MaxDepth || t.IsAbstract) return null;
                 if (t == typeof(Rigidbody2D)) return AddComponent(owner, t, true, depth + 1);
                 // One physical object: a component that moves a body (it has a Rigidbody2D field) has its collision
