@@ -44,7 +44,13 @@ namespace Launcher
             }
             // Content scenes: each gameplay background the content listing names is a scene of the background kind
             // (its art is missing, so it holds what "BackgroundScene" holds).
-            foreach (string id in GameplayBackgroundIds()) foreach (var type in scenes["BackgroundScene"]) Add(id, type);
+            foreach (string id in ListedIds("gameplayBackgroundIds")) foreach (var type in scenes["BackgroundScene"]) Add(id, type);
+            // Each loading screen it names ("Loading_01", or "cityId/Loading_01" from another city) is a scene of the
+            // loading art kind; ShowLoadingScreenCommand shows it in the animator scene of its kind.
+            foreach (string id in ListedIds("loadingScreenIds", "newsPaperLoadingScreenIds")) foreach (var type in scenes["LoadingScreenArt"]) Add(id.Substring(id.IndexOf('/') + 1), type);
+            Add("PictureLoadingScreenAnimator", Find("CityPictureLoadingScreenAnimator"));
+            Add("NewsPaperLoadingScreenAnimator", Find("CityNewsPaperLoadingScreenAnimator"));
+            foreach (var type in scenes["LoadingScreenAnimator"]) { Add("PictureLoadingScreenAnimator", type); Add("NewsPaperLoadingScreenAnimator", type); }
             // A city's content holds its map under the one name the city loader asks for.
             foreach (var type in scenes["CityBackground"]) Add(fenlevio.application.ContentConstants.CITY_MAP_SCENE_NAME, type);
             // A root that another root of the scene references through a serialized field comes to life as that field's content.
@@ -52,13 +58,13 @@ namespace Launcher
                 SceneManager.RegisterScene(scene.Key, scene.Value.Where(t => !scene.Value.Any(o => o != t && SerializedFieldTypes(o).Contains(t))).ToArray());
         }
 
-        /// <summary>The background ids of every city in the content listing, read as the game reads content.</summary>
-        static IEnumerable<string> GameplayBackgroundIds()
+        /// <summary>The ids of every city in the content listing under the given lists, read as the game reads content.</summary>
+        static IEnumerable<string> ListedIds(params string[] lists)
         {
             byte[] listing = fenlevio.application.ContentAssets.ReadBytes(null, "ContentListing");
             if (listing == null) return Enumerable.Empty<string>();
             var json = JObject.Parse(Encoding.UTF8.GetString(listing));
-            return json.SelectTokens("contentListing.cities[*].gameplayBackgroundIds[*]").Select(t => (string)t).Distinct();
+            return lists.SelectMany(l => json.SelectTokens("contentListing.cities[*]." + l + "[*]")).Select(t => (string)t).Distinct();
         }
 
         static IEnumerable<Type> SerializedFieldTypes(Type t) =>
