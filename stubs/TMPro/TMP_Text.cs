@@ -215,7 +215,8 @@ namespace TMPro
                 chars[n] = ci;
             }
 
-            info.characterInfo = chars.ToArray();
+            // A buffer of which characterCount entries are in use: never empty, even for empty text.
+            info.characterInfo = chars.Count > 0 ? chars.ToArray() : new TMP_CharacterInfo[1];
             info.characterCount = chars.Count;
             info.lineCount = chars.Count == 0 ? 0 : line + 1;
 
