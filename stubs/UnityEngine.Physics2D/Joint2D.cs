@@ -153,7 +153,6 @@ namespace UnityEngine
         {
             if (_connectedBody == null) return PhysicsWorld2D.ToAether(connectedAnchor); // world point on the ground body
             var world = _connectedBody.transform.TransformPoint(connectedAnchor);
-            _connectedBody.TakeTransformIfMoved(); // a body moved by code before its first step (e.g. while not simulated) is where its transform is
             return _connectedBody.body.GetLocalPoint(new AV(world.x, world.y));
         }
 
@@ -161,7 +160,6 @@ namespace UnityEngine
         {
             var rb = attachedRigidbody;
             var world = transform.TransformPoint(anchor);
-            rb.TakeTransformIfMoved();
             return rb.body.GetLocalPoint(new AV(world.x, world.y));
         }
 

@@ -493,7 +493,7 @@ namespace UnityEngine
         [NonSerialized] bool _restoreVelocityAfterMove;
 
         /// <summary>Moves the body to the transform when code moved the transform since the last sync.</summary>
-        internal void TakeTransformIfMoved()
+        void TakeTransformIfMoved()
         {
             var t = transform;
             var p = t.position;
