@@ -176,7 +176,7 @@ namespace UnityEngine
             _live = true;
             _attached = FindRigidbody();
             Body host = null;
-            if (_attached != null) host = _attached.EnsureBody();
+            if (_attached != null) host = _attached.EnsureBodyAtTransform();
             var t = transform;
             if (host == null)
             {

@@ -139,13 +139,13 @@ namespace UnityEngine
         internal Body OwnBody()
         {
             var rb = attachedRigidbody;
-            return rb != null ? rb.EnsureBody() : null;
+            return rb != null ? rb.EnsureBodyAtTransform() : null;
         }
 
         internal Body OtherBody()
         {
             if (_connectedBody == null) return PhysicsWorld2D.GroundBody;
-            return _connectedBody.EnsureBody();
+            return _connectedBody.EnsureBodyAtTransform();
         }
 
         /// <summary>Local anchor on the connected body, from a point in the connected body's transform space.</summary>

@@ -116,17 +116,18 @@ namespace UnityEngine
 
         internal bool IsDestroyedForPhysics { get { return _destroyed; } }
 
-        /// <summary>Creates the Aether body at the transform's pose (on first use) and takes over colliders below. An
-        /// existing body first takes over a transform that code moved, so colliders and joints built on it now (whose
-        /// local anchors come from its pose) sit where the transforms say, even before the next step or while not simulated.</summary>
+        /// <summary>The body, having first taken over a transform that code moved: colliders and joints built on it now
+        /// (whose local anchors come from its pose) sit where the transforms say, even before the next step or while not simulated.</summary>
+        internal Body EnsureBodyAtTransform()
+        {
+            if (EnsureBody() != null) TakeTransformIfMoved();
+            return body;
+        }
+
+        /// <summary>Creates the Aether body at the transform's pose (on first use) and takes over colliders below.</summary>
         internal Body EnsureBody()
         {
-            if (body != null)
-            {
-                TakeTransformIfMoved();
-                return body;
-            }
-            if (_destroyed) return body;
+            if (body != null || _destroyed) return body;
             PhysicsWorld2D.Ensure();
             var t = transform;
             var p = t.position;
