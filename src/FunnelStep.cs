@@ -31,6 +31,7 @@ namespace fenlevio
         pigeon_stealing_monument = 1023,
         rico_sounds_serious_tap = 1024,
         pigeon_skip = 1025,
+        pockets_greetings_continue = 1026,
 
         /// <summary>
         /// Level steps go up in tens so new steps can slip in between, as 1121 does after 1120.

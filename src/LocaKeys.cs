@@ -22,6 +22,8 @@ public static class LocaKeys
 	public static readonly string SHOP_most_popular = "SHOP_most_popular";
 	public static readonly string CITY_already_built_title = "CITY_already_built_title";
 	public static readonly string CITY_already_built_monument = "CITY_already_built_monument";
+	public static readonly string CITY_last_monument_next_city = "CITY_last_monument_next_city";
+	public static readonly string CITY_last_monument_no_next_city = "CITY_last_monument_no_next_city";
 	public static readonly string CITY_already_built_new_levels = "CITY_already_built_new_levels";
 	public static readonly string CITY_already_built_new_city = "CITY_already_built_new_city";
 	public static readonly string CITY_already_built_coming_soon = "CITY_already_built_coming_soon";
@@ -252,6 +254,11 @@ public static class LocaKeys
 	public static readonly string TUTORIAL_popup_hinge = "TUTORIAL_popup_hinge";
 	public static readonly string TUTORIAL_popup_objective_pigeon_house = "TUTORIAL_popup_objective_pigeon_house";
 	public static readonly string TUTORIAL_popup_objective_pigeon_screw = "TUTORIAL_popup_objective_pigeon_screw";
+	public static readonly string TUTORIAL_speech_welcome_intro = "TUTORIAL_speech_welcome_intro";
+	public static readonly string TUTORIAL_speech_welcome_tap_level = "TUTORIAL_speech_welcome_tap_level";
+	public static readonly string TUTORIAL_speech_pockets_intro_replica_1 = "TUTORIAL_speech_pockets_intro_replica_1";
+	public static readonly string TUTORIAL_speech_pockets_intro_replica_2 = "TUTORIAL_speech_pockets_intro_replica_2";
+	public static readonly string TUTORIAL_speech_pockets_intro_replica_3 = "TUTORIAL_speech_pockets_intro_replica_3";
 	public static readonly string TUTORIAL_speech_pockets_intro_tap_incentive = "TUTORIAL_speech_pockets_intro_tap_incentive";
 	public static readonly string TUTORIAL_speech_daily_challenge_intro_concept = "TUTORIAL_speech_daily_challenge_intro_concept";
 	public static readonly string TUTORIAL_speech_daily_challenge_intro_click_here = "TUTORIAL_speech_daily_challenge_intro_click_here";

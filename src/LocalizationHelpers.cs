@@ -116,6 +116,19 @@ namespace fenlevio
         }
 
         /// <summary>
+        /// Returns the localized name of any building at nodePath: a factory's name from its
+        /// resource type, every other building's through GetNonFactoryBuildingName.
+        /// </summary>
+        public static string GetBuildingName(CityModel cityModel, NodePath nodePath)
+        {
+            if (cityModel.GetBuildingType(nodePath) == BuildingType.Factory)
+            {
+                return GetFactoryName(cityModel.GetFactoryResourceType(nodePath));
+            }
+            return GetNonFactoryBuildingName(cityModel, nodePath);
+        }
+
+        /// <summary>
         /// Gets the localized text displayed on an already built building
         /// </summary>
         public static string GetAlreadyBuiltText(BuildingType buildingType)

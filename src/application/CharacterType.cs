@@ -12,5 +12,6 @@ namespace fenlevio.application
         Simon,
         Beaver,
         Poodle,
+        Pelican,
     }
 }

@@ -35,6 +35,7 @@ namespace fenlevio.city
 				_commandFactory.Get<ShowCharacterSpeechCommand>().ExecuteAsync(
 					CharacterType.Raccoon,
 					L.Format(LocaKeys.TUTORIAL_speech_welcome_intro),
+					default(TutorialCharacter.Data),
 					true);
 			// Yielded before tracking, so the funnel step is recorded only after the speech
 			// finishes.
@@ -104,18 +105,21 @@ namespace fenlevio.city
 			yield return _commandFactory.Get<ShowCharacterSpeechCommand>().ExecuteAsync(
 				CharacterType.Pelican,
 					L.Format(LocaKeys.TUTORIAL_speech_pockets_intro_replica_1),
+				default(TutorialCharacter.Data),
 				false);
 
 			//RACCOON speech
 			yield return _commandFactory.Get<ShowCharacterSpeechCommand>().ExecuteAsync(
 				CharacterType.Raccoon,
 					L.Format(LocaKeys.TUTORIAL_speech_pockets_intro_replica_2),
+				default(TutorialCharacter.Data),
 				true);
 
 			//PELICAN speech
 			yield return _commandFactory.Get<ShowCharacterSpeechCommand>().ExecuteAsync(
 				CharacterType.Pelican,
 					L.Format(LocaKeys.TUTORIAL_speech_pockets_intro_replica_3),
+				default(TutorialCharacter.Data),
 				false);
 
 
