@@ -39,7 +39,7 @@ namespace fenlevio.application
 
         float CalculatePredictionProbability(ICityProgressReadonly cityProgress)
         {
-            float playerAge = (float)Tools.Statistics.SinceAppInstall().TotalDays;
+            float playerAge = (float)_trackingService.GetPlayerAge().TotalDays;
             // Binary feature: 1 if any progress exists for the building at node (1, 1, 11),
             // otherwise 0.
             float factoryProgress = cityProgress.GetBuildingProgress(new fenlevio.city.NodePath(1, 1, 11)) != null ? 1f : 0f;

@@ -28,6 +28,8 @@ namespace fenlevio.application
 		public Dictionary<string, CityOneMonumentChurnConfig> cityOneMonumentChurnConfigsiOS =
 			new Dictionary<string, CityOneMonumentChurnConfig>();
 
+		public Level40MonumentConfig level40MonumentConfig = new Level40MonumentConfig();
+
 		/// <summary>
 		/// Only city 1 has monument settings; every other city returns false with a null result.
 		/// </summary>

@@ -26,5 +26,9 @@ namespace fenlevio.application {
             }
             return predictionState;
         }
+
+        public int GetLevel40MonumentChurnPrediction() {
+            return level40MonumentChurnPrediction;
+        }
     }
 }

@@ -23,7 +23,7 @@ namespace fenlevio
 		public bool autoMakeColorsUseful;
 		public bool autoOpenTimedEvent;
 		public bool batchTrackingCalls;
-		public bool calculateLevel;
+		public bool calculateLevel40MonumentChurn;
 		public bool capFpsOnSlowDevices;
 		public bool cdnStatisticsTracking;
 		public bool cdnUseCacheBreaker;
@@ -74,7 +74,7 @@ namespace fenlevio
 		public bool piggyBank;
 		public bool pixies;
 		public bool preventDoubleColors;
-		public bool preventLevel;
+		public bool preventLevel40MonumentChurn;
 		public bool preventShortLoadingScreenHints;
 		public bool purchaseExtendedLives;
 		public bool quests;

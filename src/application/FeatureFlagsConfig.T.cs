@@ -19,7 +19,7 @@ namespace fenlevio.application
 		public T autoMakeColorsUseful;
 		public T autoOpenTimedEvent;
 		public T batchTrackingCalls;
-		public T calculateLevel;
+		public T calculateLevel40MonumentChurn;
 		public T capFpsOnSlowDevices;
 		public T cdnStatisticsTracking;
 		public T cdnUseCacheBreaker;
@@ -70,7 +70,7 @@ namespace fenlevio.application
 		public T piggyBank;
 		public T pixies;
 		public T preventDoubleColors;
-		public T preventLevel;
+		public T preventLevel40MonumentChurn;
 		public T preventShortLoadingScreenHints;
 		public T purchaseExtendedLives;
 		public T quests;

@@ -8,5 +8,6 @@ namespace fenlevio.application
 	public interface IChurnPredictionModelReadonly
 	{
 		int GetMonumentChurnPrediction(NodePath path);
+		int GetLevel40MonumentChurnPrediction();
 	}
 }

@@ -29,5 +29,7 @@ namespace fenlevio.application
         /// Returned only for players predicted to churn.
         /// </summary>
         public float bubbleColorDifficultyAdjustment = -1f;
+
+        public ChurnPreventionResourceRatios churnPreventionResourceRatios = new ChurnPreventionResourceRatios();
     }
 }
