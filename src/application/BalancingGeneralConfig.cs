@@ -49,6 +49,9 @@ namespace fenlevio.application
 		public List<FactoryUpgradeTier> epicFactoryUpgradeTiers = new List<FactoryUpgradeTier>();
 		public PixiesConfig pixies = new PixiesConfig();
 		public List<ResourceRewardTier> resourceRewardTiers = new List<ResourceRewardTier>();
+		public PayForMomumentCoinPriceVariables commonPayForMonumentCoinPriceVariables = new PayForMomumentCoinPriceVariables();
+		public PayForMomumentCoinPriceVariables rarePayForMonumentCoinPriceVariables = new PayForMomumentCoinPriceVariables();
+		public PayForMomumentCoinPriceVariables epicPayForMonumentCoinPriceVariables = new PayForMomumentCoinPriceVariables();
 
 		/// <summary>
 		/// Tiers are 1-based; tier 1 maps to the first entry, and out-of-range tiers return null
@@ -128,6 +131,23 @@ namespace fenlevio.application
 
 				case Resource.Type.Epic:
 					return tier.epic;
+			}
+
+			throw new UnityException("Resource type not found: " + type);
+		}
+
+		public PayForMomumentCoinPriceVariables GetPayForMonumentCoinPriceVariables(Resource.Type type)
+		{
+			switch (type)
+			{
+				case Resource.Type.Common:
+					return commonPayForMonumentCoinPriceVariables;
+
+				case Resource.Type.Rare:
+					return rarePayForMonumentCoinPriceVariables;
+
+				case Resource.Type.Epic:
+					return epicPayForMonumentCoinPriceVariables;
 			}
 
 			throw new UnityException("Resource type not found: " + type);

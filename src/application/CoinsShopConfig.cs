@@ -32,6 +32,7 @@ namespace fenlevio.application
 		public Dictionary<string, CoinsPackageConfigEntry> entries = new Dictionary<string, CoinsPackageConfigEntry>(StringComparer.Ordinal);
 		public Dictionary<string, float> productIdToUSDollar = new Dictionary<string, float>(StringComparer.Ordinal);
 		public List<string> displayOrder = new List<string>();
+		public ExtraShopConfig extraShop = new ExtraShopConfig();
 
 		public string GetProductNameFromId(string productId)
 		{

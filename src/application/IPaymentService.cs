@@ -24,6 +24,11 @@ namespace fenlevio.application
 
         ProductConfigType GetProductConfigType( string productId );
 
+        /// <summary>
+        /// The store's extended lives product, or null when the store has none.
+        /// </summary>
+        Alsanor.Services.InAppPurchase.Product GetExtendedLivesProduct();
+
         void OnShopRootClose();
     }
 

@@ -8,6 +8,11 @@ namespace fenlevio.application
 		public int livesMax = 5;
 
 		/// <summary>
+		/// The maximum for players who bought extended lives.
+		/// </summary>
+		public int extendedLivesMax;
+
+		/// <summary>
 		/// A life is restored every 300 seconds, which is 5 minutes.
 		/// </summary>
 		public int incrementTimeIntervalSeconds = 300;

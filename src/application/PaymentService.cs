@@ -114,6 +114,11 @@ namespace fenlevio.application {
 			AddPiggyBankItemsToConfigBuilderAndProductTypeDictionary(builder, ref productIDTypesBuilder);
 			AddDailyDealItemsToConfigBuilderAndProductTypeDictionary(builder, ref productIDTypesBuilder);
 
+			var extendedLivesProductId = ConfigService.GetConfig<CoinsShopConfig>().extraShop.extendedLivesProductName;
+			if (!string.IsNullOrEmpty(extendedLivesProductId)) {
+				builder.AddProduct(extendedLivesProductId, ProductType.NonConsumable, CreateStoreSpecificIDs(extendedLivesProductId));
+			}
+
 			if (UnityEngine.Application.platform == RuntimePlatform.Android) {
 				// The public key lets Unity IAP check Google Play receipts on the device.
 				builder.Configure<IGooglePlayConfiguration>().SetPublicKey(SbsEnvironment.GooglePaymentPublicKey);
@@ -243,6 +248,26 @@ namespace fenlevio.application {
 				productType = ProductConfigType.Unknown;
 			}
 			return productType;
+		}
+
+		public Alsanor.Services.InAppPurchase.Product GetExtendedLivesProduct() {
+			var configService = ConfigService;
+			if (_storeController == null || configService == null) {
+				return null;
+			}
+			var productId = configService.GetConfig<CoinsShopConfig>().extraShop.extendedLivesProductName;
+			var storeProduct = string.IsNullOrEmpty(productId) ? null : _storeController.products.WithID(productId);
+			if (storeProduct == null) {
+				return null;
+			}
+			return new Alsanor.Services.InAppPurchase.Product {
+				productId = productId,
+				title = storeProduct.metadata.localizedTitle,
+				description = storeProduct.metadata.localizedDescription,
+				priceAmount = (float)storeProduct.metadata.localizedPrice,
+				currencyCode = storeProduct.metadata.isoCurrencyCode,
+				priceText = storeProduct.metadata.localizedPriceString
+			};
 		}
 
 		public void OnShopRootClose() {

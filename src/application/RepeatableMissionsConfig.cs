@@ -87,6 +87,12 @@ namespace fenlevio.application
 			Quest = 22
 		}
 
+		public enum ResourceRequirement
+		{
+			Any,
+			MonumentResource
+		}
+
 		public string type;
 		public int bucket;
 		public int priority;

@@ -16,11 +16,14 @@ namespace fenlevio.gameplay
         [Inject]
         public ScoreModel _scoreModel { private get; set; }
 
+        [Inject]
+        public ITrackingService _trackingService { private get; set; }
+
         public void Execute(GameplayResultsParameters gameplayResultsParameters)
         {
             _commandFactory.Get<AwardOneTimeLevelRewardsCommand>().Execute(gameplayResultsParameters.oneTimeRewards);
             _commandFactory.Get<AwardGatheredResourcesCommand>().Execute(gameplayResultsParameters.gatheredResources);
-            _commandFactory.Get<DailyChallengeLevelCompleteCommand>().Execute(gameplayResultsParameters.startParameters.tierPath.nodePath);
+            _commandFactory.Get<DailyChallengeLevelCompleteCommand>().Execute(gameplayResultsParameters.startParameters.tierPath.nodePath, _trackingService.GetCurrentRoundId());
             _commandFactory.Get<AddLiveCommand>().Execute(DateTime.UtcNow);
             // Progress is saved only after the rewards, resources, daily challenge and added life
             // are handled.

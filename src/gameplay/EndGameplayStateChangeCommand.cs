@@ -36,6 +36,7 @@ namespace fenlevio.gameplay
             _gameplayStateModel.isDirty = false;
             _gameplayStateModel.activeShotBubble = null;
             _gameplayStateModel.fallingTimeoutables.Clear();
+            _gameplayStateModel.fallingBubbles.Clear();
             _gameplayStateModel.onScreenBubbles.Clear();
             _gameplayStateModel.completelyOnScreenColors.Clear();
             _gameplayStateModel.completelyOnScreenBubbles.Clear();
@@ -51,6 +52,10 @@ namespace fenlevio.gameplay
                 if (timeoutableData != null && timeoutableData.IsFalling)
                 {
                     _gameplayStateModel.fallingTimeoutables.Add(timeoutableData);
+                    if (timeoutableData is BubbleData)
+                    {
+                        _gameplayStateModel.fallingBubbles.Add((BubbleData)timeoutableData);
+                    }
                 }
                 
                 if (bubbleData != null)

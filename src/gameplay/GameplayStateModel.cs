@@ -18,6 +18,10 @@ namespace fenlevio.gameplay
         public int lockCount;
         public int afterBubbleShotLockCount;
         public List<ITimeoutable> fallingTimeoutables = new List<ITimeoutable>();
+        /// <summary>
+        /// The bubbles among fallingTimeoutables.
+        /// </summary>
+        public List<BubbleData> fallingBubbles = new List<BubbleData>();
         public List<BubbleData> onScreenBubbles = new List<BubbleData>();
         public List<BubbleData> completelyOnScreenBubbles = new List<BubbleData>();
         public BubbleColorHashSet completelyOnScreenColors = new BubbleColorHashSet();

@@ -1,4 +1,3 @@
-using Alsanor.Lambda.Control.Monad;
 
 
 namespace Alsanor.Services.Identity {

@@ -1,5 +1,4 @@
 using Alsanor.Foundation.Json;
-using Alsanor.Lambda.Control.Monad;
 
 namespace Alsanor.Services.Identity
 {

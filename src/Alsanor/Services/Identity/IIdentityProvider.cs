@@ -1,5 +1,4 @@
 using Alsanor.Foundation.Json;
-using Alsanor.Lambda.Control.Monad;
 using Promises;
 
 namespace Alsanor.Services.Identity
