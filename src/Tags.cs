@@ -88,4 +88,6 @@ public static class Tags
 	public static readonly string GEYSER_FORCE = "GeyserForce";
 
 	public static readonly string SPIKY_BUBBLE = "SpikyBubble";
+
+	public static readonly string MINE_CART = "MineCart";
 }

@@ -15,5 +15,10 @@ namespace fenlevio.foundation
 		{
 			gameObject.SetActive(false);
 		}
+
+		public void DestroyGameObject()
+		{
+			Destroy(gameObject);
+		}
 	}
 }

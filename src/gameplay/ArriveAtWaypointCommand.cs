@@ -24,7 +24,7 @@ namespace fenlevio.gameplay
 
         void UpdateObjective()
         {
-            _gameplayNoAllocCommands.UpdateObjectiveCommand.Execute(ObjectiveType.MineCart, count: 1);
+            _gameplayNoAllocCommands.UpdateObjectiveCommand.Execute(ObjectiveType.MineCart, delta: 1);
         }
 
         void UpdateWaypoint(MineCartWaypointData waypoint)

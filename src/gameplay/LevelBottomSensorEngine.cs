@@ -32,6 +32,7 @@ namespace fenlevio.gameplay
             BreakableBouncerTriggerSignal = new Signal<BreakableBouncerData>();
             MiniCannonTriggerSignal = new Signal<MiniCannonData>();
             GeyserTriggerSignal = new Signal<GeyserData>();
+            MineCartWaypointTriggerSignal = new Signal<MineCartWaypointData>();
         }
 
         /// <summary>
@@ -77,6 +78,7 @@ namespace fenlevio.gameplay
         public Signal<BreakableBouncerData> BreakableBouncerTriggerSignal { get; private set; }
         public Signal<MiniCannonData> MiniCannonTriggerSignal { get; private set; }
         public Signal<GeyserData> GeyserTriggerSignal { get; private set; }
+        public Signal<MineCartWaypointData> MineCartWaypointTriggerSignal { get; private set; }
         
         public Transform GetTransform()
         {
@@ -95,7 +97,8 @@ namespace fenlevio.gameplay
                    CheckGameElement<FireObjectiveFlammableData, FireObjectiveFlammableBehaviour>(otherCollider, Tags.FLAMMABLE, FlammableTriggerSignal)
                 || CheckGameElement<FireObjectiveDelimiterData, FireObjectiveDelimiterBehaviour>(otherCollider, Tags.DELIMITER,  DelimiterTriggerSignal)
                 || CheckGameElement<IronMagnetData, IronMagnetBehaviour>(otherCollider, Tags.IRON_MAGNET, IronMagnetTriggerSignal)
-                || CheckGameElement<GeyserData, GeyserBehaviour>(otherCollider, Tags.GEYSER, GeyserTriggerSignal);
+                || CheckGameElement<GeyserData, GeyserBehaviour>(otherCollider, Tags.GEYSER, GeyserTriggerSignal)
+                || CheckGameElement<MineCartWaypointData, MineCartWaypointBehaviour>(otherCollider, Tags.MINE_CART, MineCartWaypointTriggerSignal);
 
             if (!aCollisionOccured)
             {

@@ -45,6 +45,7 @@ namespace fenlevio.gameplay.config
         public List<GeyserConfig> geysers = new List<GeyserConfig>();
         public List<RotatingHingeConfig> rotatingHinges = new List<RotatingHingeConfig>();
         public List<SpikyBubbleConfig> spikyBubbles = new List<SpikyBubbleConfig>();
+        public List<MineCartWaypointConfig> mineCartWaypoints = new List<MineCartWaypointConfig>();
 
         /// <summary>
         /// Starts as a default logic object so a new level config always has logic settings.
