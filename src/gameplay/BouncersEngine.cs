@@ -1,4 +1,5 @@
 using UnityEngine;
+using DG.Tweening;
 using fenlevio.foundation;
 using Object = UnityEngine.Object;
 using fenlevio.gameplay.config;
@@ -128,6 +129,21 @@ namespace fenlevio.gameplay {
         public Vector3 GetBouncerPosition(BouncerData bouncerData) {
             var bouncerBehaviour = GetBehaviourFromData<BouncerBehaviour>(bouncerData);
             return bouncerBehaviour.transform.position;
+        }
+
+        public void StartReactiveBouncerPulseAnimation(BouncerData bouncerData) {
+            var bouncerBehaviour = GetBehaviourFromData<BouncerBehaviour>(bouncerData);
+            bouncerBehaviour.transform.DOPunchScale(Vector3.one * 0.2f, 0.3f);
+        }
+
+        /// <summary>
+        /// The larger scale axis is used, so a stretched bouncer counts as the circle that encloses
+        /// it.
+        /// </summary>
+        public float GetRadiusOfReactiveBouncer(BouncerData bouncerData) {
+            var bouncerBehaviour = GetBehaviourFromData<BouncerBehaviour>(bouncerData);
+            var circleCollider = bouncerBehaviour.GetComponent<CircleCollider2D>();
+            return circleCollider.radius * Mathf.Max(bouncerBehaviour.transform.localScale.x, bouncerBehaviour.transform.localScale.y);
         }
         #endregion
     }

@@ -25,7 +25,7 @@ namespace fenlevio.gameplay
 				switch (bouncerConfig.type)
 				{
 					case BouncerConfig.Type.Reactive:
-						_gameplayEngines.reactiveBouncersEngine.CreateBouncer (new ReactiveBouncerData(){size = GetReactiveBouncerSizeFromScale(bouncerConfig.transform.scl)}, bouncerConfig.transform.pos.ToVector3());
+						_gameplayEngines.reactiveBouncersEngine.CreateBouncer (new ReactiveBouncersEngine.CreateBouncerVO(new ReactiveBouncerData(){size = GetReactiveBouncerSizeFromScale(bouncerConfig.transform.scl)}, bouncerConfig.transform.pos.ToVector3()));
 						break;
 					case BouncerConfig.Type.RoundRect:
 					case BouncerConfig.Type.Rect:

@@ -43,5 +43,6 @@ namespace fenlevio.gameplay
 		public IFlyingBubbleEngine flyingBubbleEngine;
 		public ISpikyBubbleEngine spikyBubbleEngine;
 		public IGeyserEngine geyserEngine;
+		public IBouncersEngine bouncersEngine;
 	}
 }

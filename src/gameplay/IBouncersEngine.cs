@@ -16,5 +16,7 @@ namespace fenlevio.gameplay
 		void DestroyStringBouncer(StringBouncerData stringBouncerData);
 		void DestroyStringBouncerConnection(StringBouncerConnectionData stringBouncerConnectionData);
 		Vector3 GetBouncerPosition(BouncerData bouncerData);
+		void StartReactiveBouncerPulseAnimation(BouncerData bouncerData);
+		float GetRadiusOfReactiveBouncer(BouncerData bouncerData);
 	}
 }

@@ -22,6 +22,7 @@ namespace fenlevio.gameplay
 		Signal<BreakableBouncerData> BreakableBouncerTriggerSignal { get; }
 		Signal<MiniCannonData> MiniCannonTriggerSignal { get; }
 		Signal<GeyserData> GeyserTriggerSignal { get; }
+		Signal<BouncerData> BouncerTriggerSignal { get; }
 		Signal<MineCartWaypointData> MineCartWaypointTriggerSignal { get; }
 
 		Transform GetTransform();

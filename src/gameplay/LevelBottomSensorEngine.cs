@@ -32,6 +32,7 @@ namespace fenlevio.gameplay
             BreakableBouncerTriggerSignal = new Signal<BreakableBouncerData>();
             MiniCannonTriggerSignal = new Signal<MiniCannonData>();
             GeyserTriggerSignal = new Signal<GeyserData>();
+            BouncerTriggerSignal = new Signal<BouncerData>();
             MineCartWaypointTriggerSignal = new Signal<MineCartWaypointData>();
         }
 
@@ -78,6 +79,7 @@ namespace fenlevio.gameplay
         public Signal<BreakableBouncerData> BreakableBouncerTriggerSignal { get; private set; }
         public Signal<MiniCannonData> MiniCannonTriggerSignal { get; private set; }
         public Signal<GeyserData> GeyserTriggerSignal { get; private set; }
+        public Signal<BouncerData> BouncerTriggerSignal { get; private set; }
         public Signal<MineCartWaypointData> MineCartWaypointTriggerSignal { get; private set; }
         
         public Transform GetTransform()
@@ -181,6 +183,12 @@ namespace fenlevio.gameplay
                 if (reactiveBouncerData && reactiveBouncerData.data != null)
                 {
                     ReactiveBouncerTriggerSignal.Dispatch(reactiveBouncerData.data);
+                }
+
+                var genericBouncerData = otherCollider.GetComponent<BouncerBehaviour>();
+                if (genericBouncerData && genericBouncerData.data != null)
+                {
+                    BouncerTriggerSignal.Dispatch(genericBouncerData.data);
                 }
             }
         }
