@@ -90,4 +90,6 @@ public static class Tags
 	public static readonly string SPIKY_BUBBLE = "SpikyBubble";
 
 	public static readonly string MINE_CART = "MineCart";
+	public static readonly string SPIKED_BOUNCER_BOUNCER = "SpikedBouncerBouncer";
+	public static readonly string SPIKED_BOUNCER_SPIKED = "SpikedBouncerSpiked";
 }

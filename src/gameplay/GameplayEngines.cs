@@ -44,5 +44,6 @@ namespace fenlevio.gameplay
 		public ISpikyBubbleEngine spikyBubbleEngine;
 		public IGeyserEngine geyserEngine;
 		public IBouncersEngine bouncersEngine;
+		public ISpikedBouncersEngine SpikedBouncersEngine;
 	}
 }

@@ -34,6 +34,8 @@ namespace fenlevio.gameplay
         ArrowPowerUp,
         SpikyBubble,
         EmptyCollectibleDestroyedBySpike,
-        BubbleDestroyedBySpike
+        BubbleDestroyedBySpike,
+        POWER_UP_X_SHAPE,
+        POWER_UP_SIMPLE
     }
 }

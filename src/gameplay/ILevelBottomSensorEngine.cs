@@ -23,6 +23,7 @@ namespace fenlevio.gameplay
 		Signal<MiniCannonData> MiniCannonTriggerSignal { get; }
 		Signal<GeyserData> GeyserTriggerSignal { get; }
 		Signal<BouncerData> BouncerTriggerSignal { get; }
+		Signal<SpikedBouncerData> SpikedBouncerTriggerSignal { get; }
 		Signal<MineCartWaypointData> MineCartWaypointTriggerSignal { get; }
 
 		Transform GetTransform();

@@ -33,6 +33,7 @@ namespace fenlevio.gameplay
             MiniCannonTriggerSignal = new Signal<MiniCannonData>();
             GeyserTriggerSignal = new Signal<GeyserData>();
             BouncerTriggerSignal = new Signal<BouncerData>();
+            SpikedBouncerTriggerSignal = new Signal<SpikedBouncerData>();
             MineCartWaypointTriggerSignal = new Signal<MineCartWaypointData>();
         }
 
@@ -80,6 +81,7 @@ namespace fenlevio.gameplay
         public Signal<MiniCannonData> MiniCannonTriggerSignal { get; private set; }
         public Signal<GeyserData> GeyserTriggerSignal { get; private set; }
         public Signal<BouncerData> BouncerTriggerSignal { get; private set; }
+        public Signal<SpikedBouncerData> SpikedBouncerTriggerSignal { get; private set; }
         public Signal<MineCartWaypointData> MineCartWaypointTriggerSignal { get; private set; }
         
         public Transform GetTransform()
@@ -154,7 +156,9 @@ namespace fenlevio.gameplay
                 || CheckGameElement<SlidingBouncerData, SlidingBouncerBehaviour>(otherCollider, Tags.SLIDING_BOUNCER, SlidingBouncerTriggerSignal)
                 || CheckGameElement<BreakableBouncerData, BreakableBouncerBehaviour>(otherCollider, Tags.BREAKABLE_BOUNCER, BreakableBouncerTriggerSignal)
                 || CheckGameElement<MiniCannonData, MiniCannonBehaviour>(otherCollider, Tags.MINI_CANNON_EMPTY, MiniCannonTriggerSignal)
-                || CheckGameElement<MiniCannonData, MiniCannonBehaviour>(otherCollider, Tags.MINI_CANNON_LOADED, MiniCannonTriggerSignal);
+                || CheckGameElement<MiniCannonData, MiniCannonBehaviour>(otherCollider, Tags.MINI_CANNON_LOADED, MiniCannonTriggerSignal)
+                || CheckGameElement<SpikedBouncerData, SpikedBouncerBehaviour>(otherCollider, Tags.SPIKED_BOUNCER_BOUNCER, SpikedBouncerTriggerSignal)
+                || CheckGameElement<SpikedBouncerData, SpikedBouncerBehaviour>(otherCollider, Tags.SPIKED_BOUNCER_SPIKED, SpikedBouncerTriggerSignal);
             
             // Unlike the chain above, each bouncer behaviour on a BOUNCER-tagged collider is
             // checked on its own. A collider with several of them dispatches on each matching

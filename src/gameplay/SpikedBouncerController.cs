@@ -60,8 +60,8 @@ namespace fenlevio.gameplay {
             if(_gameplayEngines.SpikedBouncersEngine.IsObjectOnScreen(spikedBouncerData, _levelScrollEngine.GetCurrentScreenTopY())) {
                 // A shell takes the hit alone; the bubble under it is not exploded in the same
                 // contact.
-                if(gridNodeData.shell != null) {
-                    _gameplayNoAllocCommands.RemoveShelledBubbleCommand.Execute(new List<ShelledBubbleData> {gridNodeData.shell});
+                if(gridNodeData.shellData != null) {
+                    _gameplayNoAllocCommands.RemoveShelledBubbleCommand.Execute(new List<ShelledBubbleData> {gridNodeData.shellData});
                 } else {
                     if(gridNodeData.BubbleData != null || gridNodeData.ObjectiveCollectibleData != null || gridNodeData.StickyBubbleData != null) {
                         // Nodes with a bubble are only exploded when flagged on screen; nodes with
@@ -69,7 +69,7 @@ namespace fenlevio.gameplay {
                         if(gridNodeData.BubbleData == null || gridNodeData.isOnScreen) {
                             // Bubbles already on the grid use the X-shape reason, all others the
                             // simple reason.
-                            GridNodesExplosionReason gridNodesExplosionReason = gridNodeData.BubbleData != null && gridNodeData.BubbleData.state == BubbleData.State.ON_GRID
+                            GridNodesExplosionReason gridNodesExplosionReason = gridNodeData.BubbleData != null && gridNodeData.BubbleData.state == BubbleState.Grid
                                 ? GridNodesExplosionReason.POWER_UP_X_SHAPE
                                 : GridNodesExplosionReason.POWER_UP_SIMPLE;
                             _gameplayNoAllocCommands.ExplodeGridNodesCommand.Execute(new ExplodeGridNodesEffectData(new List<GridNodeData> {gridNodeData},
