@@ -41,6 +41,13 @@ namespace Game.Tests
         {
             Launcher.SceneTable.Register();
             SceneManager.LoadScene("Application");
+            // A new player first accepts the terms in their popup, as the player would.
+            PlayerLoop.RunUntil(() => SceneUp(firstScene) || SceneUp("GDPRPopup"), 60 * 60);
+            if (SceneUp("GDPRPopup") && !SceneUp(firstScene))
+            {
+                PlayerLoop.RunFrames(60);
+                UnityEngine.EventSystems.EventSystem.Click(GameObject.Find("GDPRPopupRoot/_button"));
+            }
             Assert.True(PlayerLoop.RunUntil(() => SceneUp(firstScene), 60 * 60), firstScene + " did not come up");
             return AppContext();
         }

@@ -1,20 +1,26 @@
-// Stand-in for the maker's terms and privacy consent service (Alsanor.Legal): the terms count as accepted, nothing to fetch.
+// Stand-in for the maker's terms and privacy consent service (Alsanor.Legal): the accepted terms version is kept in PlayerPrefs; no consent server to fetch from.
 using System.Collections.Generic;
+using System.Globalization;
+using UnityEngine;
 
 namespace Alsanor.Legal
 {
     public static class Terms
     {
+        private const string AcceptedVersionKey = "Alsanor.Legal.Terms.AcceptedVersion";
+
         /// <summary>
-        /// No consent server: every terms version counts as accepted, so no popup is required.
+        /// True once this version, or a later one, has been accepted on this device; a new player has accepted none.
         /// </summary>
         public static bool HasAccepted(long version)
         {
-            return true;
+            long accepted;
+            return long.TryParse(PlayerPrefs.GetString(AcceptedVersionKey, null), NumberStyles.Integer, CultureInfo.InvariantCulture, out accepted)
+                && accepted >= version;
         }
 
         /// <summary>
-        /// Nothing to fetch.
+        /// No consent server: there are no newer terms to fetch.
         /// </summary>
         public static bool FetchState()
         {
@@ -23,10 +29,15 @@ namespace Alsanor.Legal
 
         public static void OnAccepted(long version)
         {
+            PlayerPrefs.SetString(AcceptedVersionKey, version.ToString(CultureInfo.InvariantCulture));
         }
 
+        /// <summary>
+        /// Forgets the accepted version, so the popup shows again.
+        /// </summary>
         public static void DebugReset()
         {
+            PlayerPrefs.DeleteKey(AcceptedVersionKey);
         }
     }
 
