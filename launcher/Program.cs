@@ -11,7 +11,7 @@ namespace Launcher
     /// <summary>
     /// The start: does the host's part (scene table, player loop, input) and runs the game from the scene
     /// "Application", as the Unity player would. Typed lines on standard input play it:
-    /// frames N | click NAME | touch X Y | drag X1 Y1 X2 Y2 | scenes | quit.
+    /// frames N | click NAME | touch X Y | drag X1 Y1 X2 Y2 | pause | resume | scenes | quit.
     /// </summary>
     public static class Program
     {
@@ -38,9 +38,12 @@ namespace Launcher
                     case "click": Click(string.Join(" ", words.Skip(1))); break;
                     case "touch": Drag(Point(words, 1), Point(words, 1), 1); break;
                     case "drag": Drag(Point(words, 1), Point(words, 3), 20); break;
+                    // The app goes to the background and back: the player sends OnApplicationPause and OnApplicationFocus, then runs a frame.
+                    case "pause": PlayerLoop.ApplicationPause(true); PlayerLoop.Frame(); break;
+                    case "resume": PlayerLoop.ApplicationPause(false); PlayerLoop.Frame(); break;
                     case "scenes": PrintScenes(); break;
                     case "quit": Application.Quit(); return 0;
-                    default: Console.WriteLine("commands: frames N | click NAME | touch X Y | drag X1 Y1 X2 Y2 | scenes | quit"); break;
+                    default: Console.WriteLine("commands: frames N | click NAME | touch X Y | drag X1 Y1 X2 Y2 | pause | resume | scenes | quit"); break;
                 }
             }
             return 0;
