@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using fenlevio.application;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -38,6 +39,30 @@ namespace Game.Tests
             Assert.True(PlayerLoop.RunUntil(() => LaunchTests.SceneUp("Gameplay") || LaunchTests.SceneUp("GDPRPopup"), 60 * 60));
             Assert.True(LaunchTests.SceneUp("Gameplay"));
             Assert.False(LaunchTests.SceneUp("GDPRPopup"));
+        }
+
+        /// <summary>The notifications the device holds: what the game scheduled and has not cancelled.</summary>
+        static int ScheduledNotifications() =>
+            ((System.Collections.ICollection)typeof(Alsanor.Notifications.NotificationService)
+                .GetField("_scheduled", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Count;
+
+        [Fact]
+        public void GoingToTheBackgroundSchedulesTheLocalNotificationsAndComingBackClearsThem()
+        {
+            UserDataTests.FreshDevice();
+            Alsanor.Notifications.NotificationService.CancelAll();
+            LaunchTests.Launch("Gameplay");
+            // The notifications are cleared five seconds after the start; only then does a pause ask for new ones.
+            PlayerLoop.RunFrames(6 * 60);
+            Assert.Equal(0, ScheduledNotifications());
+
+            PlayerLoop.ApplicationPause(true);
+            PlayerLoop.Frame();
+            Assert.NotEqual(0, ScheduledNotifications());
+
+            PlayerLoop.ApplicationPause(false);
+            PlayerLoop.RunFrames(6 * 60);
+            Assert.Equal(0, ScheduledNotifications());
         }
     }
 }
