@@ -11,7 +11,7 @@ namespace Launcher
     /// <summary>
     /// The start: does the host's part (scene table, player loop, input) and runs the game from the scene
     /// "Application", as the Unity player would. Typed lines on standard input play it:
-    /// frames N | click NAME | touch X Y | drag X1 Y1 X2 Y2 | pause | resume | scenes | quit.
+    /// frames N | click NAME | touch X Y | drag X1 Y1 X2 Y2 | pause | resume | link URL | scenes | quit.
     /// </summary>
     public static class Program
     {
@@ -41,9 +41,11 @@ namespace Launcher
                     // The app goes to the background and back: the player sends OnApplicationPause and OnApplicationFocus, then runs a frame.
                     case "pause": PlayerLoop.ApplicationPause(true); PlayerLoop.Frame(); break;
                     case "resume": PlayerLoop.ApplicationPause(false); PlayerLoop.Frame(); break;
+                    // The app is opened from a link: the tracking SDK hands it on at its next check.
+                    case "link": Alsanor.Services.Tracking.LifeCycle.TrackingLifeCycleDispatcher.OpenFromAppLink(words[1]); break;
                     case "scenes": PrintScenes(); break;
                     case "quit": Application.Quit(); return 0;
-                    default: Console.WriteLine("commands: frames N | click NAME | touch X Y | drag X1 Y1 X2 Y2 | pause | resume | scenes | quit"); break;
+                    default: Console.WriteLine("commands: frames N | click NAME | touch X Y | drag X1 Y1 X2 Y2 | pause | resume | link URL | scenes | quit"); break;
                 }
             }
             return 0;

@@ -1,4 +1,4 @@
-// Stand-in for the maker's tracking SDK (Alsanor.Services.Tracking and TrackingV2): no tracking server, so no app link ever arrives.
+// Stand-in for the maker's tracking SDK (Alsanor.Services.Tracking and TrackingV2): no tracking server; the link the host opened the app from arrives on the next app-link check.
 using System;
 
 namespace Alsanor.Services.Tracking.Calls
@@ -6,6 +6,11 @@ namespace Alsanor.Services.Tracking.Calls
     public static class AppLinks
     {
         public static event Action<string> OnAppLink;
+
+        internal static void Raise(string appLink)
+        {
+            OnAppLink?.Invoke(appLink);
+        }
     }
 }
 
@@ -13,8 +18,27 @@ namespace Alsanor.Services.Tracking.LifeCycle
 {
     public static class TrackingLifeCycleDispatcher
     {
-        /// <summary>Asks the tracking server for a pending app link; there is none.</summary>
-        public static void CheckAppLinks() { }
+        private static string _pendingAppLink;
+
+        /// <summary>The host opened the app from this link; the next check hands it on.</summary>
+        public static void OpenFromAppLink(string appLink)
+        {
+            _pendingAppLink = appLink;
+        }
+
+        internal static string TakePendingAppLink()
+        {
+            string appLink = _pendingAppLink;
+            _pendingAppLink = null;
+            return appLink;
+        }
+
+        /// <summary>Raises the app-link event for the link the app was opened from, once.</summary>
+        public static void CheckAppLinks()
+        {
+            string appLink = TakePendingAppLink();
+            if (appLink != null) Calls.AppLinks.Raise(appLink);
+        }
     }
 }
 
@@ -32,6 +56,11 @@ namespace Alsanor.Services.TrackingV2.Calls
     public static class AppLinks
     {
         public static event Action<string> OnAppLink;
+
+        internal static void Raise(string appLink)
+        {
+            OnAppLink?.Invoke(appLink);
+        }
     }
 }
 
@@ -39,7 +68,11 @@ namespace Alsanor.Services.TrackingV2.LifeCycle
 {
     public static class TrackingLifeCycleDispatcher
     {
-        /// <summary>Asks the tracking server for a pending app link; there is none.</summary>
-        public static void CheckAppLinks() { }
+        /// <summary>Raises the app-link event for the link the app was opened from, once.</summary>
+        public static void CheckAppLinks()
+        {
+            string appLink = Tracking.LifeCycle.TrackingLifeCycleDispatcher.TakePendingAppLink();
+            if (appLink != null) Calls.AppLinks.Raise(appLink);
+        }
     }
 }
