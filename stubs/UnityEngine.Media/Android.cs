@@ -1,13 +1,23 @@
-// Stand-in for UnityEngine.AndroidJavaObject, AndroidJavaClass and AndroidJNI (Unity engine): there is no Java VM here; calls do nothing and answer default values.
+// Stand-in for UnityEngine.AndroidJavaObject, AndroidJavaClass and AndroidJNI (Unity engine): there is no Java VM here; the free space
+// of the data folder (android.os.Environment, java.io.File, android.os.StatFs) is answered from this machine, other calls do nothing and
+// answer default values.
 using System;
+using System.IO;
+using System.Linq;
 
 namespace UnityEngine
 {
     public class AndroidJavaObject : IDisposable
     {
+        /// <summary>The block size StatFs answers with.</summary>
+        const long BlockSize = 4096;
+
+        readonly object[] args;
+
         public AndroidJavaObject(string className, params object[] args)
         {
             this.className = className;
+            this.args = args;
         }
 
         internal string className { get; }
@@ -18,7 +28,7 @@ namespace UnityEngine
 
         public T Call<T>(string methodName, params object[] args)
         {
-            return default(T);
+            return Answer<T>(methodName);
         }
 
         public void CallStatic(string methodName, params object[] args)
@@ -27,8 +37,38 @@ namespace UnityEngine
 
         public T CallStatic<T>(string methodName, params object[] args)
         {
-            return default(T);
+            return Answer<T>(methodName);
         }
+
+        /// <summary>
+        /// The data directory is Application.persistentDataPath; StatFs on a path answers the free space of the volume of this
+        /// machine that holds it.
+        /// </summary>
+        T Answer<T>(string methodName)
+        {
+            object answer = null;
+            switch (className + "." + methodName)
+            {
+                case "android.os.Environment.getDataDirectory": answer = new AndroidJavaObject("java.io.File", Application.persistentDataPath); break;
+                case "java.io.File.getAbsolutePath": answer = Path.GetFullPath((string)args[0]); break;
+                case "android.os.StatFs.getBlockSize": answer = (int)BlockSize; break;
+                case "android.os.StatFs.getBlockSizeLong": answer = BlockSize; break;
+                case "android.os.StatFs.getAvailableBlocks": answer = (int)Math.Min(int.MaxValue, FreeBytes((string)args[0]) / BlockSize); break;
+                case "android.os.StatFs.getAvailableBlocksLong": answer = FreeBytes((string)args[0]) / BlockSize; break;
+            }
+            return answer is T value ? value : default(T);
+        }
+
+        static long FreeBytes(string path)
+        {
+            string full = AsFolder(Path.GetFullPath(path));
+            DriveInfo volume = DriveInfo.GetDrives()
+                .Where(d => full.StartsWith(AsFolder(d.RootDirectory.FullName), StringComparison.Ordinal))
+                .OrderByDescending(d => d.RootDirectory.FullName.Length).First();
+            return volume.AvailableFreeSpace;
+        }
+
+        static string AsFolder(string path) => path.EndsWith(Path.DirectorySeparatorChar) ? path : path + Path.DirectorySeparatorChar;
 
         public void SetStatic<T>(string fieldName, T val)
         {
