@@ -187,7 +187,7 @@ namespace fenlevio.application
 					amount = amount
 				};
 
-				ClaimRewardItemTrackingData trackingData = default;
+				ClaimRewardItemTrackingData trackingData = new ClaimRewardItemTrackingData();
 				_commandFactory.Get<ClaimRewardItemCommand>().Execute(resultHearts, source, transactionId, false, ref trackingData);
 			}
 		}
