@@ -251,10 +251,8 @@ namespace fenlevio.application {
 		}
 
 		private IEnumerator OnDailyDealPurchaseFailureRoutine(PurchaseFailureReason failureReason) {
-			string transactionId = _flowTrackingData.uuid;
-			// Failure consumes the entry by the flow uuid, whereas success consumes it by product
-			// id.
-			_commandFactory.Get<ConsumeDailyDealPurchaseCommand>().Execute(transactionId);
+			string productId = _dailyDealSetupVo.dailyDealPurchase.productId;
+			_commandFactory.Get<ConsumeDailyDealPurchaseCommand>().Execute(productId);
 
 			_purchaseInProgressRoot.Hide();
 
