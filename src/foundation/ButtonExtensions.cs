@@ -11,7 +11,7 @@ namespace fenlevio
 		/// </summary>
 		public static void AddClickListener(this Button button, Action action)
 		{
-			button.onClick.AddListener(new UnityAction(action));
+			button.onClick.AddListener((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), action.Target, action.Method));
 		}
 	}
 }
