@@ -110,6 +110,9 @@ namespace fenlevio.application
 				case SbsCommandType.AddCollectableToSet:
 					_commandFactory.Get<ConsumeAddCollectableToSetSbsCommand>().Execute(command);
 					break;
+				case SbsCommandType.UnlockExtendedLives:
+					_commandFactory.Get<ConsumeUnlockExtendedLivesSbsCommand>().Execute(command);
+					break;
 				default:
 					SBDebug.LogWarning("No consumer for SBS command", command.name);
 					command.completed_at = (int)DateTimeHelper.DateTimeToUnixTimeStamp(System.DateTime.UtcNow);
