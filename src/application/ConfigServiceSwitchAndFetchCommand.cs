@@ -15,6 +15,8 @@ namespace fenlevio.application
 		protected FeatureFlags _featureFlags;
 		[Inject]
 		protected IDateTimeService _dateTimeService;
+		[Inject]
+		protected ITrackingService _trackingService;
 
 		public UnityEngine.Coroutine ExecuteAsync()
 		{
@@ -27,6 +29,7 @@ namespace fenlevio.application
 			// flags are refreshed right after the switch.
 			_configService.SwitchToPendingConfigs();
 			_featureFlags.UpdateValues();
+			_trackingService.SetAbTests(_configService.GetAbTestGroups());
 			// Starts a new fetch whose result stays pending until the next switch.
 			_configService.FetchConfigs();
 
@@ -57,6 +60,7 @@ namespace fenlevio.application
 			// Switches a second time so settings that arrived during the wait take effect now.
 			_configService.SwitchToPendingConfigs();
 			_featureFlags.UpdateValues();
+			_trackingService.SetAbTests(_configService.GetAbTestGroups());
 		}
 	}
 }
