@@ -14,6 +14,9 @@ namespace fenlevio.application {
         [Inject]
         protected IUserSettingsService _userSettingsService;
 
+        [Inject]
+        protected ConfigService _configService;
+
 
         /// <summary>
         /// The V2 flag must be set on the provider before OnApplicationIsReady receives it, and
@@ -22,6 +25,9 @@ namespace fenlevio.application {
         public void Execute() {
             _applicationTrackingParameterProvider.GetParameterProvider().IsV2 = _featureFlags.batchTrackingCalls;
             
+            if (_featureFlags.batchTrackingCalls) {
+                _trackingService.SetBatchSize(_configService.GetConfig<BatchTrackingConfig>().batchSize);
+            }
             _trackingService.SetGDPRAdConsent(_userSettingsService.GetGDPRAdConsent());
             _trackingService.OnApplicationIsReady(_applicationTrackingParameterProvider.GetParameterProvider());
         }
