@@ -176,6 +176,9 @@ namespace fenlevio.application {
 
 			ISocialPushService socialPushService = injector.GetInstance<ISocialPushService>();
 			socialPushService.Init();
+
+			DontEverDestroyServices dontEverDestroyServices = FindObjectOfType<DontEverDestroyServices>();
+			dontEverDestroyServices.giftLinksService.Init(dontEverDestroyServices.trackingService);
 			
 			// The date-time service is set before OnStartSession, so the session start can use it.
 			// Save then persists the session at once.

@@ -13,7 +13,7 @@ namespace fenlevio.application
 	/// (Debug.Log with the "tracking" prefix); the tracking host is a placeholder, so nothing
 	/// leaves the device. The tracking id and the first launch time are kept in PlayerPrefs.
 	/// </summary>
-	public class TrackingService : MonoBehaviour, ITrackingService
+	public class TrackingService : MonoBehaviour, ITrackingService, Alsanor.Services.TrackingV2.ITrackingService
 	{
 		private const string TRACKING_ID_KEY = "TRACKING_SERVICE_TRACKING_ID";
 		private const string FIRST_LAUNCH_KEY = "TRACKING_SERVICE_FIRST_LAUNCH";
