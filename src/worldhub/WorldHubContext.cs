@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using fenlevio.application;
 using fenlevio.foundation;
 
 namespace fenlevio.worldhub
@@ -13,6 +14,7 @@ namespace fenlevio.worldhub
 		{
 			base.MapBindings();
 			injector.Bind<MiniaturesLoadingModel>(new MiniaturesLoadingModel());
+			injector.Bind<ModalDialogModel>(new ModalDialogModel());
 		}
 
 		protected override List<BaseController> CreateControllers()
