@@ -25,6 +25,9 @@ namespace fenlevio.city
         [Inject]
         protected ConfigService _configService { get; set; }
 
+        [Inject]
+        protected MapUIModel _mapUIModel { get; set; }
+
         public void Execute()
         {
             IUserInventoryReadonly userInventoryReadonly = _userDataModel.GetInventory();
@@ -86,7 +89,10 @@ namespace fenlevio.city
 
                             // Refreshes the city quest button so it reflects the newly registered
                             // quests.
-                            SceneRoot.GetInstance<CityUIRoot>().UpdateQuestsButton();
+                            if (!_mapUIModel.IsUsingMapUI)
+                            {
+                                SceneRoot.GetInstance<CityUIRoot>().UpdateQuestsButton();
+                            }
                         }
                     }
                 }

@@ -10,6 +10,7 @@ namespace fenlevio.city
         [Inject] protected UserDataModel _userDataModel;
         [Inject] protected ConfigService _configService;
         [Inject] protected ContentService _contentService;
+        [Inject] protected MapUIModel _mapUIModel;
 
         protected override IEnumerator Run()
         {
@@ -39,7 +40,10 @@ namespace fenlevio.city
                     }
                 }
 
-                SceneRoot.GetInstance<CityUIRoot>().InitCollectionsButton();
+                if (!_mapUIModel.IsUsingMapUI)
+                {
+                    SceneRoot.GetInstance<CityUIRoot>().InitCollectionsButton();
+                }
             }
         }
     }
