@@ -129,6 +129,7 @@ namespace fenlevio.application
 
         void LoadListOfScreens()
         {
+            CI_LoadListOfScreens();
         }
 
         /// <summary>
