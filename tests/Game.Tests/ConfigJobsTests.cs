@@ -1,0 +1,61 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using fenlevio;
+using fenlevio.application;
+using fenlevio.city;
+using fenlevio.foundation;
+using fenlevio.gameplay;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Issue 16: jobs that read the bundled balancing config, run as the player runs them from the city.</summary>
+    [Collection("engine")]
+    public class ConfigJobsTests : IDisposable
+    {
+        public void Dispose()
+        {
+            LaunchTests.CleanUp();
+        }
+
+        /// <summary>A player who has played the first level, launched into the city with the bundled config.</summary>
+        static Context LaunchCity()
+        {
+            LaunchTests.CleanUp();
+            var seed = UserDataTests.UserDataContext();
+            UserDataTests.Load(seed);
+            var commands = seed.injector.GetInstance<CommandFactory>();
+            commands.Get<SetLevelProgressCommand>().Execute(new NodePath(1, 1, 1), new LevelProgress(1, 100));
+            commands.Get<ForceSaveUserDataCommand>().Execute();
+            PlayerLoop.Reset();
+            LaunchTests.Launch("City");
+            Assert.True(PlayerLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<MapUIRoot>() != null, 600), "the city did not start");
+            var view = UnityEngine.Object.FindObjectOfType<CityContextBootstrap>();
+            return ((List<Context>)typeof(ContextView).GetField("_contexts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view))[0];
+        }
+
+        [Fact]
+        public void BoostShopSellsTheConfiguredPackForCoins()
+        {
+            var city = LaunchCity();
+            var user = city.injector.GetInstance<UserDataModel>();
+            user.ModifyInventory(new CoinsTransaction(1000));
+            int coins = user.GetInventory().GetCoins();
+
+            // The start-level dialog's boost button opens the shop for one boost type; its first item is the config's first pack.
+            var shop = city.injector.GetInstance<CommandFactory>().Get<ShowModalDialogCommand<BoostShopDialogRoot, BoostShopDialogRoot.UserAction>>();
+            shop.ExecuteAsync(r => r.SetupWithNewTrackingFlow(BoostType.Fireball, false, "start_level"));
+            Assert.True(PlayerLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<BoostShopDialogRoot>() != null, 600), "the boost shop did not open");
+            PlayerLoop.RunFrames(60);
+            EventSystem.Click(UnityEngine.Object.FindObjectOfType<BoostShopDialogRoot>().GetFirstItemButton().gameObject);
+            Assert.True(PlayerLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<BoostShopDialogRoot>() == null, 600), "the boost shop did not close");
+
+            Assert.Equal(BoostShopDialogRoot.UserAction.Buy, shop.UserAction);
+            Assert.Equal(coins - 200, user.GetInventory().GetCoins());
+            Assert.Equal(1, user.GetInventory().GetBoostAmount(BoostType.Fireball));
+        }
+    }
+}
