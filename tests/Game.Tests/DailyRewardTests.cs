@@ -1,28 +1,21 @@
 using System;
-using System.IO;
 using fenlevio;
 using fenlevio.application;
 using fenlevio.dailyReward;
 using fenlevio.foundation;
-using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Issue 10: the daily reward, claimed as TryShowDailyRewardDialogCommand claims it, once a day (the dialog itself is still out of the build).</summary>
+    /// <summary>Issues 10 and 16: the daily reward of the bundled config, claimed as TryShowDailyRewardDialogCommand claims it, once a day.</summary>
     [Collection("engine")]
     public class DailyRewardTests
     {
-        const string Balancing = @"{""DailyRewardConfig"":{
-            ""cycles"":[{""rewards"":[{""type"":""Coins"",""amount"":100},{""type"":""Coins"",""amount"":200}],""boxId"":""chest""}],
-            ""boxes"":{""chest"":{""weightedRewardPacks"":[{""weight"":1,""rewards"":[{""type"":""Coins"",""amount"":500}]}]}}}}";
-
         [Fact]
         public void DailyRewardIsClaimedOnceADayThroughItsCycleUpToTheBoxAndOnlyWithTheFeatureOn()
         {
+            // The bundled config's cycle: 50 coins, a remove-hinge boost, 100 coins, a fireball boost, then its chest.
             UserDataTests.FreshDevice();
-            Directory.CreateDirectory(Application.persistentDataPath);
-            File.WriteAllText(Path.Combine(Application.persistentDataPath, "balancing.json"), Balancing);
             var clock = new MockDateTimeService();
             var flags = new FeatureFlags();
             var context = UserDataTests.UserDataContext(injector =>
@@ -58,18 +51,22 @@ namespace Game.Tests
             Assert.False(service.IsEligible());
             flags.dailyReward = true;
 
-            // The first eligible day only starts the streak; then the cycle's days, its box, and round again.
-            int[] paid = { 0, 100, 200, 500, 100 };
+            // The first eligible day only starts the streak; then the cycle's days, its box (either pack pays coins), and round again.
+            int[] paid = { 0, 50, 0, 100, 0, -1, 50 };
             for (int i = 0; i < paid.Length; i++)
             {
                 Assert.True(service.IsEligible());
-                Assert.Equal(paid[i], Claim());
+                int got = Claim();
+                if (paid[i] < 0) Assert.Contains(got, new[] { 150, 200 });
+                else Assert.Equal(paid[i], got);
                 clock.SetServerTime(day.AddHours(6));
                 Assert.False(service.IsEligible());
                 day = day.AddDays(1);
                 clock.SetNow(day);
                 clock.SetServerTime(day);
             }
+            Assert.Equal(1, user.GetInventory().GetBoostAmount(fenlevio.gameplay.BoostType.RemoveHinge));
+            Assert.Equal(1, user.GetInventory().GetBoostAmount(fenlevio.gameplay.BoostType.Fireball));
         }
     }
 }
