@@ -75,6 +75,7 @@ namespace Game.Tests
                 // The wheel's config as the server sends it: unlocked from the first level, extra shots on the tutorial's forced first spin.
                 var config = app.injector.GetInstance<ConfigService>().GetConfig<IngameWheelConfig>();
                 config.unlockLevel = 1;
+                config.rewardConfig.order.Clear();
                 string[] rewards = { "Coins", "Lives", "None", "ExtraShots", "Coins", "ExtraShots", "Lives", "None" };
                 for (int i = 0; i < rewards.Length; i++)
                 {
