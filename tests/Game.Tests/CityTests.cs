@@ -64,7 +64,7 @@ namespace Game.Tests
             Assert.Equal(new NodePath(1, 1, 5), city.GetNextBlocker(new NodePath(1, 1, 1)));
 
             var start = context.injector.GetInstance<CommandFactory>().Get<CreateGameplayParametersCommand>().Execute(new TierPath(new NodePath(1, 1, 1), 1));
-            Assert.Equal("L001_T1", start.levelName);
+            Assert.Equal("H001_T1", start.levelName);
             Assert.Equal("01_SF_bg_01", start.backgroundId);
             Assert.Equal(new TierPath(new NodePath(1, 1, 1), 1), start.tierPath);
         }

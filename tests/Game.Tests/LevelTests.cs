@@ -76,7 +76,7 @@ namespace Game.Tests
         public void CityLevelIsLoadedFromTheCdnByName()
         {
             var context = GameplayContext();
-            var level = Load(context, new GameplayStartParameters { levelName = "L001_T1" });
+            var level = Load(context, new GameplayStartParameters { levelName = "H001_T1" });
             Assert.True(level.GetLevelConfigProperties().numberOfShots > 0);
             Assert.NotEmpty(level.DeserializeElements<BubbleConfig>());
         }
