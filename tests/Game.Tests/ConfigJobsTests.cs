@@ -57,5 +57,25 @@ namespace Game.Tests
             Assert.Equal(coins - 200, user.GetInventory().GetCoins());
             Assert.Equal(1, user.GetInventory().GetBoostAmount(BoostType.Fireball));
         }
+
+        [Fact]
+        public void DailyRewardDialogGivesTheBundledCycleDaysRewardOnTheNextDay()
+        {
+            // The first city start only begins the streak; a day later the dialog offers the cycle's first day.
+            var city = LaunchCity();
+            var user = city.injector.GetInstance<UserDataModel>();
+            var clock = city.injector.GetInstance<IDateTimeService>();
+            Assert.Equal(0, user.GetInventory().GetDailyRewardsInventory().GetDayCounter());
+            clock.SetServerTime(clock.Now(DateTimeType.Server).AddDays(1));
+            int coins = user.GetInventory().GetCoins();
+
+            city.injector.GetInstance<CommandFactory>().Get<TryShowDailyRewardDialogCommand>().ExecuteAsync();
+            Assert.True(PlayerLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<DailyRewardDialogRoot>() != null, 600), "the daily reward dialog did not open");
+            PlayerLoop.RunFrames(300);
+            EventSystem.Click(UnityEngine.Object.FindObjectOfType<DailyRewardDialogRoot>().defaultClaimButton.gameObject);
+            Assert.True(PlayerLoop.RunUntil(() => user.GetInventory().GetDailyRewardsInventory().GetDayCounter() == 1, 600), "the reward was not claimed");
+
+            Assert.Equal(coins + 50, user.GetInventory().GetCoins());
+        }
     }
 }
