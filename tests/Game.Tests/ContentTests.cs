@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.Reflection;
+using Alsanor.RawContent.DefaultWorkflow;
 using fenlevio;
 using fenlevio.application;
 using fenlevio.city;
@@ -19,18 +22,26 @@ namespace Game.Tests
             LaunchTests.CleanUp();
         }
 
-        /// <summary>Launches a player who has played the first level and has the given cities unlocked (the world map button is there from two): the launch opens the city.</summary>
+        /// <summary>
+        /// Launches a player who has played the first level and has the given cities unlocked (the world map button is there
+        /// from two): the launch opens the city.
+        /// </summary>
         static Context LaunchCity(int citiesUnlocked)
         {
             PlayerLoop.Reset();
             LaunchTests.CleanUp();
             Environment.SetEnvironmentVariable("GAME_CDN_URL", CityTests.CdnUrl());
             var app = LaunchTests.Launch("Gameplay");
+            // The hats come down in this first run: the raw content loader takes a stored master manifest as set up.
+            var content = app.injector.GetInstance<ContentService>();
+            content.MarkHatsForDownload();
+            Assert.True(PlayerLoop.RunUntil(content.HasHatsAvailable, 60 * 30), "the hats were not downloaded");
             var commands = app.injector.GetInstance<CommandFactory>();
             commands.Get<SetLevelProgressCommand>().Execute(new NodePath(1, 1, 1), new LevelProgress(1, 100));
             app.injector.GetInstance<UserDataModel>().ModifyProgress(new SetCitiesUnlockedTransaction(citiesUnlocked));
             commands.Get<ForceSaveUserDataCommand>().Execute();
             PlayerLoop.Reset();
+            DefaultRawLoader.TearDown();
             app = LaunchTests.Launch("City");
             Assert.True(PlayerLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<MapUIRoot>() != null, 60 * 60), "the city UI did not come up");
             return app;
@@ -75,6 +86,43 @@ namespace Game.Tests
             Assert.Equal(2, OpenCity(app));
             Assert.Equal("P001_T1", content.GetCurrentCityConfig().levelNodes[0].tiers[0].levelDefinitionName);
             Assert.NotNull(GeneralContentLoader.ReadLevel("P001_T1"));
+        }
+
+        static T Shown<T>() where T : MonoBehaviour
+        {
+            T root = null;
+            Assert.True(PlayerLoop.RunUntil(() => (root = UnityEngine.Object.FindObjectOfType<T>()) != null, 60 * 10), typeof(T).Name + " was not shown");
+            return root;
+        }
+
+        [Fact]
+        public void CollectionsHatsAndATimedEventComeFromTheContentServerAndShow()
+        {
+            var app = LaunchCity(1);
+            var content = app.injector.GetInstance<ContentService>();
+            // The city load marks the collection sets for download (the hats came down in the first run).
+            Assert.True(PlayerLoop.RunUntil(() => content.HasCollectionsAvailable() && content.HasHatsAvailable(), 60 * 30), "collections or hats are not there");
+            // The city's commands; collections open once the player reaches their unlock level (node 24), as the city startup unlocks them.
+            var cityView = UnityEngine.Object.FindObjectOfType<CityContextBootstrap>();
+            var commands = ((List<Context>)typeof(ContextView).GetField("_contexts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(cityView))[0].injector.GetInstance<CommandFactory>();
+            for (int level = 1; level <= 24; level++) commands.Get<SetLevelProgressCommand>().Execute(new NodePath(1, 1, level), new LevelProgress(1, 100));
+            commands.Get<UnlockNextCollectionSetsCommand>().Execute();
+            commands.Get<ShowCollectionsDialogCommand>().ExecuteAsync();
+            Shown<CollectionsDialogRoot>();
+            commands.Get<ShowCharacterCustomizationDialogCommand>().ExecuteAsync();
+            Shown<CharacterCustomizationDialogRoot>();
+            // A hat the bundled config names has its icon in the downloaded raw content.
+            var icon = content.GetCharacterCustomizationContentLoader().LoadHatIconSprite("cap");
+            Assert.True(PlayerLoop.RunUntil(() => icon.GetResult() != null, 600), "the hat's icon did not load");
+            Assert.NotNull(icon.GetResult().icon);
+            // The city startup marked the event's general and theme packages for download; the next startup loads their content.
+            var timedEvent = app.injector.GetInstance<ITimedEventsService>().GetRelevantEvents()[0];
+            Assert.True(PlayerLoop.RunUntil(() => content.HasTimedEventGeneralContentAvailable(timedEvent.Type) && content.HasTimedEventThemeContentAvailable(timedEvent.Type, timedEvent.config.contentId), 60 * 30), "the timed event's packages were not downloaded");
+            commands.Get<LoadDownloadedRequiredTimedEventBasicThemeCommand>().ExecuteAsync();
+            var eventContent = app.injector.GetInstance<TimedEventsContentModel>();
+            Assert.True(PlayerLoop.RunUntil(() => eventContent.IsContentAvailable(timedEvent.Type, timedEvent.config.contentId), 600), "the timed event's content was not loaded");
+            commands.Get<ShowTimedEventOverviewCommand>().ExecuteAsync(timedEvent);
+            Assert.True(PlayerLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<TimedEventSmallOverviewDialogRoot>() != null || UnityEngine.Object.FindObjectOfType<TimedEventOfferDialogRoot>() != null, 600), "the timed event was not shown");
         }
     }
 }
