@@ -30,6 +30,7 @@ namespace Game.Tests
         {
             PlayerLoop.Reset();
             LaunchTests.CleanUp();
+            DefaultRawLoader.TearDown();
             Environment.SetEnvironmentVariable("GAME_CDN_URL", CityTests.CdnUrl());
             var app = LaunchTests.Launch("Gameplay");
             // The hats come down in this first run: the raw content loader takes a stored master manifest as set up.
@@ -40,6 +41,7 @@ namespace Game.Tests
             commands.Get<SetLevelProgressCommand>().Execute(new NodePath(1, 1, 1), new LevelProgress(1, 100));
             app.injector.GetInstance<UserDataModel>().ModifyProgress(new SetCitiesUnlockedTransaction(citiesUnlocked));
             commands.Get<ForceSaveUserDataCommand>().Execute();
+            // A new run: the engine reset took the raw content loader's host, so its static loader starts afresh too.
             PlayerLoop.Reset();
             DefaultRawLoader.TearDown();
             app = LaunchTests.Launch("City");
