@@ -49,7 +49,7 @@ namespace Game.Tests
             return app;
         }
 
-        /// <summary>The map UI's world map button, then the world hub's startup until it reports its context loaded.</summary>
+        /// <summary>Leaves the city for the world hub and runs the world hub's startup until it reports its context loaded.</summary>
         static WorldHubEngine OpenWorldHub(Context app)
         {
             bool loaded = false;
