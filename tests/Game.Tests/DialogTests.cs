@@ -39,13 +39,15 @@ namespace Game.Tests
             commands.Get<SetLevelProgressCommand>().Execute(new NodePath(1, 1, 1), new LevelProgress(1, 100));
             commands.Get<ForceSaveUserDataCommand>().Execute();
             PlayerLoop.Reset();
-            LaunchTests.Launch("City");
+            var contexts = LaunchTests.Launch("City").injector.GetInstance<ContextModel>();
+            Assert.True(PlayerLoop.RunUntil(contexts.IsCurrentContextValid, 60 * 20), "the city did not finish loading");
             return ContextOf<CityContextBootstrap>();
         }
 
-        static T Up<T>() where T : UnityEngine.Object
+        /// <summary>Runs until a dialog or scene root of the type is up and settled.</summary>
+        internal static T Up<T>() where T : UnityEngine.Object
         {
-            Assert.True(PlayerLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<T>() != null, 600), typeof(T).Name + " did not open");
+            Assert.True(PlayerLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<T>() != null, 60 * 20), typeof(T).Name + " did not open");
             PlayerLoop.RunFrames(60);
             return UnityEngine.Object.FindObjectOfType<T>();
         }

@@ -26,11 +26,11 @@ namespace Game.Tests
         public void FetchedConfigReplacesTheBundledOneABrokenOneIsRefusedAndOverridesBeatTheConfig()
         {
             Dispose();
-            // The config server's balancing: the bundled one with the coffee rush switched on.
+            // The config server's balancing: the bundled one with the coffee rush switched the other way.
             var served = Path.Combine(Path.GetTempPath(), "served-balancing-" + Guid.NewGuid().ToString("N") + ".json");
             var balancing = JObject.Parse(Resources.Load<TextAsset>("Config/balancing").text);
-            Assert.False((bool)balancing["FeatureFlagsConfig"]["coffeeRush"]);
-            balancing["FeatureFlagsConfig"]["coffeeRush"] = true;
+            bool on = !(bool)balancing["FeatureFlagsConfig"]["coffeeRush"];
+            balancing["FeatureFlagsConfig"]["coffeeRush"] = on;
             File.WriteAllText(served, balancing.ToString());
             Environment.SetEnvironmentVariable("GAME_CONFIG_URL", new Uri(served).AbsoluteUri);
             try
@@ -39,22 +39,22 @@ namespace Game.Tests
                 var app = LaunchTests.Launch("Gameplay");
                 var config = app.injector.GetInstance<ConfigService>();
                 var flags = app.injector.GetInstance<FeatureFlags>();
-                Assert.True(config.GetConfig<FeatureFlagsConfig>().coffeeRush);
-                Assert.True(flags.coffeeRush);
+                Assert.Equal(on, config.GetConfig<FeatureFlagsConfig>().coffeeRush);
+                Assert.Equal(on, flags.coffeeRush);
 
                 // A broken balancing is refused: nothing pending, and the next run still starts from the last good one.
                 File.WriteAllText(served, "{\"FeatureFlagsConfig\": {");
                 config.FetchConfigs();
                 Assert.True(PlayerLoop.RunUntil(() => !config.IsFetching(), 10));
                 config.SwitchToPendingConfigs();
-                Assert.True(config.GetConfig<FeatureFlagsConfig>().coffeeRush);
+                Assert.Equal(on, config.GetConfig<FeatureFlagsConfig>().coffeeRush);
                 var nextRun = new ConfigService();
                 nextRun.Init();
-                Assert.True(nextRun.GetConfig<FeatureFlagsConfig>().coffeeRush);
+                Assert.Equal(on, nextRun.GetConfig<FeatureFlagsConfig>().coffeeRush);
 
                 // A debug override beats the config.
-                DebugOptions.SetFeatureFlagOverride("coffeeRush", DebugOptionOverrideValue.ForceDisabled);
-                Assert.False(flags.coffeeRush);
+                DebugOptions.SetFeatureFlagOverride("coffeeRush", on ? DebugOptionOverrideValue.ForceDisabled : DebugOptionOverrideValue.ForceEnabled);
+                Assert.Equal(!on, flags.coffeeRush);
 
                 // The server's OverrideFeatureFlag command, consumed from the command bucket, turns quests off and is kept.
                 Assert.True(flags.quests);
@@ -66,7 +66,7 @@ namespace Game.Tests
                 typeof(DebugOptions).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
                 flags.UpdateValues();
                 Assert.False(flags.quests);
-                Assert.False(flags.coffeeRush);
+                Assert.Equal(!on, flags.coffeeRush);
             }
             finally
             {
