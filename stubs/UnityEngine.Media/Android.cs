@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.AndroidJavaObject, AndroidJavaClass and AndroidJNI (Unity engine): there is no Java VM here; the free space
-// of the data folder (android.os.Environment, java.io.File, android.os.StatFs) is answered from this machine, other calls do nothing and
-// answer default values.
+// of the data folder (android.os.Environment, java.io.File, android.os.StatFs) is answered from this machine, the time since boot
+// (android.os.SystemClock.elapsedRealtime) is the player loop's real time, other calls do nothing and answer default values.
 using System;
 using System.IO;
 using System.Linq;
@@ -55,6 +55,7 @@ namespace UnityEngine
                 case "android.os.StatFs.getBlockSizeLong": answer = BlockSize; break;
                 case "android.os.StatFs.getAvailableBlocks": answer = (int)Math.Min(int.MaxValue, FreeBytes((string)args[0]) / BlockSize); break;
                 case "android.os.StatFs.getAvailableBlocksLong": answer = FreeBytes((string)args[0]) / BlockSize; break;
+                case "android.os.SystemClock.elapsedRealtime": answer = (long)(Time.realtimeSinceStartup * 1000); break;
             }
             return answer is T value ? value : default(T);
         }
