@@ -8,6 +8,7 @@ using fenlevio.foundation;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests
@@ -27,6 +28,17 @@ namespace Game.Tests
             Assert.True(PlayerLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<T>() != null, 600));
             var view = UnityEngine.Object.FindObjectOfType<T>();
             return ((List<Context>)typeof(ContextView).GetField("_contexts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view))[0];
+        }
+
+        /// <summary>What a dialog scene's reward description configs hold and blank placeholders lack: an entry for each reward type.</summary>
+        internal static void DescribeRewards(Scene scene, LoadSceneMode mode)
+        {
+            foreach (var root in scene.GetRootGameObjects())
+            foreach (var part in root.GetComponentsInChildren<Component>(true))
+            foreach (var field in part.GetType().GetFields())
+                if (field.GetValue(part) is RewardItemDescriptionConfig config && config.entries.Count == 0)
+                    foreach (RewardItemType type in Enum.GetValues(typeof(RewardItemType)))
+                        config.entries.Add(new RewardItemDescriptionConfigEntry { type = type });
         }
 
         /// <summary>A player who has played the first level: the launch opens the city.</summary>
