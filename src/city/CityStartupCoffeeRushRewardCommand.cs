@@ -27,7 +27,7 @@ namespace fenlevio.city
             {
                 TierPath maxTierPath = _userDataModel.GetProgress().GetMaxTierPath();
                 NodePath lastBuiltItemNodePath = maxTierPath.nodePath;
-                NodePath nextBuildingNodePath = _cityModel.GetNextBlocker(lastBuiltItemNodePath);
+                NodePath nextBuildingNodePath = _cityModel.GetNextBlocker(lastBuiltItemNodePath, true);
                 // The last built node equals the next blocker only when that blocker has itself
                 // been built, which counts as completing the required level.
                 bool hasCompletedRequiredLevel = lastBuiltItemNodePath.Equals(nextBuildingNodePath);

@@ -9,6 +9,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -30,15 +31,23 @@ namespace Game.Tests
             return ((List<Context>)typeof(ContextView).GetField("_contexts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view))[0];
         }
 
-        /// <summary>What a dialog scene's reward description configs hold and blank placeholders lack: an entry for each reward type.</summary>
-        internal static void DescribeRewards(Scene scene, LoadSceneMode mode)
+        /// <summary>
+        /// What a dialog scene holds and blank placeholders lack: an entry for each reward type in its reward description
+        /// configs, and an image where a field names the abstract Graphic type (a button's target graphic).
+        /// </summary>
+        internal static void SceneData(Scene scene, LoadSceneMode mode)
         {
             foreach (var root in scene.GetRootGameObjects())
             foreach (var part in root.GetComponentsInChildren<Component>(true))
-            foreach (var field in part.GetType().GetFields())
+            for (var type = part.GetType(); type != null; type = type.BaseType)
+            foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (field.FieldType == typeof(Graphic) && field.GetValue(part) as Graphic == null)
+                    field.SetValue(part, new GameObject(field.Name).AddComponent<Image>());
                 if (field.GetValue(part) is RewardItemDescriptionConfig config && config.entries.Count == 0)
-                    foreach (RewardItemType type in Enum.GetValues(typeof(RewardItemType)))
-                        config.entries.Add(new RewardItemDescriptionConfigEntry { type = type });
+                    foreach (RewardItemType reward in Enum.GetValues(typeof(RewardItemType)))
+                        config.entries.Add(new RewardItemDescriptionConfigEntry { type = reward });
+            }
         }
 
         /// <summary>A player who has played the first level: the launch opens the city.</summary>

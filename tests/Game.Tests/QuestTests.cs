@@ -56,7 +56,7 @@ namespace Game.Tests
             // The quest dialog pays the finished quest's rewards once and puts a new hard quest in its place.
             int coins = user.GetInventory().GetCoins();
             int paid = hard.rewards.Find(r => r.GetRewardType() == RewardItemType.Coins).amount;
-            SceneManager.sceneLoaded += DialogTests.DescribeRewards;
+            SceneManager.sceneLoaded += DialogTests.SceneData;
             commands.Get<ShowQuestDialogCommand>().ExecuteAsync();
             var rewards = DialogTests.Up<RewardsDialogRoot>();
             Assert.Equal(coins + paid, user.GetInventory().GetCoins());
