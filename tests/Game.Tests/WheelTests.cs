@@ -6,7 +6,6 @@ using fenlevio.foundation;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -22,17 +21,12 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// What the wheel dialog's scene holds and placeholders cannot give: each wheel's eight segments and its jackpot bar's five parts, and the images
-        /// its fields of the abstract Graphic type name.
+        /// What the wheel dialog's scene holds and placeholders cannot give: each wheel's eight segments and its jackpot bar's five parts
+        /// (DialogTests.SceneData gives the rest).
         /// </summary>
         static void SceneData(Scene scene, LoadSceneMode mode)
         {
             if (scene.name != "WheelDialog") return;
-            foreach (var root in scene.GetRootGameObjects())
-            foreach (var part in root.GetComponentsInChildren<Component>(true))
-            foreach (var field in part.GetType().GetFields())
-                if (field.FieldType == typeof(Graphic) && field.GetValue(part) as Graphic == null)
-                    field.SetValue(part, new GameObject(field.Name).AddComponent<Image>());
             foreach (var root in scene.GetRootGameObjects())
             foreach (var jackpot in root.GetComponentsInChildren<AdWheelDialogJackpotPanel>(true))
                 while (jackpot.fillElementList.Count < 5)
@@ -72,6 +66,7 @@ namespace Game.Tests
         {
             LaunchTests.CleanUp();
             var city = DialogTests.LaunchCity();
+            SceneManager.sceneLoaded += DialogTests.SceneData;
             SceneManager.sceneLoaded += SceneData;
             var user = city.injector.GetInstance<UserDataModel>();
             var commands = city.injector.GetInstance<CommandFactory>();
@@ -91,9 +86,13 @@ namespace Game.Tests
             Assert.Equal(1, inventory.GetAdWheelInventory().GetSpinTickets());
             commands.Get<OpenWheelDialogRootCommand>().ExecuteAsync(WheelDialogRoot.WheelType.AdWheel);
             var dialog = DialogTests.Up<WheelDialogRoot>();
+            PlayerLoop.RunFrames(240);
 
-            // The ticket's spin lands on the tutorial's segment and pays it once.
-            int adPrize = adWheel.rewardConfig.ToList()[adWheel.firstSpinIndex].reward.amount;
+            // The ticket's spin lands on the tutorial's segment and pays it once, twice over while the double ad wheel event runs.
+            var now = city.injector.GetInstance<IDateTimeService>().Now(DateTimeType.Server);
+            var smallEvent = city.injector.GetInstance<ITimedEventsService>().GetActiveEvent(TimedEventConstants.ParallelTimedEventsTrack.Small, now);
+            int times = smallEvent != null && smallEvent.Type == TimedEventConstants.Type.DoubleAdWheel ? 2 : 1;
+            int adPrize = times * adWheel.rewardConfig.ToList()[adWheel.firstSpinIndex].reward.amount;
             int coins = inventory.GetCoins();
             EventSystem.Click(dialog.adWheelPanel.spinPanel.spinButton.gameObject);
             Claim();
