@@ -1,0 +1,133 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using fenlevio.application;
+using fenlevio.city;
+using fenlevio.foundation;
+using fenlevio.worldhub;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Issue 17: jobs of the application and the city that a slip stopped, run as the launched game runs them.</summary>
+    [Collection("engine")]
+    public class AppSlipsTests : IDisposable
+    {
+        readonly List<string> _tracking = new List<string>();
+
+        public AppSlipsTests()
+        {
+            Application.logMessageReceived += Log;
+        }
+
+        public void Dispose()
+        {
+            Application.logMessageReceived -= Log;
+            Environment.SetEnvironmentVariable("GAME_CDN_URL", null);
+            LaunchTests.CleanUp();
+        }
+
+        void Log(string message, string stackTrace, LogType type)
+        {
+            if (message.StartsWith("tracking ")) _tracking.Add(message);
+        }
+
+        /// <summary>The bundled balancing with the given changes.</summary>
+        static string Balancing(Action<JObject> change)
+        {
+            var balancing = JObject.Parse(Resources.Load<TextAsset>("Config/balancing").text);
+            change(balancing);
+            return balancing.ToString();
+        }
+
+        [Fact]
+        public void TheLaunchTracksWithTheConfigsAbGroupsInItsBatchesAndTheCityStartupFillsTheQuestLogUnderTheMapUi()
+        {
+            var city = LivesTests.LaunchCity(Balancing(b =>
+            {
+                // TODO(h-cfg): the bundled balancing names no A/B groups and has no BatchTrackingConfig.
+                b["abTestGroups"] = "shop_b,wheel_a";
+                b["FeatureFlagsConfig"]["batchTrackingCalls"] = true;
+                b["BatchTrackingConfig"] = JObject.Parse(@"{""batchSize"":3}");
+                b["QuestConfig"]["unlockLevel"] = 1;
+            }));
+            Assert.NotEmpty(_tracking);
+            Assert.All(_tracking.Skip(1), line => Assert.Contains(" ab=shop_b,wheel_a ", line));
+
+            var tracking = LaunchTests.AppContext().injector.GetInstance<ITrackingService>();
+            for (int i = 0; i < 6 && _tracking.Count % 3 != 0; i++) tracking.TrackEvent("fill");
+            int sent = _tracking.Count;
+            tracking.TrackEvent("one");
+            tracking.TrackEvent("two");
+            Assert.Equal(sent, _tracking.Count);
+            tracking.TrackEvent("three");
+            Assert.Equal(sent + 3, _tracking.Count);
+
+            // The startup runs to its end (the input blocker gone) with a full quest log.
+            Assert.True(PlayerLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<CityStartupInputBlockerRoot>() == null, 600), "the city startup did not finish");
+            Assert.Equal(3, city.injector.GetInstance<UserDataModel>().GetProgress().GetQuestProgress().GetCurrentQuests().Count);
+        }
+
+        [Fact]
+        public void InTheCityTheServerCommandIsConsumedAGiftLinkIsClaimedAndOnePiggyBankTapIsOnePurchase()
+        {
+            var city = LivesTests.LaunchCity();
+            var user = city.injector.GetInstance<UserDataModel>();
+            var commands = city.injector.GetInstance<CommandFactory>();
+
+            // The server's UnlockExtendedLives command is consumed.
+            var command = new SbsCommandData { name = "UnlockExtendedLives", id = "c1" };
+            city.injector.GetInstance<CommandBucketModel>().commands.commands.Add(command);
+            commands.Get<ConsumeCommandBucketCommand>().Execute();
+            Assert.True(command.success);
+            Assert.True(user.GetInventory().GetLivesModel().GetHasBoughtExtendedLives());
+
+            // A gift link arrives from the tracking SDK: its claim is tried (no server here, so it ends as an error) and the result shown in the city.
+            var appLink = (Delegate)typeof(Alsanor.Services.TrackingV2.Calls.AppLinks).GetField("OnAppLink", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            appLink.GetInvocationList().Last().DynamicInvoke("app://gift?code=GIFT1");
+            var error = LivesTests.Up<GiftLinkErrorDialogRoot>();
+            Assert.False(LocalHistory.Instance.HaveGiftLinkRewardsOrErrorsToShow());
+            EventSystem.Click(error.okButton.gameObject);
+            Assert.True(PlayerLoop.RunUntil(() => error == null, 600));
+
+            // One tap on the piggy bank's buy button is one purchase, though the dialog enabled the button twice.
+            Func<int> taps = () => _tracking.Count(line => line.Contains("call=piggy_bank") && line.Contains("tap_buy"));
+            user.ModifyProgress(new CreateNewPiggyBankTransaction());
+            user.ModifyProgress(new AddPiggyBankRewardTransaction(city.injector.GetInstance<ConfigService>().GetConfig<PiggyBankConfig>().minRewardThreshold));
+            commands.Get<ShowPiggyBankDialogCommand>().ExecuteAsync();
+            var piggy = LivesTests.Up<PiggyBankDialogRoot>();
+            Assert.True(PlayerLoop.RunUntil(() => piggy.buyButton.interactable && piggy.buyButton.gameObject.activeInHierarchy, 600));
+            PlayerLoop.RunFrames(120);
+            EventSystem.Click(piggy.buyButton.gameObject);
+            PlayerLoop.RunFrames(30);
+            Assert.Equal(1, taps());
+        }
+
+        [Fact]
+        public void AWorldHubReachedForACityWhoseContentIsMissingShowsTheNoticeAndDismissesIt()
+        {
+            LaunchTests.CleanUp();
+            var seed = UserDataTests.UserDataContext();
+            var user = UserDataTests.Load(seed);
+            seed.injector.GetInstance<CommandFactory>().Get<SetLevelProgressCommand>().Execute(new NodePath(1, 1, 1), new LevelProgress(1, 100));
+            user.ModifyProgress(new SetCitiesUnlockedTransaction(2));
+            user.ModifyProgress(new SetCurrentCityTransaction(2));
+            seed.injector.GetInstance<CommandFactory>().Get<ForceSaveUserDataCommand>().Execute();
+            PlayerLoop.Reset();
+            // A content server that has no city 2.
+            var cdn = Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "emptycdn"));
+            Environment.SetEnvironmentVariable("GAME_CDN_URL", new Uri(cdn.FullName + Path.DirectorySeparatorChar).AbsoluteUri);
+
+            LaunchTests.Launch("WorldHub");
+            var notice = LivesTests.Up<CityContentMissingRoot>();
+            EventSystem.Click(notice.okButton.gameObject);
+            Assert.True(PlayerLoop.RunUntil(() => notice == null, 600));
+            Assert.True(LaunchTests.SceneUp("WorldHub"));
+        }
+    }
+}
