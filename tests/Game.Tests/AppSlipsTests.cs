@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using fenlevio.application;
 using fenlevio.city;
 using fenlevio.foundation;
@@ -60,8 +59,10 @@ namespace Game.Tests
             Assert.All(_tracking.Skip(1), line => Assert.Contains(" ab=shop_b,wheel_a ", line));
 
             var tracking = LaunchTests.AppContext().injector.GetInstance<ITrackingService>();
-            for (int i = 0; i < 6 && _tracking.Count % 3 != 0; i++) tracking.TrackEvent("fill");
+            // Events wait until a batch is full: fill the one under way, then three make the next.
             int sent = _tracking.Count;
+            for (int i = 0; i < 3 && _tracking.Count == sent; i++) tracking.TrackEvent("fill");
+            sent = _tracking.Count;
             tracking.TrackEvent("one");
             tracking.TrackEvent("two");
             Assert.Equal(sent, _tracking.Count);
@@ -79,6 +80,7 @@ namespace Game.Tests
             var city = LivesTests.LaunchCity();
             var user = city.injector.GetInstance<UserDataModel>();
             var commands = city.injector.GetInstance<CommandFactory>();
+            Assert.True(PlayerLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<CityStartupInputBlockerRoot>() == null, 600), "the city startup did not finish");
 
             // The server's UnlockExtendedLives command is consumed.
             var command = new SbsCommandData { name = "UnlockExtendedLives", id = "c1" };
@@ -87,13 +89,11 @@ namespace Game.Tests
             Assert.True(command.success);
             Assert.True(user.GetInventory().GetLivesModel().GetHasBoughtExtendedLives());
 
-            // A gift link arrives from the tracking SDK: its claim is tried (no server here, so it ends as an error) and the result shown in the city.
-            var appLink = (Delegate)typeof(Alsanor.Services.TrackingV2.Calls.AppLinks).GetField("OnAppLink", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-            appLink.GetInvocationList().Last().DynamicInvoke("app://gift?code=GIFT1");
-            var error = LivesTests.Up<GiftLinkErrorDialogRoot>();
-            Assert.False(LocalHistory.Instance.HaveGiftLinkRewardsOrErrorsToShow());
-            EventSystem.Click(error.okButton.gameObject);
-            Assert.True(PlayerLoop.RunUntil(() => error == null, 600));
+            // The app is opened from a gift link: its claim is tried (no server here, so it ends as an error) and the result kept for the city to show.
+            var results = LocalHistory.Instance.giftLinkResults.toBeShownErrors;
+            int before = results.Count;
+            Alsanor.Services.Tracking.LifeCycle.TrackingLifeCycleDispatcher.OpenFromAppLink("https://gifts.example/gift?code=GIFT1");
+            Assert.True(PlayerLoop.RunUntil(() => results.Count == before + 1, 300), "the gift link was not claimed");
 
             // One tap on the piggy bank's buy button is one purchase, though the dialog enabled the button twice.
             Func<int> taps = () => _tracking.Count(line => line.Contains("call=piggy_bank") && line.Contains("tap_buy"));

@@ -1,5 +1,6 @@
 using System;
 using fenlevio.application;
+using fenlevio.foundation;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -25,16 +26,13 @@ namespace Game.Tests
                 if (shop.coinShopTab.contentPanel == null) shop.coinShopTab.contentPanel = shop.coinShopTab.gameObject.AddComponent<UnityEngine.UI.VerticalLayoutGroup>();
         }
 
-        /// <summary>The bundled balancing with the daily deal's dialog on and a deal from level 1, popping up on the second city visit.</summary>
+        /// <summary>The bundled balancing with the daily deal's popup on and its deals from level 1.</summary>
         static string Balancing()
         {
-            // TODO(h-cfg): the bundled balancing has no DailyDealsConfig and keeps dailyDealDialog off; drop these once it has them.
+            // TODO(h-cfg): the bundled balancing keeps dailyDealDialog off and the deals at their class's unlock level 28.
             var balancing = JObject.Parse(Resources.Load<TextAsset>("Config/balancing").text);
-            balancing["FeatureFlagsConfig"]["dailyDeal"] = true;
             balancing["FeatureFlagsConfig"]["dailyDealDialog"] = true;
-            balancing["DailyDealsConfig"] = JObject.Parse(@"{""unlockLevel"":1,""cityVisitsPopupThreshold"":2,""order"":[""d1""],
-                ""deals"":{""d1"":{""coinProductType"":""Medium"",""bonusValueType"":""Good"",""rewards"":[]}},
-                ""coinProducts"":{""Medium"":{""amount"":2200,""productId"":""offer_daily_1"",""usDollarPrice"":9.99}},""bonusValues"":{""Good"":1.5}}");
+            balancing["DailyDealsConfig"]["unlockLevel"] = 1;
             return balancing.ToString();
         }
 
@@ -42,23 +40,29 @@ namespace Game.Tests
         public void TheDealPopsUpOnTheVisitTheConfigNamesAndItsDeclinedPurchaseLeavesNoPendingEntry()
         {
             var city = LivesTests.LaunchCity(Balancing());
-            PlayerLoop.RunFrames(300);
-            Assert.Null(UnityEngine.Object.FindObjectOfType<DailyDealDialogRoot>());
-            Assert.Equal(1, city.injector.GetInstance<UserDataModel>().GetProgress().GetDailyDealProgress().GetCountCityVisits());
-
-            // The next city visit (as coming back from a level) pops it up.
+            var app = LaunchTests.AppContext().injector;
+            var visits = app.GetInstance<ConfigService>().GetConfig<DailyDealsConfig>().cityVisitsPopupThreshold;
             SceneManager.sceneLoaded += SceneData;
-            LaunchTests.AppContext().injector.GetInstance<ApplicationSignals>().loadCitySignal.Dispatch(null);
+            for (int visit = 1; visit < visits; visit++)
+            {
+                PlayerLoop.RunFrames(300);
+                Assert.Null(UnityEngine.Object.FindObjectOfType<DailyDealDialogRoot>());
+                // The next city visit, as when coming back from a level.
+                app.GetInstance<ApplicationSignals>().loadCitySignal.Dispatch(null);
+                Assert.True(PlayerLoop.RunUntil(() => !app.GetInstance<ContextModel>().IsCurrentContextValid(), 60));
+                Assert.True(PlayerLoop.RunUntil(app.GetInstance<ContextModel>().IsCurrentContextValid, 60 * 20));
+            }
             EventSystem.Click(LivesTests.Up<DailyDealDialogRoot>().showDealButton.gameObject);
             var shop = LivesTests.Up<TabbedShopRoot>();
             Assert.True(shop.dailyDealPanel.gameObject.activeSelf);
 
             // The store declines the purchase: the failure is shown and the queued deal consumed.
             var deals = city.injector.GetInstance<UserDataModel>().GetProgress().GetDailyDealProgress();
+            var product = app.GetInstance<CommandFactory>().Get<GetDailyDealsSetupVoCommand>().Execute().dailyDealPurchase.productId;
             EventSystem.Click(shop.dailyDealPanel.buyButton.gameObject);
-            Assert.NotNull(deals.GetDailyDealPurchase("offer_daily_1"));
+            Assert.NotNull(deals.GetDailyDealPurchase(product));
             LivesTests.Up<PurchaseFailedRoot>();
-            Assert.Null(deals.GetDailyDealPurchase("offer_daily_1"));
+            Assert.Null(deals.GetDailyDealPurchase(product));
         }
     }
 }
