@@ -43,5 +43,7 @@ namespace fenlevio.gameplay
 		public IFlyingBubbleEngine flyingBubbleEngine;
 		public ISpikyBubbleEngine spikyBubbleEngine;
 		public IGeyserEngine geyserEngine;
+		public IBouncersEngine bouncersEngine;
+		public ISpikedBouncersEngine SpikedBouncersEngine;
 	}
 }

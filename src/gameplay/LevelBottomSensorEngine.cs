@@ -32,6 +32,9 @@ namespace fenlevio.gameplay
             BreakableBouncerTriggerSignal = new Signal<BreakableBouncerData>();
             MiniCannonTriggerSignal = new Signal<MiniCannonData>();
             GeyserTriggerSignal = new Signal<GeyserData>();
+            BouncerTriggerSignal = new Signal<BouncerData>();
+            SpikedBouncerTriggerSignal = new Signal<SpikedBouncerData>();
+            MineCartWaypointTriggerSignal = new Signal<MineCartWaypointData>();
         }
 
         /// <summary>
@@ -77,6 +80,9 @@ namespace fenlevio.gameplay
         public Signal<BreakableBouncerData> BreakableBouncerTriggerSignal { get; private set; }
         public Signal<MiniCannonData> MiniCannonTriggerSignal { get; private set; }
         public Signal<GeyserData> GeyserTriggerSignal { get; private set; }
+        public Signal<BouncerData> BouncerTriggerSignal { get; private set; }
+        public Signal<SpikedBouncerData> SpikedBouncerTriggerSignal { get; private set; }
+        public Signal<MineCartWaypointData> MineCartWaypointTriggerSignal { get; private set; }
         
         public Transform GetTransform()
         {
@@ -95,7 +101,8 @@ namespace fenlevio.gameplay
                    CheckGameElement<FireObjectiveFlammableData, FireObjectiveFlammableBehaviour>(otherCollider, Tags.FLAMMABLE, FlammableTriggerSignal)
                 || CheckGameElement<FireObjectiveDelimiterData, FireObjectiveDelimiterBehaviour>(otherCollider, Tags.DELIMITER,  DelimiterTriggerSignal)
                 || CheckGameElement<IronMagnetData, IronMagnetBehaviour>(otherCollider, Tags.IRON_MAGNET, IronMagnetTriggerSignal)
-                || CheckGameElement<GeyserData, GeyserBehaviour>(otherCollider, Tags.GEYSER, GeyserTriggerSignal);
+                || CheckGameElement<GeyserData, GeyserBehaviour>(otherCollider, Tags.GEYSER, GeyserTriggerSignal)
+                || CheckGameElement<MineCartWaypointData, MineCartWaypointBehaviour>(otherCollider, Tags.MINE_CART, MineCartWaypointTriggerSignal);
 
             if (!aCollisionOccured)
             {
@@ -149,7 +156,9 @@ namespace fenlevio.gameplay
                 || CheckGameElement<SlidingBouncerData, SlidingBouncerBehaviour>(otherCollider, Tags.SLIDING_BOUNCER, SlidingBouncerTriggerSignal)
                 || CheckGameElement<BreakableBouncerData, BreakableBouncerBehaviour>(otherCollider, Tags.BREAKABLE_BOUNCER, BreakableBouncerTriggerSignal)
                 || CheckGameElement<MiniCannonData, MiniCannonBehaviour>(otherCollider, Tags.MINI_CANNON_EMPTY, MiniCannonTriggerSignal)
-                || CheckGameElement<MiniCannonData, MiniCannonBehaviour>(otherCollider, Tags.MINI_CANNON_LOADED, MiniCannonTriggerSignal);
+                || CheckGameElement<MiniCannonData, MiniCannonBehaviour>(otherCollider, Tags.MINI_CANNON_LOADED, MiniCannonTriggerSignal)
+                || CheckGameElement<SpikedBouncerData, SpikedBouncerBehaviour>(otherCollider, Tags.SPIKED_BOUNCER_BOUNCER, SpikedBouncerTriggerSignal)
+                || CheckGameElement<SpikedBouncerData, SpikedBouncerBehaviour>(otherCollider, Tags.SPIKED_BOUNCER_SPIKED, SpikedBouncerTriggerSignal);
             
             // Unlike the chain above, each bouncer behaviour on a BOUNCER-tagged collider is
             // checked on its own. A collider with several of them dispatches on each matching
@@ -178,6 +187,12 @@ namespace fenlevio.gameplay
                 if (reactiveBouncerData && reactiveBouncerData.data != null)
                 {
                     ReactiveBouncerTriggerSignal.Dispatch(reactiveBouncerData.data);
+                }
+
+                var genericBouncerData = otherCollider.GetComponent<BouncerBehaviour>();
+                if (genericBouncerData && genericBouncerData.data != null)
+                {
+                    BouncerTriggerSignal.Dispatch(genericBouncerData.data);
                 }
             }
         }
