@@ -70,8 +70,8 @@ namespace Game.Tests
             tracking.TrackEvent("three");
             Assert.Equal(sent + 3, _tracking.Count);
 
-            // The startup runs to its end (the input blocker gone) with a full quest log.
-            Assert.True(PlayerLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<CityStartupInputBlockerRoot>() == null, 600), "the city startup did not finish");
+            // The startup goes on past the filled quest log to open the quests.
+            LivesTests.Up<QuestProgressDialogRoot>();
             Assert.Equal(3, city.injector.GetInstance<UserDataModel>().GetProgress().GetQuestProgress().GetCurrentQuests().Count);
         }
 
