@@ -3,15 +3,13 @@ using fenlevio.foundation;
 namespace fenlevio.gameplay
 {
 	/// <summary>
-	/// The player aims and shoots. A boost button starts that boost on top of this state; each
-	/// shot is finished once its bubble has settled, and the level ends when the objective is met
-	/// or the shots run out. The cannon takes input only while this state runs and no shot is in
+	/// The player aims and shoots. A boost button starts that boost on top of this state; the
+	/// level ends when the objective is met or the shots run out. The cannon takes input only while this state runs and no shot is in
 	/// flight.
 	/// </summary>
 	public class ShootingState : InGameState
 	{
 		[Inject] protected GameplayUISignals _gameplayUISignals;
-		[Inject] protected GameplayNoAllocCommands _gameplayNoAllocCommands;
 		[Inject] protected GameplayStateModel _gameplayStateModel;
 		[Inject] protected ObjectivesModel _objectivesModel;
 		[Inject] protected CannonModel _cannonModel;
@@ -45,7 +43,7 @@ namespace fenlevio.gameplay
 
 		/// <summary>
 		/// A shot is in progress from the state change that shows its bubble in flight until the
-		/// one that no longer does; then the after-shot steps run before the end check.
+		/// one that no longer does (BubblesController finishes the shot on that change).
 		/// </summary>
 		protected override void OnGameplayStateChanged()
 		{
@@ -58,7 +56,6 @@ namespace fenlevio.gameplay
 			{
 				_isShotInProgress = false;
 				_cannonEngine.UpdateLock(false);
-				_gameplayNoAllocCommands.ShotBubbleFinishedCommand.Execute();
 			}
 
 			base.OnGameplayStateChanged();
