@@ -32,7 +32,7 @@ namespace Game.Tests
              {""id"":2,""gridX"":4,""gridY"":10,""colorGroupsMask"":[true,false,false,false,false],""hinge"":{""type"":-1,""isGolden"":false}},
              {""id"":3,""gridX"":5,""gridY"":10,""colorGroupsMask"":[false,true,false,false,false],""hinge"":{""type"":-1,""isGolden"":false}}]}";
 
-        static Context GameplayContext()
+        internal static Context GameplayContext()
         {
             var view = UnityEngine.Object.FindObjectOfType<GameplayContextBootstrap>();
             return ((List<Context>)typeof(ContextView).GetField("_contexts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view))[0];
@@ -90,7 +90,7 @@ namespace Game.Tests
         }
 
         /// <summary>Launches the app, then plays the JSON level as the city starts a level: LoadGameplayCommand.</summary>
-        static Context Play(int shots)
+        internal static Context Play(int shots)
         {
             PlayerLoop.Reset();
             LaunchTests.CleanUp();
@@ -115,12 +115,12 @@ namespace Game.Tests
             return gameplay;
         }
 
-        static Vector3 OnScreen(float x, float y)
+        internal static Vector3 OnScreen(float x, float y)
         {
             return UnityEngine.Object.FindObjectOfType<GameplayContextBootstrap>().cannonEngine.gameCamera.WorldToScreenPoint(new Vector3(x, y, 0f));
         }
 
-        static T Shown<T>(Func<T, bool> appeared) where T : MonoBehaviour
+        internal static T Shown<T>(Func<T, bool> appeared) where T : MonoBehaviour
         {
             T root = null;
             Assert.True(PlayerLoop.RunUntil(() => (root = UnityEngine.Object.FindObjectOfType<T>()) != null && appeared(root), 60 * 60), typeof(T).Name + " was not shown");
