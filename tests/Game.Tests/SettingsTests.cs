@@ -31,7 +31,8 @@ namespace Game.Tests
             map.tabButtons = new[] { tab };
         }
 
-        /// <summary>A player who has played the first level launches into the city, whose scenes get the given data.</summary>
+        /// <summary>A player who has played the first level launches into the city, whose scenes get the given data,
+        /// and the city's startup runs up to its map UI.</summary>
         internal static Context City(Action<Scene, LoadSceneMode> sceneData)
         {
             LaunchTests.CleanUp();
@@ -41,7 +42,9 @@ namespace Game.Tests
             commands.Get<ForceSaveUserDataCommand>().Execute();
             PlayerLoop.Reset();
             SceneManager.sceneLoaded += sceneData;
-            return LaunchTests.Launch("City");
+            var city = LaunchTests.Launch("City");
+            Shown<MapUIRoot>(m => m.DidAppear);
+            return city;
         }
 
         static T Shown<T>(Func<T, bool> ready = null) where T : MonoBehaviour

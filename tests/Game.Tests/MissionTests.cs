@@ -1,0 +1,115 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using fenlevio;
+using fenlevio.application;
+using fenlevio.city;
+using fenlevio.foundation;
+using fenlevio.gameplay;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Issue 21: the daily challenge and the city badges of the missions, in a launched city.</summary>
+    [Collection("engine")]
+    public class MissionTests : IDisposable
+    {
+        public void Dispose()
+        {
+            LaunchTests.CleanUp();
+        }
+
+        static Context CityContext()
+        {
+            var view = UnityEngine.Object.FindObjectOfType<CityContextBootstrap>();
+            return ((List<Context>)typeof(ContextView).GetField("_contexts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view))[0];
+        }
+
+        [Fact]
+        public void FinishedDailyChallengePaysOnceAndAnExpiredOneDoesNot()
+        {
+            var app = SettingsTests.City((s, m) => { });
+            var city = CityContext();
+            var commands = city.injector.GetInstance<CommandFactory>();
+            var user = app.injector.GetInstance<UserDataModel>();
+            Func<IDailyChallengeInventoryReadonly> challenge = () => user.GetInventory().GetDailyChallengeInventory();
+            var runner = (CoroutineRunner)city.injector.GetInstance<ICoroutineRunner>();
+
+            // The daily challenge as the server turns it on (it stands in for quests): one level for two hinge removers.
+            var flags = app.injector.GetInstance<FeatureFlags>();
+            flags.dailyChallenge = true;
+            flags.quests = false;
+            var config = app.injector.GetInstance<ConfigService>().GetConfig<DailyChallengeConfig>();
+            config.levelsRequired = 1;
+            config.possibleRewards.Add(new RewardPossibility { chance = 1, boostType = BoostType.RemoveHinge, count = 2 });
+            commands.Get<UnlockFeatureCommand>().Execute(UnlockableFeatures.DAILY_CHALLENGE);
+            commands.Get<UnlockFeatureCommand>().Execute(UnlockableFeatures.REMOVE_HINGE_BOOST);
+
+            int Finish()
+            {
+                commands.Get<RefreshDailyChallengeModelCommand>().Execute();
+                Assert.Single(challenge().GetRemainingNodes());
+                commands.Get<DailyChallengeLevelCompleteCommand>().Execute(challenge().GetRemainingNodes()[0], "round");
+                Assert.Empty(challenge().GetRemainingNodes());
+                return user.GetInventory().GetBoostAmount(BoostType.RemoveHinge);
+            }
+
+            int HandleIfComplete()
+            {
+                var done = EngineTests.Finished(runner, commands.Get<DailyChallengeHandleIfCompleteCommand>().ExecuteAsync());
+                PlayerLoop.RunUntil(() => done() || UnityEngine.Object.FindObjectOfType<DailyChallengeRewardDialogRoot>()?.claimButton.interactable == true, 60 * 30);
+                var dialog = UnityEngine.Object.FindObjectOfType<DailyChallengeRewardDialogRoot>();
+                if (dialog != null) EventSystem.Click(dialog.claimButton.gameObject);
+                Assert.True(PlayerLoop.RunUntil(done, 60 * 30), "the daily challenge's completion did not end");
+                return user.GetInventory().GetBoostAmount(BoostType.RemoveHinge);
+            }
+
+            // Its level beaten, the city pays the challenge's reward once.
+            int boosts = Finish();
+            Assert.Equal(boosts + 2, HandleIfComplete());
+            Assert.Equal(boosts + 2, HandleIfComplete());
+
+            // The next day's challenge, finished but past its time, pays nothing.
+            user.ModifyInventory(new SetDailyChallengeRefreshTimeTransaction(DateTime.Now.AddMinutes(-1)));
+            boosts = Finish();
+            user.ModifyInventory(new SetDailyChallengeRefreshTimeTransaction(DateTime.Now.AddMinutes(-1)));
+            Assert.Equal(boosts, HandleIfComplete());
+        }
+
+        [Fact]
+        public void BadgeForBeatingEveryLevelCompletesWithTheLastLevelAndItsRewardIsClaimedOnce()
+        {
+            var app = SettingsTests.City((s, m) => { });
+            var city = CityContext();
+            var commands = city.injector.GetInstance<CommandFactory>();
+            var user = app.injector.GetInstance<UserDataModel>();
+            var missions = city.injector.GetInstance<MissionsModel>();
+            commands.Get<UnlockFeatureCommand>().Execute(UnlockableFeatures.RECOMMENDED_MISSIONS);
+            CityBadge Badge()
+            {
+                commands.Get<UpdateMissionsCommand>().Execute();
+                return missions.cityBadgeCollection.badges.Single(b => b.type == CityBadge.Type.BeatAllTier1);
+            }
+
+            // Each of the city's levels beaten at its first tier completes the badge.
+            var levels = city.injector.GetInstance<CityModel>().GetCityConfig().levelNodes;
+            Assert.False(Badge().IsCompleted);
+            foreach (var level in levels)
+                commands.Get<SetLevelProgressCommand>().Execute(level.path, new LevelProgress(1, 100));
+            var badge = Badge();
+            Assert.True(badge.IsCompleted);
+            Assert.Equal(levels.Count, badge.needed);
+
+            // Claimed from the missions tab: its hinge remover once; a second claim gets nothing.
+            int boosts = user.GetInventory().GetBoostAmount(BoostType.RemoveHinge);
+            Assert.NotNull(commands.Get<ClaimCityBadgeRewardCommand>().Execute(badge));
+            Assert.Equal(boosts + 1, user.GetInventory().GetBoostAmount(BoostType.RemoveHinge));
+            Assert.True(user.GetProgress().GetCityProgress(1).GetMissionsProgress().GetCityBadgeProgress(badge.type).GetIsRewardClaimed());
+            Assert.Null(commands.Get<ClaimCityBadgeRewardCommand>().Execute(badge));
+            Assert.Equal(boosts + 1, user.GetInventory().GetBoostAmount(BoostType.RemoveHinge));
+        }
+    }
+}
