@@ -22,7 +22,7 @@ namespace Game.Tests
             LaunchTests.CleanUp();
         }
 
-        static Context CityContext()
+        internal static Context CityContext()
         {
             var view = UnityEngine.Object.FindObjectOfType<CityContextBootstrap>();
             return ((List<Context>)typeof(ContextView).GetField("_contexts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view))[0];
