@@ -10,7 +10,7 @@ using AV = nkast.Aether.Physics2D.Common.Vector2;
 
 namespace UnityEngine
 {
-    public class Collider2D : Behaviour
+    public abstract class Collider2D : Behaviour
     {
         internal readonly int physicsId = PhysicsWorld2D.NewId();
         internal readonly List<Fixture> fixtures = new List<Fixture>();

@@ -63,7 +63,7 @@ namespace UnityEngine
             if (type.IsAbstract || !typeof(Component).IsAssignableFrom(type)) { Debug.LogError("AddComponent: cannot add " + type); return null; }
             foreach (var rc in type.GetCustomAttributes<RequireComponent>(true))
                 foreach (var r in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (r != null && !r.IsAbstract && r != typeof(Transform) && go.components.All(x => !r.IsInstanceOfType(x))) AddComponent(go, r, fill, depth);
+                    if (r != null && r != typeof(Transform) && go.components.All(x => !r.IsInstanceOfType(x)) && Concrete(r) is Type k) AddComponent(go, k, fill, depth);
             if (WantsRect(type)) go.EnsureRect();
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = go;
@@ -218,7 +218,22 @@ namespace UnityEngine
             && (t.IsDefined(typeof(SerializableAttribute), false) || (t.Assembly == stubs && t.IsPublic && t.GetConstructor(Type.EmptyTypes) != null));
         static bool IsDelegates(Type t) => typeof(Delegate).IsAssignableFrom(t) || (t.IsArray && IsDelegates(t.GetElementType())) || (t.IsGenericType && t.GetGenericArguments().Any(typeof(Delegate).IsAssignableFrom));
         static bool IsList(Type t) => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
-        internal static bool CanPlaceholder(Type t) => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(RectTransform);
+        internal static bool CanPlaceholder(Type t) => typeof(Component).IsAssignableFrom(t) && Concrete(t) != null && t != typeof(RectTransform);
+
+        /// <summary>The blank part of a declared kind that cannot be added itself (abstract): of its concrete kinds in its own assembly,
+        /// the one whose name (less what it shares with the declared kind's name) begins one of the given names, as a pool
+        /// "bombPool" holds bombs; else the nearest kind, by name.</summary>
+        static readonly Dictionary<Type, List<Type>> concreteKinds = new Dictionary<Type, List<Type>>();
+        internal static Type Concrete(Type t, params string[] names)
+        {
+            if (!t.IsAbstract) return t;
+            if (!concreteKinds.TryGetValue(t, out var kinds))
+                concreteKinds[t] = kinds = t.Assembly.GetTypes().Where(k => t.IsAssignableFrom(k) && !k.IsAbstract && !k.IsGenericTypeDefinition && !k.IsNested)
+                    .OrderBy(k => { int d = 0; for (var b = k; b != t; b = b.BaseType) d++; return d; }).ThenBy(k => k.Name, StringComparer.Ordinal).ToList();
+            string Own(Type k) { int n = 0; while (n < k.Name.Length && n < t.Name.Length && k.Name[k.Name.Length - 1 - n] == t.Name[t.Name.Length - 1 - n]) n++; return k.Name.Substring(0, k.Name.Length - n); }
+            return kinds.Where(k => Own(k).Length > 0 && names.Any(n => n != null && n.StartsWith(Own(k), StringComparison.OrdinalIgnoreCase)))
+                .OrderByDescending(k => Own(k).Length).FirstOrDefault() ?? kinds.FirstOrDefault();
+        }
 
         const int MaxDepth = 7;
         static void Fill(Component c, GameObject owner, int depth) => FillObject(c, owner, depth, new HashSet<object>(), true);
@@ -260,7 +275,7 @@ namespace UnityEngine
             if (t == typeof(GameObject))
             {
                 if (owner == null || depth >= MaxDepth) return null;
-                return Placeholder(fieldName, owner).gameObject;
+                return (fieldName.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 ? Asset(fieldName) : Placeholder(fieldName, owner)).gameObject;
             }
             if (typeof(Component).IsAssignableFrom(t))
             {
@@ -268,30 +283,40 @@ namespace UnityEngine
                 // A game type already on this object or an ancestor is reused (it ends A->B->A chains); engine types
                 // (Transform, renderers, UI ...) get a child of their own, as such fields mostly name a part of the prefab.
                 // A body and its joints belong on the object they move, as Unity requires; the colliders of the
-                // prefab's parts (children) then attach to that body.
-                if (typeof(Joint2D).IsAssignableFrom(t) && !t.IsAbstract) return owner.components.FirstOrDefault(t.IsInstanceOfType) ?? AddComponent(owner, t, true, depth + 1);
-                if (t.Assembly != stubs || t == typeof(Rigidbody2D))
-                    foreach (var g in owner.SelfAndAncestors())
-                    {
-                        var found = g.components.FirstOrDefault(x => t.IsInstanceOfType(x) && x != self);
-                        if (found != null) return found;
-                    }
-                // A scene's objects look through its one camera: the first Camera reference in a scene makes it, the others name it.
-                if (t == typeof(Camera) && owner.transform.root.gameObject.SelfAndDescendants().SelectMany(g => g.components).FirstOrDefault(x => x is Camera) is Component camera) return camera;
-                // A reference of an abstract game type names the concrete part its scene holds (a root the host's scene table lists).
-                if (t.IsAbstract && t.Assembly != stubs && all.Where(g => g.sceneData == owner.sceneData).SelectMany(g => g.components).FirstOrDefault(x => t.IsInstanceOfType(x) && x != self) is Component part) return part;
-                if (depth >= MaxDepth || t.IsAbstract) return null;
-                if (t == typeof(Rigidbody2D)) return AddComponent(owner, t, true, depth + 1);
-                // One physical object: a component that moves a body (it has a Rigidbody2D field) has its collision
-                // shapes and the other game components moving that body beside it, as their layer, tag and
-                // GetComponent between them need.
-                if (self != null && MovesBody(self.GetType()) && (typeof(Collider2D).IsAssignableFrom(t) || (t.Assembly != stubs && MovesBody(t))))
-                    return AddComponent(owner, t, true, depth + 1);
-                var child = Placeholder(fieldName, owner);
+                // prefab's parts (children) then attach to that body. A prefab is an asset apart from the scene: it gets
+                // a placeholder of its own, never this object or an ancestor (whose clone would copy every earlier clone).
+                bool prefab = fieldName.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
+                // A declared kind that cannot be added itself (abstract) gets a blank concrete part of that kind.
+                var kind = Concrete(t, fieldName, owner.name);
+                if (!prefab)
+                {
+                    if (typeof(Joint2D).IsAssignableFrom(t) && !t.IsAbstract) return owner.components.FirstOrDefault(t.IsInstanceOfType) ?? AddComponent(owner, t, true, depth + 1);
+                    if (t.Assembly != stubs || t == typeof(Rigidbody2D))
+                        foreach (var g in owner.SelfAndAncestors())
+                        {
+                            var found = g.components.FirstOrDefault(x => t.IsInstanceOfType(x) && x != self);
+                            if (found != null) return found;
+                        }
+                    // A scene's objects look through its one camera: the first Camera reference in a scene makes it, the others name it.
+                    if (t == typeof(Camera) && owner.transform.root.gameObject.SelfAndDescendants().SelectMany(g => g.components).FirstOrDefault(x => x is Camera) is Component camera) return camera;
+                    // A reference of an abstract game type names the concrete part its scene holds (a root the host's scene table lists).
+                    if (t.IsAbstract && t.Assembly != stubs && all.Where(g => g.sceneData == owner.sceneData).SelectMany(g => g.components).FirstOrDefault(x => t.IsInstanceOfType(x) && x != self) is Component part) return part;
+                }
+                if (depth >= MaxDepth || kind == null) return null;
+                if (!prefab && t == typeof(Rigidbody2D)) return AddComponent(owner, t, true, depth + 1);
+                // One physical object: a component that moves a body (it has a Rigidbody2D field) or has collision
+                // shapes has its collision shapes and the other game components moving that body beside it, as
+                // their layer, tag and GetComponent between them need.
+                if (!prefab && self != null && BodyPart(self.GetType()) && (typeof(Collider2D).IsAssignableFrom(t) || (t.Assembly != stubs && MovesBody(t))))
+                    return AddComponent(owner, kind, true, depth + 1);
+                var child = prefab ? Asset(fieldName) : Placeholder(fieldName, owner);
                 if (t == typeof(Transform) || t == typeof(RectTransform)) return child.transform;
                 // A prefab's tag names what it is: the placeholder for an XBehaviour is tagged X.
-                if (t.Assembly != stubs && t.Name.EndsWith("Behaviour") && t.Name.Length > "Behaviour".Length) child.gameObject.tag = t.Name.Substring(0, t.Name.Length - "Behaviour".Length);
-                return AddComponent(child.gameObject, t, true, depth + 1);
+                if (kind.Assembly != stubs && kind.Name.EndsWith("Behaviour") && kind.Name.Length > "Behaviour".Length) child.gameObject.tag = kind.Name.Substring(0, kind.Name.Length - "Behaviour".Length);
+                var made = AddComponent(child.gameObject, kind, true, depth + 1);
+                // A prefab's parts stay outside every scene with it.
+                if (prefab) foreach (var g in child.gameObject.SelfAndDescendants()) { all.Remove(g); g.sceneData = null; }
+                return made;
             }
             if (typeof(ScriptableObject).IsAssignableFrom(t))
             {
@@ -311,12 +336,21 @@ namespace UnityEngine
         }
 
         static bool MovesBody(Type t) => SerializedFields(t, false).Any(f => f.FieldType == typeof(Rigidbody2D));
+        static bool BodyPart(Type t) => SerializedFields(t, false).Any(f => f.FieldType == typeof(Rigidbody2D) || typeof(Collider2D).IsAssignableFrom(f.FieldType));
 
         /// <summary>A blank child standing in for missing prefab/scene content; a RectTransform so UI code finds one too.</summary>
         static Transform Placeholder(string name, GameObject owner)
         {
             var g = new GameObject(name, true) { isPlaceholder = true };
             g.transform.SetParent(owner.transform, false);
+            return g.transform;
+        }
+
+        /// <summary>A blank prefab: an asset outside every scene (never awake, no physics); Instantiate makes live copies.</summary>
+        static Transform Asset(string name)
+        {
+            var g = new GameObject(name, true) { isPlaceholder = true };
+            all.Remove(g); g.sceneData = null;
             return g.transform;
         }
 

@@ -73,7 +73,7 @@ namespace UnityEngine
         {
             foreach (var c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
             if (isPlaceholder && type == typeof(RectTransform)) return EnsureRect();
-            if (isPlaceholder && Engine.CanPlaceholder(type)) return AddComponent(type);
+            if (isPlaceholder && Engine.CanPlaceholder(type)) return AddComponent(Engine.Concrete(type));
             return null;
         }
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
@@ -94,7 +94,7 @@ namespace UnityEngine
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
             var found = GetComponentsInChildren(type, includeInactive).FirstOrDefault();
-            if (found == null && isPlaceholder && Engine.CanPlaceholder(type)) return AddComponent(type);
+            if (found == null && isPlaceholder && Engine.CanPlaceholder(type)) return AddComponent(Engine.Concrete(type));
             return found;
         }
         public T GetComponentInChildren<T>() => (T)(object)GetComponentInChildren(typeof(T), false);

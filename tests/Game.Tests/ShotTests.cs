@@ -171,9 +171,9 @@ namespace Game.Tests
             // A drag aims up and right at the yellow bubble; the release shoots.
             Input.SetMouse(OnScreen(4.5f, 3f), true);
             PlayerLoop.Frame();
-            Input.SetMouse(OnScreen(6f, 8.23f), true);
+            Input.SetMouse(OnScreen(6f, 8.35f), true);
             PlayerLoop.RunFrames(20);
-            Input.SetMouse(OnScreen(6f, 8.23f), false);
+            Input.SetMouse(OnScreen(6f, 8.35f), false);
             Assert.True(PlayerLoop.RunUntil(() => state.lastShotBubble != null, 30), "the drag shot nothing");
             var shot = state.lastShotBubble;
             Assert.Equal(0, gameplay.injector.GetInstance<CannonModel>().shotsLeft);
