@@ -35,6 +35,30 @@ namespace Game.Tests
             return (gameplay, user);
         }
 
+        /// <summary>What the fireball engines' scenes hold and placeholders cannot give: the fireball prefab with its body and
+        /// colliders, and the fireball cannon where the cannon is, with its camera on it (as ShotTests lays the cannon out).</summary>
+        static void FireballSceneData()
+        {
+            var prefab = new GameObject("Fireball");
+            prefab.SetActive(false);
+            var fireball = prefab.AddComponent<FireballBehaviour>();
+            fireball.rigidBody2d = prefab.AddComponent<Rigidbody2D>();
+            fireball.rigidBody2d.gravityScale = 0f;
+            fireball.phyiscsCollider2d = prefab.AddComponent<CircleCollider2D>();
+            fireball.phyiscsCollider2d.radius = 0.4f;
+            fireball.triggerCollider2d = prefab.AddComponent<CircleCollider2D>();
+            fireball.triggerCollider2d.radius = 1f;
+            fireball.triggerCollider2d.isTrigger = true;
+            fireball.colliderEventsReporter = prefab.AddComponent<ColliderEventsReporter>();
+            fireball.maintainSpeedBehaviour = prefab.AddComponent<MaintainSpeedBehaviour>();
+            fireball.maintainSpeedBehaviour.rigidBody = fireball.rigidBody2d;
+            UnityEngine.Object.FindObjectOfType<FireballProjectileEngine>().fireballBehaviourPool.prefab = fireball;
+            var cannon = UnityEngine.Object.FindObjectOfType<FireballCannonEngine>();
+            foreach (var t in new[] { cannon.cannonBody, cannon.inputAnchor, cannon.aimingLineAnchor }) t.position = new Vector3(4f, 0f, 0f);
+            cannon.gameCamera.orthographicSize = 10f;
+            cannon.gameCamera.transform.position = new Vector3(5.5f, 8f, -10f);
+        }
+
         static void Tap(Vector3 world)
         {
             var screen = ShotTests.OnScreen(world.x, world.y);
@@ -44,7 +68,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void RemoveHingeUsesOneBoostAndDropsTheBubblesItsHingeHeld()
+        public void RemoveHingeFireballAndBombRushEachUseOneBoostAndChangeTheBoard()
         {
             // Remove hinge: a tap on the golden hinge takes it off, and the bubbles it held drop.
             var (gameplay, user) = PressBoost(BoostType.RemoveHinge, UnlockableFeatures.REMOVE_HINGE_BOOST);
@@ -54,6 +78,23 @@ namespace Game.Tests
             Assert.True(PlayerLoop.RunUntil(() => level.hingeDataList.Count == 0, 600), "the hinge was not removed");
             Assert.True(PlayerLoop.RunUntil(() => bubbles.All(b => b.state != BubbleState.Grid), 600), "the unhinged bubbles did not drop");
             Assert.Equal(0, user.GetInventory().GetBoostAmount(BoostType.RemoveHinge));
+
+            // Fireball: a tap aims it up at the purple bubbles, and the bubbles it burns are gone.
+            (gameplay, user) = PressBoost(BoostType.Fireball, UnlockableFeatures.FIREBALL_BOOST);
+            FireballSceneData();
+            level = gameplay.injector.GetInstance<LevelModel>();
+            bubbles = level.gridNodeList.Select(n => n.BubbleData).ToArray();
+            Tap(new Vector3(4f, 6f, 0f));
+            Assert.True(PlayerLoop.RunUntil(() => bubbles[0].state != BubbleState.Grid, 600), "the fireball burnt nothing");
+            Assert.True(PlayerLoop.RunUntil(() => user.GetInventory().GetBoostAmount(BoostType.Fireball) == 0, 600), "the fireball was not used");
+
+            // Bomb rush: its button puts bombs on bubbles and sets them off.
+            (gameplay, user) = PressBoost(BoostType.BombRush, UnlockableFeatures.BOMB_RUSH_BOOST);
+            level = gameplay.injector.GetInstance<LevelModel>();
+            bubbles = level.gridNodeList.Select(n => n.BubbleData).ToArray();
+            Assert.True(EventSystem.Click(UnityEngine.Object.FindObjectOfType<BombRushButtonEngine>().inputButton.gameObject));
+            Assert.True(PlayerLoop.RunUntil(() => bubbles.Any(b => b.state != BubbleState.Grid), 600), "the bombs blew up nothing");
+            Assert.True(PlayerLoop.RunUntil(() => user.GetInventory().GetBoostAmount(BoostType.BombRush) == 0, 600), "the bomb rush was not used");
         }
     }
 }
