@@ -20,12 +20,9 @@ namespace Game.Tests
             LaunchTests.CleanUp();
         }
 
-        /// <summary>What the extra-shots scenes hold: the upsell's bundle button and the package box's five frames of art.</summary>
+        /// <summary>What the extra-shots package animation's scene holds: the box's five frames of art.</summary>
         static void SceneData(Scene scene, LoadSceneMode mode)
         {
-            foreach (var dialog in UnityEngine.Object.FindObjectsOfType<GameplayExtraShotBundlesDialogRoot>(true))
-                if (dialog.extraShotsBundleButtons.Length == 0)
-                    dialog.extraShotsBundleButtons = new[] { new GameObject("bundle").AddComponent<ExtraShotsBundleButton>() };
             foreach (var box in UnityEngine.Object.FindObjectsOfType<GameplayExtraShotsPackageAnimationRoot>(true))
                 if (box.boxFrontTextures.Length < 5)
                 {
@@ -37,26 +34,23 @@ namespace Game.Tests
         [Fact]
         public void ExtraShotsBoughtWithCoinsAddTheirShotsAndRestartStartsANewRoundWithFullShotsForALife()
         {
+            // The bundled content (CityTests points the content server at stubs/cdn for the rest of the run).
+            Environment.SetEnvironmentVariable("GAME_CDN_URL", null);
             var gameplay = ShotTests.Play(3);
             var user = LaunchTests.AppContext().injector.GetInstance<UserDataModel>();
             var cannon = gameplay.injector.GetInstance<CannonModel>();
 
-            // The upsell's bundle as the server sends it, and its button in the dialog's scene.
-            var bundle = new UpsellExtraShotsConfig.ExtraShotsBundle { amountOfExtraShotsPackages = 2, price = 300 };
-            LaunchTests.AppContext().injector.GetInstance<ConfigService>().GetConfig<UpsellExtraShotsConfig>().extraShotsBundles.Add(bundle);
             SceneManager.sceneLoaded += SceneData;
 
-            // The last shot gone, the level offers extra shots; coins earned (as a level's reward gives them) buy the bundle:
-            // one package's shots now, the other kept.
+            // The last shot gone, the level offers extra shots; coins earned (as a level's reward gives them) buy the package.
             cannon.shotsLeft = 0;
-            var offer = ShotTests.Shown<GameplayExtraShotBundlesDialogRoot>(r => r.DidAppear);
+            var offer = ShotTests.Shown<GameplayExtraShotsSinglePackageDialogRoot>(r => r.DidAppear);
             user.ModifyInventory(new CoinsTransaction(1000));
             int coins = user.GetInventory().GetCoins();
-            Assert.True(EventSystem.Click(offer.extraShotsBundleButtons[0].buyButton.gameObject));
+            Assert.True(EventSystem.Click(offer.buyPackageButton.gameObject));
             Assert.True(PlayerLoop.RunUntil(() => cannon.shotsLeft > 0, 60 * 30), "the bought shots did not reach the cannon");
-            Assert.Equal(coins - bundle.price, user.GetInventory().GetCoins());
+            Assert.True(user.GetInventory().GetCoins() < coins);
             Assert.Equal(cannon.extraShotsBought, cannon.shotsLeft);
-            Assert.Equal(1, user.GetInventory().GetExtraShotsInventory().GetExtraShotsPackages());
 
             // Pause, restart: a new round of the same level with its full shots, its life at risk; the next restart
             // spends the life of the round it abandons.

@@ -36,6 +36,8 @@ namespace Game.Tests
         internal static Context City(Action<Scene, LoadSceneMode> sceneData)
         {
             LaunchTests.CleanUp();
+            // The bundled content (CityTests points the content server at stubs/cdn for the rest of the run).
+            Environment.SetEnvironmentVariable("GAME_CDN_URL", null);
             var app = LaunchTests.Launch("Gameplay");
             var commands = app.injector.GetInstance<CommandFactory>();
             commands.Get<SetLevelProgressCommand>().Execute(new NodePath(1, 1, 1), new LevelProgress(1, 100));
