@@ -38,21 +38,24 @@ namespace Game.Tests
             Func<IDailyChallengeInventoryReadonly> challenge = () => user.GetInventory().GetDailyChallengeInventory();
             var runner = (CoroutineRunner)city.injector.GetInstance<ICoroutineRunner>();
 
-            // The daily challenge as the server turns it on (it stands in for quests): one level for two hinge removers.
+            // The daily challenge as the server turns it on (it stands in for quests), from the bundled config: its levels
+            // among those unlocked, its reward a boost the player has (hinge removers only here).
             var flags = app.injector.GetInstance<FeatureFlags>();
             flags.dailyChallenge = true;
             flags.quests = false;
             var config = app.injector.GetInstance<ConfigService>().GetConfig<DailyChallengeConfig>();
-            config.levelsRequired = 1;
-            config.possibleRewards.Add(new RewardPossibility { chance = 1, boostType = BoostType.RemoveHinge, count = 2 });
+            for (int level = 2; level <= config.levelsRequired; level++)
+                commands.Get<SetLevelProgressCommand>().Execute(new NodePath(1, 1, level), new LevelProgress(1, 100));
             commands.Get<UnlockFeatureCommand>().Execute(UnlockableFeatures.DAILY_CHALLENGE);
             commands.Get<UnlockFeatureCommand>().Execute(UnlockableFeatures.REMOVE_HINGE_BOOST);
+            int reward = config.possibleRewards.Single(r => r.boostType == BoostType.RemoveHinge).count;
 
             int Finish()
             {
                 commands.Get<RefreshDailyChallengeModelCommand>().Execute();
-                Assert.Single(challenge().GetRemainingNodes());
-                commands.Get<DailyChallengeLevelCompleteCommand>().Execute(challenge().GetRemainingNodes()[0], "round");
+                Assert.Equal(config.levelsRequired, challenge().GetRemainingNodes().Count);
+                foreach (var node in challenge().GetRemainingNodes().ToArray())
+                    commands.Get<DailyChallengeLevelCompleteCommand>().Execute(node, "round");
                 Assert.Empty(challenge().GetRemainingNodes());
                 return user.GetInventory().GetBoostAmount(BoostType.RemoveHinge);
             }
@@ -67,10 +70,10 @@ namespace Game.Tests
                 return user.GetInventory().GetBoostAmount(BoostType.RemoveHinge);
             }
 
-            // Its level beaten, the city pays the challenge's reward once.
+            // Its levels beaten, the city pays the challenge's reward once.
             int boosts = Finish();
-            Assert.Equal(boosts + 2, HandleIfComplete());
-            Assert.Equal(boosts + 2, HandleIfComplete());
+            Assert.Equal(boosts + reward, HandleIfComplete());
+            Assert.Equal(boosts + reward, HandleIfComplete());
 
             // The next day's challenge, finished but past its time, pays nothing.
             user.ModifyInventory(new SetDailyChallengeRefreshTimeTransaction(DateTime.Now.AddMinutes(-1)));
