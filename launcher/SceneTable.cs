@@ -31,8 +31,9 @@ namespace Launcher
             Add("Application", Find("DontEverDestroyServices"));
             Add("Application", Find("ApplicationContextBootstrap"));
             Add("Empty", null);
-            // The gameplay scene holds the grid the engines are parented to.
+            // The gameplay scene holds the grid the engines are parented to and the animator the bouncer and spike engines find there.
             Add("Gameplay", Find("HexGrid"));
+            Add("Gameplay", Find("SpriteRemovalAnimatorBehaviour"));
 
             foreach (var type in GameAssembly.GetTypes().Where(IsComponent).OrderBy(t => t.FullName, StringComparer.Ordinal))
             {
@@ -53,6 +54,16 @@ namespace Launcher
             foreach (var type in scenes["LoadingScreenAnimator"]) { Add("PictureLoadingScreenAnimator", type); Add("NewsPaperLoadingScreenAnimator", type); }
             // A city's content holds its map under the one name the city loader asks for.
             foreach (var type in scenes["CityBackground"]) Add(fenlevio.application.ContentConstants.CITY_MAP_SCENE_NAME, type);
+            // GameplayTutorialPopupRoot plays each popup type's animation from the scene "<type>GameplayTutorialPopupAnimation":
+            // its root and the tutorial animator named for that type (the longest Tutorial<name>SceneAnimator the type begins with).
+            var animators = GameAssembly.GetTypes().Where(t => IsComponent(t) && typeof(fenlevio.gameplay.TutorialSceneAnimator).IsAssignableFrom(t)).ToList();
+            string Core(Type t) => t.Name.Substring("Tutorial".Length, t.Name.Length - "Tutorial".Length - "SceneAnimator".Length);
+            foreach (string popup in Enum.GetNames(typeof(fenlevio.gameplay.TutorialPopupType)))
+            {
+                string scene = popup + "GameplayTutorialPopupAnimation";
+                Add(scene, animators.Where(a => popup.StartsWith(Core(a), StringComparison.Ordinal)).OrderByDescending(a => a.Name.Length).FirstOrDefault());
+                Add(scene, Find("GameplayTutorialPopupAnimationSceneRoot"));
+            }
             // A root that another root of the scene references through a serialized field comes to life as that field's content.
             foreach (var scene in scenes)
                 SceneManager.RegisterScene(scene.Key, scene.Value.Where(t => !scene.Value.Any(o => o != t && SerializedFieldTypes(o).Contains(t))).ToArray());
