@@ -49,7 +49,7 @@ namespace Game.Tests
             return city;
         }
 
-        static T Shown<T>(Func<T, bool> ready = null) where T : MonoBehaviour
+        internal static T Shown<T>(Func<T, bool> ready = null) where T : MonoBehaviour
         {
             T found = null;
             Assert.True(PlayerLoop.RunUntil(() => (found = UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(t => ready == null || ready(t))) != null, 60 * 30), typeof(T).Name + " was not shown");

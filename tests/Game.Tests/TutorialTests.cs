@@ -1,0 +1,94 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using fenlevio;
+using fenlevio.application;
+using fenlevio.city;
+using fenlevio.city.config;
+using fenlevio.foundation;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Issue 21: a city tutorial started by its node when the city starts up.</summary>
+    [Collection("engine")]
+    public class TutorialTests : IDisposable
+    {
+        readonly List<string> _breadcrumbs = new List<string>();
+
+        public TutorialTests()
+        {
+            Application.logMessageReceived += Log;
+        }
+
+        public void Dispose()
+        {
+            Application.logMessageReceived -= Log;
+            LaunchTests.CleanUp();
+        }
+
+        void Log(string condition, string stackTrace, LogType type)
+        {
+            if (condition.Contains(" tutorial: ")) _breadcrumbs.Add(condition);
+        }
+
+        /// <summary>The player taps on through the tutorial's speech and highlights.</summary>
+        static void TapOn()
+        {
+            if (Time.frameCount % 30 != 0) return;
+            var highlight = UnityEngine.Object.FindObjectOfType<HighlightAreaRoot>();
+            if (highlight != null && highlight.DidAppear && highlight.wholeScreenButton.gameObject.activeInHierarchy) EventSystem.Click(highlight.wholeScreenButton.gameObject);
+        }
+
+        [Fact]
+        public void ResourceTutorialStartsAtItsLevelsNodeCompletesIsSavedAndIsNotShownAgain()
+        {
+            LaunchTests.CleanUp();
+            Environment.SetEnvironmentVariable("GAME_CDN_URL", null);
+            var app = LaunchTests.Launch("Gameplay");
+            var commands = app.injector.GetInstance<CommandFactory>();
+            for (int level = 1; level <= 6; level++)
+                commands.Get<SetLevelProgressCommand>().Execute(new NodePath(1, 1, level), new LevelProgress(1, 100));
+            commands.Get<ForceSaveUserDataCommand>().Execute();
+
+            // Levels 1-6 beaten, the city starts up with level 7 unlocked: its node's tutorial starts.
+            PlayerLoop.Reset();
+            app = LaunchTests.Launch("City");
+            Assert.True(PlayerLoop.RunUntil(() => _breadcrumbs.Count > 0, 60 * 60), "no tutorial started");
+            Assert.Equal("[Breadcrumb] Starting tutorial: " + Tutorials.RESOURCE_COLLECTION, _breadcrumbs[0]);
+
+            // TODO(content): the bundled city's level tiers carry no levelStats (the content server's do), and the bundled
+            // resource descriptions are missing; level 7's stats as the content server's city has them, and a description
+            // of each resource, are given here for the start-level dialog the tutorial opens.
+            var descriptions = (ResourceDescriptionConfig)app.injector.GetInstance<IResourceDescriptionConfig>();
+            foreach (Resource.Type type in Enum.GetValues(typeof(Resource.Type)))
+                descriptions.entries.Add(new ResourceDescriptionConfigEntry { type = type });
+            var tier = MissionTests.CityContext().injector.GetInstance<CityModel>().GetCityConfig().levelNodes.Single(n => n.path == new NodePath(1, 1, 7)).tiers[0];
+            tier.levelStats = new LevelStatsForRewardsComputation { colorGroups = 4, movesForLevel = 25 };
+            foreach (var (group, count) in new[] { (0, 20f), (1, 15f), (2, 10f) })
+                tier.levelStats.top3sortedColorGroupAverageCounts.Add(new ColorGroupAverageCount { colorGroup = (fenlevio.gameplay.config.ColorGroup)group, averageCount = count });
+
+            // Tapped through to the level's start dialog and its highlighted rewards; the player closes the dialog, and the
+            // tutorial is done.
+            CityStartLevelImprovedDialogRoot dialog = null;
+            Assert.True(PlayerLoop.RunUntil(() => { TapOn(); return (dialog = UnityEngine.Object.FindObjectOfType<CityStartLevelImprovedDialogRoot>()) != null && dialog.DidAppear; }, 60 * 60), "the tutorial did not open the level's start dialog");
+            Assert.True(PlayerLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<HighlightAreaRoot>()?.DidAppear == true, 60 * 10), "the dialog's rewards were not highlighted");
+            Assert.True(PlayerLoop.RunUntil(() => { TapOn(); return UnityEngine.Object.FindObjectOfType<HighlightAreaRoot>() == null; }, 60 * 10));
+            Assert.True(EventSystem.Click(dialog.closeButton.gameObject));
+            Assert.True(PlayerLoop.RunUntil(() => _breadcrumbs.Count == 2, 60 * 10), "the tutorial did not complete");
+            Assert.Equal("[Breadcrumb] Completed tutorial: " + Tutorials.RESOURCE_COLLECTION, _breadcrumbs[1]);
+            Assert.True(app.injector.GetInstance<UserDataModel>().GetProgress().IsTutorialCompleted(Tutorials.RESOURCE_COLLECTION));
+
+            // The next launch reads it back as done and starts no tutorial.
+            PlayerLoop.Reset();
+            _breadcrumbs.Clear();
+            app = LaunchTests.Launch("City");
+            SettingsTests.Shown<MapUIRoot>(m => m.DidAppear);
+            PlayerLoop.RunFrames(60 * 10);
+            Assert.True(app.injector.GetInstance<UserDataModel>().GetProgress().IsTutorialCompleted(Tutorials.RESOURCE_COLLECTION));
+            Assert.Empty(_breadcrumbs);
+        }
+    }
+}
