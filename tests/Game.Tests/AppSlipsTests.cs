@@ -50,7 +50,7 @@ namespace Game.Tests
         {
             var city = LivesTests.LaunchCity(Balancing(b =>
             {
-                // TODO(h-cfg): the bundled balancing names no A/B groups and has no BatchTrackingConfig.
+                // As a fetched config would: A/B groups, batched tracking and quests from level 1 (the bundled one has none of these).
                 b["abTestGroups"] = "shop_b,wheel_a";
                 b["FeatureFlagsConfig"]["batchTrackingCalls"] = true;
                 b["BatchTrackingConfig"] = JObject.Parse(@"{""batchSize"":3}");

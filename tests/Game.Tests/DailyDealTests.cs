@@ -29,7 +29,7 @@ namespace Game.Tests
         /// <summary>The bundled balancing with the daily deal's popup on and its deals from level 1.</summary>
         static string Balancing()
         {
-            // TODO(h-cfg): the bundled balancing keeps dailyDealDialog off and the deals at their class's unlock level 28.
+            // As a fetched config would: the bundled one keeps dailyDealDialog off and the deals at their class's unlock level 28.
             var balancing = JObject.Parse(Resources.Load<TextAsset>("Config/balancing").text);
             balancing["FeatureFlagsConfig"]["dailyDealDialog"] = true;
             balancing["DailyDealsConfig"]["unlockLevel"] = 1;
