@@ -11,7 +11,7 @@ namespace Launcher
     /// <summary>
     /// The start: does the host's part (scene table, player loop, input) and runs the game from the scene
     /// "Application", as the Unity player would. Typed lines on standard input play it:
-    /// frames N | click NAME | touch X Y | drag X1 Y1 X2 Y2 | pause | resume | link URL | scenes | quit.
+    /// frames N | click NAME[#N] | touch X Y | drag X1 Y1 X2 Y2 | pause | resume | link URL | scenes | quit.
     /// </summary>
     public static class Program
     {
@@ -45,7 +45,7 @@ namespace Launcher
                     case "link": Alsanor.Services.Tracking.LifeCycle.TrackingLifeCycleDispatcher.OpenFromAppLink(words[1]); break;
                     case "scenes": PrintScenes(); break;
                     case "quit": Application.Quit(); return 0;
-                    default: Console.WriteLine("commands: frames N | click NAME | touch X Y | drag X1 Y1 X2 Y2 | pause | resume | link URL | scenes | quit"); break;
+                    default: Console.WriteLine("commands: frames N | click NAME[#N] | touch X Y | drag X1 Y1 X2 Y2 | pause | resume | link URL | scenes | quit"); break;
                 }
             }
             return 0;
@@ -86,11 +86,31 @@ namespace Launcher
             }
         }
 
+        /// <summary>
+        /// Clicks the active object of that name (a path as GameObject.Find takes it); NAME#N clicks the Nth of several
+        /// objects that answer to it (rows cloned from one prefab share its name), in the order they were made.
+        /// </summary>
         static void Click(string name)
         {
-            GameObject target = GameObject.Find(name);
+            int hash = name.LastIndexOf('#'), nth;
+            GameObject target = hash > 0 && int.TryParse(name.Substring(hash + 1), NumberStyles.None, CultureInfo.InvariantCulture, out nth)
+                ? FindNth(name.Substring(0, hash), nth) : GameObject.Find(name);
             Console.WriteLine(target == null ? "no active object named " + name : (EventSystem.Click(target) ? "clicked " : "nothing handles a click on ") + name);
             PlayerLoop.Frame();
+        }
+
+        static GameObject FindNth(string path, int n)
+        {
+            string[] parts = path.Split('/');
+            var matches = UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => PathEndsWith(g.transform, parts)).ToList();
+            return n >= 1 && n <= matches.Count ? matches[n - 1] : null;
+        }
+
+        static bool PathEndsWith(Transform t, string[] parts)
+        {
+            for (int i = parts.Length - 1; i >= 0; i--, t = t.parent)
+                if (t == null || t.name != parts[i]) return false;
+            return true;
         }
 
         static Vector3 Point(string[] words, int at) =>
