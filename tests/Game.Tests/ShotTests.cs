@@ -32,7 +32,7 @@ namespace Game.Tests
              {""id"":2,""gridX"":4,""gridY"":10,""colorGroupsMask"":[true,false,false,false,false],""hinge"":{""type"":-1,""isGolden"":false}},
              {""id"":3,""gridX"":5,""gridY"":10,""colorGroupsMask"":[false,true,false,false,false],""hinge"":{""type"":-1,""isGolden"":false}}]}";
 
-        static Context GameplayContext()
+        internal static Context GameplayContext()
         {
             var view = UnityEngine.Object.FindObjectOfType<GameplayContextBootstrap>();
             return ((List<Context>)typeof(ContextView).GetField("_contexts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view))[0];
@@ -43,7 +43,7 @@ namespace Game.Tests
         /// the shot physics (bouncy, as shots keep their speed through bounces), the dropping-hinge effect, the
         /// on-screen sensor, the walls, screen top and floor closing the play area (a shot ends only by matching or by
         /// running out of lives), and the cannon below the board with its camera on it.</summary>
-        static void SceneData(Scene scene, LoadSceneMode mode)
+        internal static void SceneData(Scene scene, LoadSceneMode mode)
         {
             foreach (var offer in UnityEngine.Object.FindObjectsOfType<GameplayExtraShotsSinglePackageDialogRoot>(true))
                 while (offer.bubbleImages.Count < 4)
@@ -89,24 +89,10 @@ namespace Game.Tests
             cannon.gameCamera.transform.position = new Vector3(5.5f, 8f, -10f);
         }
 
-        /// <summary>Launches the app, then plays the JSON level as the city starts a level: LoadGameplayCommand.</summary>
         static Context Play(int shots)
         {
-            PlayerLoop.Reset();
-            LaunchTests.CleanUp();
-            var app = LaunchTests.Launch("Gameplay");
-            Assert.True(PlayerLoop.RunUntil(() => GameplayContext().injector.GetInstance<LevelModel>().gridNodeList.Count > 0, 600), "the first level built no board");
-
-            SceneManager.sceneLoaded += SceneData;
-            var start = new GameplayStartParameters { levelName = LoadLevelConfigCommand.JSON_PREFIX + Convert.ToBase64String(Encoding.UTF8.GetBytes(Level(shots))) };
-            var load = app.injector.GetInstance<CommandFactory>().Get<LoadGameplayCommand>();
-            var done = EngineTests.Finished((CoroutineRunner)app.injector.GetInstance<ICoroutineRunner>(), load.ExecuteAsync(start));
-            Assert.True(EventSystem.Click(Shown<GameplayObjectiveDialogRoot>(r => r.DidAppear).playButton.gameObject));
-            Assert.True(PlayerLoop.RunUntil(done, 60 * 60), "the JSON level's gameplay did not start");
-
-            var gameplay = GameplayContext();
+            var gameplay = Start(Level(shots));
             var level = gameplay.injector.GetInstance<LevelModel>();
-            Assert.Equal(start.levelName, level.gameplayParameters.levelName);
             Assert.Equal(3, level.gridNodeList.Count);
             Assert.Single(level.hingeDataList);
             Assert.True(level.hingeDataList[0].isGolden);
@@ -115,12 +101,32 @@ namespace Game.Tests
             return gameplay;
         }
 
-        static Vector3 OnScreen(float x, float y)
+        /// <summary>Launches the app, then plays the JSON level as the city starts a level: LoadGameplayCommand.</summary>
+        internal static Context Start(string json)
+        {
+            PlayerLoop.Reset();
+            LaunchTests.CleanUp();
+            var app = LaunchTests.Launch("Gameplay");
+            Assert.True(PlayerLoop.RunUntil(() => GameplayContext().injector.GetInstance<LevelModel>().gridNodeList.Count > 0, 600), "the first level built no board");
+
+            SceneManager.sceneLoaded += SceneData;
+            var start = new GameplayStartParameters { levelName = LoadLevelConfigCommand.JSON_PREFIX + Convert.ToBase64String(Encoding.UTF8.GetBytes(json)) };
+            var load = app.injector.GetInstance<CommandFactory>().Get<LoadGameplayCommand>();
+            var done = EngineTests.Finished((CoroutineRunner)app.injector.GetInstance<ICoroutineRunner>(), load.ExecuteAsync(start));
+            Assert.True(EventSystem.Click(Shown<GameplayObjectiveDialogRoot>(r => r.DidAppear).playButton.gameObject));
+            Assert.True(PlayerLoop.RunUntil(done, 60 * 60), "the JSON level's gameplay did not start");
+
+            var gameplay = GameplayContext();
+            Assert.Equal(start.levelName, gameplay.injector.GetInstance<LevelModel>().gameplayParameters.levelName);
+            return gameplay;
+        }
+
+        internal static Vector3 OnScreen(float x, float y)
         {
             return UnityEngine.Object.FindObjectOfType<GameplayContextBootstrap>().cannonEngine.gameCamera.WorldToScreenPoint(new Vector3(x, y, 0f));
         }
 
-        static T Shown<T>(Func<T, bool> appeared) where T : MonoBehaviour
+        internal static T Shown<T>(Func<T, bool> appeared) where T : MonoBehaviour
         {
             T root = null;
             Assert.True(PlayerLoop.RunUntil(() => (root = UnityEngine.Object.FindObjectOfType<T>()) != null && appeared(root), 60 * 60), typeof(T).Name + " was not shown");

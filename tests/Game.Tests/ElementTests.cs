@@ -1,0 +1,104 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using fenlevio;
+using fenlevio.foundation;
+using fenlevio.gameplay;
+using fenlevio.gameplay.config;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Issue 18: a JSON level of each element kind starts from LoadGameplayCommand, takes one shot and ends.</summary>
+    [Collection("engine")]
+    public class ElementTests : IDisposable
+    {
+        public void Dispose()
+        {
+            SceneManager.sceneLoaded -= ShotTests.SceneData;
+            LaunchTests.CleanUp();
+        }
+
+        // The shot tests' board (golden hinge on purple 1, purple 2 beside it, yellow 3) with one shot, plus the elements.
+        static string Level(string elements, string bubbles = "") => @"{""numberOfShots"":1,""objectiveType"":0,""objectiveGoal"":1,""heightWhereBubblesEnd"":11,
+            ""cannonSpawningRules"":[{""repeatedColorsReductionType"":0,""spawningProbabilities"":[1,0,0,0,0]}],
+            ""bubbles"":[{""id"":1,""gridX"":3,""gridY"":10,""colorGroupsMask"":[true,false,false,false,false],""hinge"":{""type"":0,""isGolden"":true}},
+             {""id"":2,""gridX"":4,""gridY"":10,""colorGroupsMask"":[true,false,false,false,false],""hinge"":{""type"":-1,""isGolden"":false}},
+             {""id"":3,""gridX"":5,""gridY"":10,""colorGroupsMask"":[false,true,false,false,false],""hinge"":{""type"":-1,""isGolden"":false}}" + bubbles + "]" + elements + "}";
+
+        // Away from the shot's path, right of the board.
+        const string Aside = @"""transform"":{""pos"":{""x"":9,""y"":5},""rot"":{""x"":0,""y"":0,""z"":0,""w"":1},""scl"":{""x"":1,""y"":1}}";
+
+        /// <summary>Plays the level: the shot under the purples pops them with the golden hinge, the met objective
+        /// shows the results and their claim goes back to the city.</summary>
+        static void PlayToTheEnd(Context gameplay, Action<Context> afterShot = null)
+        {
+            var level = gameplay.injector.GetInstance<LevelModel>();
+            var state = gameplay.injector.GetInstance<GameplayStateModel>();
+            Assert.True(PlayerLoop.RunUntil(() => level.gridNodeList.Where(n => n.BubbleData != null).All(n => n.isOnScreen), 60 * 10), "the board never came on screen");
+            var target = ShotTests.OnScreen(4f, 6f);
+            Input.SetMouse(target, true);
+            PlayerLoop.RunFrames(3);
+            Input.SetMouse(target, false);
+            Assert.True(PlayerLoop.RunUntil(() => state.lastShotBubble != null, 30), "the tap shot nothing");
+            var shot = state.lastShotBubble;
+            Assert.True(PlayerLoop.RunUntil(() => shot.state == BubbleState.Destroyed && state.activeShotBubble == null, 120), "the shot popped nothing");
+            PlayerLoop.RunFrames(60);
+            afterShot?.Invoke(gameplay);
+            Assert.True(gameplay.injector.GetInstance<ObjectivesModel>().IsComplete);
+            var results = ShotTests.Shown<GameplayResultsRoot>(r => r.DidAppear && r.defaultClaimContainer.alpha == 1f);
+            Assert.True(EventSystem.Click(results.defaultClaimButton.gameObject));
+            Assert.True(PlayerLoop.RunUntil(() => LaunchTests.SceneUp("City"), 60 * 60), "gameplay was not left for the city");
+        }
+
+        [Theory]
+        [InlineData(@"""bouncers"":[{""id"":10,""type"":2," + Aside + "}]")]
+        [InlineData(@"""spikes"":[{""id"":10,""type"":0," + Aside + "}]")]
+        [InlineData(@"""ropes"":[{""id"":10,""bubbleRefs"":[2,3]," + Aside + "}]")]
+        [InlineData(@"""springs"":[{""id"":10,""type"":0,""strength"":0,""bubbleRefs"":[2,3]," + Aside + "}]")]
+        [InlineData(@"""objectiveCollectibles"":[{""id"":10,""gridX"":6,""gridY"":10}]")]
+        [InlineData(@"""miniCannons"":[{""id"":10,""bubbleLoadType"":1,""bubbleColorGroup"":1," + Aside + "}]")]
+        [InlineData(@"""designatedCompanion"":2")]
+        public void LevelWithTheElementStartsIsPlayedAndEnds(string element)
+        {
+            var exceptions = new List<string>();
+            Application.LogCallback log = (message, trace, type) => { if (type == LogType.Exception || type == LogType.Error) exceptions.Add(message); };
+            Application.logMessageReceived += log;
+            try { PlayToTheEnd(ShotTests.Start(Level("," + element))); }
+            finally { Application.logMessageReceived -= log; }
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void SwitchingHingeAndGeyserChangeOnceAShot()
+        {
+            // Apart from the shot's match, yellow 4 holds the switching hinge and hangs with yellow 5 from 5's hinge.
+            var gameplay = ShotTests.Start(Level(@",""switchingHinges"":[{""id"":10,""referenceId"":4,""isActive"":true," + Aside + @"}],
+                ""geysers"":[{""id"":11,""length"":3,""width"":1,""startsFirst"":true," + Aside + "}]",
+                @",{""id"":4,""gridX"":8,""gridY"":10,""colorGroupsMask"":[false,true,false,false,false],""hinge"":{""type"":-1,""isGolden"":false}},
+                {""id"":5,""gridX"":9,""gridY"":10,""colorGroupsMask"":[false,true,false,false,false],""hinge"":{""type"":0,""isGolden"":false}}"));
+            var hinge = gameplay.injector.GetInstance<SwitchingHingeModel>().switchingHinges.Single();
+            var geysers = gameplay.injector.GetInstance<GeyserModel>();
+            Assert.True(hinge.isActive);
+            PlayToTheEnd(gameplay, _ =>
+            {
+                Assert.False(hinge.isActive);
+                Assert.Equal(1, geysers.currentActiveGeyser.blowCount);
+            });
+        }
+
+        [Fact]
+        public void TutorialPopupAtLevelStartPlaysItsAnimationAndCloses()
+        {
+            var gameplay = ShotTests.Start(Level($@",""logic"":{{""logicTriggers"":[{{""id"":20,""triggerType"":2,""senderRef"":21}}],
+                ""logicSenders"":[{{""id"":21,""receiverRefs"":[22]}}],""logicReceivers"":[{{""id"":22}}],
+                ""tutorialLogics"":[{{""id"":23,""tutorialName"":{(int)TutorialName.PopupMatchThree},""receiverRef"":22}}]}}"));
+            var popup = ShotTests.Shown<GameplayTutorialPopupRoot>(r => r.DidAppear && r.closeButton.interactable);
+            Assert.True(EventSystem.Click(popup.closeButton.gameObject));
+            PlayToTheEnd(gameplay);
+        }
+    }
+}
