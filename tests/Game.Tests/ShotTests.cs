@@ -43,7 +43,7 @@ namespace Game.Tests
         /// the shot physics (bouncy, as shots keep their speed through bounces), the dropping-hinge effect, the
         /// on-screen sensor, the walls, screen top and floor closing the play area (a shot ends only by matching or by
         /// running out of lives), and the cannon below the board with its camera on it.</summary>
-        static void SceneData(Scene scene, LoadSceneMode mode)
+        internal static void SceneData(Scene scene, LoadSceneMode mode)
         {
             foreach (var offer in UnityEngine.Object.FindObjectsOfType<GameplayExtraShotsSinglePackageDialogRoot>(true))
                 while (offer.bubbleImages.Count < 4)
@@ -89,8 +89,21 @@ namespace Game.Tests
             cannon.gameCamera.transform.position = new Vector3(5.5f, 8f, -10f);
         }
 
-        /// <summary>Launches the app, then plays the JSON level as the city starts a level: LoadGameplayCommand.</summary>
+        /// <summary>Plays ShotTests' level (three bubbles on a golden hinge) until its board is on screen.</summary>
         internal static Context Play(int shots)
+        {
+            var gameplay = Start(Level(shots));
+            var level = gameplay.injector.GetInstance<LevelModel>();
+            Assert.Equal(3, level.gridNodeList.Count);
+            Assert.Single(level.hingeDataList);
+            Assert.True(level.hingeDataList[0].isGolden);
+            // The level scrolls to its board before the player shoots.
+            Assert.True(PlayerLoop.RunUntil(() => level.gridNodeList.All(n => n.isOnScreen), 60 * 10), "the board never came on screen");
+            return gameplay;
+        }
+
+        /// <summary>Launches the app, then plays the JSON level as the city starts a level: LoadGameplayCommand.</summary>
+        internal static Context Start(string json)
         {
             PlayerLoop.Reset();
             LaunchTests.CleanUp();
@@ -98,20 +111,14 @@ namespace Game.Tests
             Assert.True(PlayerLoop.RunUntil(() => GameplayContext().injector.GetInstance<LevelModel>().gridNodeList.Count > 0, 600), "the first level built no board");
 
             SceneManager.sceneLoaded += SceneData;
-            var start = new GameplayStartParameters { levelName = LoadLevelConfigCommand.JSON_PREFIX + Convert.ToBase64String(Encoding.UTF8.GetBytes(Level(shots))) };
+            var start = new GameplayStartParameters { levelName = LoadLevelConfigCommand.JSON_PREFIX + Convert.ToBase64String(Encoding.UTF8.GetBytes(json)) };
             var load = app.injector.GetInstance<CommandFactory>().Get<LoadGameplayCommand>();
             var done = EngineTests.Finished((CoroutineRunner)app.injector.GetInstance<ICoroutineRunner>(), load.ExecuteAsync(start));
             Assert.True(EventSystem.Click(Shown<GameplayObjectiveDialogRoot>(r => r.DidAppear).playButton.gameObject));
             Assert.True(PlayerLoop.RunUntil(done, 60 * 60), "the JSON level's gameplay did not start");
 
             var gameplay = GameplayContext();
-            var level = gameplay.injector.GetInstance<LevelModel>();
-            Assert.Equal(start.levelName, level.gameplayParameters.levelName);
-            Assert.Equal(3, level.gridNodeList.Count);
-            Assert.Single(level.hingeDataList);
-            Assert.True(level.hingeDataList[0].isGolden);
-            // The level scrolls to its board before the player shoots.
-            Assert.True(PlayerLoop.RunUntil(() => level.gridNodeList.All(n => n.isOnScreen), 60 * 10), "the board never came on screen");
+            Assert.Equal(start.levelName, gameplay.injector.GetInstance<LevelModel>().gameplayParameters.levelName);
             return gameplay;
         }
 
