@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Issue 18: a JSON level of each element kind starts from LoadGameplayCommand, takes one shot and ends.</summary>
+    /// <summary>Issue 18: a JSON level of each element kind starts from LoadGameplayCommand, takes a shot and ends.</summary>
     [Collection("engine")]
     public class ElementTests : IDisposable
     {
@@ -36,6 +36,18 @@ namespace Game.Tests
         /// shows the results and their claim goes back to the city.</summary>
         static void PlayToTheEnd(Context gameplay, Action<Context> afterShot = null)
         {
+            Assert.True(Shoot(gameplay, 120).shotHealth > 0);
+            PlayerLoop.RunFrames(60);
+            afterShot?.Invoke(gameplay);
+            Assert.True(gameplay.injector.GetInstance<ObjectivesModel>().IsComplete);
+            var results = ShotTests.Shown<GameplayResultsRoot>(r => r.DidAppear && r.defaultClaimContainer.alpha == 1f);
+            Assert.True(EventSystem.Click(results.defaultClaimButton.gameObject));
+            Assert.True(PlayerLoop.RunUntil(() => LaunchTests.SceneUp("City"), 60 * 60), "gameplay was not left for the city");
+        }
+
+        /// <summary>A tap straight above the cannon, under the purples; runs until the shot has ended.</summary>
+        static BubbleData Shoot(Context gameplay, int frames)
+        {
             var level = gameplay.injector.GetInstance<LevelModel>();
             var state = gameplay.injector.GetInstance<GameplayStateModel>();
             Assert.True(PlayerLoop.RunUntil(() => level.gridNodeList.Where(n => n.BubbleData != null).All(n => n.isOnScreen), 60 * 10), "the board never came on screen");
@@ -45,13 +57,8 @@ namespace Game.Tests
             Input.SetMouse(target, false);
             Assert.True(PlayerLoop.RunUntil(() => state.lastShotBubble != null, 30), "the tap shot nothing");
             var shot = state.lastShotBubble;
-            Assert.True(PlayerLoop.RunUntil(() => shot.state == BubbleState.Destroyed && state.activeShotBubble == null, 120), "the shot popped nothing");
-            PlayerLoop.RunFrames(60);
-            afterShot?.Invoke(gameplay);
-            Assert.True(gameplay.injector.GetInstance<ObjectivesModel>().IsComplete);
-            var results = ShotTests.Shown<GameplayResultsRoot>(r => r.DidAppear && r.defaultClaimContainer.alpha == 1f);
-            Assert.True(EventSystem.Click(results.defaultClaimButton.gameObject));
-            Assert.True(PlayerLoop.RunUntil(() => LaunchTests.SceneUp("City"), 60 * 60), "gameplay was not left for the city");
+            Assert.True(PlayerLoop.RunUntil(() => shot.state == BubbleState.Destroyed && state.activeShotBubble == null, frames), "the shot never ended");
+            return shot;
         }
 
         [Theory]
@@ -60,7 +67,6 @@ namespace Game.Tests
         [InlineData(@"""ropes"":[{""id"":10,""bubbleRefs"":[2,3]," + Aside + "}]")]
         [InlineData(@"""springs"":[{""id"":10,""type"":0,""strength"":0,""bubbleRefs"":[2,3]," + Aside + "}]")]
         [InlineData(@"""objectiveCollectibles"":[{""id"":10,""gridX"":6,""gridY"":10}]")]
-        [InlineData(@"""miniCannons"":[{""id"":10,""bubbleLoadType"":1,""bubbleColorGroup"":1," + Aside + "}]")]
         [InlineData(@"""designatedCompanion"":2")]
         public void LevelWithTheElementStartsIsPlayedAndEnds(string element)
         {
@@ -75,11 +81,11 @@ namespace Game.Tests
         [Fact]
         public void SwitchingHingeAndGeyserChangeOnceAShot()
         {
-            // Apart from the shot's match, yellow 4 holds the switching hinge and hangs with yellow 5 from 5's hinge.
+            // Apart from the shot's match, green 4 holds the switching hinge and hangs with green 5 from 5's hinge.
             var gameplay = ShotTests.Start(Level(@",""switchingHinges"":[{""id"":10,""referenceId"":4,""isActive"":true," + Aside + @"}],
                 ""geysers"":[{""id"":11,""length"":3,""width"":1,""startsFirst"":true," + Aside + "}]",
-                @",{""id"":4,""gridX"":8,""gridY"":10,""colorGroupsMask"":[false,true,false,false,false],""hinge"":{""type"":-1,""isGolden"":false}},
-                {""id"":5,""gridX"":9,""gridY"":10,""colorGroupsMask"":[false,true,false,false,false],""hinge"":{""type"":0,""isGolden"":false}}"));
+                @",{""id"":4,""gridX"":8,""gridY"":10,""colorGroupsMask"":[false,false,true,false,false],""hinge"":{""type"":-1,""isGolden"":false}},
+                {""id"":5,""gridX"":9,""gridY"":10,""colorGroupsMask"":[false,false,true,false,false],""hinge"":{""type"":0,""isGolden"":false}}"));
             var hinge = gameplay.injector.GetInstance<SwitchingHingeModel>().switchingHinges.Single();
             var geysers = gameplay.injector.GetInstance<GeyserModel>();
             Assert.True(hinge.isActive);
@@ -88,6 +94,20 @@ namespace Game.Tests
                 Assert.False(hinge.isActive);
                 Assert.Equal(1, geysers.currentActiveGeyser.blowCount);
             });
+        }
+
+        [Fact]
+        public void MiniCannonInTheShotsPathTurnsTheShotBackUntilItsLivesRunOut()
+        {
+            // A bubble shot does not fire a mini cannon (only fireballs, power-ups and shards do): it bounces off its body.
+            var gameplay = ShotTests.Start(Level(@",""miniCannons"":[{""id"":10,""bubbleLoadType"":1,""bubbleColorGroup"":0,
+                ""transform"":{""pos"":{""x"":4,""y"":3},""rot"":{""x"":0,""y"":0,""z"":0,""w"":1},""scl"":{""x"":1,""y"":1}}}]"));
+            Assert.True(Shoot(gameplay, 60 * 30).shotHealth <= 0);
+            Assert.False(gameplay.injector.GetInstance<MiniCannonModel>().activeMiniCannons.Single().hasBeenShot);
+            Assert.False(gameplay.injector.GetInstance<ObjectivesModel>().IsComplete);
+            var offer = ShotTests.Shown<GameplayExtraShotsSinglePackageDialogRoot>(r => r.DidAppear);
+            Assert.True(EventSystem.Click(offer.closeButton.gameObject));
+            Assert.True(PlayerLoop.RunUntil(() => LaunchTests.SceneUp("City"), 60 * 60), "gameplay was not left for the city");
         }
 
         [Fact]
