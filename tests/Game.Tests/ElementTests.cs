@@ -61,6 +61,8 @@ namespace Game.Tests
             return shot;
         }
 
+        // Bouncers and spikes find the gameplay scene's sprite-removal animator, a rope and a spring clone their links from
+        // the link prefab, a collectible's grid node is on its own object, a bomb companion's pool holds bombs: nothing logs an error.
         [Theory]
         [InlineData(@"""bouncers"":[{""id"":10,""type"":2," + Aside + "}]")]
         [InlineData(@"""spikes"":[{""id"":10,""type"":0," + Aside + "}]")]
@@ -70,12 +72,12 @@ namespace Game.Tests
         [InlineData(@"""designatedCompanion"":2")]
         public void LevelWithTheElementStartsIsPlayedAndEnds(string element)
         {
-            var exceptions = new List<string>();
-            Application.LogCallback log = (message, trace, type) => { if (type == LogType.Exception || type == LogType.Error) exceptions.Add(message); };
+            var errors = new List<string>();
+            Application.LogCallback log = (message, trace, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(message); };
             Application.logMessageReceived += log;
             try { PlayToTheEnd(ShotTests.Start(Level("," + element))); }
             finally { Application.logMessageReceived -= log; }
-            Assert.Empty(exceptions);
+            Assert.Empty(errors);
         }
 
         [Fact]
