@@ -63,7 +63,7 @@ namespace Game.Tests
             int HandleIfComplete()
             {
                 var done = EngineTests.Finished(runner, commands.Get<DailyChallengeHandleIfCompleteCommand>().ExecuteAsync());
-                PlayerLoop.RunUntil(() => done() || UnityEngine.Object.FindObjectOfType<DailyChallengeRewardDialogRoot>()?.claimButton.interactable == true, 60 * 30);
+                PlayerLoop.RunUntil(() => done() || UnityEngine.Object.FindObjectOfType<DailyChallengeRewardDialogRoot>() is { DidAppear: true } d && d.claimButton.interactable, 60 * 30);
                 var dialog = UnityEngine.Object.FindObjectOfType<DailyChallengeRewardDialogRoot>();
                 if (dialog != null) EventSystem.Click(dialog.claimButton.gameObject);
                 Assert.True(PlayerLoop.RunUntil(done, 60 * 30), "the daily challenge's completion did not end");

@@ -39,7 +39,11 @@ namespace Game.Tests
         {
             if (Time.frameCount % 30 != 0) return;
             var highlight = UnityEngine.Object.FindObjectOfType<HighlightAreaRoot>();
-            if (highlight != null && highlight.DidAppear && highlight.wholeScreenButton.gameObject.activeInHierarchy) EventSystem.Click(highlight.wholeScreenButton.gameObject);
+            // A highlight taken anywhere takes the tap on its whole-screen button; one with the hand, in the highlighted area.
+            if (highlight != null && highlight.DidAppear)
+                EventSystem.Click((highlight.wholeScreenButton.gameObject.activeInHierarchy ? highlight.wholeScreenButton : highlight.continueButton).gameObject);
+            var speech = UnityEngine.Object.FindObjectOfType<CharacterSpeechFullScreenRoot>();
+            if (speech != null && speech.DidAppear && speech.continueButton.gameObject.activeInHierarchy) EventSystem.Click(speech.continueButton.gameObject);
         }
 
         [Fact]
