@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using fenlevio;
 using fenlevio.application;
 using fenlevio.city;
-using fenlevio.city.config;
 using fenlevio.foundation;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -62,17 +60,6 @@ namespace Game.Tests
             app = LaunchTests.Launch("City");
             Assert.True(PlayerLoop.RunUntil(() => _breadcrumbs.Count > 0, 60 * 60), "no tutorial started");
             Assert.Equal("[Breadcrumb] Starting tutorial: " + Tutorials.RESOURCE_COLLECTION, _breadcrumbs[0]);
-
-            // TODO(content): the bundled city's level tiers carry no levelStats (the content server's do), and the bundled
-            // resource descriptions are missing; level 7's stats as the content server's city has them, and a description
-            // of each resource, are given here for the start-level dialog the tutorial opens.
-            var descriptions = (ResourceDescriptionConfig)app.injector.GetInstance<IResourceDescriptionConfig>();
-            foreach (Resource.Type type in Enum.GetValues(typeof(Resource.Type)))
-                descriptions.entries.Add(new ResourceDescriptionConfigEntry { type = type });
-            var tier = MissionTests.CityContext().injector.GetInstance<CityModel>().GetCityConfig().levelNodes.Single(n => n.path == new NodePath(1, 1, 7)).tiers[0];
-            tier.levelStats = new LevelStatsForRewardsComputation { colorGroups = 4, movesForLevel = 25 };
-            foreach (var (group, count) in new[] { (0, 20f), (1, 15f), (2, 10f) })
-                tier.levelStats.top3sortedColorGroupAverageCounts.Add(new ColorGroupAverageCount { colorGroup = (fenlevio.gameplay.config.ColorGroup)group, averageCount = count });
 
             // Tapped through to the level's start dialog and its highlighted rewards; the player closes the dialog, and the
             // tutorial is done.
