@@ -6,7 +6,6 @@ using fenlevio.foundation;
 using fenlevio.gameplay;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests
@@ -26,7 +25,6 @@ namespace Game.Tests
             // The content server's city 1, whose first blockers are at levels 5 and 6.
             Environment.SetEnvironmentVariable("GAME_CDN_URL", CityTests.CdnUrl());
             var city = DialogTests.LaunchCity();
-            SceneManager.sceneLoaded += DialogTests.SceneData;
             var user = city.injector.GetInstance<UserDataModel>();
             var commands = city.injector.GetInstance<CommandFactory>();
             var clock = city.injector.GetInstance<IDateTimeService>();
@@ -72,7 +70,6 @@ namespace Game.Tests
             seed.injector.GetInstance<CommandFactory>().Get<ForceSaveUserDataCommand>().Execute();
             PlayerLoop.Reset();
             var app = LaunchTests.Launch("Gameplay");
-            SceneManager.sceneLoaded += DialogTests.SceneData;
             var gameplay = DialogTests.ContextOf<GameplayContextBootstrap>();
             Assert.True(PlayerLoop.RunUntil(app.injector.GetInstance<ContextModel>().IsCurrentContextValid, 600));
             Assert.True(PlayerLoop.RunUntil(() => gameplay.injector.GetInstance<LevelModel>().gridNodeList.Count > 0, 600));

@@ -8,8 +8,6 @@ using fenlevio.foundation;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -29,25 +27,6 @@ namespace Game.Tests
             Assert.True(PlayerLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<T>() != null, 600));
             var view = UnityEngine.Object.FindObjectOfType<T>();
             return ((List<Context>)typeof(ContextView).GetField("_contexts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view))[0];
-        }
-
-        /// <summary>
-        /// What a dialog scene holds and blank placeholders lack: an entry for each reward type in its reward description
-        /// configs, and an image where a field names the abstract Graphic type (a button's target graphic).
-        /// </summary>
-        internal static void SceneData(Scene scene, LoadSceneMode mode)
-        {
-            foreach (var root in scene.GetRootGameObjects())
-            foreach (var part in root.GetComponentsInChildren<Component>(true))
-            for (var type = part.GetType(); type != null; type = type.BaseType)
-            foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-            {
-                if (field.FieldType == typeof(Graphic) && field.GetValue(part) as Graphic == null)
-                    field.SetValue(part, new GameObject(field.Name).AddComponent<Image>());
-                if (field.GetValue(part) is RewardItemDescriptionConfig config && config.entries.Count == 0)
-                    foreach (RewardItemType reward in Enum.GetValues(typeof(RewardItemType)))
-                        config.entries.Add(new RewardItemDescriptionConfigEntry { type = reward });
-            }
         }
 
         /// <summary>A player who has played the first level: the launch opens the city.</summary>

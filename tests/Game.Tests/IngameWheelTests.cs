@@ -42,8 +42,6 @@ namespace Game.Tests
                 {
                     var segment = new GameObject("segment" + i).AddComponent<IngameSpinningWheelSegmentBehaviour>();
                     segment.transform.SetParent(wheel.wheelTransform);
-                    foreach (RewardItemType type in Enum.GetValues(typeof(RewardItemType)))
-                        segment.rewardDescriptionConfig.entries.Add(new RewardItemDescriptionConfigEntry { type = type });
                     var flash = segment.flashParticleSystem.main;
                     flash.duration = 0f;
                     wheel.wheelEntryList.Add(segment);

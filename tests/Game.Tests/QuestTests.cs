@@ -5,7 +5,6 @@ using fenlevio.city;
 using fenlevio.foundation;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests
@@ -56,7 +55,6 @@ namespace Game.Tests
             // The quest dialog pays the finished quest's rewards once and puts a new hard quest in its place.
             int coins = user.GetInventory().GetCoins();
             int paid = hard.rewards.Find(r => r.GetRewardType() == RewardItemType.Coins).amount;
-            SceneManager.sceneLoaded += DialogTests.SceneData;
             commands.Get<ShowQuestDialogCommand>().ExecuteAsync();
             var rewards = DialogTests.Up<RewardsDialogRoot>();
             Assert.Equal(coins + paid, user.GetInventory().GetCoins());

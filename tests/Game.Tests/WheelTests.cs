@@ -21,8 +21,7 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// What the wheel dialog's scene holds and placeholders cannot give: each wheel's eight segments and its jackpot bar's five parts
-        /// (DialogTests.SceneData gives the rest).
+        /// What the wheel dialog's scene holds and placeholders cannot give: each wheel's eight segments and its jackpot bar's five parts.
         /// </summary>
         static void SceneData(Scene scene, LoadSceneMode mode)
         {
@@ -38,8 +37,6 @@ namespace Game.Tests
                 {
                     var segment = new GameObject("segment" + i).AddComponent<SpinningWheelSegmentBehaviour>();
                     segment.transform.SetParent(wheel.wheelTransform);
-                    foreach (RewardItemType type in Enum.GetValues(typeof(RewardItemType)))
-                        segment.rewardDescriptionConfig.entries.Add(new RewardItemDescriptionConfigEntry { type = type });
                     var flash = segment.flashParticleSystem.main;
                     flash.duration = 0f;
                     wheel.wheelEntryList.Add(segment);
@@ -66,7 +63,6 @@ namespace Game.Tests
         {
             LaunchTests.CleanUp();
             var city = DialogTests.LaunchCity();
-            SceneManager.sceneLoaded += DialogTests.SceneData;
             SceneManager.sceneLoaded += SceneData;
             var user = city.injector.GetInstance<UserDataModel>();
             var commands = city.injector.GetInstance<CommandFactory>();
