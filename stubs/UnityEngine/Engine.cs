@@ -218,6 +218,11 @@ namespace UnityEngine
             && (t.IsDefined(typeof(SerializableAttribute), false) || (t.Assembly == stubs && t.IsPublic && t.GetConstructor(Type.EmptyTypes) != null));
         static bool IsDelegates(Type t) => typeof(Delegate).IsAssignableFrom(t) || (t.IsArray && IsDelegates(t.GetElementType())) || (t.IsGenericType && t.GetGenericArguments().Any(typeof(Delegate).IsAssignableFrom));
         static bool IsList(Type t) => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
+        static Type ArtElement(Type t)
+        {
+            var e = t.IsArray ? t.GetElementType() : IsList(t) ? t.GetGenericArguments()[0] : null;
+            return e != null && (e == typeof(Sprite) || (IsPlainSerializable(e) && SerializedFields(e, false).Any(x => x.FieldType == typeof(Sprite)))) ? e : null;
+        }
         internal static bool CanPlaceholder(Type t) => typeof(Component).IsAssignableFrom(t) && Concrete(t) != null && t != typeof(RectTransform);
 
         /// <summary>The blank part of a declared kind that cannot be added itself (abstract): of its concrete kinds in its own assembly,
@@ -245,9 +250,15 @@ namespace UnityEngine
             foreach (var f in SerializedFields(target.GetType(), false))
             {
                 var t = f.FieldType;
-                // Sprite lists (animation frames, colour sets) hold one blank sprite, as missing art does.
-                if (refs && t == typeof(List<Sprite>)) { var l = (List<Sprite>)f.GetValue(target) ?? new List<Sprite>(); if (l.Count == 0) l.Add(new Sprite { name = f.Name }); f.SetValue(target, l); continue; }
-                if (refs && t == typeof(Sprite[]) && (f.GetValue(target) as Sprite[] ?? new Sprite[0]).Length == 0) { f.SetValue(target, new[] { new Sprite { name = f.Name } }); continue; }
+                // Art lists (animation frames, colour sets, visual variants: sprites, or plain entries holding a sprite) hold one
+                // blank element, as missing art does.
+                if (refs && ArtElement(t) is Type art && ((f.GetValue(target) as System.Collections.IList)?.Count ?? 0) == 0)
+                {
+                    var one = art == typeof(Sprite) ? new Sprite { name = f.Name } : Blank(art, f.Name, owner, target as Component, depth, seen, refs);
+                    if (t.IsArray) { var a = Array.CreateInstance(art, 1); a.SetValue(one, 0); f.SetValue(target, a); }
+                    else { var l = (System.Collections.IList)(f.GetValue(target) ?? Activator.CreateInstance(t)); l.Add(one); f.SetValue(target, l); }
+                    continue;
+                }
                 // An object reference hidden from the inspector cannot be set in the editor: the code sets it.
                 if (typeof(Object).IsAssignableFrom(t) && f.IsDefined(typeof(HideInInspector), true)) continue;
                 if (t.IsValueType || f.GetValue(target) != null) { if (!t.IsValueType && IsPlainSerializable(t) && depth < 8) FillObject(f.GetValue(target), owner, depth + 1, seen, refs); continue; }
