@@ -24,7 +24,7 @@ namespace Game.Tests
         {
             // The content server's city 1, whose first blockers are at levels 5 and 6.
             Environment.SetEnvironmentVariable("GAME_CDN_URL", CityTests.CdnUrl());
-            var city = DialogTests.LaunchCity();
+            var city = LivesTests.LaunchCity();
             var user = city.injector.GetInstance<UserDataModel>();
             var commands = city.injector.GetInstance<CommandFactory>();
             var clock = city.injector.GetInstance<IDateTimeService>();
@@ -49,7 +49,7 @@ namespace Game.Tests
             // The blocker's level won, the next visit pays the monument reward and starts the rush, once.
             commands.Get<SetLevelProgressCommand>().Execute(new NodePath(1, 1, 5), new LevelProgress(1, 100));
             commands.Get<CityStartupCoffeeRushRewardCommand>().ExecuteAsync();
-            var rewards = DialogTests.Up<RewardsDialogRoot>();
+            var rewards = LivesTests.Up<RewardsDialogRoot>();
             Assert.Equal(coins + config.monumentReward.amount, user.GetInventory().GetCoins());
             Assert.True(CoffeeRushQueries.HasCoffeeRush(rush));
             EventSystem.Click(rewards.claimButton.gameObject);
@@ -70,7 +70,7 @@ namespace Game.Tests
             seed.injector.GetInstance<CommandFactory>().Get<ForceSaveUserDataCommand>().Execute();
             PlayerLoop.Reset();
             var app = LaunchTests.Launch("Gameplay");
-            var gameplay = DialogTests.ContextOf<GameplayContextBootstrap>();
+            var gameplay = LaunchTests.ContextOf<GameplayContextBootstrap>();
             Assert.True(PlayerLoop.RunUntil(app.injector.GetInstance<ContextModel>().IsCurrentContextValid, 600));
             Assert.True(PlayerLoop.RunUntil(() => gameplay.injector.GetInstance<LevelModel>().gridNodeList.Count > 0, 600));
             var user = app.injector.GetInstance<UserDataModel>();
@@ -91,7 +91,7 @@ namespace Game.Tests
             PiggyBankDialogRoot Open()
             {
                     commands.Get<ShowPiggyBankDialogCommand>().ExecuteAsync();
-                var dialog = DialogTests.Up<PiggyBankDialogRoot>();
+                var dialog = LivesTests.Up<PiggyBankDialogRoot>();
                 Assert.True(PlayerLoop.RunUntil(() => dialog.buyButton.gameObject.activeSelf, 600), "the store's product did not come");
                 return dialog;
             }

@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.Reflection;
 using fenlevio;
 using fenlevio.application;
 using fenlevio.city;
@@ -21,26 +19,10 @@ namespace Game.Tests
             LaunchTests.CleanUp();
         }
 
-        /// <summary>A player who has played the first level, launched into the city with the bundled config.</summary>
-        static Context LaunchCity()
-        {
-            LaunchTests.CleanUp();
-            var seed = UserDataTests.UserDataContext();
-            UserDataTests.Load(seed);
-            var commands = seed.injector.GetInstance<CommandFactory>();
-            commands.Get<SetLevelProgressCommand>().Execute(new NodePath(1, 1, 1), new LevelProgress(1, 100));
-            commands.Get<ForceSaveUserDataCommand>().Execute();
-            PlayerLoop.Reset();
-            LaunchTests.Launch("City");
-            Assert.True(PlayerLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<MapUIRoot>() != null, 600), "the city did not start");
-            var view = UnityEngine.Object.FindObjectOfType<CityContextBootstrap>();
-            return ((List<Context>)typeof(ContextView).GetField("_contexts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view))[0];
-        }
-
         [Fact]
         public void BoostShopSellsTheConfiguredPackForCoins()
         {
-            var city = LaunchCity();
+            var city = LivesTests.LaunchCity();
             var user = city.injector.GetInstance<UserDataModel>();
             user.ModifyInventory(new CoinsTransaction(1000));
             int coins = user.GetInventory().GetCoins();
@@ -61,8 +43,9 @@ namespace Game.Tests
         [Fact]
         public void DailyRewardDialogGivesTheBundledCycleDaysRewardOnTheNextDay()
         {
-            // The first city start only begins the streak; a day later the dialog offers the cycle's first day.
-            var city = LaunchCity();
+            // The first city start only begins the streak, once its map UI is there; a day later the dialog offers the cycle's first day.
+            var city = LivesTests.LaunchCity();
+            Assert.True(PlayerLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<MapUIRoot>() != null, 600), "the city did not start");
             var user = city.injector.GetInstance<UserDataModel>();
             var clock = city.injector.GetInstance<IDateTimeService>();
             Assert.Equal(0, user.GetInventory().GetDailyRewardsInventory().GetDayCounter());

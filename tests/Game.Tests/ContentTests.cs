@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.Reflection;
 using Alsanor.RawContent.DefaultWorkflow;
 using fenlevio;
 using fenlevio.application;
@@ -105,8 +103,7 @@ namespace Game.Tests
             // The city load marks the collection sets for download (the hats came down in the first run).
             Assert.True(PlayerLoop.RunUntil(() => content.HasCollectionsAvailable() && content.HasHatsAvailable(), 60 * 30), "collections or hats are not there");
             // The city's commands; collections open once the player reaches their unlock level (node 24), as the city startup unlocks them.
-            var cityView = UnityEngine.Object.FindObjectOfType<CityContextBootstrap>();
-            var commands = ((List<Context>)typeof(ContextView).GetField("_contexts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(cityView))[0].injector.GetInstance<CommandFactory>();
+            var commands = LaunchTests.ContextOf<CityContextBootstrap>().injector.GetInstance<CommandFactory>();
             for (int level = 1; level <= 24; level++) commands.Get<SetLevelProgressCommand>().Execute(new NodePath(1, 1, level), new LevelProgress(1, 100));
             commands.Get<UnlockNextCollectionSetsCommand>().Execute();
             commands.Get<ShowCollectionsDialogCommand>().ExecuteAsync();

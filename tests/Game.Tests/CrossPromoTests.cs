@@ -47,7 +47,7 @@ namespace Game.Tests
         public void OutOfLivesPromotionShowsOnceWithinItsCooldownAndItsTapOpensTheLinkWithTheDeviceId()
         {
             var app = SettingsTests.City((s, m) => { });
-            var city = MissionTests.CityContext();
+            var city = LaunchTests.ContextOf<fenlevio.city.CityContextBootstrap>();
             var commands = city.injector.GetInstance<CommandFactory>();
             var runner = (CoroutineRunner)city.injector.GetInstance<ICoroutineRunner>();
 

@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.Reflection;
 using fenlevio;
 using fenlevio.application;
 using fenlevio.foundation;
@@ -19,13 +17,6 @@ namespace Game.Tests
         public void Dispose()
         {
             LaunchTests.CleanUp();
-        }
-
-        static Context GameplayContext()
-        {
-            Assert.True(PlayerLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<GameplayContextBootstrap>() != null, 600));
-            var view = UnityEngine.Object.FindObjectOfType<GameplayContextBootstrap>();
-            return ((List<Context>)typeof(ContextView).GetField("_contexts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view))[0];
         }
 
         /// <summary>
@@ -65,7 +56,7 @@ namespace Game.Tests
             try
             {
                 var app = LaunchTests.Launch("Gameplay");
-                var gameplay = GameplayContext();
+                var gameplay = LaunchTests.ContextOf<GameplayContextBootstrap>();
                 Assert.True(PlayerLoop.RunUntil(() => gameplay.injector.GetInstance<LevelModel>().gridNodeList.Count > 0, 600));
                 var user = app.injector.GetInstance<UserDataModel>();
                 var commands = gameplay.injector.GetInstance<CommandFactory>();

@@ -53,11 +53,14 @@ namespace Game.Tests
         }
 
         /// <summary>The context ApplicationContextBootstrap made, as the gameplay and city bootstraps are handed it.</summary>
-        internal static Context AppContext()
+        internal static Context AppContext() => ContextOf<ApplicationContextBootstrap>();
+
+        /// <summary>The context a scene's bootstrap made, once the bootstrap is there.</summary>
+        internal static Context ContextOf<T>() where T : ContextView
         {
-            var view = Object.FindObjectOfType<ApplicationContextBootstrap>();
-            var contexts = (List<Context>)typeof(ContextView).GetField("_contexts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
-            return contexts[0];
+            Assert.True(PlayerLoop.RunUntil(() => Object.FindObjectOfType<T>() != null, 600), typeof(T).Name + " is not there");
+            var view = Object.FindObjectOfType<T>();
+            return ((List<Context>)typeof(ContextView).GetField("_contexts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view))[0];
         }
 
         [Fact]
@@ -70,8 +73,7 @@ namespace Game.Tests
             Assert.IsType<PaymentService>(holder.PaymentService);
             Assert.Same(holder.UserDataModel, app.injector.GetInstance<UserDataModel>());
             Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "sbs", "user_progress.json")));
-            var gameplayView = Object.FindObjectOfType<fenlevio.gameplay.GameplayContextBootstrap>();
-            var gameplay = ((List<Context>)typeof(ContextView).GetField("_contexts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(gameplayView))[0];
+            var gameplay = ContextOf<fenlevio.gameplay.GameplayContextBootstrap>();
             Assert.True(PlayerLoop.RunUntil(() => gameplay.injector.GetInstance<fenlevio.gameplay.LevelModel>().gridNodeList.Count > 0, 600), "the first level built no board");
 
             // The saved progress shows the first level played: the next launch reads it back and goes to the city.

@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.Reflection;
 using fenlevio;
 using fenlevio.application;
 using fenlevio.city;
@@ -38,8 +36,7 @@ namespace Game.Tests
         {
             var contexts = LaunchTests.Launch("City").injector.GetInstance<ContextModel>();
             Assert.True(PlayerLoop.RunUntil(contexts.IsCurrentContextValid, 60 * 20), "the city did not finish loading");
-            var view = UnityEngine.Object.FindObjectOfType<CityContextBootstrap>();
-            return ((List<Context>)typeof(ContextView).GetField("_contexts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view))[0];
+            return LaunchTests.ContextOf<CityContextBootstrap>();
         }
 
         internal static T Up<T>() where T : UnityEngine.Object

@@ -1,7 +1,5 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using fenlevio;
 using fenlevio.application;
 using fenlevio.city;
@@ -22,17 +20,11 @@ namespace Game.Tests
             LaunchTests.CleanUp();
         }
 
-        internal static Context CityContext()
-        {
-            var view = UnityEngine.Object.FindObjectOfType<CityContextBootstrap>();
-            return ((List<Context>)typeof(ContextView).GetField("_contexts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view))[0];
-        }
-
         [Fact]
         public void FinishedDailyChallengePaysOnceAndAnExpiredOneDoesNot()
         {
             var app = SettingsTests.City((s, m) => { });
-            var city = CityContext();
+            var city = LaunchTests.ContextOf<CityContextBootstrap>();
             var commands = city.injector.GetInstance<CommandFactory>();
             var user = app.injector.GetInstance<UserDataModel>();
             Func<IDailyChallengeInventoryReadonly> challenge = () => user.GetInventory().GetDailyChallengeInventory();
@@ -86,7 +78,7 @@ namespace Game.Tests
         public void BadgeForBeatingEveryLevelCompletesWithTheLastLevelAndItsRewardIsClaimedOnce()
         {
             var app = SettingsTests.City((s, m) => { });
-            var city = CityContext();
+            var city = LaunchTests.ContextOf<CityContextBootstrap>();
             var commands = city.injector.GetInstance<CommandFactory>();
             var user = app.injector.GetInstance<UserDataModel>();
             var missions = city.injector.GetInstance<MissionsModel>();

@@ -21,7 +21,7 @@ namespace Game.Tests
         [Fact]
         public void CityFillsTheQuestLogFromKnownIdsAndTheCoinQuestAdvancesWithCoinsSpentAndPaysOnceDone()
         {
-            var city = DialogTests.LaunchCity();
+            var city = LivesTests.LaunchCity();
             var user = city.injector.GetInstance<UserDataModel>();
             var commands = city.injector.GetInstance<CommandFactory>();
             var quests = user.GetProgress().GetQuestProgress();
@@ -56,7 +56,7 @@ namespace Game.Tests
             int coins = user.GetInventory().GetCoins();
             int paid = hard.rewards.Find(r => r.GetRewardType() == RewardItemType.Coins).amount;
             commands.Get<ShowQuestDialogCommand>().ExecuteAsync();
-            var rewards = DialogTests.Up<RewardsDialogRoot>();
+            var rewards = LivesTests.Up<RewardsDialogRoot>();
             Assert.Equal(coins + paid, user.GetInventory().GetCoins());
             EventSystem.Click(rewards.claimButton.gameObject);
             PlayerLoop.RunFrames(120);

@@ -63,7 +63,7 @@ namespace Game.Tests
                 Assert.True(EventSystem.Click(pause.pausePanel.restartButton.gameObject));
                 Context again = null;
                 Assert.True(PlayerLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<GameplayContextBootstrap>() != null
-                    && (again = ShotTests.GameplayContext()) != gameplay && again.injector.GetInstance<LevelModel>().gridNodeList.Count == 3, 60 * 30), "no new round started");
+                    && (again = LaunchTests.ContextOf<GameplayContextBootstrap>()) != gameplay && again.injector.GetInstance<LevelModel>().gridNodeList.Count == 3, 60 * 30), "no new round started");
                 gameplay = again;
                 Assert.Equal(3, gameplay.injector.GetInstance<CannonModel>().shotsLeft);
                 Assert.True(lives.IsAtRiskOfLosingLife());

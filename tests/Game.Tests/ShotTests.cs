@@ -1,7 +1,5 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Text;
 using fenlevio;
 using fenlevio.application;
@@ -31,12 +29,6 @@ namespace Game.Tests
             ""bubbles"":[{""id"":1,""gridX"":3,""gridY"":10,""colorGroupsMask"":[true,false,false,false,false],""hinge"":{""type"":0,""isGolden"":true}},
              {""id"":2,""gridX"":4,""gridY"":10,""colorGroupsMask"":[true,false,false,false,false],""hinge"":{""type"":-1,""isGolden"":false}},
              {""id"":3,""gridX"":5,""gridY"":10,""colorGroupsMask"":[false,true,false,false,false],""hinge"":{""type"":-1,""isGolden"":false}}]}";
-
-        internal static Context GameplayContext()
-        {
-            var view = UnityEngine.Object.FindObjectOfType<GameplayContextBootstrap>();
-            return ((List<Context>)typeof(ContextView).GetField("_contexts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view))[0];
-        }
 
         /// <summary>What the scenes' data would hold where the stand-in has only blanks: the four bubble images
         /// of the extra-shots offer (its packages hold four shots); in the gameplay scene a bubble prefab laid out for
@@ -108,7 +100,7 @@ namespace Game.Tests
             PlayerLoop.Reset();
             LaunchTests.CleanUp();
             var app = LaunchTests.Launch("Gameplay");
-            Assert.True(PlayerLoop.RunUntil(() => GameplayContext().injector.GetInstance<LevelModel>().gridNodeList.Count > 0, 600), "the first level built no board");
+            Assert.True(PlayerLoop.RunUntil(() => LaunchTests.ContextOf<GameplayContextBootstrap>().injector.GetInstance<LevelModel>().gridNodeList.Count > 0, 600), "the first level built no board");
 
             SceneManager.sceneLoaded += SceneData;
             var start = new GameplayStartParameters { levelName = LoadLevelConfigCommand.JSON_PREFIX + Convert.ToBase64String(Encoding.UTF8.GetBytes(json)) };
@@ -117,7 +109,7 @@ namespace Game.Tests
             Assert.True(EventSystem.Click(Shown<GameplayObjectiveDialogRoot>(r => r.DidAppear).playButton.gameObject));
             Assert.True(PlayerLoop.RunUntil(done, 60 * 60), "the JSON level's gameplay did not start");
 
-            var gameplay = GameplayContext();
+            var gameplay = LaunchTests.ContextOf<GameplayContextBootstrap>();
             Assert.Equal(start.levelName, gameplay.injector.GetInstance<LevelModel>().gameplayParameters.levelName);
             return gameplay;
         }

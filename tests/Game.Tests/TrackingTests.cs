@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using fenlevio.foundation;
 using fenlevio.gameplay;
 using UnityEngine;
@@ -53,8 +52,7 @@ namespace Game.Tests
             LaunchTests.Launch("Gameplay");
             Click("playButton");
             PlayerLoop.RunFrames(200);
-            var view = Object.FindObjectOfType<GameplayContextBootstrap>();
-            var gameplay = ((List<Context>)typeof(ContextView).GetField("_contexts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view))[0];
+            var gameplay = LaunchTests.ContextOf<GameplayContextBootstrap>();
             int shots = gameplay.injector.GetInstance<CannonModel>().shotsLeft;
             var tap = new Vector3(900f, 1800f, 0f);
             Input.SetMouse(tap, true);

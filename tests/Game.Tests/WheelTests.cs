@@ -47,7 +47,7 @@ namespace Game.Tests
         /// <summary>The spin's reward dialog shows; its claim closes it.</summary>
         static void Claim()
         {
-            var rewards = DialogTests.Up<WheelRewardsDialogRoot>();
+            var rewards = LivesTests.Up<WheelRewardsDialogRoot>();
             EventSystem.Click(rewards.claimButton.gameObject);
             Assert.True(PlayerLoop.RunUntil(() => rewards == null, 600));
             PlayerLoop.RunFrames(60);
@@ -61,8 +61,7 @@ namespace Game.Tests
         [Fact]
         public void EachWheelsSpinPaysItsSegmentOnceAndTheNextNeedsATicketOrCoins()
         {
-            LaunchTests.CleanUp();
-            var city = DialogTests.LaunchCity();
+            var city = LivesTests.LaunchCity();
             SceneManager.sceneLoaded += SceneData;
             var user = city.injector.GetInstance<UserDataModel>();
             var commands = city.injector.GetInstance<CommandFactory>();
@@ -81,7 +80,7 @@ namespace Game.Tests
             commands.Get<ClaimRewardItemCommand>().Execute(new RewardItemConfig(RewardItemType.AdWheelSpin, 1), "tutorial", UnlockableFeatures.AD_WHEEL, false, ref tracking);
             Assert.Equal(1, inventory.GetAdWheelInventory().GetSpinTickets());
             commands.Get<OpenWheelDialogRootCommand>().ExecuteAsync(WheelDialogRoot.WheelType.AdWheel);
-            var dialog = DialogTests.Up<WheelDialogRoot>();
+            var dialog = LivesTests.Up<WheelDialogRoot>();
             PlayerLoop.RunFrames(240);
 
             // The ticket's spin lands on the tutorial's segment and pays it once, twice over while the double ad wheel event runs.
