@@ -37,18 +37,10 @@ namespace Game.Tests
             if (message.StartsWith("tracking ")) _tracking.Add(message);
         }
 
-        /// <summary>The bundled balancing with the given changes.</summary>
-        static string Balancing(Action<JObject> change)
-        {
-            var balancing = JObject.Parse(Resources.Load<TextAsset>("Config/balancing").text);
-            change(balancing);
-            return balancing.ToString();
-        }
-
         [Fact]
         public void TheLaunchTracksWithTheConfigsAbGroupsInItsBatchesAndTheCityStartupFillsTheQuestLogUnderTheMapUi()
         {
-            var city = LivesTests.LaunchCity(Balancing(b =>
+            var city = LivesTests.LaunchCity(LivesTests.Balancing(b =>
             {
                 // As a fetched config would: A/B groups, batched tracking and quests from level 1 (the bundled one has none of these).
                 b["abTestGroups"] = "shop_b,wheel_a";

@@ -46,7 +46,7 @@ namespace Game.Tests
         [Fact]
         public void OutOfLivesPromotionShowsOnceWithinItsCooldownAndItsTapOpensTheLinkWithTheDeviceId()
         {
-            var app = SettingsTests.City((s, m) => { });
+            var app = SettingsTests.City();
             var city = LaunchTests.ContextOf<fenlevio.city.CityContextBootstrap>();
             var commands = city.injector.GetInstance<CommandFactory>();
             var runner = (CoroutineRunner)city.injector.GetInstance<ICoroutineRunner>();

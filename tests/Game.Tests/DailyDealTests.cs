@@ -1,7 +1,6 @@
 using System;
 using fenlevio.application;
 using fenlevio.foundation;
-using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -26,20 +25,16 @@ namespace Game.Tests
                 if (shop.coinShopTab.contentPanel == null) shop.coinShopTab.contentPanel = shop.coinShopTab.gameObject.AddComponent<UnityEngine.UI.VerticalLayoutGroup>();
         }
 
-        /// <summary>The bundled balancing with the daily deal's popup on and its deals from level 1.</summary>
-        static string Balancing()
-        {
-            // As a fetched config would: the bundled one keeps dailyDealDialog off and the deals at their class's unlock level 28.
-            var balancing = JObject.Parse(Resources.Load<TextAsset>("Config/balancing").text);
-            balancing["FeatureFlagsConfig"]["dailyDealDialog"] = true;
-            balancing["DailyDealsConfig"]["unlockLevel"] = 1;
-            return balancing.ToString();
-        }
-
         [Fact]
         public void TheDealPopsUpOnTheVisitTheConfigNamesAndItsDeclinedPurchaseLeavesNoPendingEntry()
         {
-            var city = LivesTests.LaunchCity(Balancing());
+            // The daily deal's popup on and its deals from level 1, as a fetched config would: the bundled one keeps
+            // dailyDealDialog off and the deals at their class's unlock level 28.
+            var city = LivesTests.LaunchCity(LivesTests.Balancing(b =>
+            {
+                b["FeatureFlagsConfig"]["dailyDealDialog"] = true;
+                b["DailyDealsConfig"]["unlockLevel"] = 1;
+            }));
             var app = LaunchTests.AppContext().injector;
             var visits = app.GetInstance<ConfigService>().GetConfig<DailyDealsConfig>().cityVisitsPopupThreshold;
             SceneManager.sceneLoaded += SceneData;

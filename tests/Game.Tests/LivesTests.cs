@@ -3,6 +3,7 @@ using fenlevio;
 using fenlevio.application;
 using fenlevio.city;
 using fenlevio.foundation;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
@@ -29,6 +30,14 @@ namespace Game.Tests
             if (balancing != null) System.IO.File.WriteAllText(System.IO.Path.Combine(Application.persistentDataPath, "balancing.json"), balancing);
             PlayerLoop.Reset();
             return OpenCity();
+        }
+
+        /// <summary>The bundled balancing with the given changes, for LaunchCity to hand in as a fetched one.</summary>
+        internal static string Balancing(Action<JObject> change)
+        {
+            var balancing = JObject.Parse(Resources.Load<TextAsset>("Config/balancing").text);
+            change(balancing);
+            return balancing.ToString();
         }
 
         /// <summary>Launches onto the saved player and waits for the city to finish loading.</summary>

@@ -23,7 +23,7 @@ namespace Game.Tests
         [Fact]
         public void FinishedDailyChallengePaysOnceAndAnExpiredOneDoesNot()
         {
-            var app = SettingsTests.City((s, m) => { });
+            var app = SettingsTests.City();
             var city = LaunchTests.ContextOf<CityContextBootstrap>();
             var commands = city.injector.GetInstance<CommandFactory>();
             var user = app.injector.GetInstance<UserDataModel>();
@@ -77,7 +77,7 @@ namespace Game.Tests
         [Fact]
         public void BadgeForBeatingEveryLevelCompletesWithTheLastLevelAndItsRewardIsClaimedOnce()
         {
-            var app = SettingsTests.City((s, m) => { });
+            var app = SettingsTests.City();
             var city = LaunchTests.ContextOf<CityContextBootstrap>();
             var commands = city.injector.GetInstance<CommandFactory>();
             var user = app.injector.GetInstance<UserDataModel>();

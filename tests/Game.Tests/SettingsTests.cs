@@ -31,9 +31,9 @@ namespace Game.Tests
             map.tabButtons = new[] { tab };
         }
 
-        /// <summary>A player who has played the first level launches into the city, whose scenes get the given data,
+        /// <summary>A player who has played the first level launches into the city, whose scenes get the given data if any,
         /// and the city's startup runs up to its map UI.</summary>
-        internal static Context City(Action<Scene, LoadSceneMode> sceneData)
+        internal static Context City(Action<Scene, LoadSceneMode> sceneData = null)
         {
             LaunchTests.CleanUp();
             // The bundled content (CityTests points the content server at stubs/cdn for the rest of the run).
