@@ -225,10 +225,10 @@ namespace UnityEngine
         }
         internal static bool CanPlaceholder(Type t) => typeof(Component).IsAssignableFrom(t) && Concrete(t) != null && t != typeof(RectTransform);
 
+        static readonly Dictionary<Type, List<Type>> concreteKinds = new Dictionary<Type, List<Type>>();
         /// <summary>The blank part of a declared kind that cannot be added itself (abstract): of its concrete kinds in its own assembly,
         /// the one whose name (less what it shares with the declared kind's name) begins one of the given names, as a pool
         /// "bombPool" holds bombs; else the nearest kind, by name.</summary>
-        static readonly Dictionary<Type, List<Type>> concreteKinds = new Dictionary<Type, List<Type>>();
         internal static Type Concrete(Type t, params string[] names)
         {
             if (!t.IsAbstract) return t;
@@ -286,7 +286,7 @@ namespace UnityEngine
             if (t == typeof(GameObject))
             {
                 if (owner == null || depth >= MaxDepth) return null;
-                return (fieldName.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 ? Asset(fieldName) : Placeholder(fieldName, owner)).gameObject;
+                return (IsPrefab(fieldName) ? Asset(fieldName) : Placeholder(fieldName, owner)).gameObject;
             }
             if (typeof(Component).IsAssignableFrom(t))
             {
@@ -296,7 +296,7 @@ namespace UnityEngine
                 // A body and its joints belong on the object they move, as Unity requires; the colliders of the
                 // prefab's parts (children) then attach to that body. A prefab is an asset apart from the scene: it gets
                 // a placeholder of its own, never this object or an ancestor (whose clone would copy every earlier clone).
-                bool prefab = fieldName.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
+                bool prefab = IsPrefab(fieldName);
                 // A declared kind that cannot be added itself (abstract) gets a blank concrete part of that kind.
                 var kind = Concrete(t, fieldName, owner.name);
                 if (!prefab)
@@ -346,6 +346,7 @@ namespace UnityEngine
             return null;
         }
 
+        static bool IsPrefab(string fieldName) => fieldName.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
         static bool MovesBody(Type t) => SerializedFields(t, false).Any(f => f.FieldType == typeof(Rigidbody2D));
         static bool BodyPart(Type t) => SerializedFields(t, false).Any(f => f.FieldType == typeof(Rigidbody2D) || typeof(Collider2D).IsAssignableFrom(f.FieldType));
 
