@@ -104,13 +104,11 @@ namespace Game.Tests
         [Fact]
         public void AWorldHubReachedForACityWhoseContentIsMissingShowsTheNoticeAndDismissesIt()
         {
-            LaunchTests.CleanUp();
-            var seed = UserDataTests.UserDataContext();
-            var user = UserDataTests.Load(seed);
-            seed.injector.GetInstance<CommandFactory>().Get<SetLevelProgressCommand>().Execute(new NodePath(1, 1, 1), new LevelProgress(1, 100));
-            user.ModifyProgress(new SetCitiesUnlockedTransaction(2));
-            user.ModifyProgress(new SetCurrentCityTransaction(2));
-            seed.injector.GetInstance<CommandFactory>().Get<ForceSaveUserDataCommand>().Execute();
+            LivesTests.SavePlayer(user =>
+            {
+                user.ModifyProgress(new SetCitiesUnlockedTransaction(2));
+                user.ModifyProgress(new SetCurrentCityTransaction(2));
+            });
             PlayerLoop.Reset();
             // A content server that has no city 2.
             var cdn = Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "emptycdn"));

@@ -22,14 +22,22 @@ namespace Game.Tests
         /// <summary>A player who has beaten the first level (a fetched balancing first, if given): the launch opens the city, whose context this returns.</summary>
         internal static Context LaunchCity(string balancing = null)
         {
-            LaunchTests.CleanUp();
-            var seed = UserDataTests.UserDataContext();
-            UserDataTests.Load(seed);
-            seed.injector.GetInstance<CommandFactory>().Get<SetLevelProgressCommand>().Execute(new NodePath(1, 1, 1), new LevelProgress(1, 100));
-            seed.injector.GetInstance<CommandFactory>().Get<ForceSaveUserDataCommand>().Execute();
+            SavePlayer();
             if (balancing != null) System.IO.File.WriteAllText(System.IO.Path.Combine(Application.persistentDataPath, "balancing.json"), balancing);
             PlayerLoop.Reset();
             return OpenCity();
+        }
+
+        /// <summary>On a fresh device, saves a player who has beaten the first level, with the given changes, for the next launch to read.</summary>
+        internal static void SavePlayer(Action<UserDataModel> change = null)
+        {
+            LaunchTests.CleanUp();
+            var seed = UserDataTests.UserDataContext();
+            var user = UserDataTests.Load(seed);
+            var commands = seed.injector.GetInstance<CommandFactory>();
+            commands.Get<SetLevelProgressCommand>().Execute(new NodePath(1, 1, 1), new LevelProgress(1, 100));
+            change?.Invoke(user);
+            commands.Get<ForceSaveUserDataCommand>().Execute();
         }
 
         /// <summary>The bundled balancing with the given changes, for LaunchCity to hand in as a fetched one.</summary>
