@@ -66,20 +66,16 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void WorldHubOpensFromTheCityAndItsHomeButtonGoesBack()
+        public void WorldHubOpensFromTheCityItsHomeButtonGoesBackAndTheSecondCityIsDownloadedAndOpensFromIt()
         {
             var app = LaunchCity(2);
             var hub = OpenWorldHub(app);
             Assert.True(EventSystem.Click(hub.homeButton.gameObject));
             Assert.Equal(1, OpenCity(app));
-        }
 
-        [Fact]
-        public void SecondCityIsDownloadedFromTheContentServerAndOpensFromTheWorldHub()
-        {
-            var app = LaunchCity(2);
+            // The second city comes from the content server when picked, and opens on the next pick.
             var content = app.injector.GetInstance<ContentService>();
-            var hub = OpenWorldHub(app);
+            hub = OpenWorldHub(app);
             hub.MiniatureSelectedSignal.Dispatch(2);
             Assert.True(PlayerLoop.RunUntil(() => content.HasCityAvailable("02_Paris"), 60 * 30), "the second city was not downloaded");
             hub.MiniatureSelectedSignal.Dispatch(2);
