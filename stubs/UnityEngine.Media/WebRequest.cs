@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Networking.UnityWebRequest, UnityWebRequestAsyncOperation, DownloadHandler(Buffer/Script/AudioClip) and UnityWebRequestMultimedia (Unity engine): file:// reads local files (and the content server's placeholder host cdn.example the folder the setting GAME_CDN_URL names), http(s) goes to loopback only (on a background task); any other host fails; a request is done on a frame after the one it was sent in.
+// Stand-in for UnityEngine.Networking.UnityWebRequest, UnityWebRequestAsyncOperation, DownloadHandler(Buffer/Script/AudioClip) and UnityWebRequestMultimedia (Unity engine): file:// reads local files (and a request to the content server's placeholder host cdn.example reads the folder the setting GAME_CDN_URL names), http(s) goes to loopback only (on a background task); any other host fails; a request is done on a frame after the one it was sent in.
 using System;
 using System.Collections.Generic;
 using System.IO;
