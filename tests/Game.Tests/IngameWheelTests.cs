@@ -29,14 +29,20 @@ namespace Game.Tests
             {
                 var wheel = root.GetComponentInChildren<SpinningWheelBehaviour>(true);
                 if (scene.name != "IngameWheelDialog" || wheel == null || wheel.wheelEntryList.Count > 0) continue;
-                for (int i = 0; i < 8; i++)
-                {
-                    var segment = new GameObject("segment" + i).AddComponent<IngameSpinningWheelSegmentBehaviour>();
-                    segment.transform.SetParent(wheel.wheelTransform);
-                    var flash = segment.flashParticleSystem.main;
-                    flash.duration = 0f;
-                    wheel.wheelEntryList.Add(segment);
-                }
+                Segments<IngameSpinningWheelSegmentBehaviour>(wheel);
+            }
+        }
+
+        /// <summary>Fills the wheel up to its eight segments of the given kind, each with its flash over at once.</summary>
+        internal static void Segments<T>(SpinningWheelBehaviour wheel) where T : SpinningWheelSegmentBehaviour
+        {
+            for (int i = wheel.wheelEntryList.Count; i < 8; i++)
+            {
+                var segment = new GameObject("segment" + i).AddComponent<T>();
+                segment.transform.SetParent(wheel.wheelTransform);
+                var flash = segment.flashParticleSystem.main;
+                flash.duration = 0f;
+                wheel.wheelEntryList.Add(segment);
             }
         }
 

@@ -32,16 +32,7 @@ namespace Game.Tests
                     jackpot.fillElementList.Add(new GameObject("fill").AddComponent<AdWheelDialogJackpotElementBehaviour>());
             foreach (var root in scene.GetRootGameObjects())
             foreach (var wheel in root.GetComponentsInChildren<SpinningWheelBehaviour>(true))
-            {
-                for (int i = wheel.wheelEntryList.Count; i < 8; i++)
-                {
-                    var segment = new GameObject("segment" + i).AddComponent<SpinningWheelSegmentBehaviour>();
-                    segment.transform.SetParent(wheel.wheelTransform);
-                    var flash = segment.flashParticleSystem.main;
-                    flash.duration = 0f;
-                    wheel.wheelEntryList.Add(segment);
-                }
-            }
+                IngameWheelTests.Segments<SpinningWheelSegmentBehaviour>(wheel);
         }
 
         /// <summary>The spin's reward dialog shows; its claim closes it.</summary>
