@@ -202,8 +202,10 @@ namespace UnityEngine
                 {
                     for (int child = 0; child < f.Shape.ChildCount; child++)
                     {
+                        // The box from the body's pose now: a kinematic body moved by its transform may be asleep, its proxy stale.
                         AABB box;
-                        f.GetAABB(out box, child);
+                        var pose = f.Body.GetTransform();
+                        f.Shape.ComputeAABB(out box, ref pose, child);
                         var fa = f;
                         int ia = child;
                         world.QueryAABB(g =>
