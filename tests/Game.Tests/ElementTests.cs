@@ -80,6 +80,43 @@ namespace Game.Tests
             Assert.Empty(errors);
         }
 
+        // A bouncer and spikes low beside the board, which the level bottom reaches as the level scrolls up to its top.
+        [Fact]
+        public void BouncerAndSpikesThatTheLevelBottomReachesAreRemoved()
+        {
+            var errors = new List<string>();
+            Application.LogCallback log = (message, trace, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(message); };
+            Application.logMessageReceived += log;
+            try
+            {
+                var gameplay = ShotTests.Start(Level(@",""bouncers"":[{""id"":10,""type"":2," + Low(9) + @"}],""spikes"":[{""id"":11,""type"":0," + Low(1) + "}]"));
+                // What the scene data would hold: the level bottom, a trigger as wide as the screen under its bottom on the
+                // level scroll (with a kinematic body, for its triggers), and the tags and colliders of the round bouncer and spikes.
+                var boot = UnityEngine.Object.FindObjectOfType<GameplayContextBootstrap>();
+                var bottom = boot.levelBottomSensorEngine.gameObject;
+                bottom.transform.SetParent(boot.levelScrollEngine.transform);
+                bottom.transform.localPosition = new Vector3(5.5f, -4f, 0f);
+                bottom.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+                var sensor = bottom.AddComponent<BoxCollider2D>();
+                sensor.isTrigger = true;
+                sensor.size = new Vector2(11f, 1f);
+                var bouncer = UnityEngine.Object.FindObjectOfType<SimpleBouncerBehaviour>();
+                var spikes = UnityEngine.Object.FindObjectOfType<SpikesBehaviour>();
+                bouncer.tag = Tags.BOUNCER;
+                spikes.tag = Tags.SPIKE;
+                foreach (var element in new MonoBehaviour[] { bouncer, spikes }) element.gameObject.AddComponent<CircleCollider2D>();
+
+                Assert.True(PlayerLoop.RunUntil(() => !bouncer.gameObject.activeSelf && !spikes.gameObject.activeSelf, 60 * 10), "the level bottom removed nothing");
+                Assert.Null(bouncer.data);
+                Assert.Null(spikes.data);
+                PlayToTheEnd(gameplay);
+            }
+            finally { Application.logMessageReceived -= log; }
+            Assert.Empty(errors);
+        }
+
+        static string Low(int x) => @"""transform"":{""pos"":{""x"":" + x + @",""y"":3},""rot"":{""x"":0,""y"":0,""z"":0,""w"":1},""scl"":{""x"":1,""y"":1}}";
+
         [Fact]
         public void SwitchingHingeAndGeyserChangeOnceAShot()
         {
@@ -122,5 +159,5 @@ namespace Game.Tests
             Assert.True(EventSystem.Click(popup.closeButton.gameObject));
             PlayToTheEnd(gameplay);
         }
-    }
+        }
 }
