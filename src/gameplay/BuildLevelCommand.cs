@@ -75,6 +75,7 @@ namespace fenlevio.gameplay
             _commandFactory.Get<BuildIronMagnetsCommand>().Execute(levelConfig.DeserializeElements<IronMagnetConfig>());
             _commandFactory.Get<BuildRotatingHingesCommand>().Execute(levelConfig.DeserializeElements<RotatingHingeConfig>(), referenceMap);
             _commandFactory.Get<BuildSwitchingHingesCommand>().Execute(levelConfig.DeserializeElements<SwitchingHingeConfig>(), referenceMap);
+            _commandFactory.Get<BuildSlidingBouncersCommand>().Execute(levelConfig.DeserializeElements<SlidingBouncerConfig>(), referenceMap);
             _commandFactory.Get<BuildSlidingHingeAnchorsCommand>().Execute(levelConfig.DeserializeElements<SlidingHingeAnchorConfig>(),
                 levelConfig.DeserializeElements<BubbleConfig>(), levelConfig.DeserializeElements<SlidingBouncerConfig>(), referenceMap);
             _commandFactory.Get<BuildPixiesCommand>().Execute(levelConfig.DeserializeElements<BubbleConfig>(), 
@@ -86,7 +87,6 @@ namespace fenlevio.gameplay
             _commandFactory.Get<BuildSimpleBouncersCommand>().Execute(levelConfig.DeserializeElements<SimpleBouncerConfig>());
             _commandFactory.Get<BuildBreakableBouncersCommand>().Execute(levelConfig.DeserializeElements<BreakableBouncerConfig>());
             _commandFactory.Get<BuildStringBouncersCommand>().Execute(levelConfig.DeserializeElements<StringBouncerConfig>());
-            _commandFactory.Get<BuildSlidingBouncersCommand>().Execute(levelConfig.DeserializeElements<SlidingBouncerConfig>(), referenceMap);
             _commandFactory.Get<BuildLiftingBalloonsCommand>().Execute(levelConfig.DeserializeElements<LiftingBalloonConfig>(), referenceMap);
 			_commandFactory.Get<BuildRopesCommand>().Execute(levelConfig.DeserializeElements<RopeConfig>(), referenceMap);
             _commandFactory.Get<BuildGameplayStoryElementsCommand>().Execute(levelConfig.DeserializeElements<GameplayStoryElementConfig>(), referenceMap);
