@@ -80,16 +80,19 @@ namespace Game.Tests
             Assert.Empty(errors);
         }
 
-        // A bouncer and spikes low beside the board, which the level bottom reaches as the level scrolls up to its top.
+        // A bouncer, spikes and a sliding bouncer on its rail of sliding-hinge anchors, low beside the board: the level bottom
+        // reaches them as the level scrolls up to its top, and their engines remove them with the scene's sprite-removal animator.
         [Fact]
-        public void BouncerAndSpikesThatTheLevelBottomReachesAreRemoved()
+        public void BouncersAndSpikesThatTheLevelBottomReachesAreRemoved()
         {
             var errors = new List<string>();
             Application.LogCallback log = (message, trace, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(message); };
             Application.logMessageReceived += log;
             try
             {
-                var gameplay = ShotTests.Start(Level(@",""bouncers"":[{""id"":10,""type"":2," + Low(9) + @"}],""spikes"":[{""id"":11,""type"":0," + Low(1) + "}]"));
+                var gameplay = ShotTests.Start(Level(@",""bouncers"":[{""id"":10,""type"":2," + Low(9) + @"}],""spikes"":[{""id"":11,""type"":0," + Low(1) + @"}],
+                    ""slidingBouncers"":[{""id"":12,""type"":2,""mass"":1," + Low(6) + @"}],""slidingHingeAnchors"":[{""id"":20," + Low(6) + @"},
+                    {""id"":21,""referenceId"":20,""transform"":{""pos"":{""x"":7,""y"":2}}}]"));
                 // What the scene data would hold: the level bottom, a trigger as wide as the screen under its bottom on the
                 // level scroll (with a kinematic body, for its triggers), and the tags and colliders of the round bouncer and spikes.
                 var boot = UnityEngine.Object.FindObjectOfType<GameplayContextBootstrap>();
@@ -102,13 +105,17 @@ namespace Game.Tests
                 sensor.size = new Vector2(11f, 1f);
                 var bouncer = UnityEngine.Object.FindObjectOfType<SimpleBouncerBehaviour>();
                 var spikes = UnityEngine.Object.FindObjectOfType<SpikesBehaviour>();
+                var sliding = UnityEngine.Object.FindObjectOfType<SlidingBouncerBehaviour>();
                 bouncer.tag = Tags.BOUNCER;
                 spikes.tag = Tags.SPIKE;
-                foreach (var element in new MonoBehaviour[] { bouncer, spikes }) element.gameObject.AddComponent<CircleCollider2D>();
+                sliding.tag = Tags.SLIDING_BOUNCER;
+                var elements = new MonoBehaviour[] { bouncer, spikes, sliding };
+                foreach (var element in elements) element.gameObject.AddComponent<CircleCollider2D>();
 
-                Assert.True(PlayerLoop.RunUntil(() => !bouncer.gameObject.activeSelf && !spikes.gameObject.activeSelf, 60 * 10), "the level bottom removed nothing");
+                Assert.True(PlayerLoop.RunUntil(() => elements.All(e => !e.gameObject.activeSelf), 60 * 10), "the level bottom removed nothing");
                 Assert.Null(bouncer.data);
                 Assert.Null(spikes.data);
+                Assert.Null(sliding.data);
                 PlayToTheEnd(gameplay);
             }
             finally { Application.logMessageReceived -= log; }
