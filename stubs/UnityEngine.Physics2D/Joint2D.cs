@@ -540,7 +540,9 @@ namespace UnityEngine
 
         internal override AJoint CreateJoint(Body a, Body b)
         {
-            // The slide axis is given in this object's space (degrees).
+            // The slide axis is given in this object's space (degrees); auto-configured, it runs from the anchor to the connected anchor.
+            var between = WorldConnectedAnchor - WorldAnchor;
+            if (_autoConfigureAngle && between.sqrMagnitude > 1e-8f) _angle = Mathf.Atan2(between.y, between.x) * Mathf.Rad2Deg - transform.eulerAngles.z;
             float rad = (_angle + transform.eulerAngles.z) * Mathf.Deg2Rad;
             var worldAxis = new AV(Mathf.Cos(rad), Mathf.Sin(rad));
             var j = new PrismaticJoint(a, b, OwnLocal(anchor), OtherLocal(connectedAnchor), a.GetLocalVector(worldAxis), false);
