@@ -111,6 +111,9 @@ namespace Game.Tests
                 sliding.tag = Tags.SLIDING_BOUNCER;
                 var elements = new MonoBehaviour[] { bouncer, spikes, sliding };
                 foreach (var element in elements) element.gameObject.AddComponent<CircleCollider2D>();
+                // The sliding bouncer slides down its rail (where x + y is 9) until the level bottom meets it.
+                Assert.True(PlayerLoop.RunUntil(() => sliding.transform.position.x > 6.1f, 60 * 5), "the sliding bouncer never slid");
+                Assert.Equal(9f, sliding.transform.position.x + sliding.transform.position.y, 1);
 
                 Assert.True(PlayerLoop.RunUntil(() => elements.All(e => !e.gameObject.activeSelf), 60 * 10), "the level bottom removed nothing");
                 Assert.Null(bouncer.data);
