@@ -94,7 +94,7 @@ namespace Game.Tests
                     ""slidingBouncers"":[{""id"":12,""type"":2,""mass"":1," + Low(6) + @"}],""slidingHingeAnchors"":[{""id"":20," + Low(6) + @"},
                     {""id"":21,""referenceId"":20,""transform"":{""pos"":{""x"":7,""y"":2}}}]"));
                 // What the scene data would hold: the level bottom, a trigger as wide as the screen under its bottom on the
-                // level scroll (with a kinematic body, for its triggers), and the tags and colliders of the round bouncer and spikes.
+                // level scroll (with a kinematic body, for its triggers), and the tags and colliders of the round bouncers and spikes.
                 var boot = UnityEngine.Object.FindObjectOfType<GameplayContextBootstrap>();
                 var bottom = boot.levelBottomSensorEngine.gameObject;
                 bottom.transform.SetParent(boot.levelScrollEngine.transform);
