@@ -80,6 +80,53 @@ namespace Game.Tests
             Assert.Empty(errors);
         }
 
+        // A bouncer, spikes and a sliding bouncer on its rail of sliding-hinge anchors, low beside the board: the level bottom
+        // reaches them as the level scrolls up to its top, and their engines remove them with the scene's sprite-removal animator.
+        [Fact]
+        public void BouncersAndSpikesThatTheLevelBottomReachesAreRemoved()
+        {
+            var errors = new List<string>();
+            Application.LogCallback log = (message, trace, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(message); };
+            Application.logMessageReceived += log;
+            try
+            {
+                var gameplay = ShotTests.Start(Level(@",""bouncers"":[{""id"":10,""type"":2," + Low(9) + @"}],""spikes"":[{""id"":11,""type"":0," + Low(1) + @"}],
+                    ""slidingBouncers"":[{""id"":12,""type"":2,""mass"":1," + Low(6) + @"}],""slidingHingeAnchors"":[{""id"":20," + Low(6) + @"},
+                    {""id"":21,""referenceId"":20,""transform"":{""pos"":{""x"":7,""y"":2}}}]"));
+                // What the scene data would hold: the level bottom, a trigger as wide as the screen under its bottom on the
+                // level scroll (with a kinematic body, for its triggers), and the tags and colliders of the round bouncers and spikes.
+                var boot = UnityEngine.Object.FindObjectOfType<GameplayContextBootstrap>();
+                var bottom = boot.levelBottomSensorEngine.gameObject;
+                bottom.transform.SetParent(boot.levelScrollEngine.transform);
+                bottom.transform.localPosition = new Vector3(5.5f, -4f, 0f);
+                bottom.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+                var sensor = bottom.AddComponent<BoxCollider2D>();
+                sensor.isTrigger = true;
+                sensor.size = new Vector2(11f, 1f);
+                var bouncer = UnityEngine.Object.FindObjectOfType<SimpleBouncerBehaviour>();
+                var spikes = UnityEngine.Object.FindObjectOfType<SpikesBehaviour>();
+                var sliding = UnityEngine.Object.FindObjectOfType<SlidingBouncerBehaviour>();
+                bouncer.tag = Tags.BOUNCER;
+                spikes.tag = Tags.SPIKE;
+                sliding.tag = Tags.SLIDING_BOUNCER;
+                var elements = new MonoBehaviour[] { bouncer, spikes, sliding };
+                foreach (var element in elements) element.gameObject.AddComponent<CircleCollider2D>();
+                // The sliding bouncer slides down its rail (where x + y is 9) until the level bottom meets it.
+                Assert.True(PlayerLoop.RunUntil(() => sliding.transform.position.x > 6.1f, 60 * 5), "the sliding bouncer never slid");
+                Assert.Equal(9f, sliding.transform.position.x + sliding.transform.position.y, 1);
+
+                Assert.True(PlayerLoop.RunUntil(() => elements.All(e => !e.gameObject.activeSelf), 60 * 10), "the level bottom removed nothing");
+                Assert.Null(bouncer.data);
+                Assert.Null(spikes.data);
+                Assert.Null(sliding.data);
+                PlayToTheEnd(gameplay);
+            }
+            finally { Application.logMessageReceived -= log; }
+            Assert.Empty(errors);
+        }
+
+        static string Low(int x) => @"""transform"":{""pos"":{""x"":" + x + @",""y"":3},""rot"":{""x"":0,""y"":0,""z"":0,""w"":1},""scl"":{""x"":1,""y"":1}}";
+
         [Fact]
         public void SwitchingHingeAndGeyserChangeOnceAShot()
         {
@@ -122,5 +169,5 @@ namespace Game.Tests
             Assert.True(EventSystem.Click(popup.closeButton.gameObject));
             PlayToTheEnd(gameplay);
         }
-    }
+        }
 }
