@@ -80,8 +80,9 @@ namespace Game.Tests
             Assert.Empty(errors);
         }
 
-        // A bouncer, spikes and a sliding bouncer on its rail of sliding-hinge anchors, low beside the board: the level bottom
-        // reaches them as the level scrolls up to its top, and their engines remove them with the scene's sprite-removal animator.
+        // A bouncer, spikes, a sliding bouncer on its rail of sliding-hinge anchors and two string-bouncer pins with the string
+        // between them, low beside the board: the level bottom reaches them as the level scrolls up to its top, and their engines
+        // remove them with the scene's sprite-removal animator (a pin or string that is reached takes down the string and both pins).
         [Fact]
         public void BouncersAndSpikesThatTheLevelBottomReachesAreRemoved()
         {
@@ -92,9 +93,11 @@ namespace Game.Tests
             {
                 var gameplay = ShotTests.Start(Level(@",""bouncers"":[{""id"":10,""type"":2," + Low(9) + @"}],""spikes"":[{""id"":11,""type"":0," + Low(1) + @"}],
                     ""slidingBouncers"":[{""id"":12,""type"":2,""mass"":1," + Low(6) + @"}],""slidingHingeAnchors"":[{""id"":20," + Low(6) + @"},
-                    {""id"":21,""referenceId"":20,""transform"":{""pos"":{""x"":7,""y"":2}}}]"));
+                    {""id"":21,""referenceId"":20,""transform"":{""pos"":{""x"":7,""y"":2}}}],
+                    ""stringBouncers"":[{""id"":13,""referenceId"":14," + Low(3) + @"},{""id"":14," + Low(4) + "}]"));
                 // What the scene data would hold: the level bottom, a trigger as wide as the screen under its bottom on the
-                // level scroll (with a kinematic body, for its triggers), and the tags and colliders of the round bouncers and spikes.
+                // level scroll (with a kinematic body, for its triggers), and the tags and colliders of the round bouncers and spikes
+                // (a string's capsule collider is its prefab's).
                 var boot = UnityEngine.Object.FindObjectOfType<GameplayContextBootstrap>();
                 var bottom = boot.levelBottomSensorEngine.gameObject;
                 bottom.transform.SetParent(boot.levelScrollEngine.transform);
@@ -106,11 +109,16 @@ namespace Game.Tests
                 var bouncer = UnityEngine.Object.FindObjectOfType<SimpleBouncerBehaviour>();
                 var spikes = UnityEngine.Object.FindObjectOfType<SpikesBehaviour>();
                 var sliding = UnityEngine.Object.FindObjectOfType<SlidingBouncerBehaviour>();
+                var pins = UnityEngine.Object.FindObjectsOfType<StringBouncerBehaviour>();
+                var connection = UnityEngine.Object.FindObjectOfType<StringBouncerConnectionBehaviour>();
+                foreach (var pin in pins) pin.tag = Tags.BOUNCER;
+                connection.tag = Tags.BOUNCER;
                 bouncer.tag = Tags.BOUNCER;
                 spikes.tag = Tags.SPIKE;
                 sliding.tag = Tags.SLIDING_BOUNCER;
-                var elements = new MonoBehaviour[] { bouncer, spikes, sliding };
+                var elements = new MonoBehaviour[] { bouncer, spikes, sliding }.Concat(pins).ToArray();
                 foreach (var element in elements) element.gameObject.AddComponent<CircleCollider2D>();
+                elements = elements.Append(connection).ToArray();
                 // The sliding bouncer slides down its rail (where x + y is 9) until the level bottom meets it.
                 Assert.True(PlayerLoop.RunUntil(() => sliding.transform.position.x > 6.1f, 60 * 5), "the sliding bouncer never slid");
                 Assert.Equal(9f, sliding.transform.position.x + sliding.transform.position.y, 1);
@@ -119,6 +127,8 @@ namespace Game.Tests
                 Assert.Null(bouncer.data);
                 Assert.Null(spikes.data);
                 Assert.Null(sliding.data);
+                Assert.All(pins, p => Assert.Null(p.data));
+                Assert.Null(connection.data);
                 PlayToTheEnd(gameplay);
             }
             finally { Application.logMessageReceived -= log; }
