@@ -18,7 +18,6 @@ namespace Game.Tests
     public class AppSlipsTests : IDisposable
     {
         readonly List<string> _tracking = new List<string>();
-        readonly string _cdn = Environment.GetEnvironmentVariable("GAME_CDN_URL");
 
         public AppSlipsTests()
         {
@@ -28,7 +27,6 @@ namespace Game.Tests
         public void Dispose()
         {
             Application.logMessageReceived -= Log;
-            Environment.SetEnvironmentVariable("GAME_CDN_URL", _cdn);
             LaunchTests.CleanUp();
         }
 

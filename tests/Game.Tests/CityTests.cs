@@ -13,8 +13,13 @@ namespace Game.Tests
 {
     /// <summary>Issue 10: the city set up from its config on the local CDN, and its transactions, through the city's commands.</summary>
     [Collection("engine")]
-    public class CityTests
+    public class CityTests : IDisposable
     {
+        public void Dispose()
+        {
+            LaunchTests.CleanUp();
+        }
+
         /// <summary>The local CDN folder (stubs/cdn) of the checkout the tests were built from.</summary>
         internal static string CdnUrl()
         {

@@ -22,9 +22,12 @@ namespace Game.Tests
         [Fact]
         public void CoffeeRushQualifiedNearABlockerPaysItsRewardOnceTheBlockerIsReached()
         {
-            // The content server's city 1, whose first blockers are at levels 5 and 6.
+            // The content server's city 1, whose first blockers are at levels 5 and 6 (set once the player is saved,
+            // as saving cleans up).
+            LivesTests.SavePlayer();
             Environment.SetEnvironmentVariable("GAME_CDN_URL", CityTests.CdnUrl());
-            var city = LivesTests.LaunchCity();
+            PlayerLoop.Reset();
+            var city = LivesTests.OpenCity();
             var user = city.injector.GetInstance<UserDataModel>();
             var commands = city.injector.GetInstance<CommandFactory>();
             var clock = city.injector.GetInstance<IDateTimeService>();

@@ -12,6 +12,15 @@ namespace Game.Tests
     [CollectionDefinition("engine", DisableParallelization = true)]
     public class EngineCollection
     {
+        /// <summary>The content server setting (GAME_CDN_URL) the run began with; LaunchTests.CleanUp puts it back.</summary>
+        internal static string CdnUrlAtStart;
+
+        [ModuleInitializer]
+        internal static void KeepCdnUrlAtStart()
+        {
+            CdnUrlAtStart = Environment.GetEnvironmentVariable("GAME_CDN_URL");
+        }
+
         [ModuleInitializer]
         internal static void UseTempPersistentDataPath()
         {

@@ -15,12 +15,14 @@ namespace Game.Tests
     public class LaunchTests : System.IDisposable
     {
         /// <summary>
-        /// Cleans up after a test that started the app or its PaymentService: a fresh device, and PaymentService's static store
-        /// controller let go, so the next PaymentService initializes a store of its own.
+        /// Cleans up after a test that started the app or its PaymentService: a fresh device, PaymentService's static store
+        /// controller let go, so the next PaymentService initializes a store of its own, and the content server setting
+        /// (GAME_CDN_URL) the run began with, so a test that needs the content server sets it itself.
         /// </summary>
         internal static void CleanUp()
         {
             UserDataTests.FreshDevice();
+            System.Environment.SetEnvironmentVariable("GAME_CDN_URL", EngineCollection.CdnUrlAtStart);
             typeof(PaymentService).GetField("_storeController", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             typeof(PaymentService).GetField("_storeExtensionProvider", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         }

@@ -13,8 +13,13 @@ namespace Game.Tests
 {
     /// <summary>Issue 9: levels loaded by LoadLevelConfigCommand as the gameplay start does (board building needs the gameplay scene, still out of the build).</summary>
     [Collection("engine")]
-    public class LevelTests
+    public class LevelTests : IDisposable
     {
+        public void Dispose()
+        {
+            LaunchTests.CleanUp();
+        }
+
         const string Level = @"{""numberOfShots"":3,""objectiveType"":0,""objectiveGoal"":1,""heightWhereBubblesEnd"":11,
             ""cannonSpawningRules"":[{""repeatedColorsReductionType"":0,""spawningProbabilities"":[1,0,0,0,0]}],
             ""bubbles"":[{""id"":1,""gridX"":3,""gridY"":10,""colorGroupsMask"":[true,false,false,false,false],""hinge"":{""type"":0,""isGolden"":true}},

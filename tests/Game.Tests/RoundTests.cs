@@ -34,8 +34,6 @@ namespace Game.Tests
         [Fact]
         public void ExtraShotsBoughtWithCoinsAddTheirShotsAndRestartStartsANewRoundWithFullShotsForALife()
         {
-            // The bundled content (CityTests points the content server at stubs/cdn for the rest of the run).
-            Environment.SetEnvironmentVariable("GAME_CDN_URL", null);
             var gameplay = ShotTests.Play(3);
             var user = LaunchTests.AppContext().injector.GetInstance<UserDataModel>();
             var cannon = gameplay.injector.GetInstance<CannonModel>();

@@ -36,7 +36,7 @@ namespace Game.Tests
         internal static Context City(Action<Scene, LoadSceneMode> sceneData = null)
         {
             LaunchTests.CleanUp();
-            // The bundled content (CityTests points the content server at stubs/cdn for the rest of the run).
+            // The bundled content.
             Environment.SetEnvironmentVariable("GAME_CDN_URL", null);
             var app = LaunchTests.Launch("Gameplay");
             var commands = app.injector.GetInstance<CommandFactory>();
