@@ -5,8 +5,10 @@ using fenlevio;
 using fenlevio.application;
 using fenlevio.city;
 using fenlevio.foundation;
+using fenlevio.gameplay;
 using fenlevio.worldhub;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Game.Tests
@@ -72,6 +74,25 @@ namespace Game.Tests
             Assert.Equal("H001_T1", start.levelName);
             Assert.Equal("01_SF_bg_01", start.backgroundId);
             Assert.Equal(new TierPath(new NodePath(1, 1, 1), 1), start.tierPath);
+        }
+
+        [Fact]
+        public void LevelAfterTheFirstStartsFromTheCitysStartLevelDialog()
+        {
+            // A player who has beaten the first level, in the content server's city 1 (set once the player is saved).
+            LivesTests.SavePlayer();
+            Environment.SetEnvironmentVariable("GAME_CDN_URL", CdnUrl());
+            PlayerLoop.Reset();
+            var city = LivesTests.OpenCity();
+
+            // Level 2 selected on the map opens its start dialog; its play button starts the level's round.
+            city.injector.GetInstance<ICityEngine>().LevelSelectedSignal.Dispatch(new NodePath(1, 1, 2));
+            var dialog = ShotTests.Shown<CityStartLevelImprovedDialogRoot>(r => r.DidAppear);
+            Assert.True(EventSystem.Click(dialog.playButton.gameObject));
+            ShotTests.Shown<GameplayObjectiveDialogRoot>(r => r.DidAppear);
+            var level = LaunchTests.ContextOf<GameplayContextBootstrap>().injector.GetInstance<LevelModel>();
+            Assert.Equal("B002_T1", level.gameplayParameters.levelName);
+            Assert.NotEmpty(level.gridNodeList);
         }
 
         [Fact]

@@ -12,7 +12,7 @@ namespace fenlevio.application
     public class ContentOverridesConfig : ContentOverridesSlot, IConfig
     {
         /// <summary>
-        /// Null when the tier has no override.
+        /// Never null: a tier without an entry gets a disabled override.
         /// </summary>
         public LevelTierOverrides GetLevelTierOverridesAtPath(TierPath tierPath)
         {
@@ -21,7 +21,7 @@ namespace fenlevio.application
             {
                 levelTierOverrides.TryGetValue(tierPath.ToString(), out result);
             }
-            return result;
+            return result ?? new LevelTierOverrides();
         }
 
         /// <summary>
