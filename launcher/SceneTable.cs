@@ -52,13 +52,28 @@ namespace Launcher
             Add("PictureLoadingScreenAnimator", Find("CityPictureLoadingScreenAnimator"));
             Add("NewsPaperLoadingScreenAnimator", Find("CityNewsPaperLoadingScreenAnimator"));
             foreach (var type in scenes["LoadingScreenAnimator"]) { Add("PictureLoadingScreenAnimator", type); Add("NewsPaperLoadingScreenAnimator", type); }
+            // Each theme the listing names for a TreasureHunt or Survival timed event is the content id of its overview and
+            // level background scenes (a Survival one's per stage), which TimedEventContentLoader loads with their kind's roots.
+            foreach (string theme in ListedThemes("TreasureHunt"))
+            {
+                foreach (var type in scenes["TreasureHuntOverviewBackground"]) Add(theme + fenlevio.application.ContentConstants.TIMED_EVENT_TREASURE_HUNT_OVERVIEW_SCENE_NAME, type);
+                foreach (var type in scenes["BackgroundScene"]) Add(theme + fenlevio.application.ContentConstants.TIMED_EVENT_TREASURE_HUNT_LEVEL_SCENE_NAME, type);
+            }
+            foreach (string theme in ListedThemes("Survival"))
+                foreach (int stage in Enum.GetValues(typeof(fenlevio.application.TimedEventConstants.SurvivalStage)).Cast<int>().Where(s => s > 0))
+                {
+                    foreach (var type in scenes["TimedEventSurvivalOverviewBackground"]) Add(theme + fenlevio.application.ContentConstants.TIMED_EVENT_SURVIVAL_OVERVIEW_FOLDER_NAME + stage, type);
+                    foreach (var type in scenes["BackgroundScene"]) Add(theme + fenlevio.application.ContentConstants.TIMED_EVENT_SURVIVAL_LEVEL_BACKGROUND_SUFFIX + stage, type);
+                }
+            foreach (var type in scenes["TimedEventSurvivalTutorialAnimation"]) Add(fenlevio.application.ContentConstants.TIMED_EVENT_SURVIVAL_TUTORIAL_ANIMATION_SCENE_NAME, type);
             // A city's content holds its map under the one name the city loader asks for.
             foreach (var type in scenes["CityBackground"]) Add(fenlevio.application.ContentConstants.CITY_MAP_SCENE_NAME, type);
-            // GameplayTutorialPopupRoot plays each popup type's animation from the scene "<type>GameplayTutorialPopupAnimation":
+            // GameplayTutorialPopupRoot plays each popup type's animation from the scene "<type>GameplayTutorialPopupAnimation",
+            // and BoostShopDialogRoot each boost's from "<boost>BoostGameplayTutorialPopupAnimation":
             // its root and the tutorial animator named for that type (the longest Tutorial<name>SceneAnimator the type begins with).
             var animators = GameAssembly.GetTypes().Where(t => IsComponent(t) && typeof(fenlevio.gameplay.TutorialSceneAnimator).IsAssignableFrom(t)).ToList();
             string Core(Type t) => t.Name.Substring("Tutorial".Length, t.Name.Length - "Tutorial".Length - "SceneAnimator".Length);
-            foreach (string popup in Enum.GetNames(typeof(fenlevio.gameplay.TutorialPopupType)))
+            foreach (string popup in Enum.GetNames(typeof(fenlevio.gameplay.TutorialPopupType)).Concat(fenlevio.gameplay.BoostTypeHelper.BOOST_TYPES.Select(b => b + "Boost")))
             {
                 string scene = popup + "GameplayTutorialPopupAnimation";
                 Add(scene, animators.Where(a => popup.StartsWith(Core(a), StringComparison.Ordinal)).OrderByDescending(a => a.Name.Length).FirstOrDefault());
@@ -76,6 +91,15 @@ namespace Launcher
             if (listing == null) return Enumerable.Empty<string>();
             var json = JObject.Parse(Encoding.UTF8.GetString(listing));
             return lists.SelectMany(l => json.SelectTokens("contentListing.cities[*]." + l + "[*]")).Select(t => (string)t).Distinct();
+        }
+
+        /// <summary>The themes the content listing names for the given timed event type.</summary>
+        static IEnumerable<string> ListedThemes(string timedEventType)
+        {
+            byte[] listing = fenlevio.application.ContentAssets.ReadBytes(null, "ContentListing");
+            if (listing == null) return Enumerable.Empty<string>();
+            var json = JObject.Parse(Encoding.UTF8.GetString(listing));
+            return json.SelectTokens("contentListing.timedEventThemeLists[?(@.timedEventType == '" + timedEventType + "')].themeList[*]").Select(t => (string)t).Distinct();
         }
 
         static IEnumerable<Type> SerializedFieldTypes(Type t) =>
