@@ -107,7 +107,7 @@ namespace Game.Tests
             commands.Get<ShowCharacterCustomizationDialogCommand>().ExecuteAsync();
             Shown<CharacterCustomizationDialogRoot>();
             // A hat the bundled config names has its icon in the downloaded raw content.
-            var icon = content.GetCharacterCustomizationContentLoader().LoadHatIconSprite("cap");
+            var icon = content.GetCharacterCustomizationContentLoader().LoadHatIconSprite("crown");
             Assert.True(PlayerLoop.RunUntil(() => icon.GetResult() != null, 600), "the hat's icon did not load");
             Assert.NotNull(icon.GetResult().icon);
             // The city startup marked the event's general and theme packages for download; the next startup loads their content.
