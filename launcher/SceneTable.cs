@@ -84,22 +84,20 @@ namespace Launcher
                 SceneManager.RegisterScene(scene.Key, scene.Value.Where(t => !scene.Value.Any(o => o != t && SerializedFieldTypes(o).Contains(t))).ToArray());
         }
 
-        /// <summary>The ids of every city in the content listing under the given lists, read as the game reads content.</summary>
-        static IEnumerable<string> ListedIds(params string[] lists)
-        {
-            byte[] listing = fenlevio.application.ContentAssets.ReadBytes(null, "ContentListing");
-            if (listing == null) return Enumerable.Empty<string>();
-            var json = JObject.Parse(Encoding.UTF8.GetString(listing));
-            return lists.SelectMany(l => json.SelectTokens("contentListing.cities[*]." + l + "[*]")).Select(t => (string)t).Distinct();
-        }
+        /// <summary>The ids of every city in the content listing under the given lists.</summary>
+        static IEnumerable<string> ListedIds(params string[] lists) => Listed(lists.Select(l => "contentListing.cities[*]." + l + "[*]"));
 
         /// <summary>The themes the content listing names for the given timed event type.</summary>
-        static IEnumerable<string> ListedThemes(string timedEventType)
+        static IEnumerable<string> ListedThemes(string timedEventType) =>
+            Listed(new[] { "contentListing.timedEventThemeLists[?(@.timedEventType == '" + timedEventType + "')].themeList[*]" });
+
+        /// <summary>The strings at the given paths of the content listing, read as the game reads content.</summary>
+        static IEnumerable<string> Listed(IEnumerable<string> paths)
         {
             byte[] listing = fenlevio.application.ContentAssets.ReadBytes(null, "ContentListing");
             if (listing == null) return Enumerable.Empty<string>();
             var json = JObject.Parse(Encoding.UTF8.GetString(listing));
-            return json.SelectTokens("contentListing.timedEventThemeLists[?(@.timedEventType == '" + timedEventType + "')].themeList[*]").Select(t => (string)t).Distinct();
+            return paths.SelectMany(path => json.SelectTokens(path)).Select(t => (string)t).Distinct();
         }
 
         static IEnumerable<Type> SerializedFieldTypes(Type t) =>
