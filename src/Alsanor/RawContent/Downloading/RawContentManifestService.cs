@@ -51,6 +51,7 @@ namespace Alsanor.RawContent.Downloading
                 return;
             }
             _masterManifestUrls = manifestUrlArray;
+            _isFullySetup = false;
 
             // Listings are trimmed before disk loading so only manifests still named by the new
             // URLs stay visible.
@@ -100,7 +101,7 @@ namespace Alsanor.RawContent.Downloading
         }
 
         /// <summary>
-        /// Stays true after a later Bootstrap; nothing shown resets it.
+        /// Reset by a Bootstrap with changed URLs until the new setup completes.
         /// </summary>
         public bool IsFullySetup()
         {
@@ -179,8 +180,8 @@ namespace Alsanor.RawContent.Downloading
             {
                 var masterManifestUrl = _masterManifestUrls[i];
                 var masterManifestFileName = RawContentHelpers.GetFileNameFromUrl(masterManifestUrl);
-                // Listings already known, from disk or an earlier pass, are not downloaded or
-                // refreshed here.
+                // Listings already known, from disk or an earlier pass, are not downloaded again;
+                // only their missing group manifests are.
                 if (FindContentListingByMasterManifestFileName(masterManifestFileName) == null)
                 {
                     yield return WaitForMasterManifest(masterManifestFileName);
@@ -191,6 +192,7 @@ namespace Alsanor.RawContent.Downloading
                         // A master manifest that fails to parse ends setup without setting the
                         // fully-set-up flag, and its file has already been deleted by
                         // LoadManifest.
+                        _previousMasterManifestUrls = null;
                         StopSetup();
                         yield break;
                     }
@@ -203,6 +205,14 @@ namespace Alsanor.RawContent.Downloading
                     }
 
                     yield return WaitForManifestsInMasterManifest(masterManifest);
+                }
+                else if (_manifestStorage.HasFile(masterManifestUrl))
+                {
+                    var knownMasterManifest = LoadManifest<MasterManifest>(masterManifestUrl);
+                    if (knownMasterManifest != null)
+                    {
+                        yield return WaitForManifestsInMasterManifest(knownMasterManifest);
+                    }
                 }
             }
             // Reached only after every master manifest and all of its group manifests are stored.
@@ -222,7 +232,15 @@ namespace Alsanor.RawContent.Downloading
                 _manifestStorage.DeleteFile(manifestUrl);
                 return default(T);
             }
-            var manifest = JsonUtility.FromJson<T>(loadedString);
+            T manifest;
+            try
+            {
+                manifest = JsonUtility.FromJson<T>(loadedString);
+            }
+            catch (Exception)
+            {
+                manifest = default(T);
+            }
             if (manifest == null)
             {
                 RCLogger.LogError("Manifest was null: " + manifestUrl);
