@@ -9,10 +9,9 @@ namespace Alsanor.RawContent.Storage
     public class DownloadStorage : IDownloadStorage
     {
         /// <summary>
-        /// Static, so the URL-to-path cache is shared by all instances even when their download
-        /// folders differ. The first instance to resolve a URL fixes its path.
+        /// Per instance, so each URL-to-path cache resolves paths within its own download folder.
         /// </summary>
-        private static readonly Dictionary<string, string> _cachedPersistentPathsForUrls =
+        private readonly Dictionary<string, string> _cachedPersistentPathsForUrls =
             new Dictionary<string, string>(StringComparer.Ordinal);
 
         private readonly string _downloadsFolder;
