@@ -56,7 +56,7 @@ namespace Alsanor.Services.Identity
 				{
 					IdentityUserIdsResponse mergeConflictResult = response.ParseBody<IdentityUserIdsResponse>();
 					// Only the first match is used.
-					var matches = new List<IdentityUserIdsResponse.IdentityUserIdsResponseOtherIdsEntry>(mergeConflictResult.OtherSocialIds).FindAll(entry => entry.SocialNetworkId == identity.userId);
+					var matches = new List<IdentityUserIdsResponse.IdentityUserIdsResponseOtherIdsEntry>(mergeConflictResult.OtherSocialIds ?? Enumerable.Empty<IdentityUserIdsResponse.IdentityUserIdsResponseOtherIdsEntry>()).FindAll(entry => entry.SocialNetworkId == identity.userId);
 					if (matches.Count == 0)
 					{
 						// try to create new user and associate social id
