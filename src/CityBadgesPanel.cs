@@ -134,12 +134,18 @@ namespace fenlevio
 			var unclaimedTappedReward = badge.IsCompleted && !_missionsProgress.GetCityBadgeProgress(badge.type).GetIsRewardClaimed();
 			if (unclaimedTappedReward)
 			{
-				tooltipPanel.Hide();
+				if (tooltipPanel)
+				{
+					tooltipPanel.Hide();
+				}
 				unclaimedBadgeRewardTappedSignal.Dispatch(badgeBehaviour.badge);
 			}
 			else
 			{
-				tooltipPanel.Show(badgeBehaviour, _cityName);
+				if (tooltipPanel)
+				{
+					tooltipPanel.Show(badgeBehaviour, _cityName);
+				}
 				badgeWithoutRewardTappedSignal.Dispatch(badgeBehaviour.badge);
 			}
 
