@@ -41,7 +41,7 @@ namespace fenlevio
 
 		public void PopHighFrameRate() // turn off
 		{
-			_highFrameRateCounter--;
+			_highFrameRateCounter = Mathf.Max(0, _highFrameRateCounter - 1);
 
 			// Extra pops clamp the counter back to zero, so an unmatched pop cannot make later
 			// pushes ineffective.
