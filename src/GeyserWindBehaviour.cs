@@ -22,6 +22,8 @@ public class GeyserWindBehaviour : MonoBehaviour
 
 	private float _target;
 
+	private bool _targetStored;
+
 	private Mesh _mesh;
 
 	private Vector3[] _vertices;
@@ -47,7 +49,11 @@ public class GeyserWindBehaviour : MonoBehaviour
 		}
 
 		_opacity = material.GetColor("_TintColor");
-		_target = _opacity.a;
+		if (!_targetStored)
+		{
+			_target = _opacity.a;
+			_targetStored = true;
+		}
 		// Starts invisible; TurnOn fades up to the stored alpha.
 		_opacity.a = 0;
 
