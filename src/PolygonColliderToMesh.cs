@@ -10,9 +10,9 @@ public class PolygonColliderToMesh : MonoBehaviour {
         var totalPointCount = 0;
 
         var polyCollider = gameObject.GetComponent<PolygonCollider2D>();
-        // Vertices are sized by the total count over all paths, but they are read only from
+        // Vertices are sized by and read from
         // points, which holds path 0.
-        totalPointCount = polyCollider.GetTotalPointCount();
+        totalPointCount = polyCollider.points.Length;
 
         var meshFilter = GetComponent<MeshFilter>();
         var mesh = new Mesh();
