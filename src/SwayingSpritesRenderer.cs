@@ -82,7 +82,7 @@ public class SwayingSpritesRenderer : MonoBehaviour {
         var x = sprite.pivot.x / sprite.rect.width;
         var y = sprite.pivot.y / sprite.rect.height;
         var topSkew = skew * (1 - y);
-        var bottomSkew = skew * y;
+        var bottomSkew = -skew * y;
         _vertices[index * 4 + 0] = new Vector3(bottomSkew * width, 0, 0);
         _vertices[index * 4 + 1] = new Vector3((bottomSkew + 1) * width, 0, 0);
         _vertices[index * 4 + 2] = new Vector3(topSkew * width, height, 0);
