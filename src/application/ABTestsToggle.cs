@@ -36,6 +36,7 @@ namespace  fenlevio.application
 
         toggle.onValueChanged.AddListener(_ => {
           var toggled = _toggles.Find(t => t.isOn);
+          if (toggled == null) return;
           var newGroupKey = toggled.name;
           GroupChangedSignal.Dispatch(newGroupKey);
         });
