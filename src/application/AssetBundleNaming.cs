@@ -7,12 +7,12 @@ namespace fenlevio.application
     public static class AssetBundleNaming
     {
         /// <summary>
-        /// ToLower uses the current culture. Only spaces are replaced, and other characters pass
+        /// ToLowerInvariant uses the invariant culture. Only spaces are replaced, and other characters pass
         /// through.
         /// </summary>
         public static string Normalize(string s)
         {
-            return s.ToLower().Replace(" ", "_");
+            return s.ToLowerInvariant().Replace(" ", "_");
         }
 
         public static string SceneAssetBundle(string package, string sceneId)
