@@ -45,6 +45,9 @@ namespace fenlevio.application
       for (int level = from; level <= to; level++)
       {
         var nodePath = new NodePath(city, branch, level);
+        CI_GetRewards(nodePath, tiers);
+        CI_BeatLevel(nodePath, tiers);
+        CI_UnlockBlockingNodeIfNeeded(nodePath, to);
       }
 
       // Unlock next level/city node.
