@@ -14,6 +14,7 @@ namespace fenlevio.application
         public override void Execute(UserProgress progress)
         {
             //Does nothing by default since this is a CI only transaction
+            CI_Execute(progress);
         }
 
         /// <summary>
