@@ -44,6 +44,7 @@ namespace fenlevio.application
 		private TutorialCharacter _tutorialCharacter;
 		private bool _isSpeechSoundDelayed;
 		private bool _isDismissing;
+		private bool _isExiting;
 
 		/// <summary>
 		/// The slide-in starts at time zero, together with the base open animation.
@@ -90,13 +91,13 @@ namespace fenlevio.application
 
 		private void ConfigureTalkingCharacter(Data data)
 		{
-			// All characters are hidden first so only the chosen one shows. The poodle is not
-			// reset here.
+			// All characters are hidden first so only the chosen one shows.
 			charactersContainer.raccoon.gameObject.SetActive(false);
 			charactersContainer.bunny.gameObject.SetActive(false);
 			charactersContainer.seaLion.gameObject.SetActive(false);
 			charactersContainer.pigeon.gameObject.SetActive(false);
 			charactersContainer.beaver.gameObject.SetActive(false);
+			charactersContainer.poodle.gameObject.SetActive(false);
 
             TutorialCharacter character = null;
 			TutorialCharacter.Data characterData = data.tutorialCharacterData;
@@ -264,6 +265,12 @@ namespace fenlevio.application
 
 			if(lastPageFinished)
 			{
+				if(_isExiting)
+				{
+					yield break;
+				}
+				_isExiting = true;
+
 				yield return TweenFactory.UISequence().SetAutoKill().SetRecyclable()
 					.Insert(0.00f, speechBubble.transform.DOScale(0.0f, 0.30f))
 					.Insert(0.00f, _tutorialCharacter.transform.DOLocalMoveX
