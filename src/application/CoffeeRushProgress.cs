@@ -53,9 +53,11 @@ namespace fenlevio.application
 				return remoteProgress;
 			}
 			
-			// Only reached on full ties. The id, the claimed-reward flag and the at-risk flag are
-			// not copied, so they keep their defaults: id 0 and false.
+			// Only reached on full ties. The id is shared, and each flag is kept if either side set it.
 			CoffeeRushProgress mergedProgress = new CoffeeRushProgress();
+			mergedProgress.coffeeRushId = localProgress.coffeeRushId;
+			mergedProgress.hasClaimedQualificationReward = localProgress.hasClaimedQualificationReward || remoteProgress.hasClaimedQualificationReward;
+			mergedProgress.isCoffeeRushAtRisk = localProgress.isCoffeeRushAtRisk || remoteProgress.isCoffeeRushAtRisk;
 			mergedProgress.hasCoffeeRush = localProgress.hasCoffeeRush || remoteProgress.hasCoffeeRush;
 			// Both sides are equal here, so taking the later value gives the same end time.
 			mergedProgress.timeOfCoffeeRushEnd = localProgress.timeOfCoffeeRushEnd > remoteProgress.timeOfCoffeeRushEnd
