@@ -113,10 +113,10 @@ namespace fenlevio.application
                 topPackagesInfoPanel.label.text = L.Format(LocaKeys.SHOP_package_suggestion, L.FormatNumber(_missingCoinsAmount));
                 bottomPackagesInfoPanel.gameObject.SetActive(false);
 
-                // Without the split flag, the sufficient packages go to the bottom tab and the
-                // rest to the top tab, under the single suggestion label.
-                _sufficientPackagesTab = bottomPackagesTab;
-                _insufficientPackagesTab = topPackagesTab;
+                // Without the split flag, the sufficient packages go to the top tab under the
+                // single suggestion label, and the rest to the unlabelled bottom tab.
+                _sufficientPackagesTab = topPackagesTab;
+                _insufficientPackagesTab = bottomPackagesTab;
                 _insufficientPackagesInfoPanel = null;
             }
 
