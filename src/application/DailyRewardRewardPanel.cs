@@ -42,6 +42,7 @@ namespace fenlevio.application
       boxPanel.gameObject.SetActive(false);
       // The doubled timer stays hidden until ShowDouble swaps it in for the normal timer.
       doubleTimer.enabled = false;
+      timer.enabled = true;
       if (itemConfig.IsTimedReward)
       {
         singleNontimedItemPanel.SetActive(false);
