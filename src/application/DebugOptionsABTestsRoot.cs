@@ -110,7 +110,7 @@ namespace fenlevio.application
 
     void HandleDismissButtonPressed()
     {
-      string currentABGroups = null;
+      string currentABGroups = string.Empty;
       if (_modifiedABGroups != currentABGroups)
       {
         ApplicationController.Reset();
