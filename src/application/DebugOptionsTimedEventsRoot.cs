@@ -58,7 +58,7 @@ namespace fenlevio.application
             // the caption parse below takes that option as the type.
             int typeIndex = typeDropdown.options.FindIndex(o => o.text == debugEvent.timedEventType.ToString());
             if (typeIndex >= 0)
-                typeDropdown.value = typeIndex;
+                typeDropdown.SetValueWithoutNotify(typeIndex);
             EnumUtils.TryParseEnum(typeDropdown.captionText.text, out debugEvent.timedEventType);
 
             themeDropdown.ClearOptions();
@@ -67,7 +67,7 @@ namespace fenlevio.application
             themeDropdown.AddOptions(_contentService.ListTimedEventThemes(debugEvent.timedEventType));
             int themeIndex = themeDropdown.options.FindIndex(o => o.text == debugEvent.contentId);
             if (themeIndex >= 0)
-                themeDropdown.value = themeIndex;
+                themeDropdown.SetValueWithoutNotify(themeIndex);
             // The shown caption always wins, so a stored theme that no longer exists becomes the
             // one now shown.
             debugEvent.contentId = themeDropdown.captionText.text;
@@ -76,7 +76,7 @@ namespace fenlevio.application
             survivalStageDropdown.AddOptions(EnumUtils.GetValues<TimedEventConstants.SurvivalStage>().ConvertAll(s => s.ToString()));
             int survivalStageIndex = survivalStageDropdown.options.FindIndex(o => o.text == debugEvent.survivalStage.ToString());
             if (survivalStageIndex >= 0)
-                survivalStageDropdown.value = survivalStageIndex;
+                survivalStageDropdown.SetValueWithoutNotify(survivalStageIndex);
             EnumUtils.TryParseEnum(survivalStageDropdown.captionText.text, out debugEvent.survivalStage);
             // The stage is still kept for other types but is only offered for Survival.
             survivalStageDropdown.gameObject.SetActive(debugEvent.timedEventType == TimedEventConstants.Type.Survival);

@@ -97,14 +97,21 @@ namespace UnityEngine.UI
         public int value
         {
             get { return m_Value; }
-            set
-            {
-                int clamped = Mathf.Clamp(value, 0, Math.Max(0, options.Count - 1));
-                if (m_Value == clamped) return;
-                m_Value = clamped;
-                RefreshShownValue();
-                m_OnValueChanged.Invoke(m_Value);
-            }
+            set { Set(value, true); }
+        }
+
+        public void SetValueWithoutNotify(int input)
+        {
+            Set(input, false);
+        }
+
+        private void Set(int input, bool sendCallback)
+        {
+            int clamped = Mathf.Clamp(input, 0, Math.Max(0, options.Count - 1));
+            if (m_Value == clamped) return;
+            m_Value = clamped;
+            RefreshShownValue();
+            if (sendCallback) m_OnValueChanged.Invoke(m_Value);
         }
 
         public void RefreshShownValue()
