@@ -188,12 +188,12 @@ namespace fenlevio.application
         }
 
         /// <summary>
-        /// Deletes the file but not the _availableFiles entry, so HasFileDownloaded can keep
-        /// returning true until the cache is reset.
+        /// Deletes the file and its _availableFiles entry.
         /// </summary>
         public void DeleteAssetBundle(string url)
         {
             string path = PersistentPathForUrl(url);
+            _availableFiles.Remove(url);
 
             bool fileExists = SBFileWrapper.Exists(path);
             if (!fileExists)
