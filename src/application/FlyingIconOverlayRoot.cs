@@ -335,7 +335,7 @@ namespace fenlevio.application
                                                    .SetEase(Ease.Linear)
                                                    .Insert(delay, element.transform.DOScale(0.4f, 1f))
                                                    .SetEase(Ease.Linear)
-                                                   .OnComplete(() => { _commandFactory.Get<PlaySoundCommand>().Execute(Sounds.UI.RESOURCE_COLLECTED, true); pool.Despawn(element); })
+                                                   .OnComplete(() => { _commandFactory.Get<PlaySoundCommand>().Execute(Sounds.UI.RESOURCE_COLLECTED, true); if(element is FlyingParticleSystem) { poolWithParticles.Despawn(element); } else { pool.Despawn(element); } })
                                    ).SetEase(Ease.Linear);
         }
 
