@@ -1067,6 +1067,9 @@ namespace fenlevio.application
         {
             "01_SF/Loading_02", // SeaLion
 
+            "02_PARIS/Loading_03",
+            "02_PARIS/Loading_04", // Poodle
+
             "03_HK/Loading_02", // PandaGameplay
 
             "04_RIO/Loading_02", // AnteaterGameplay
@@ -1207,7 +1210,7 @@ namespace fenlevio.application
             {
                 // _companionLoadingScreens is a separate hand-kept list. It must match the screens
                 // in companionToLoadingScreens, or companion art can show up as a generic theme
-                // screen. The Poodle's Paris screens 03 and 04 appear only in the dictionary.
+                // screen. The Poodle's Paris screens 03 and 04 appear in both.
                 if (_companionLoadingScreens.Contains(s))
                 {
                     return false;
