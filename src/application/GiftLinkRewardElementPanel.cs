@@ -30,7 +30,10 @@ namespace fenlevio.application
 
 				GiftLinkRewardConfigEntry giftLinkRewardConfigEntry =
 					rewardDescriptionConfig.GetDescriptionForType(type);
-				typeImage.sprite = giftLinkRewardConfigEntry.icon;
+				if (giftLinkRewardConfigEntry != null)
+				{
+					typeImage.sprite = giftLinkRewardConfigEntry.icon;
+				}
 			}
 			//Should not happen, but just ignore the invalid reward type
 			else
