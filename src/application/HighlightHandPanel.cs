@@ -14,6 +14,8 @@ namespace fenlevio.application
 
 		public Image touchCircleImage;
 
+		private Sequence loopSequence;
+
 		public void Show(Vector2 handRelativePosition, float handRotation)
 		{
 			base.gameObject.SetActive(true);
@@ -31,6 +33,12 @@ namespace fenlevio.application
 
 		public void Hide()
 		{
+			if (loopSequence != null && loopSequence.IsActive())
+			{
+				loopSequence.Rewind();
+				loopSequence.Kill();
+			}
+			loopSequence = null;
 			base.gameObject.SetActive(false);
 		}
 
@@ -43,7 +51,7 @@ namespace fenlevio.application
 			// Loops forever. The hand moves to the circle and presses, the circle pops and
 			// vanishes, and the hand returns to its position as read when the sequence is built.
 			// The empty callback pads each cycle to 3 seconds.
-			TweenFactory.UISequence().SetRecyclable(recyclable: true).SetAutoKill().SetLoops(-1)
+			loopSequence = TweenFactory.UISequence().SetRecyclable(recyclable: true).SetAutoKill().SetLoops(-1)
 				.Insert(0f, touchCircleImage.transform.DOScale(0f, 0f))
 				.Insert(0f, handImage.transform.DOLocalMove(touchCircleImage.transform.localPosition, 0.3f))
 				.Insert(1f, handImage.transform.DOScale(0.9f, 0.1f))
