@@ -80,6 +80,7 @@ public class LivesInfoElement : MonoBehaviour
                 element.PlayShowAnimation();
             }
         }
+        _suppressedInfoElements.Clear();
     }
 
     private void PlayHideAnimation()
