@@ -213,9 +213,9 @@ namespace fenlevio.application
 
                         if (tex != null)
                         {
-                            // The pivot is given in pixels, so this is the centre of the image.
+                            // The pivot is normalized, so this is the centre of the image.
                             Rect rect = new Rect(0.0f, 0.0f, tex.width, tex.height);
-                            Vector2 pivot = rect.center;
+                            Vector2 pivot = new Vector2(0.5f, 0.5f);
                             var sprite = Sprite.Create(tex, rect, pivot);
                             return sprite;
                         }
@@ -326,8 +326,7 @@ namespace fenlevio.application
                         string json = www.downloadHandler.text;
                         if (!string.IsNullOrEmpty(json))
                         {
-                            // Parse failures are logged and the state stays LoadingManifest, so
-                            // later Init calls with a new URL only warn.
+                            // Parse failures are logged and leave the service Uninitialized.
                             _nativeCrosslinksConfig = JsonUtility.FromJson<NativeCrosslinksConfig>(json);
                             _state = State.Ready;
                         }
@@ -344,6 +343,7 @@ namespace fenlevio.application
                 catch (Exception e)
                 {
                     SBDebug.LogError(e, "Error parsing NativeCrosslinksConfig");
+                    _state = State.Uninitialized;
                 }
             }
         }
