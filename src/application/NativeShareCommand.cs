@@ -25,6 +25,8 @@ namespace fenlevio.application
             if (_featureFlags.characterCustomizationSharing)
             {
                 var token = _blockInputEngine.LockInput("native share of screenshot");
+                try
+                {
 
                 //absolute path to the image file
                 string screenShotPath = Application.persistentDataPath + "/screenshotToShare.jpg";
@@ -58,8 +60,12 @@ namespace fenlevio.application
                     NativeShare.Share(shareMessage, screenShotPath, string.Empty, string.Empty);
                 }
 
+                }
+                finally
+                {
                 // The lock token is released on both the timeout and the success path.
                 _blockInputEngine.UnlockInput(token);
+                }
             }
         }
     }
