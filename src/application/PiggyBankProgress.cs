@@ -100,8 +100,9 @@ namespace fenlevio.application
 			newProgress.piggyBankNumber = Mathf.Max( localProgress.piggyBankNumber
 			                                       , remoteProgress.piggyBankNumber );
 
-			// hasToShowFirstAutoOpenForNewPiggyBank is not merged and stays false on the combined
-			// copy.
+			newProgress.hasToShowFirstAutoOpenForNewPiggyBank = localProgress.hasToShowFirstAutoOpenForNewPiggyBank ||
+			                                                    remoteProgress.hasToShowFirstAutoOpenForNewPiggyBank;
+
 			newProgress.timeOfMaxThreshold = localProgress.timeOfMaxThreshold > remoteProgress.timeOfMaxThreshold
 			                                 ? localProgress.timeOfMaxThreshold
 			                                 : remoteProgress.timeOfMaxThreshold;
