@@ -81,6 +81,7 @@ namespace fenlevio.application
 				image.sprite = icon;
 			}
 
+			_initialValue = amount;
 			if(label != null) {
 				label.text = L.FormatNumber(amount);
 
