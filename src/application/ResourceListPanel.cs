@@ -48,7 +48,8 @@ namespace fenlevio.application
                     var isMissing = (missingResourceTypes != null) && missingResourceTypes.Contains(resourceType);
 
                     listElement.gameObject.SetActive(true);
-                    _activeElements.Add(listElement);
+                    if (!_activeElements.Contains(listElement))
+                        _activeElements.Add(listElement);
                     // Position comes from the type's numeric value, so rows keep enum order. With
                     // a header, a type of value 2 goes to sibling index 3.
                     listElement.transform.SetSiblingIndex(GetSiblingIndex((int) resourceType));
