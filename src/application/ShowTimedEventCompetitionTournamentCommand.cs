@@ -38,6 +38,7 @@ namespace fenlevio.application
 			while (isUpdateRequested)
 			{
 				isUpdateRequested = false;
+				_wasCancelled = false;
 
 
 				// Try to update the league with the most recent tournament data.
@@ -81,6 +82,11 @@ namespace fenlevio.application
 						if (timedEvent.HasUnclaimedRewards())
 						{
 							var listConfiguration = GetListConfiguration(timedEvent);
+							// A user missing from the league data has no rank, so no result is shown.
+							if (listConfiguration.playerIndex < 0)
+							{
+								yield break;
+							}
 
 							// Rank is 1-based, so index 0 is rank 1.
 							var rank = listConfiguration.playerIndex + 1;
