@@ -226,7 +226,7 @@ namespace fenlevio.application
             _currentDragAngle = Mathf.Atan2(position.y - pos.y, position.x - pos.x) * Mathf.Rad2Deg;
             // Deltas are summed until UpdateWheelPhysics turns them into a velocity, as drag
             // events can arrive several times a frame or not at all.
-            _lastFrameDragDelta += _currentDragAngle - prevAngle;
+            _lastFrameDragDelta += Mathf.DeltaAngle(prevAngle, _currentDragAngle);
         }
 
         private void StopWheelDrag()
