@@ -74,9 +74,9 @@ namespace fenlevio.application
             fenlevio.city.Mission mission = null;
             SurvivalStageConfig stage = GetCurrentStageConfig();
             ITimedEventSurvivalProgressReadonly timedEventProgress = progress.GetSurvivalProgress();
-            // Levels beaten before the stage starts are subtracted. Example: minLevel 6,
+            // Levels beaten before the stage starts are subtracted. Example: minLevel 5,
             // levelCount 5, 7 beaten gives 2 of 5.
-            int collected = timedEventProgress.GetNumberOfLevelsBeaten() - (stage.minLevel - 1);
+            int collected = timedEventProgress.GetNumberOfLevelsBeaten() - stage.minLevel;
             int needed = stage.levelCount;
             // Collected can equal needed when the stage's last level is beaten but its reward is
             // unclaimed, because the stage is chosen by claimed count; no mission is made then.
