@@ -18,9 +18,10 @@ namespace fenlevio.application
 			// Only the part before the first underscore is tracked as the request id.
 			var actualRequestIdSeparatorPosition = lifeRequest.appRequestId.IndexOf("_");
 
-			// IndexOf returns -1 when there is no underscore, and Substring then throws
-			// ArgumentOutOfRangeException.
-			var actualRequestId = lifeRequest.appRequestId.Substring(0, actualRequestIdSeparatorPosition);
+			// IndexOf returns -1 when there is no underscore, in which case the whole id is used.
+			var actualRequestId = actualRequestIdSeparatorPosition < 0
+				? lifeRequest.appRequestId
+				: lifeRequest.appRequestId.Substring(0, actualRequestIdSeparatorPosition);
 
 			var paramDict = new Dictionary<string, object>();
 			paramDict["type"] = TrackingConstants.Facebook.AppRequests.Type.ForLifeRequestType(lifeRequest.type);
