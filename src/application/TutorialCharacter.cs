@@ -108,6 +108,7 @@ namespace fenlevio.application
 			}
 
 			AudioEngine.Instance.StopSFXWithFadeOut(_characterData.characterSoundId, 0.1f);
+			_characterSoundTalkingLoop = null;
 		}
 	}
 }
