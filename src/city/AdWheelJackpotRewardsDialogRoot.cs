@@ -106,9 +106,9 @@ namespace fenlevio.city
                 .Insert(1.5f, giftRays2.DOFade(0f, 0.4f))
                 .InsertCallback(1.3f, PlayStarParticleSystem);
 
-            // Indexes the container list by the reward count, so a reward list longer than
-            // rewardItemContainerList throws here.
-            for (var i = 0; i < _adWheelRewardsData.Count; i++)
+            // Only rewards that have a container in rewardItemContainerList are animated; extra
+            // rewards get no slot here.
+            for (var i = 0; i < Mathf.Min(_adWheelRewardsData.Count, rewardItemContainerList.Count); i++)
             {
                 var rewardItem = rewardItemContainerList[i].rewardItem;
                 rewardItem.SetReward(_adWheelRewardsData[i], WheelRewardRarity.SuperRare, _isDoubleRewardActive);
