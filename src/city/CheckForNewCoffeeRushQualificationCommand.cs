@@ -59,7 +59,7 @@ namespace fenlevio.city {
       var userNotAtNextBlocker = !currentCity.Equals(nextBlocker);
       var beforeBlockerThreshold = new NodePath(nextBlocker.city, nextBlocker.branch,
         nextBlocker.level - config.minLevelsUntilNextBlocker);
-      var userNotTooFarAwayFromNextBlocker = !currentCity.IsFurtherOnMainBranch(beforeBlockerThreshold);
+      var userNotTooFarAwayFromNextBlocker = currentCity.IsFurtherOnMainBranch(beforeBlockerThreshold);
       var validLevelInMainBranch = userNotAtNextBlocker && userNotTooFarAwayFromNextBlocker;
       return validLevelInMainBranch;
     }
