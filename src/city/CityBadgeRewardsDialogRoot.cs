@@ -74,6 +74,7 @@ namespace fenlevio.city
             {
                 rewardItem.gameObject.SetActive(false);
             }
+            _activeRewardItems.Clear();
 
             // Slots fill in this call order, so rewards appear left to right as bomb rush,
             // fireball, screw magnet, unlimited lives, skipping zero amounts.
