@@ -34,6 +34,8 @@ namespace fenlevio.city
 
         public ButtonSignal closeSignal = new ButtonSignal();
 
+        private Sequence hideSequence;
+
         private void Awake()
         {
             closeButton.AddClickListener(() => { closeSignal.Dispatch(); });
@@ -46,7 +48,7 @@ namespace fenlevio.city
         {
             // Deactivation runs in OnKill, so the object is also turned off if the fade is killed
             // early rather than completed.
-            TweenFactory.UISequence().Append(
+            hideSequence = TweenFactory.UISequence().Append(
                 tooltipCanvasGroup.DOFade(0, 0.1f).OnKill(() => { gameObject.SetActive(false); }));
         }
 
@@ -60,6 +62,7 @@ namespace fenlevio.city
             // arrow then slides horizontally to point at the badge.
             pos = new Vector3(toolTipArrowPosition.x, badgePosition.y, pos.z);
 
+            if (hideSequence != null && hideSequence.IsActive()) hideSequence.Kill();
             // Activated before it is positioned and tweened, so a panel hidden by Hide comes back.
             gameObject.SetActive(true);
             transform.position = pos;
