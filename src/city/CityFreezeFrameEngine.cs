@@ -167,7 +167,7 @@ namespace fenlevio.city
         {
             _hideCounter--;
 
-            if (_hideCounter == 0)
+            if (_hideCounter == 0 && _isFrozen)
             {
                 freezeFrameCamera.enabled = true;
                 Time.timeScale = 0f;
