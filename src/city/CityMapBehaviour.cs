@@ -76,8 +76,8 @@ namespace fenlevio.city
 		public void UpdateNodes(CityModel cityModel, IUserInventoryReadonly userInventory,
 			TimeLockedLevelsSegment lowestTimeLockedLevelSegment, ICoffeeRushProgress coffeeRushProgress)
 		{
-			// With no time-locked segment this falls back to a default path, which then only
-			// matches when its city equals this city's index.
+			// With no time-locked segment this falls back to a default path, which is invalid and so
+			// lowers no visibility limit.
 			NodePath lowestTimeLockedMonument = lowestTimeLockedLevelSegment?.startingMonument ?? default(NodePath);
 			// Must run first: level and building updates read _lastVisibleLevel, which this sets.
 			CacheMainBranchVisibilityBlocker(cityModel, lowestTimeLockedMonument);
@@ -679,7 +679,7 @@ namespace fenlevio.city
 			
 			// An earlier time-locked monument in this city lowers the limit, e.g. blocker at 20
 			// and monument at 15 gives 15.
-			if(lowestTimeLockedMonument.city == cityModel.GetCityIndex() && lowestTimeLockedMonument.level < visibilityBlockerLevel)
+			if(lowestTimeLockedMonument.IsValid() && lowestTimeLockedMonument.city == cityModel.GetCityIndex() && lowestTimeLockedMonument.level < visibilityBlockerLevel)
 			{
 				visibilityBlockerLevel = lowestTimeLockedMonument.level;
 			}
