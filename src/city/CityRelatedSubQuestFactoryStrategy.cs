@@ -33,7 +33,7 @@ namespace fenlevio.city {
             // Unlocked levels; the steps after it narrow toward levels for factories at max
             // upgrade, with 1 and 0 as shown, only when a match remains.
             filters.Add(new IsUnlockedLevelNodeFilter(_cityModel).PreventEmptyResult());
-            filters.Add(new IsBuiltFactoryAtMaxUpgradeLevelNodeFilter(_cityModel, _userDataModel, 1).AllowEmptyResult());
+            filters.Add(new IsBuiltFactoryAtMaxUpgradeLevelNodeFilter(_cityModel, _userDataModel, 1).PreventEmptyResult());
             filters.Add(new IsBuiltFactoryAtMaxUpgradeLevelNodeFilter(_cityModel, _userDataModel, 0).PreventEmptyResult());
             
             var result = filters.GetFilterResult(_cityModel.GetCityConfig().levelNodes);
