@@ -79,8 +79,8 @@ namespace fenlevio.city
             // is not allowed here.
             int amountOfRewards = Mathf.FloorToInt(toAmount / (float) _amountUntilReward);
             int overflow = toAmount % _amountUntilReward;
-            // The partly filled bar counts as one more reward, so 7 of 3 sets _amountOfRewards to
-            // 3, which CountRewardsDown later ticks off.
+            // The partly filled bar counts as one more in amountOfRewardsEver, but only whole
+            // rewards are stored in _amountOfRewards, which CountRewardsDown later ticks off.
             int amountOfRewardsEver = amountOfRewards;
             if (overflow > 0)
             {
@@ -120,7 +120,7 @@ namespace fenlevio.city
             var lastAnim = progressbar.AnimateTo(overflow, initDelay: lastDelay, fillupDuration: duration);
             sequence.Append(lastAnim);
 
-            _amountOfRewards = amountOfRewardsEver;
+            _amountOfRewards = amountOfRewards;
             return sequence;
         }
 
