@@ -157,11 +157,12 @@ namespace fenlevio.city
                 yield return colletionTex.Await();
 
                 cachedSprite = colletionTex.GetResult();
-                _cache.SetCachedSprite(_setId, cachedSprite);
+                if (cachedSprite != null)
+                    _cache.SetCachedSprite(_setId, cachedSprite);
             }
 
-            // Throws if the loader returned no sprite, since a null sprite is also cached.
-            _result = cachedSprite.texture;
+            // The result stays null if the loader returned no sprite; nothing is cached then.
+            _result = cachedSprite != null ? cachedSprite.texture : null;
         }
 
         public Texture GetResult()
