@@ -43,9 +43,9 @@ public class ConstructionSiteBalloons : MonoBehaviour
 			// Fully opaque for the first 3s after release, then fades linearly to 0 by 4s, e.g.
 			// 3.5s gives alpha 0.5.
 			_releaseColor.a = _releaseTime <= 3f ? 1f : 1f - Mathf.Min(1f, _releaseTime - 3f);
-			// Time.time grows over the session, so the rise rate depends on how long the game has
-			// been running.
-			_releaseOffset.y += Time.time / 1000f;
+			// The rise rate grows with the time since release, so the balloons speed up as they
+			// float away.
+			_releaseOffset.y += _releaseTime * Time.deltaTime;
 		}
 
 		for(int i = 0; i < balloons.Length; i++) {
