@@ -26,10 +26,20 @@ namespace fenlevio.city
         
         FilterSet<LevelNodeConfig> filterSet = new FilterSet<LevelNodeConfig>
         {
-          new IsUnlockedLevelNodeFilter(_cityModel).AllowEmptyResult(),
-          new IsOnMainBranchLevelNodeFilter().AllowEmptyResult(),
-          new CurrentTierLevelNodeFilter(_cityModel, tier).AllowEmptyResult()
+          new IsUnlockedLevelNodeFilter(_cityModel).AllowEmptyResult()
         };
+
+        if (mainBranch)
+        {
+          filterSet.Add(new IsOnMainBranchLevelNodeFilter().AllowEmptyResult());
+        }
+        else
+        {
+          List<LevelNodeConfig> mainBranchNodes = new FilterSet<LevelNodeConfig> { new IsOnMainBranchLevelNodeFilter().AllowEmptyResult() }.GetFilterResult(allLevelNodes);
+          allLevelNodes = allLevelNodes.FindAll(levelNodeConfig => !mainBranchNodes.Contains(levelNodeConfig));
+        }
+
+        filterSet.Add(new CurrentTierLevelNodeFilter(_cityModel, tier).AllowEmptyResult());
 
         // Mastered levels are dropped only at tier 3.
         if (tier == 3)
