@@ -7,9 +7,22 @@ namespace fenlevio.city
 {
 	public class CurrentTierUnderlayBehaviour : MonoBehaviour
 	{
+		Sequence scaleSequence;
+
 		void OnEnable()
 		{
 			StartCoroutine(ScaleRoutine());
+		}
+
+		void OnDisable()
+		{
+			if (scaleSequence != null)
+			{
+				scaleSequence.Kill();
+				scaleSequence = null;
+				// Back to the pulse's rest scale, so the next enable's loop starts from it.
+				transform.localScale = Vector3.one;
+			}
 		}
 
 		/// <summary>
@@ -18,7 +31,7 @@ namespace fenlevio.city
 		/// </summary>
 		IEnumerator ScaleRoutine()
 		{
-			var scaleSequence = TweenFactory.UISequence()
+			scaleSequence = TweenFactory.UISequence()
 				.Insert(0, transform.DOScale(1.2f, 0.5f).SetEase(Ease.InOutSine))
 				.Insert(0.5f, transform.DOScale(1, 0.5f).SetEase(Ease.InOutSine))
 				.SetLoops(-1).SetAutoKill(true);
