@@ -251,8 +251,11 @@ namespace fenlevio.city
                     _socialIdentityService.Login();
                     _socialLoginButton.button.interactable = false;
                     break;
-                case LoginState.LoggedIn:
+                case LoginState.LoggedIn when Application.platform == RuntimePlatform.Android:
                     _socialIdentityService.Logout();
+                    break;
+                case LoginState.LoggedIn:
+                    Social.ShowAchievementsUI();
                     break;
                 default:
                     break;
