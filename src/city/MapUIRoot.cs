@@ -621,6 +621,10 @@ namespace fenlevio.city
 
         private IEnumerator ShowTabRoutine(Tab tab, Action onTabLoaded = null)
         {
+            if (_activeTabButton == null || _activeTabButton.tab != tab)
+            {
+                _currentLoadTabRoutine = null;
+            }
             ShowTab(tab);
             // The loading coroutine is started from a sequence callback, so it may not exist yet
             // right after ShowTab returns.
