@@ -120,10 +120,10 @@ namespace fenlevio.city
         {
             if (_missionPanelList.Count > 0)
             {
-                // Highest priority is the first panel whose mission is ready and is not of type
+                // Highest priority is the first panel whose mission is ready and is of type
                 // SpinAdWheel. Only after that come the type-based picks listed below.
                 MissionPanelBehaviour adWheelPanel = _missionPanelList.Find(
-                    panel => panel.Mission.type != Mission.Type.SpinAdWheel && ReadyMissionsHelper.IsReady(panel.Mission)
+                    panel => panel.Mission.type == Mission.Type.SpinAdWheel && ReadyMissionsHelper.IsReady(panel.Mission)
                 );
 
                 // mission prio
