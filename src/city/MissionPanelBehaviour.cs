@@ -65,6 +65,9 @@ namespace fenlevio.city
 
         bool _isNewMapUI = false;
         float _selectionHighlightAlpha = 0f;
+        bool _hasSelectionHighlightAlpha = false;
+        Vector3 _badgeBaseScale = Vector3.one;
+        bool _hasBadgeBaseScale = false;
 
         public enum SelectionState
         {
@@ -103,7 +106,11 @@ namespace fenlevio.city
                 // The inspector alpha is kept as the target for the selected state, and the
                 // highlight then starts fully transparent. Its tint is replaced by white, and the
                 // later fades change only alpha.
-                _selectionHighlightAlpha = selectionHighlight.color.a;
+                if (!_hasSelectionHighlightAlpha)
+                {
+                    _selectionHighlightAlpha = selectionHighlight.color.a;
+                    _hasSelectionHighlightAlpha = true;
+                }
                 selectionHighlight.color = new Color(1f, 1f, 1f, 0f);
             }
         }
@@ -410,15 +417,24 @@ namespace fenlevio.city
             // The badge is shown only for ready missions.
             notificationBadge.SetActive(showReadyAnimation);
 
+            DOTween.Kill(notificationBadge.transform);
+            if (!_hasBadgeBaseScale)
+            {
+                _badgeBaseScale = notificationBadge.transform.localScale;
+                _hasBadgeBaseScale = true;
+            }
+            notificationBadge.transform.localScale = _badgeBaseScale;
+
             if (showReadyAnimation)
             {
-                // Loops forever (-1). It grows to 1.3x the current scale in 0.3s, then returns to
-                // that scale over 0.5s, for a 0.8s cycle. The scale is read when this runs, e.g. 1
-                // goes to 1.3 and back to 1.
+                // Loops forever (-1). It grows to 1.3x the base scale in 0.3s, then returns to
+                // that scale over 0.5s, for a 0.8s cycle. The base scale is read the first time this
+                // runs, e.g. 1 goes to 1.3 and back to 1.
                 TweenFactory.UISequence()
                     .SetRecyclable(true)
                     .SetAutoKill()
                     .SetLoops(-1)
+                    .SetTarget(notificationBadge.transform)
                     .Insert(0f, notificationBadge.transform.DOScale(notificationBadge.transform.localScale * 1.3f, 0.3f))
                     .Insert(0.3f, notificationBadge.transform.DOScale(notificationBadge.transform.localScale, 0.5f));
             }
