@@ -19,6 +19,10 @@ namespace fenlevio.city
             };
 
             var result = filterSet.GetFilterResult(_cityModel.GetCityConfig().levelNodes);
+            if (result.Count == 0)
+            {
+                return new NodePath();
+            }
             // Any node of the final candidate set is taken.
             return result.Any().path;
         }
