@@ -99,11 +99,11 @@ namespace fenlevio.city
 					piece.ShowData(reward.GetCollectionsRarity(), false, false, 0, 0, null, _uiConfig);
 					piece.gameObject.SetActive(false);
 
-					// The inner offset is j whole seconds, so each extra unit of one reward waits
-					// one more second, while rewards differ only by delay * i.
+					// The inner offset is delay * j, so each extra unit of one reward waits
+					// one more delay interval, while rewards differ by delay * i.
 					seq.
 					Insert(
-						delay * i + j,
+						delay * i + delay * j,
 						InternalDooberFlyPieceToAndDespawn(
 							piece,
 							fromPos,
