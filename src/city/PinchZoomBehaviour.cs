@@ -116,8 +116,8 @@ namespace fenlevio.city {
             float startZoom = GetNormalizedZoom();
             Vector3 startPosition = targetCamera.transform.position;
 
-            // With no duration or no distance to travel, the camera jumps and the zoom is left as
-            // it is.
+            // With no duration or no distance to travel, the camera jumps and the zoom is set at
+            // once.
             if (duration > 0.0f && travelVector.sqrMagnitude > Mathf.Epsilon) {
                 yield return TweenFactory.UISequence()
                     .Insert(0, DOTween.To(x => {
@@ -126,6 +126,7 @@ namespace fenlevio.city {
                     }, 0, 1, duration))
                     .WaitForCompletion();
             } else {
+                SetNormalizedZoom(normalizedZoomIn);
                 SetCameraPosition(position, true);
             }
 
@@ -413,8 +414,7 @@ namespace fenlevio.city {
             float targetSize = _maxOrthographicSize - (normalizedZoomIn * range);
             float sizeToChange = curSize - targetSize;
 
-            Vector3 position = GetCameraPosition();
-            DoZooming(sizeToChange, position);
+            DoZooming(sizeToChange, Vector3.zero);
         }
 
         #region IMultiTouchHandlers
