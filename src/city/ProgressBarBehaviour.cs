@@ -85,10 +85,11 @@ namespace fenlevio.city
 
             if (progressLabel != null)
             {
+                int startIntProgress = _prevIntProgress;
                 appendToSequence.Insert(
                     initDelay,
                     DOTween.To(
-                        () => _prevIntProgress,
+                        () => startIntProgress,
                         a => { progressLabel.text = GetLabelText(a, _totalProgress); },
                         progressTo,
                         fillupDuration
