@@ -106,7 +106,7 @@ namespace fenlevio.city
             var panelIndex = PanelIndexOfDifficulty(difficulty);
             questProgressPanels[panelIndex].Setup(_questProgress.GetCurrentQuest(difficulty), _questConfig, _timerServiceEngine, _queries, _userDataModel.GetProgress().GetWorldProgress());
             // Listeners are added on every call, and ClaimAllRewardsRoutine calls this again for
-            // each claimed quest, so a panel can collect duplicate handlers.
+            // each claimed quest; AddListener skips a handler the signal already holds.
             questProgressPanels[panelIndex].OnBuySignal.AddListener(HandleQuestBuyButton);
             questProgressPanels[panelIndex].OnGotoWorldConfirmedSignal.AddListener(HandleGotoWorldButton);
             questProgressPanels[panelIndex].OnShowMeSignal.AddListener(HandleShowMeButton);
