@@ -75,6 +75,7 @@ namespace fenlevio.city
                 #endregion
                 public SingleQuestProgress QuestProgress => _questProgress;
                 private Sequence _skipTooltipSequence;
+                private bool _gotoWorldListenerAdded;
                 public void Setup(SingleQuestProgress questProgress, QuestConfig config, ITimerServiceEngine timerServiceEngine, IQuestCityQueries queries, IWorldProgressReadonly worldProgress)
                 {
                         _questProgress = questProgress;
@@ -83,7 +84,11 @@ namespace fenlevio.city
                         _queries = queries;
                         _worldProgress = worldProgress;
 
-                        gotoWorldButton.AddClickListener(goToWorldTooltip.ToggleTooltip);
+                        if (!_gotoWorldListenerAdded)
+                        {
+                                gotoWorldButton.AddClickListener(goToWorldTooltip.ToggleTooltip);
+                                _gotoWorldListenerAdded = true;
+                        }
 
                         skipButton.AddClickListener(() => HandleSkipButton());
 
