@@ -259,7 +259,14 @@ namespace fenlevio.city
             else if (state == LoginState.LoggedIn)
             {
                 // No action in any other state, such as LoggingIn.
-                _socialIdentityService.Logout();
+                if (Application.platform == RuntimePlatform.Android)
+                {
+                    _socialIdentityService.Logout();
+                }
+                else
+                {
+                    Social.ShowAchievementsUI();
+                }
             }
         }
 
