@@ -88,6 +88,8 @@ namespace fenlevio.city
         private TimedEventCompetitionGeneralDescriptionConfig _generalDescriptionConfig;
         private TimedEventCompetitionThemeDescriptionConfig _themeDescriptionConfig;
         private Sequence _showListSequence;
+        private BlockInputToken _lockInputToken;
+        private bool _isInputLocked;
 
         public enum UserAction
         {
@@ -256,6 +258,17 @@ namespace fenlevio.city
             infoButton.AddClickListener(HandleInfoButton);
         }
 
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+
+            if (_isInputLocked)
+            {
+                _isInputLocked = false;
+                _blockInputEngine.UnlockInput(_lockInputToken);
+            }
+        }
+
         #endregion
 
         #region Handlers
@@ -294,6 +307,8 @@ namespace fenlevio.city
         private IEnumerator LoadAssetsAndOpenDialogRoutine()
         {
             BlockInputToken lockInputToken = _blockInputEngine.LockInput("Load and open tournament HSL");
+            _lockInputToken = lockInputToken;
+            _isInputLocked = true;
 
             // The theme config has to be loaded before the general config; cells are configured
             // only once both are set.
@@ -333,6 +348,7 @@ namespace fenlevio.city
             yield return _showListSequence.Play().WaitForCompletion();
 
             loadingSpinner.gameObject.SetActive(false);
+            _isInputLocked = false;
             _blockInputEngine.UnlockInput(lockInputToken);
         }
 
