@@ -124,8 +124,9 @@ namespace fenlevio.city.config
             BuilderTierConfig movedBuilder = levelNodeConfig.tiers[index].builder;
 
             int toTierIndex = newTier - 1;
+            var toTierConfig = levelNodeConfig.tiers[toTierIndex];
             levelNodeConfig.tiers[index].builder = null;
-            levelNodeConfig.tiers[toTierIndex].builder = movedBuilder;            
+            toTierConfig.builder = movedBuilder;            
 
             return movedBuilder;
         }
