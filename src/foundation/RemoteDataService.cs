@@ -237,7 +237,7 @@ namespace fenlevio.foundation
 			// Reads the whole bucket; pending data is stored only when it is valid for this app
 			// version and for TData.
 			yield return Coroutines.Catch (_remoteStore.ReadFromBucket (SbsBucketName, null, -1).ContinueWith (new Action<SbsReadResult> ((SbsReadResult sbsReadResult) => {
-				// The flag is reset only on success; the failure handler below leaves it set.
+				// The flag is reset here on success and in the failure handler below.
 				_isFetchingFromServer = false;
 				SbsReadResult _readResult = sbsReadResult;
 				// Set before validation so a valid result stays marked as unmerged until
@@ -254,6 +254,7 @@ namespace fenlevio.foundation
 				}
 			}
 			)), new Action<Exception> ((Exception ex) => {
+				_isFetchingFromServer = false;
 				SBDebug.AddBreadcrumb ("Read promise failed");
 				// Plain network failures are expected on mobile and are not logged as errors.
 				if (ex != null && !(ex is SbsNetworkingRequestFailedException)) {
@@ -353,7 +354,7 @@ namespace fenlevio.foundation
 				}
 			}
 			)), new Action<Exception> ((Exception ex) => {
-				// Unlike a failed read, a failed write resets its flag, so the next
+				// Like a failed read, a failed write resets its flag, so the next
 				// WriteDataToServer can retry.
 				_isWritingToServer = false;
 				SBDebug.AddBreadcrumb ("WriteDataToServer failed");
