@@ -35,6 +35,11 @@ namespace fenlevio.gameplay
                 _showHideSequence.Kill();
             }
             
+            if (_sequence != null)
+            {
+                _sequence.Kill();
+            }
+
             gameObject.SetActive(true);
 
             // Captured after the transform config is applied, so the loop always returns to the
@@ -57,9 +62,12 @@ namespace fenlevio.gameplay
             arrow.sprite.color = clearColor;
             arrow.shadow.color = clearColor;
 
-            _showHideSequence = TweenFactory.GameplaySequence().SetAutoKill().Insert(0f, arrow.sprite.DOFade(1f, 0.3f)).Insert(0f, arrow.shadow.DOFade(1f, 0.3f));
-            yield return _showHideSequence.WaitForKill();
-            _showHideSequence = null;
+            Sequence showSequence = _showHideSequence = TweenFactory.GameplaySequence().SetAutoKill().Insert(0f, arrow.sprite.DOFade(1f, 0.3f)).Insert(0f, arrow.shadow.DOFade(1f, 0.3f));
+            yield return showSequence.WaitForKill();
+            if (_showHideSequence == showSequence)
+            {
+                _showHideSequence = null;
+            }
         }
 
         public override IEnumerator DeactivateRoutine()
@@ -69,8 +77,12 @@ namespace fenlevio.gameplay
                 _showHideSequence.Kill();
             }
             
-            _showHideSequence = TweenFactory.GameplaySequence().SetAutoKill().Insert(0f, arrow.sprite.DOFade(0f, 0.3f)).Insert(0f, arrow.shadow.DOFade(0f, 0.3f));
-            yield return _showHideSequence.WaitForKill();
+            Sequence hideSequence = _showHideSequence = TweenFactory.GameplaySequence().SetAutoKill().Insert(0f, arrow.sprite.DOFade(0f, 0.3f)).Insert(0f, arrow.shadow.DOFade(0f, 0.3f));
+            yield return hideSequence.WaitForKill();
+            if (_showHideSequence != hideSequence)
+            {
+                yield break;
+            }
             _showHideSequence = null;
             
             // The jump loop keeps running through the fade-out and is only stopped once the arrow
