@@ -28,6 +28,8 @@ namespace fenlevio.gameplay
       // Holds the projectile still, with its body collapsed to zero width and its head hidden,
       // until KickOff.
       rigidBody.simulated = false;
+      rigidBody.velocity = Vector2.zero;
+      rigidBody.angularVelocity = 0f;
       rigidBody.transform.localPosition = Vector3.zero;
       snakeBody.transform.localScale = new Vector3(0, snakeBody.transform.localScale.y, snakeBody.transform.localScale.z);
       snakeHead.enabled = false;
