@@ -89,6 +89,9 @@ namespace fenlevio.gameplay
 				var commonType = Resource.Type.Common;
 				var commonAmount = gameplayResultsParameters.gatheredResources.GetAmountOfType(commonType);
 				ClaimResource(commonType, commonAmount);
+				// Adds the granted amount to the gathered collection, so only a granted type ends up
+				// doubled.
+				gameplayResultsParameters.gatheredResources.AddResource(new Resource(commonType, commonAmount));
 			}
 
 			if (wheelReward.rareResource)
@@ -96,6 +99,7 @@ namespace fenlevio.gameplay
 				var rareResourceType = Resource.Type.Rare;
 				var rareAmount = gameplayResultsParameters.gatheredResources.GetAmountOfType(rareResourceType);
 				ClaimResource(rareResourceType, rareAmount);
+				gameplayResultsParameters.gatheredResources.AddResource(new Resource(rareResourceType, rareAmount));
 			}
 
 			if (wheelReward.epicResource)
@@ -103,11 +107,8 @@ namespace fenlevio.gameplay
 				var epicResourceType = Resource.Type.Epic;
 				var epicAmount = gameplayResultsParameters.gatheredResources.GetAmountOfType(epicResourceType);
 				ClaimResource(epicResourceType, epicAmount);
+				gameplayResultsParameters.gatheredResources.AddResource(new Resource(epicResourceType, epicAmount));
 			}
-
-			// Adds the positive resources to the gathered collection, so each positive resource
-			// amount ends up doubled; this runs on every claim, whichever flags are set.
-			gameplayResultsParameters.gatheredResources.AddResourceCollection(gameplayResultsParameters.gatheredResources.GetPositiveResources());
 		}
 
 		void ClaimResource(Resource.Type type, int amount)
