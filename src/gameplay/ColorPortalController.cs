@@ -47,6 +47,8 @@ namespace fenlevio.gameplay
 
     protected override void OnDeconstruct()
     {
+      _gameplaySignals.gameplayEnginesLoadedSignal.RemoveListener(HandleEnginesLoaded);
+      
       // Same null check as the subscription, so a level without portals skips the removal.
       if (_gameplayEngines.colorPortalEngine != null)
       {
