@@ -44,7 +44,7 @@ namespace fenlevio.gameplay
 			// is spawned under, follows a curve instead of a straight line.
 			sequence.Insert(1f, transform.DOLocalMoveX(0, 0.3f).SetEase(Ease.OutQuad));
 			sequence.Insert(1f, transform.DOLocalMoveY(0, 0.3f).SetEase(Ease.InQuad));
-			sequence.Insert(0f, icon.transform.DOScale(0.5f, 0.2f));
+			sequence.Insert(1f, icon.transform.DOScale(0.5f, 0.2f));
 
 			yield return sequence.WaitForCompletion();
 		}
