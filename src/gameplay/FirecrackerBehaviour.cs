@@ -32,6 +32,8 @@ public class FirecrackerBehaviour : PowerUpBehaviour
 
 	private bool _isExpired;
 
+	private Sequence _launchSequence;
+
 	public Coroutine PlayLaunchUntilCollision()
 	{
 		return StartCoroutine(LaunchUntilCollisionRoutine());
@@ -45,6 +47,8 @@ public class FirecrackerBehaviour : PowerUpBehaviour
 	public void Expire()
 	{
 		_isExpired = true;
+		_launchSequence?.Kill();
+		_launchSequence = null;
 	}
 
 	protected override void OnSpawnedFromPool()
@@ -73,15 +77,15 @@ public class FirecrackerBehaviour : PowerUpBehaviour
 		// Not yielded on. The loop below polls _isExplosive instead, so Expire can end the wait
 		// early. Timeline: launch particles, a 0.8 s shake with the x-scale squash, a 0.1 s
 		// x-scale restore at 0.9 s, then explosive, then speed rises from 5 to 25 over 1 s.
-		TweenFactory.GameplaySequence()
+		_launchSequence = TweenFactory.GameplaySequence()
 			    .AppendCallback(PlayLaunchParticles)
 			    .Append(appearance.DOShakeRotation(0.8f, 80, 80))
 			    .Insert(0, transform.DOScaleX(0.5f, 0.9f))
 			    .Insert(0.9f, transform.DOScaleX(1, 0.1f))
 			    .AppendCallback(MakeExplosive)
 			    .Append(DOTween.To(() => _speed, x => _speed = x, 25, 1).SetEase(Ease.InSine))
-			    .SetAutoKill()
-			    .WaitForCompletion();
+			    .SetAutoKill();
+		_launchSequence.WaitForCompletion();
 
 		while (!_isExplosive && !_isExpired) // Wait for Tweening complete
 		{
