@@ -88,8 +88,8 @@ namespace fenlevio.gameplay
 
 			float flyTime = Random.Range(collectionEffectBehaviour.flyDurationMin, collectionEffectBehaviour.flyDurationMax);
 
-			Vector3 initialPosition = collectionEffectVo.position;
-			Quaternion initialRotation = collectionEffectVo.rotation;
+			Vector3 initialPosition = collectionEffectBehaviour.transform.position;
+			Quaternion initialRotation = collectionEffectBehaviour.transform.rotation;
 			Vector3 finalPosition = flyingCollectionEffectDestination.transform.position;
 			Quaternion finalRotation = flyingCollectionEffectDestination.transform.rotation;
 
