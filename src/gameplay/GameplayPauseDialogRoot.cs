@@ -138,9 +138,14 @@ namespace fenlevio.gameplay
 		private void Restart()
 		{
 			application.TrySpendingLifeCommand spendLifeForRestart = _commandFactory.Get<application.TrySpendingLifeCommand>();
-			// The result is read right after the call without waiting; if no life is spent, the
+			// The result is read once the call finishes; if no life is spent, the
 			// dialog stays open and nothing restarts.
-			spendLifeForRestart.ExecuteAsync(_levelModel.gameplayParameters, true, "game_paused");
+			StartCoroutine(SpendLifeAndRestartRoutine(spendLifeForRestart));
+		}
+
+		private IEnumerator SpendLifeAndRestartRoutine(application.TrySpendingLifeCommand spendLifeForRestart)
+		{
+			yield return spendLifeForRestart.ExecuteAsync(_levelModel.gameplayParameters, true, "game_paused");
 			if (spendLifeForRestart.WasSuccessful)
 			{
 				Dismiss(UserAction.Restart);
