@@ -129,12 +129,16 @@ namespace fenlevio.gameplay
                 resourceListPanel.UpdateWithResources(data.gatheredResources, resourceDescriptionConfig, false, null);
                 // The array is sized to match the active list elements and filled in the same
                 // order, so each slot holds one shown resource.
-                doubleResourcesAnimation.doublableAnimatedItems = new IMultipliableItem[resourceListPanel.ActiveElements.Count];
+                var doublableItems = new IMultipliableItem[resourceListPanel.ActiveElements.Count];
+                if (doubleResourcesAnimation)
+                {
+                    doubleResourcesAnimation.doublableAnimatedItems = doublableItems;
+                }
 
                 for (int index = 0; index < resourceListPanel.ActiveElements.Count; index++)
                 {
                     var element = resourceListPanel.ActiveElements[index];
-                    doubleResourcesAnimation.doublableAnimatedItems[index] = element;
+                    doublableItems[index] = element;
 
                     // If two elements share a type, only the last one is kept as the target for
                     // doubling.
