@@ -219,14 +219,13 @@ namespace fenlevio.gameplay {
         }
 
         /// <summary>
-        /// The coins check is guarded against null, but gatheredResources is dereferenced without a
-        /// guard, so it must be non-null whenever the earlier checks are false.
+        /// The coins and gatheredResources checks are both guarded against null.
         /// </summary>
         private static bool HasAnyReward(GameplayResultsParameters data) {
             return data.oneTimeRewards != null && data.oneTimeRewards.coins > 0 ||
                    data.competitionResourceAmount > 0 ||
                    data.piggyBankRewardAmount > 0 ||
-                   data.gatheredResources.HasAnyResources();
+                   data.gatheredResources != null && data.gatheredResources.HasAnyResources();
         }
 
         /// <summary>
