@@ -60,6 +60,7 @@ namespace fenlevio.gameplay
 			// Detached first so the data no longer resolves to a behaviour that is being removed.
 			GeyserBehaviour behaviour = BaseEngine.DetachDataBehaviour<GeyserData, GeyserBehaviour>(geyserData);
 			behaviour.TurnOff();
+			_activeGeysers.Remove(behaviour);
 			// Collider off so the breaking vent stops bouncing bubbles during the animation.
 			behaviour.bouncerCollider.enabled = false;
 
