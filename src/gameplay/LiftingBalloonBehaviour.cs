@@ -65,12 +65,12 @@ namespace fenlevio.gameplay
         }
 
         /// <summary>
-        /// The rope object itself is destroyed, so a pooled balloon that is connected again has no
+        /// The rope object is only hidden, so a pooled balloon that is connected again reuses its
         /// rope.
         /// </summary>
         public void Disconnect()
         {
-            Destroy(rope.gameObject);
+            rope.gameObject.SetActive(false);
             Destroy(_joint);
             _isConnected = false;
         }
