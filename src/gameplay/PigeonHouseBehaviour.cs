@@ -91,8 +91,8 @@ namespace fenlevio.gameplay {
                     distanceJoint2D2.connectedAnchor = vector4;
                     // Rest length is the current gap between the house point and the offset bubble
                     // point, so the joints start unstretched. Example: house point at (0,0),
-                    // bubble at (0,2), offset (0,0.2) gives (0,-2)+(0,0.2), length 1.8.
-                    distanceJoint2D2.distance = (vector3 - bubble.transform.position + vector4).magnitude;
+                    // bubble at (0,2), offset (0,0.2) gives (0,-2)-(0,0.2), length 2.2.
+                    distanceJoint2D2.distance = (vector3 - bubble.transform.position - vector4).magnitude;
 
                     j++;
 				}
