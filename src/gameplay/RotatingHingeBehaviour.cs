@@ -93,6 +93,12 @@ namespace fenlevio.gameplay
         {
             hinge.SetActive(false);
             
+            if (_rotationRoutine != null)
+            {
+                StopCoroutine(_rotationRoutine);
+                _rotationRoutine = null;
+            }
+
             if (_hingeJoint != null)
             {
                 Destroy(_hingeJoint);
