@@ -82,9 +82,9 @@ namespace fenlevio.gameplay
 			scoreEffectsInUse.Add(scoreEffect);
 			
 			scoreEffect.transform.position = pos;
-			// Sized from TotalScore before StartEffect runs, so the tilt reflects the effect's
-			// state at spawn time.
-			var totalScoreSize             = GetScaledScoreSize(scoreEffect.TotalScore);
+			// Sized from the new award before StartEffect runs, so the tilt does not depend on a
+			// pooled effect's earlier total.
+			var totalScoreSize             = GetScaledScoreSize(earnedScoreVO.score);
 			float tiltRotation             = gameBoardSizeHelper.GetTiltDependingOnPos(totalScoreSize, pos);
 			scoreEffect.transform.localRotation = Quaternion.Euler(0, 0, tiltRotation);
 
