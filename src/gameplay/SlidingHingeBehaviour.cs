@@ -52,7 +52,9 @@ namespace fenlevio.gameplay {
             if (_connectedRigidbody2D && _connectedRigidbody2D.bodyType == RigidbodyType2D.Dynamic) {
                 SetSimulated(true);
                 CheckSlidingOnAnchor(_lastSlidingHingeAnchor);
-                CheckSlidingOnAnchor(_nextSlidingHingeAnchor);
+                if (_nextSlidingHingeAnchor != null) {
+                    CheckSlidingOnAnchor(_nextSlidingHingeAnchor);
+                }
             }
             else {
                 SetSimulated(false);
@@ -96,6 +98,9 @@ namespace fenlevio.gameplay {
         }
 
         void UpdateSlidingSettings() {
+            if (_nextSlidingHingeAnchor == null) {
+                return;
+            }
             Vector3 lastSlidingAnchor  = _lastSlidingHingeAnchor.transform.position;
             Vector3 nextSlidingAnchor  = _nextSlidingHingeAnchor.transform.position;
             Vector3 slidingDelta       = nextSlidingAnchor - lastSlidingAnchor;
