@@ -148,12 +148,12 @@ namespace fenlevio.gameplay
             //Check that neighbour is not located between spike sides
             for (int j = 0; j < data.SafeSides.Count; j++)
             {
-                // Safe sides are stored relative to the bubble, so the current z rotation is added
-                // to compare in the same frame as the live direction.
-                var safeAngle = data.SafeSides [j] + transform.rotation.eulerAngles.z;
+                // Safe sides are stored relative to the bubble, so the live direction is brought
+                // into the bubble's own frame before comparing.
+                var safeAngle = data.SafeSides [j];
 
                 var relativePosition = neighbour.transform.position - transform.position;
-                relativePosition = neighbour.transform.InverseTransformDirection (relativePosition);
+                relativePosition = transform.InverseTransformDirection (relativePosition);
                 var relativePositionAngle = Mathf.Atan2 (relativePosition.y, relativePosition.x) * Mathf.Rad2Deg;
                 var absoluteAngleDiff = Mathf.Abs (Mathf.DeltaAngle (safeAngle, relativePositionAngle));
 
