@@ -61,9 +61,9 @@ namespace fenlevio.gameplay
 
                 //Find safe sides
                 var relativePosition = adjacentBehaviour.transform.position - behaviour.transform.position;
-                // Expressed in the neighbour's local frame, matching the same transform used in
+                // Expressed in the spiky bubble's local frame, matching the same transform used in
                 // IsNeighbourOnSpikySide.
-                relativePosition = adjacentBehaviour.transform.InverseTransformDirection (relativePosition);
+                relativePosition = behaviour.transform.InverseTransformDirection (relativePosition);
                 var angle = Mathf.Atan2 (relativePosition.y, relativePosition.x) * Mathf.Rad2Deg;
 
                 data.SafeSides.Add (angle);
