@@ -45,8 +45,9 @@ namespace fenlevio.gameplay
 					.SetRecyclable()
 					.Append(rotationContainer
 						.DOLocalRotate(new Vector3(0.0f, 0.0f, 360.0f), 10.0f, RotateMode.FastBeyond360)
-						.SetLoops(-1)
-						.SetEase(Ease.Linear));
+						.SetEase(Ease.Linear))
+					.SetLoops(-1)
+					.SetEase(Ease.Linear);
 		}
 
 		public Coroutine EndAnimation(bool isSelectedTarget)
@@ -80,6 +81,7 @@ namespace fenlevio.gameplay
 			// The endless spin is killed only after the exit tween is done, so it keeps turning
 			// during the fade.
 			_rotationTween?.Kill(true);
+			_rotationTween = null;
 		}
 	}
 }
