@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using Alsanor.RawContent.DefaultWorkflow;
 using fenlevio;
 using fenlevio.application;
@@ -7,6 +8,7 @@ using fenlevio.foundation;
 using fenlevio.worldhub;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests
@@ -82,6 +84,27 @@ namespace Game.Tests
             Assert.Equal(2, OpenCity(app));
             Assert.Equal("P001_T1", content.GetCurrentCityConfig().levelNodes[0].tiers[0].levelDefinitionName);
             Assert.NotNull(GeneralContentLoader.ReadLevel("P001_T1"));
+        }
+
+        [Fact]
+        public void HatsComeDownAfterAFirstRunThatQuitBeforeTheGroupManifests()
+        {
+            PlayerLoop.Reset();
+            LaunchTests.CleanUp();
+            DefaultRawLoader.TearDown();
+            Environment.SetEnvironmentVariable("GAME_CDN_URL", CityTests.CdnUrl());
+            // The first run quits once its first scene is up: the master manifest is stored, its group manifests are not.
+            Launcher.SceneTable.Register();
+            SceneManager.LoadScene("Application");
+            Assert.True(PlayerLoop.RunUntil(() => LaunchTests.SceneUp("GDPRPopup") || LaunchTests.SceneUp("Gameplay"), 60 * 60), "no first scene came up");
+            var manifests = Path.Combine(Application.persistentDataPath, "RawContentManifests");
+            Assert.Single(Directory.GetFiles(manifests, "master_*"));
+            Assert.Empty(Directory.GetFiles(manifests, "hats_*"));
+            PlayerLoop.Reset();
+            DefaultRawLoader.TearDown();
+            var content = LaunchTests.Launch("Gameplay").injector.GetInstance<ContentService>();
+            content.MarkHatsForDownload();
+            Assert.True(PlayerLoop.RunUntil(content.HasHatsAvailable, 60 * 30), "the hats were not downloaded");
         }
 
         static T Shown<T>() where T : MonoBehaviour
