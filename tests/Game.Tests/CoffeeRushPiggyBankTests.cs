@@ -33,17 +33,18 @@ namespace Game.Tests
             var clock = city.injector.GetInstance<IDateTimeService>();
             var rush = user.GetProgress().GetCoffeeRushProgress();
 
-            // The server's config opens the rush from the first level; the player, at level 1 and so near
-            // enough to the first blocker (level 5), qualifies.
+            // The server's config opens the rush from the first level; the player, at level 3 and so within
+            // the configured levels (3) before the first blocker (level 5), qualifies.
             var config = city.injector.GetInstance<ConfigService>().GetConfig<CoffeeRushConfig>();
             config.unlockLevel = 1;
+            for (int level = 2; level <= 3; level++)
+                commands.Get<SetLevelProgressCommand>().Execute(new NodePath(1, 1, level), new LevelProgress(1, 100));
             commands.Get<CheckForNewCoffeeRushQualificationCommand>().Execute();
             Assert.True(CoffeeRushQueries.IsInQualificationPhase(rush, clock));
 
             // Short of the blocker the next city visit pays nothing.
             int coins = user.GetInventory().GetCoins();
-            for (int level = 2; level <= 4; level++)
-                commands.Get<SetLevelProgressCommand>().Execute(new NodePath(1, 1, level), new LevelProgress(1, 100));
+            commands.Get<SetLevelProgressCommand>().Execute(new NodePath(1, 1, 4), new LevelProgress(1, 100));
             commands.Get<CityStartupCoffeeRushRewardCommand>().ExecuteAsync();
             PlayerLoop.RunFrames(60);
             Assert.Equal(coins, user.GetInventory().GetCoins());
