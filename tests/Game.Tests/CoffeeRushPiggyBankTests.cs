@@ -65,6 +65,31 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void CoffeeRushKeepsItsIdAndClaimedRewardThroughASyncOfTheSameProgress()
+        {
+            // A player whose rush started, its qualification reward claimed, writes the progress to the key-value store.
+            UserDataTests.FreshDevice();
+            var context = UserDataTests.UserDataContext();
+            var user = UserDataTests.Load(context);
+            var clock = context.injector.GetInstance<IDateTimeService>();
+            var config = context.injector.GetInstance<ConfigService>().GetConfig<CoffeeRushConfig>();
+            user.ModifyProgress(new CreateNewCoffeeRushQualificationTransaction(clock, config));
+            user.ModifyProgress(new CreateNewCoffeeRushTransaction(clock, config));
+            var remote = context.injector.GetInstance<RemoteUserDataService>();
+            remote.WriteDataToServer();
+            PlayerLoop.RunFrames(2);
+
+            // The next sync fetches the same progress back and merges it: the rush keeps its id and its claimed reward.
+            remote.MarkDataAsUnfetched();
+            Assert.True(remote.FetchIfServerHasUnmergedData());
+            Assert.True(PlayerLoop.RunUntil(() => !remote.IsFetching(), 3));
+            Assert.True(remote.SwitchToPendingData());
+            var rush = user.GetProgress().GetCoffeeRushProgress();
+            Assert.Equal(1, rush.GetCoffeeRushId());
+            Assert.True(rush.HasClaimedQualificationReward());
+        }
+
+        [Fact]
         public void PiggyBankFillsWithWonLevelsAndCannotBeBoughtBelowItsMinimum()
         {
             // A new player who has a piggy bank starts the first level.
