@@ -68,6 +68,7 @@ namespace fenlevio.application
 		private OfferTimedEvent _timedEvent;
 		private Product _product;
 		private BlockInputToken _purchaseBlockToken;
+		private BlockInputToken _loadBlockToken;
 		private OfferConfigEntry _offer;
 		private readonly List<string> _offerHatIds = new List<string>();
 		private PaymentFlowTrackingData _flowTrackingData;
@@ -121,6 +122,18 @@ namespace fenlevio.application
 			return true;
 		}
 
+		protected override void OnDestroy()
+		{
+			base.OnDestroy();
+
+			// A dialog closed while still loading never reaches the unlock of its routine.
+			if (_loadBlockToken != null)
+			{
+				_blockInputEngine.UnlockInput(_loadBlockToken);
+				_loadBlockToken = null;
+			}
+		}
+
 		private void HandlePurchaseButton()
 		{
 			PurchaseAndDismiss();
@@ -161,7 +174,7 @@ namespace fenlevio.application
 		{
 			// Input is locked for the whole load and open animation, and released only after the
 			// sequence completes.
-			var lockInputToken = _blockInputEngine.LockInput("Load required assets for timed event offer");
+			_loadBlockToken = _blockInputEngine.LockInput("Load required assets for timed event offer");
 			var timedEventContentLoader = _contentService.GetTimedEventContentLoader();
 			var offerThemeLoadOperation = timedEventContentLoader.LoadOfferThemeDescriptionConfig(_timedEvent.config.contentId);
 			yield return offerThemeLoadOperation.Await();
@@ -209,7 +222,8 @@ namespace fenlevio.application
 
 			yield return openSequence.WaitForCompletion();
 
-			_blockInputEngine.UnlockInput(lockInputToken);
+			_blockInputEngine.UnlockInput(_loadBlockToken);
+			_loadBlockToken = null;
 		}
 
 		private IEnumerator UpdateTimerRoutine()
