@@ -130,6 +130,40 @@ namespace Game.Tests
             Assert.Equal(10, claim.netResources.GetAmountOfType(Resource.Type.Common));
         }
 
+        [Fact]
+        public void SurvivalEventsMissionCountsTheLevelsBeatenInItsStageUpToTheStagesLastLevel()
+        {
+            var clock = new MockDateTimeService();
+            clock.SetServerTime(new DateTime(2026, 1, 1, 12, 0, 0, DateTimeKind.Utc));
+            var context = City(clock);
+            var now = clock.Now(DateTimeType.Server);
+
+            // A player past the first level and a survival event running now, as the server sends it: two stages of five levels.
+            var survival = new SurvivalTimedEventConfig();
+            for (int i = 0; i < 10; i++) survival.levelNodes.Add(new TimedEventLevelNode { levelName = "H001_T1", rewardId = "" });
+            survival.stages.Add(new SurvivalStageConfig { stage = "Stage1", minLevel = 0, levelCount = 5 });
+            survival.stages.Add(new SurvivalStageConfig { stage = "Stage2", minLevel = 5, levelCount = 5 });
+            context.injector.GetInstance<ConfigService>().GetConfig<SbsTimedEventsConfig>().events.Add(new SbsTimedEventConfig
+            {
+                id = "survival_01", show = DateTimeHelper.DateTimeToUnixTimeStamp(now.AddHours(-1)), start = DateTimeHelper.DateTimeToUnixTimeStamp(now.AddHours(-1)),
+                end = DateTimeHelper.DateTimeToUnixTimeStamp(now.AddDays(3)), hide = DateTimeHelper.DateTimeToUnixTimeStamp(now.AddDays(3)),
+                config = new TimedEventConfig { formatVersion = 1, isEnabled = true, type = "Survival", contentId = "01", survivalConfig = survival, unlockAfterLevelNode = "001-001-001" }
+            });
+            var commands = context.injector.GetInstance<CommandFactory>();
+            commands.Get<SetLevelProgressCommand>().Execute(new NodePath(1, 1, 1), new LevelProgress(1, 100));
+            var events = context.injector.GetInstance<ITimedEventsService>();
+            events.RefreshFromConfigs();
+            var survivalEvent = events.GetActiveEvent(TimedEventConstants.ParallelTimedEventsTrack.Gameplay, now);
+
+            // At the start none of the stage's five levels is beaten; with four beaten, its last level is still to go.
+            var mission = survivalEvent.CreateMission(0, 0);
+            Assert.Equal((0, 5), (mission.progress.collected, mission.progress.needed));
+            commands.Get<MarkTimedEventLevelBeatenCommand>().Execute(survivalEvent, 4);
+            mission = survivalEvent.CreateMission(0, 0);
+            Assert.NotNull(mission);
+            Assert.Equal((4, 5), (mission.progress.collected, mission.progress.needed));
+        }
+
         class WorldHubContext : BaseControllerContext
         {
             public WorldHubEngine engine;
