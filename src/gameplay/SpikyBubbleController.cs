@@ -54,6 +54,8 @@ namespace fenlevio.gameplay
 
         protected override void OnDeconstruct ()
         {
+            _gameplaySignals.gameplayEnginesLoadedSignal.RemoveListener (HandleEnginesLoaded);
+
             // Mirrors the null check in HandleEnginesLoaded so only listeners that were added are
             // removed.
             if (_gameplayEngines.spikyBubbleEngine != null)
