@@ -24,17 +24,21 @@ namespace fenlevio.gameplay {
 		/// </summary>
 		protected override void OnPostConstruct()
 		{
-			_gameplaySignals.gameplayEnginesLoadedSignal.AddListener(() => {
-				if(_gameplayEngines.AntiGravityAddOnEngine != null)
-					_gameplayEngines.AntiGravityAddOnEngine.AntiGravityAddOnDestroyedSignal.AddListener(HandleAntiGravityAddOnDestroyed);
-			});
+			_gameplaySignals.gameplayEnginesLoadedSignal.AddListener(HandleGameplayEnginesLoaded);
+		}
+
+		private void HandleGameplayEnginesLoaded()
+		{
+			if(_gameplayEngines.AntiGravityAddOnEngine != null)
+				_gameplayEngines.AntiGravityAddOnEngine.AntiGravityAddOnDestroyedSignal.AddListener(HandleAntiGravityAddOnDestroyed);
 		}
 
 		/// <summary>
-		/// Unsubscribes only when the engine exists, matching the guarded subscribe.
+		/// The engine listener is removed only when the engine exists, matching the guarded subscribe.
 		/// </summary>
 		protected override void OnDeconstruct()
 		{
+			_gameplaySignals.gameplayEnginesLoadedSignal.RemoveListener(HandleGameplayEnginesLoaded);
 			if (_gameplayEngines.AntiGravityAddOnEngine != null) {
 				_gameplayEngines.AntiGravityAddOnEngine.AntiGravityAddOnDestroyedSignal.RemoveListener(HandleAntiGravityAddOnDestroyed);
 			}
