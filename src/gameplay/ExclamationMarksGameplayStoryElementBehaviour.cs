@@ -33,6 +33,11 @@ namespace fenlevio.gameplay
 
         public override IEnumerator ActivateRoutine()
         {
+            if (_sequence != null)
+            {
+                _sequence.Kill();
+            }
+
             gameObject.SetActive(true);
 
             Color clearColor = new Color(1f, 1f, 1f, 0f);
@@ -61,12 +66,18 @@ namespace fenlevio.gameplay
         
         public override IEnumerator DeactivateRoutine()
         {
+            Sequence jumpSequence = _sequence;
             Sequence fadeSequence = TweenFactory.GameplaySequence().SetAutoKill().SetRecyclable();
             for (int i = 0; i < exclamationMarks.Count; i++)
             {
                 fadeSequence.Insert(0f, exclamationMarks[i].sprite.DOFade(0f, 0.3f)).Insert(0f, exclamationMarks[i].shadow.DOFade(0f, 0.3f));
             }
             yield return fadeSequence.WaitForCompletion();
+            // A show started during the fade-out keeps the marks shown.
+            if (_sequence != jumpSequence)
+            {
+                yield break;
+            }
 
             // The loop is stopped only after the 0.3 s fade-out, so the marks keep hopping while
             // they vanish.
