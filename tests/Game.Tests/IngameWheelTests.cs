@@ -127,5 +127,36 @@ namespace Game.Tests
                 SceneManager.sceneLoaded -= SceneData;
             }
         }
+
+        [Fact]
+        public void ResultsAdWheelDoublesOnlyTheGatheredResourcesItPays()
+        {
+            LaunchTests.CleanUp();
+            var app = LaunchTests.Launch("Gameplay");
+            var gameplay = LaunchTests.ContextOf<GameplayContextBootstrap>();
+            Assert.True(PlayerLoop.RunUntil(() => gameplay.injector.GetInstance<LevelModel>().gridNodeList.Count > 0, 600));
+            var user = app.injector.GetInstance<UserDataModel>();
+            var commands = gameplay.injector.GetInstance<CommandFactory>();
+            var config = app.injector.GetInstance<ConfigService>().GetConfig<GameplayResultAdWheelConfig>();
+
+            // A won level's results: 50 coins, 10 common and 4 rare resources gathered; the results' ad wheel is built from them.
+            var results = new GameplayResultsParameters { oneTimeRewards = new LevelTierRewards { coins = 50 } };
+            results.gatheredResources.AddResource(new Resource(Resource.Type.Common, 10));
+            results.gatheredResources.AddResource(new Resource(Resource.Type.Rare, 4));
+            var segments = commands.Get<GameplayWheelCalculateSegmentDataListCommand>().Execute(config, results);
+            int Segment(RewardItemType type) => segments.FindIndex(s => s.reward.GetRewardType() == type);
+
+            // The double-coins segment pays the coins again and leaves the gathered resources as they are.
+            int coins = user.GetInventory().GetCoins();
+            commands.Get<GameplayResultAdWheelSpinCommand>().Execute(segments, Segment(RewardItemType.GameplayResultDoubleCoins), results);
+            Assert.Equal(coins + 50, user.GetInventory().GetCoins());
+            Assert.Equal(10, results.gatheredResources.GetAmountOfType(Resource.Type.Common));
+            Assert.Equal(4, results.gatheredResources.GetAmountOfType(Resource.Type.Rare));
+
+            // The common-resource segment doubles the common resources alone.
+            commands.Get<GameplayResultAdWheelSpinCommand>().Execute(segments, Segment(RewardItemType.CommonResource), results);
+            Assert.Equal(20, results.gatheredResources.GetAmountOfType(Resource.Type.Common));
+            Assert.Equal(4, results.gatheredResources.GetAmountOfType(Resource.Type.Rare));
+        }
     }
 }
