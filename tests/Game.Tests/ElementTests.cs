@@ -80,6 +80,13 @@ namespace Game.Tests
             Assert.Empty(errors);
         }
 
+        // A sliding bouncer on a lone anchor (no rail to another): it has no next anchor to slide to.
+        [Fact]
+        public void SlidingBouncerOnALoneAnchorStartsIsPlayedAndEnds()
+        {
+            LevelWithTheElementStartsIsPlayedAndEnds(@"""slidingBouncers"":[{""id"":10,""type"":2,""mass"":1," + Aside + @"}],""slidingHingeAnchors"":[{""id"":20," + Aside + "}]");
+        }
+
         // A bouncer, spikes, a sliding bouncer on its rail of sliding-hinge anchors and two string-bouncer pins with the string
         // between them, low beside the board: the level bottom reaches them as the level scrolls up to its top, and their engines
         // remove them with the scene's sprite-removal animator (a pin or string that is reached takes down the string and both pins).
