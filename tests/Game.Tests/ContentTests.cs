@@ -33,7 +33,7 @@ namespace Game.Tests
             DefaultRawLoader.TearDown();
             Environment.SetEnvironmentVariable("GAME_CDN_URL", CityTests.CdnUrl());
             var app = LaunchTests.Launch("Gameplay");
-            // The hats come down in this first run: the raw content loader takes a stored master manifest as set up.
+            // The hats come down in this first run.
             var content = app.injector.GetInstance<ContentService>();
             content.MarkHatsForDownload();
             Assert.True(PlayerLoop.RunUntil(content.HasHatsAvailable, 60 * 30), "the hats were not downloaded");
