@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Issue 17: jobs of the application and the city that a slip stopped, run as the launched game runs them.</summary>
+    /// <summary>Jobs of the application and the city that a slip stopped, run as the launched game runs them.</summary>
     [Collection("engine")]
     public class AppSlipsTests : IDisposable
     {

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Issue 21: the three boosts, pressed on the gameplay's boost buttons with one of each in the inventory.</summary>
+    /// <summary>The three boosts, pressed on the gameplay's boost buttons with one of each in the inventory.</summary>
     [Collection("engine")]
     public class BoostTests : IDisposable
     {

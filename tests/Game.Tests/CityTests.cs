@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Issue 10: the city set up from its config on the local CDN, and its transactions, through the city's commands.</summary>
+    /// <summary>The city set up from its config on the local CDN, and its transactions, through the city's commands.</summary>
     [Collection("engine")]
     public class CityTests : IDisposable
     {

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Issue 21: the coffee rush won by reaching the next blocker, and the piggy bank filled by won levels.</summary>
+    /// <summary>The coffee rush won by reaching the next blocker, and the piggy bank filled by won levels.</summary>
     [Collection("engine")]
     public class CoffeeRushPiggyBankTests : IDisposable
     {

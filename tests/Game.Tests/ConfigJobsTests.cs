@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Issue 16: jobs that read the bundled balancing config, run as the player runs them from the city.</summary>
+    /// <summary>Jobs that read the bundled balancing config, run as the player runs them from the city.</summary>
     [Collection("engine")]
     public class ConfigJobsTests : IDisposable
     {

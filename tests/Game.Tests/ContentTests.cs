@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Issue 16: the content the content server stand-in (stubs/cdn) serves, as the launched game reaches it.</summary>
+    /// <summary>The content the content server stand-in (stubs/cdn) serves, as the launched game reaches it.</summary>
     [Collection("engine")]
     public class ContentTests : IDisposable
     {

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Issue 21: the cross-promotion shown to a player out of lives, from the crosslinks manifest.</summary>
+    /// <summary>The cross-promotion shown to a player out of lives, from the crosslinks manifest.</summary>
     [Collection("engine")]
     public class CrossPromoTests : IDisposable
     {

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Issue 21: the daily deal offered in the city, and its purchase declined by the store.</summary>
+    /// <summary>The daily deal offered in the city, and its purchase declined by the store.</summary>
     [Collection("engine")]
     public class DailyDealTests : IDisposable
     {

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Issue 21: modal dialogs stacked over the city, and the resource bar above them.</summary>
+    /// <summary>Modal dialogs stacked over the city, and the resource bar above them.</summary>
     [Collection("engine")]
     public class DialogTests : IDisposable
     {

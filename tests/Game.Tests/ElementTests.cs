@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Issue 18: a JSON level of each element kind starts from LoadGameplayCommand, takes a shot and ends.</summary>
+    /// <summary>A JSON level of each element kind starts from LoadGameplayCommand, takes a shot and ends.</summary>
     [Collection("engine")]
     public class ElementTests : IDisposable
     {

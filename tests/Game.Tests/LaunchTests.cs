@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Issue 8: the real application bootstrap and launch chain on the stand-ins.</summary>
+    /// <summary>The real application bootstrap and launch chain on the stand-ins.</summary>
     [Collection("engine")]
     public class LaunchTests : System.IDisposable
     {

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Issue 9: levels loaded by LoadLevelConfigCommand as the gameplay start does (board building needs the gameplay scene, still out of the build).</summary>
+    /// <summary>Levels loaded by LoadLevelConfigCommand as the gameplay start does (board building needs the gameplay scene, still out of the build).</summary>
     [Collection("engine")]
     public class LevelTests : IDisposable
     {

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Issue 21: lives spent by a lost round, refilled by time and bought in the lives dialog.</summary>
+    /// <summary>Lives spent by a lost round, refilled by time and bought in the lives dialog.</summary>
     [Collection("engine")]
     public class LivesTests : IDisposable
     {

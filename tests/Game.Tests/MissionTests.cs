@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Issue 21: the daily challenge and the city badges of the missions, in a launched city.</summary>
+    /// <summary>The daily challenge and the city badges of the missions, in a launched city.</summary>
     [Collection("engine")]
     public class MissionTests : IDisposable
     {

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Issue 6: the store stand-in under the game's PaymentService.</summary>
+    /// <summary>The store stand-in under the game's PaymentService.</summary>
     [Collection("engine")]
     public class PaymentTests : System.IDisposable
     {

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Issue 21: the quest log the city fills, a coin quest counted by the coins spent, and its reward claimed from the quest dialog.</summary>
+    /// <summary>The quest log the city fills, a coin quest counted by the coins spent, and its reward claimed from the quest dialog.</summary>
     [Collection("engine")]
     public class QuestTests : IDisposable
     {

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Issue 21: the balancing fetched at launch, and the feature flags built from it and from their overrides.</summary>
+    /// <summary>The balancing fetched at launch, and the feature flags built from it and from their overrides.</summary>
     [Collection("engine")]
     public class RemoteConfigTests : IDisposable
     {

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Issue 21: a round out of shots buys extra shots with coins, and the pause menu's restart starts it over.</summary>
+    /// <summary>A round out of shots buys extra shots with coins, and the pause menu's restart starts it over.</summary>
     [Collection("engine")]
     public class RoundTests : IDisposable
     {

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Issue 21: the city map's settings tab: the language page and the ad-personalisation toggle.</summary>
+    /// <summary>The city map's settings tab: the language page and the ad-personalisation toggle.</summary>
     [Collection("engine")]
     public class SettingsTests : IDisposable
     {

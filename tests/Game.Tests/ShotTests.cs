@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Issue 9: levels given as JSON, started by LoadGameplayCommand and played with the gameplay input engine.</summary>
+    /// <summary>Levels given as JSON, started by LoadGameplayCommand and played with the gameplay input engine.</summary>
     [Collection("engine")]
     public class ShotTests : IDisposable
     {

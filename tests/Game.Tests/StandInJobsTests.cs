@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Issue 19: jobs that wait on the host and the maker's services: the terms popup and the local notifications.</summary>
+    /// <summary>Jobs that wait on the host and the maker's services: the terms popup and the local notifications.</summary>
     [Collection("engine")]
     public class StandInJobsTests : IDisposable
     {

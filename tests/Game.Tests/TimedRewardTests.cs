@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Issue 21: a free booster claimed for a time, as each level's start takes it from the timed reward service.</summary>
+    /// <summary>A free booster claimed for a time, as each level's start takes it from the timed reward service.</summary>
     [Collection("engine")]
     public class TimedRewardTests
     {

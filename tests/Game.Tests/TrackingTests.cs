@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Issue 21: the tracking lines a round and a launch write, through the game's TrackingService.</summary>
+    /// <summary>The tracking lines a round and a launch write, through the game's TrackingService.</summary>
     [Collection("engine")]
     public class TrackingTests : System.IDisposable
     {

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Issue 21: a city tutorial started by its node when the city starts up.</summary>
+    /// <summary>A city tutorial started by its node when the city starts up.</summary>
     [Collection("engine")]
     public class TutorialTests : IDisposable
     {

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Issue 21: the city's wheel dialog, its ad wheel and its coin wheel.</summary>
+    /// <summary>The city's wheel dialog, its ad wheel and its coin wheel.</summary>
     [Collection("engine")]
     public class WheelTests : IDisposable
     {
