@@ -189,10 +189,10 @@ namespace fenlevio.city
             IDailyChallengeInventoryReadonly dailyChallengeInventoryReadonly = this._userDataModel.GetInventory().GetDailyChallengeInventory();
             // The daily challenge counts only when the feature flag is on, the feature is unlocked
             // and the challenge is active at the local current time.
-            bool flag = this._featureFlags.dailyChallenge && this._userDataModel.GetProgress().IsFeatureUnlocked(UnlockableFeatures.DAILY_CHALLENGE) && dailyChallengeInventoryReadonly.IsActive(this._dateTimeService.Now(DateTimeType.Local));
+            bool isDailyChallengeActive = this._featureFlags.dailyChallenge && this._userDataModel.GetProgress().IsFeatureUnlocked(UnlockableFeatures.DAILY_CHALLENGE) && dailyChallengeInventoryReadonly.IsActive(this._dateTimeService.Now(DateTimeType.Local));
             // This level is marked as a daily challenge only if its node is still among the
             // remaining nodes.
-            bool isDailyChallenge = flag && dailyChallengeInventoryReadonly.GetRemainingNodes().Contains(data.nodePath);
+            bool isDailyChallenge = isDailyChallengeActive && dailyChallengeInventoryReadonly.GetRemainingNodes().Contains(data.nodePath);
             this.titleLabel.text = L.Format(LocaKeys.CITY_start_level_level_label, LevelNodeNameHelper.GetNumber(data.nodePath, _cityModel.GetCityConfig()));
             this.objectiveIcon.sprite = this.objectiveDescriptionsConfig.GetConfig(data.objective).menuIcon;
 

@@ -29,7 +29,7 @@ public class CreateBuildFactoryOrRestaurantMissionCommand : BaseCommand
 		MissionsConfig missionsConfig = this._configService.GetConfig<MissionsConfig>();
 		int closeToCompletionMaxMissingAmount = missionsConfig.recommendedMissions.nonRepeatableMissions.closeToCompletionMaxMissingAmount;
 		// Starts at int.MaxValue so the first building that qualifies always wins.
-		int val = int.MaxValue;
+		int fewestMissingBuilders = int.MaxValue;
 		BuildingType buildingType = BuildingType.None;
 		NodePath nodePath = default(NodePath);
 		using (List<NodePath>.Enumerator enumerator = this._cityModel.GetBuildingsPaths().GetEnumerator())
@@ -37,46 +37,39 @@ public class CreateBuildFactoryOrRestaurantMissionCommand : BaseCommand
 			while (enumerator.MoveNext())
 			{
 				NodePath current = enumerator.Current;
-				BuildingType buildingType2 = this._cityModel.GetBuildingType(current);
-				bool flag = buildingType2 == BuildingType.Factory || buildingType2 == BuildingType.Restaurant;
-				if (flag)
+				BuildingType currentBuildingType = this._cityModel.GetBuildingType(current);
+				if (currentBuildingType == BuildingType.Factory || currentBuildingType == BuildingType.Restaurant)
 				{
-					bool flag2 = this._cityModel.IsBuildingUnlocked(current);
-					if (flag2)
+					if (this._cityModel.IsBuildingUnlocked(current))
 					{
-						bool flag3 = !this._cityModel.IsBuildingBuilt(current);
-						if (flag3)
+						if (!this._cityModel.IsBuildingBuilt(current))
 						{
 						                            int amountOfBuildersCollectedForBuilding = this._cityModel.GetAmountOfBuildersCollectedForBuilding(current);
                             int amountOfBuildersNeededForBuilding = this._cityModel.GetAmountOfBuildersNeededForBuilding(current);
 							// Number of builders still missing. For example, 10 needed and 7
 							// collected gives 3.
-							int num = amountOfBuildersNeededForBuilding - amountOfBuildersCollectedForBuilding;
-							bool meetsCompletionRequirement = this.GetMeetsCompletionRequirement(completionRequirement, num, closeToCompletionMaxMissingAmount);
-							bool meetsResourceRequirement = this.GetMeetsResourceRequirement(current, buildingType2, progressionState);
-							bool flag4 = meetsCompletionRequirement && meetsResourceRequirement;
-							if (flag4)
+							int missingBuilders = amountOfBuildersNeededForBuilding - amountOfBuildersCollectedForBuilding;
+							bool meetsCompletionRequirement = this.GetMeetsCompletionRequirement(completionRequirement, missingBuilders, closeToCompletionMaxMissingAmount);
+							bool meetsResourceRequirement = this.GetMeetsResourceRequirement(current, currentBuildingType, progressionState);
+							if (meetsCompletionRequirement && meetsResourceRequirement)
 							{
 								// On a tie, a factory replaces a restaurant, so factories win
 								// ties. Among buildings of the same type, the first in path order
 								// is kept.
-								bool flag5 = num == val;
-								if (flag5)
+								if (missingBuilders == fewestMissingBuilders)
 								{
-									bool flag6 = buildingType2 == BuildingType.Factory && buildingType == BuildingType.Restaurant;
-									if (flag6)
+									if (currentBuildingType == BuildingType.Factory && buildingType == BuildingType.Restaurant)
 									{
-										buildingType = buildingType2;
+										buildingType = currentBuildingType;
 										nodePath = current;
 									}
 								}
 								else
 								{
-									bool flag7 = num < val;
-									if (flag7)
+									if (missingBuilders < fewestMissingBuilders)
 									{
-										val = num;
-										buildingType = buildingType2;
+										fewestMissingBuilders = missingBuilders;
+										buildingType = currentBuildingType;
 										nodePath = current;
 									}
 								}
@@ -87,17 +80,15 @@ public class CreateBuildFactoryOrRestaurantMissionCommand : BaseCommand
 			}
 		}
 		// A default NodePath means nothing qualified, so the method returns null.
-		bool flag8 = nodePath.IsValid();
-		if (flag8)
+		if (nodePath.IsValid())
 		{
 			Mission.Type type = (buildingType == BuildingType.Factory) ? Mission.Type.BuildFactory : Mission.Type.BuildRestaurant;
-			Mission mission2 = new Mission
+			mission = new Mission
 			{
 				type = type,
 				bucket = config.bucket,
 				priority = config.priority
 			};
-			mission = mission2;
 			mission.target = nodePath;
 			mission.progress.collected = this._cityModel.GetAmountOfBuildersCollectedForBuilding(nodePath);
 			mission.progress.needed = this._cityModel.GetAmountOfBuildersNeededForBuilding(nodePath);
@@ -122,33 +113,28 @@ public class CreateBuildFactoryOrRestaurantMissionCommand : BaseCommand
 	private bool GetMeetsResourceRequirement(NodePath path, BuildingType buildingType, PlayerProgressionState progressionState)
 	{
 		bool result = true;
-		bool flag = progressionState.missingResourceTypes.Count > 0;
-		if (flag)
+		if (progressionState.missingResourceTypes.Count > 0)
 		{
-			ReadOnlyCollection<Resource.Type> readOnlyCollection = null;
-			bool flag2 = buildingType == BuildingType.Factory;
-			if (flag2)
+			ReadOnlyCollection<Resource.Type> offeredResourceTypes = null;
+			if (buildingType == BuildingType.Factory)
 			{
 				FactoryNodeConfig factoryNodeConfig = this._cityModel.GetCityConfig().GetFactoryNodeConfig(path);
-				readOnlyCollection = new ReadOnlyCollection<Resource.Type>(factoryNodeConfig.resourceOptions);
+				offeredResourceTypes = new ReadOnlyCollection<Resource.Type>(factoryNodeConfig.resourceOptions);
 			}
 			else
 			{
-				bool flag3 = buildingType == BuildingType.Restaurant;
-				if (flag3)
+				if (buildingType == BuildingType.Restaurant)
 				{
 					RestaurantNodeConfig restaurantNodeConfig = this._cityModel.GetCityConfig().GetRestaurantNodeConfig(path);
-					readOnlyCollection = restaurantNodeConfig.GetResourceRewards().GetTypeList();
+					offeredResourceTypes = restaurantNodeConfig.GetResourceRewards().GetTypeList();
 				}
 			}
 			result = false;
-			bool flag4 = readOnlyCollection != null;
-			if (flag4)
+			if (offeredResourceTypes != null)
 			{
                     foreach (Resource.Type type in progressionState.missingResourceTypes)
                     {
-                        bool flag5 = readOnlyCollection.Contains(type);
-                        if (flag5)
+                        if (offeredResourceTypes.Contains(type))
                         {
                             result = true;
                             break;

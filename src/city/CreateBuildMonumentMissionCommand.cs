@@ -21,8 +21,7 @@ namespace fenlevio.city
 			Mission mission = null;
 			NodePath lastUnlockedMainBranchLevelPath = this._cityModel.GetLastUnlockedMainBranchLevelPath();
 			BaseCityNodeConfig blockingNodeAt = this._cityModel.GetBlockingNodeAt(lastUnlockedMainBranchLevelPath);
-			bool flag = blockingNodeAt == null;
-			if (flag)
+			if (blockingNodeAt == null)
 			{
 				SBDebug.LogError("Build blocker mission requires a blocker at latest level", new object[]
 				{
@@ -31,19 +30,17 @@ namespace fenlevio.city
 			}
 			else
 			{
-				Mission mission2 = new Mission
+				mission = new Mission
 				{
 					type = Mission.Type.BuildMonument,
 					bucket = config.bucket,
 					priority = config.priority
 				};
-				mission = mission2;
 				mission.target = lastUnlockedMainBranchLevelPath;
 				CityConfig cityConfig = this._cityModel.GetCityConfig();
 				MonumentNodeConfig monumentNodeConfig = cityConfig.GetMonumentNodeConfig(lastUnlockedMainBranchLevelPath);
-				bool flag2 = monumentNodeConfig != null;
 				// Without a monument config the mission still comes back, but with zero progress.
-				if (flag2)
+				if (monumentNodeConfig != null)
 				{
 					ResourceCollection buildPrice = monumentNodeConfig.GetBuildPrice();
 					IResourceCollectionReadonly resources = this._cityModel.GetResources();
@@ -56,9 +53,9 @@ namespace fenlevio.city
 						mission.progress.needed += resource.amount;
 					}
 					mission.progress.collected = mission.progress.needed;
-					foreach (Resource resource2 in (IEnumerable<Resource>)missingResources)
+					foreach (Resource missingResource in missingResources)
 					{
-						mission.progress.collected -= resource2.amount;
+						mission.progress.collected -= missingResource.amount;
 					}
 				}
 			}

@@ -20,8 +20,7 @@ namespace fenlevio.city
 			Mission mission = null;
 			NodePath lastUnlockedMainBranchLevelPath = this._cityModel.GetLastUnlockedMainBranchLevelPath();
 			BaseCityNodeConfig blockingNodeAt = this._cityModel.GetBlockingNodeAt(lastUnlockedMainBranchLevelPath);
-			bool flag = blockingNodeAt == null;
-			if (flag)
+			if (blockingNodeAt == null)
 			{
 				SBDebug.LogError("Build blocker mission requires a blocker at latest level", new object[]
 				{
@@ -30,13 +29,12 @@ namespace fenlevio.city
 			}
 			else
 			{
-				Mission mission2 = new Mission
+				mission = new Mission
 				{
 					type = Mission.Type.BuildRoadblock,
 					bucket = config.bucket,
 					priority = config.priority
 				};
-				mission = mission2;
 				mission.target = lastUnlockedMainBranchLevelPath;
 				// Progress counts builders for the blocker at that level, as in factory and
 				// restaurant builds.

@@ -17,32 +17,29 @@ namespace fenlevio.city
         public Mission Execute(MissionConfig config)
         {
             Mission mission = null;
-            bool coffeeRush = this._featureFlags.coffeeRush;
-            if (coffeeRush)
+            if (this._featureFlags.coffeeRush)
             {
                 IUserProgressReadonly userProgress = this._userDataModel.GetProgress();
                 ICoffeeRushProgress coffeeRushProgress = userProgress.GetCoffeeRushProgress();
-                bool flag = CoffeeRushQueries.IsInQualificationPhase(coffeeRushProgress, this._dateTimeService);
-                if (flag)
+                if (CoffeeRushQueries.IsInQualificationPhase(coffeeRushProgress, this._dateTimeService))
                 {
                     NodePath lastUnlockedMainBranchLevelPath = this._cityModel.GetLastUnlockedMainBranchLevelPath();
-                    Mission mission2 = new Mission
+                    mission = new Mission
                     {
                         type = Mission.Type.CoffeeRushReachMonument,
                         bucket = config.bucket,
                         priority = config.priority,
                         target = lastUnlockedMainBranchLevelPath
                     };
-                    mission = mission2;
-                    NodePath nodePath = this._cityModel.FindFirstUnbuiltBlocker();
-                    NodePath nodePath2 = this._cityModel.FindLastBuiltBlocker();
+                    NodePath firstUnbuiltBlocker = this._cityModel.FindFirstUnbuiltBlocker();
+                    NodePath lastBuiltBlocker = this._cityModel.FindLastBuiltBlocker();
                     // Progress runs in levels between the last built blocker and the first unbuilt
                     // one. For example, blockers at 10 and 20 with level 15 as the last unlocked
                     // gives needed 10 and collected 4.
-                    int needed = nodePath.level - nodePath2.level;
+                    int needed = firstUnbuiltBlocker.level - lastBuiltBlocker.level;
                     // The minus 1 counts only levels already passed. The last unlocked level is
                     // not yet beaten.
-                    int collected = lastUnlockedMainBranchLevelPath.level - 1 - nodePath2.level;
+                    int collected = lastUnlockedMainBranchLevelPath.level - 1 - lastBuiltBlocker.level;
                     mission.progress = new Mission.Progress
                     {
                         needed = needed,

@@ -19,21 +19,19 @@ namespace fenlevio.city
 		public Mission Execute(RepeatableMissionConfig config)
 		{
 			Mission mission = null;
-			List<NodePath> list = new List<NodePath>();
+			List<NodePath> fullFactories = new List<NodePath>();
 			// One UTC timestamp is taken before the loop, so every factory is measured at the same
 			// instant.
-			DateTime dateTime = this._dateTimeService.Now(DateTimeType.Utc);
+			DateTime now = this._dateTimeService.Now(DateTimeType.Utc);
 			using (List<NodePath>.Enumerator enumerator = this._cityModel.GetBuildingsPaths().GetEnumerator())
 			{
                     while (enumerator.MoveNext())
                     {
                         NodePath current = enumerator.Current;
-                        bool flag = this._cityModel.IsBuildingBuilt(current) && this._cityModel.GetBuildingType(current) == BuildingType.Factory;
-                        if (flag)
+                        if (this._cityModel.IsBuildingBuilt(current) && this._cityModel.GetBuildingType(current) == BuildingType.Factory)
                         {
                             IBuildingProgressReadonly buildingProgress = this._userDataModel.GetProgress().GetCurrentCityProgress().GetBuildingProgress(current);
-                            bool flag2 = buildingProgress == null || buildingProgress.GetFactoryProgress() == null;
-                            if (flag2)
+                            if (buildingProgress == null || buildingProgress.GetFactoryProgress() == null)
                             {
                                 SBDebug.LogError("Invalid factory state, it's not built yet", new object[]
                                 {
@@ -46,27 +44,24 @@ namespace fenlevio.city
                             }
                             IFactoryProgressReadonly factoryProgress = buildingProgress.GetFactoryProgress();
                             FactoryNodeConfig factoryNodeConfig = this._cityModel.GetCityConfig().GetFactoryNodeConfig(current);
-                            float ratio = this._factoryResourceCalculator.GetRatio(factoryNodeConfig, factoryProgress, dateTime);
-                            bool flag3 = ratio >= 1f;
-                            if (flag3)
+                            float ratio = this._factoryResourceCalculator.GetRatio(factoryNodeConfig, factoryProgress, now);
+                            if (ratio >= 1f)
                             {
-                                list.Add(current);
+                                fullFactories.Add(current);
                             }
                         }
                     }
                 }
 
-            bool flag4 = list.Count > 0;
-			if (flag4)
+			if (fullFactories.Count > 0)
 			{
-				Mission mission2 = new Mission
+				mission = new Mission
 				{
 					type = Mission.Type.CollectFromFactories,
 					bucket = config.bucket,
 					priority = config.priority
 				};
-				mission = mission2;
-				mission.levelOptions = list;
+				mission.levelOptions = fullFactories;
 			}
 			return mission;
 		}

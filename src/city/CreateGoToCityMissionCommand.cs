@@ -17,16 +17,14 @@ namespace fenlevio.city
 			int currentCity = worldProgress.GetCurrentCity();
 			int citiesUnlocked = worldProgress.GetCitiesUnlocked();
 			int lastCityIndex = this._contentService.GetWorldCities().GetLastCityIndex();
-			bool flag = currentCity < citiesUnlocked && citiesUnlocked <= lastCityIndex;
-			if (flag)
+			if (currentCity < citiesUnlocked && citiesUnlocked <= lastCityIndex)
 			{
-				Mission mission2 = new Mission
+				mission = new Mission
 				{
 					type = Mission.Type.GoToCity,
 					bucket = config.bucket,
 					priority = config.priority
 				};
-				mission = mission2;
 				mission.target = new NodePath(citiesUnlocked, 1, 1);
 			}
 			return mission;

@@ -25,12 +25,10 @@ namespace fenlevio.city
 				while (enumerator.MoveNext())
 				{
 					NodePath current = enumerator.Current;
-					bool flag = this._cityModel.GetBuildingType(current) == BuildingType.Trader && this._cityModel.IsBuildingUnlocked(current) && !this._cityModel.IsBuildingBuilt(current);
-					if (flag)
+					if (this._cityModel.GetBuildingType(current) == BuildingType.Trader && this._cityModel.IsBuildingUnlocked(current) && !this._cityModel.IsBuildingBuilt(current))
 					{
 						TraderNodeConfig traderNodeConfig = this._cityModel.GetCityConfig().GetTraderNodeConfig(current);
-						bool flag2 = playerProgressionState.missingResourceTypes.Count > 0;
-						if (flag2)
+						if (playerProgressionState.missingResourceTypes.Count > 0)
 						{
 							bool meetsResourceRequirement = this.GetMeetsResourceRequirement(traderNodeConfig, playerProgressionState);
 							if (meetsResourceRequirement)
@@ -40,32 +38,28 @@ namespace fenlevio.city
 						}
 						else
 						{
-							bool flag3 = traderNodeConfig.boostRewards.Count > 0 || traderNodeConfig.coinsReward > 0;
-							if (flag3)
+							if (traderNodeConfig.boostRewards.Count > 0 || traderNodeConfig.coinsReward > 0)
 							{
 								nodePath = current;
 							}
 						}
 						// Stops at the first trader that qualifies. nodePath is only ever set
 						// while the loop runs, so once valid it ends the search.
-						bool flag4 = nodePath.IsValid();
-						if (flag4)
+						if (nodePath.IsValid())
 						{
 							break;
 						}
 					}
 				}
 			}
-			bool flag5 = nodePath.IsValid();
-			if (flag5)
+			if (nodePath.IsValid())
 			{
-				Mission mission2 = new Mission
+				mission = new Mission
 				{
 					type = Mission.Type.Trade,
 					bucket = config.bucket,
 					priority = config.priority
 				};
-				mission = mission2;
 				mission.target = nodePath;
 			}
 			return mission;
@@ -76,8 +70,7 @@ namespace fenlevio.city
 			ResourceCollection resourceReward = traderConfig.GetResourceReward();
 			foreach (Resource.Type type in playerProgressionState.missingResourceTypes)
 			{
-				bool flag = resourceReward.HasResourceOfType(type);
-				if (flag)
+				if (resourceReward.HasResourceOfType(type))
 				{
 					return true;
 				}

@@ -18,7 +18,7 @@ namespace fenlevio.city
 		public Mission Execute(MissionConfig config, PlayerProgressionState progressionState)
 		{
 			Mission mission = null;
-			int num = int.MaxValue;
+			int lowestTierIndex = int.MaxValue;
 			NodePath nodePath = default(NodePath);
 			using (List<NodePath>.Enumerator enumerator = this._cityModel.GetBuildingsPaths().GetEnumerator())
 			{
@@ -26,12 +26,10 @@ namespace fenlevio.city
 				{
 					NodePath current = enumerator.Current;
 					BuildingType buildingType = this._cityModel.GetBuildingType(current);
-					bool flag = buildingType == BuildingType.Factory && this._cityModel.IsBuildingBuilt(current);
-					if (flag)
+					if (buildingType == BuildingType.Factory && this._cityModel.IsBuildingBuilt(current))
 					{
 						IFactoryProgressReadonly factoryProgress = this._userDataModel.GetProgress().GetCurrentCityProgress().GetBuildingProgress(current).GetFactoryProgress();
-						bool flag2 = factoryProgress == null;
-						if (flag2)
+						if (factoryProgress == null)
 						{
 							SBDebug.LogError("Missing factory progress", new object[]
 							{
@@ -41,33 +39,30 @@ namespace fenlevio.city
 							// path order are never considered.
 							break;
 						}
-						int val;
-						bool canUpgradeFactory = this.GetCanUpgradeFactory(factoryProgress, out val);
+						int tierIndex;
+						bool canUpgradeFactory = this.GetCanUpgradeFactory(factoryProgress, out tierIndex);
 						bool meetsResourceRequirement = this.GetMeetsResourceRequirement(factoryProgress, progressionState);
 						if (canUpgradeFactory)
 						{
 							// A strict less-than, so on equal tiers the first factory in path
 							// order is kept.
-							bool flag3 = meetsResourceRequirement && val < num;
-							if (flag3)
+							if (meetsResourceRequirement && tierIndex < lowestTierIndex)
 							{
-								num = val;
+								lowestTierIndex = tierIndex;
 								nodePath = current;
 							}
 						}
 					}
 				}
 			}
-			bool flag4 = nodePath.IsValid();
-			if (flag4)
+			if (nodePath.IsValid())
 			{
-				Mission mission2 = new Mission
+				mission = new Mission
 				{
 					type = Mission.Type.UpgradeFactory,
 					bucket = config.bucket,
 					priority = config.priority
 				};
-				mission = mission2;
 				mission.target = nodePath;
 			}
 			return mission;
@@ -85,8 +80,7 @@ namespace fenlevio.city
 		private bool GetMeetsResourceRequirement(IFactoryProgressReadonly factoryProgress, PlayerProgressionState progressionState)
 		{
 			bool result = true;
-			bool flag = progressionState.missingResourceTypes.Count > 0;
-			if (flag)
+			if (progressionState.missingResourceTypes.Count > 0)
 			{
 				Resource.Type resourceType = factoryProgress.GetResourceType();
 				result = progressionState.missingResourceTypes.Contains(resourceType);

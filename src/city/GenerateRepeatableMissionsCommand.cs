@@ -31,29 +31,27 @@ namespace fenlevio.city
 			int bucket = config.bucket;
 			IMissionBucketHistoryReadonly repeatableMissionHistory = _userDataModel.GetInventory().GetMissionsInventory().GetRepeatableMissionHistory(new MissionBucketPath(currentCity, bucket));
 
-            bool flag = repeatableMissionHistory == null;
-			if (flag)
+			if (repeatableMissionHistory == null)
 			{
 				return true;
 			}
 			RepeatableMissionsConfig repeatableMissions = _configService.GetConfig<MissionsConfig>().recommendedMissions.repeatableMissions;
 			// The refresh is measured from when the history was created, so one bucket history
 			// gates a whole day of that bucket.
-			DateTime dateTime = RefreshTimeHelper.NextRefreshTime(repeatableMissionHistory.GetCreatedAt(), repeatableMissions.refreshTimeHour, repeatableMissions.refreshTimeMinute);
-			DateTime dateTime2 = this._dateTimeService.Now(DateTimeType.Utc);
+			DateTime refreshTime = RefreshTimeHelper.NextRefreshTime(repeatableMissionHistory.GetCreatedAt(), repeatableMissions.refreshTimeHour, repeatableMissions.refreshTimeMinute);
+			DateTime now = this._dateTimeService.Now(DateTimeType.Utc);
 			// A strict comparison, so at exactly the refresh instant the old history still
 			// applies.
-			bool flag2 = dateTime2 > dateTime;
-			if (flag2)
+			if (now > refreshTime)
 			{
 				return true;
 			}
 			// Before the refresh, a bucket is offered again only to keep an unfinished mission of
 			// the same type, so a completed mission stays gone until the next refresh.
 			MissionConfig.MissionType configMissionType = repeatableMissionHistory.GetConfigMissionType();
-			bool flag3 = configMissionType == config.GetMissionType();
-			bool flag4 = !repeatableMissionHistory.GetWasCompleted();
-			return flag3 && flag4;
+			bool isSameMissionType = configMissionType == config.GetMissionType();
+			bool wasNotCompleted = !repeatableMissionHistory.GetWasCompleted();
+			return isSameMissionType && wasNotCompleted;
 		}
 
 		/// <summary>
@@ -118,11 +116,11 @@ namespace fenlevio.city
 			IMissionsInventoryReadonly missionsInventory = _userDataModel.GetInventory().GetMissionsInventory();
 			result.Sort(delegate(Mission m1, Mission m2)
 			{
-				bool flag = m1.bucket != m2.bucket;
-				int result4;
-				if (flag)
+				bool areDifferentBuckets = m1.bucket != m2.bucket;
+				int comparison;
+				if (areDifferentBuckets)
 				{
-					result4 = m1.bucket.CompareTo(m2.bucket);
+					comparison = m1.bucket.CompareTo(m2.bucket);
 				}
 				else
 				{
@@ -132,21 +130,19 @@ namespace fenlevio.city
 					IMissionBucketHistoryReadonly repeatableMissionHistory2 = missionsInventory.GetRepeatableMissionHistory(new MissionBucketPath(currentCity, m2.bucket));
 					// Both missions share one bucket here, so both look up the same history. Only
 					// the type match can tell them apart.
-					bool flag2 = repeatableMissionHistory != null && repeatableMissionHistory.GetConfigMissionType() == m1.configMissionType;
-					if (flag2)
+					if (repeatableMissionHistory != null && repeatableMissionHistory.GetConfigMissionType() == m1.configMissionType)
 					{
 						// Pushes the mission that matches the history to the end of its bucket.
 						// With both set to int.MaxValue they compare equal.
 						priority = int.MaxValue;
 					}
-					bool flag3 = repeatableMissionHistory2 != null && repeatableMissionHistory2.GetConfigMissionType() == m2.configMissionType;
-					if (flag3)
+					if (repeatableMissionHistory2 != null && repeatableMissionHistory2.GetConfigMissionType() == m2.configMissionType)
 					{
 						priority2 = int.MaxValue;
 					}
-					result4 = priority.CompareTo(priority2);
+					comparison = priority.CompareTo(priority2);
 				}
-				return result4;
+				return comparison;
 			});
 		}
 
