@@ -66,8 +66,7 @@ namespace fenlevio.city {
 
             int resultCount = result.Count;
             
-            bool result2 = resultCount >= remainingAmount;
-            return result2;
+            return resultCount >= remainingAmount;
         }
         
         /// <summary>

@@ -128,9 +128,9 @@ namespace fenlevio.city
 				yield return StartCoroutine(ShowFirstInfoRoutine());
 				yield return StartCoroutine(ResumeClaimCompletedCollectionsAndSets());
 				badge.SetBadgeNumber(_progress.CountAmountOfUnclaimedCollectables());
-				var token2 = _blockInputEngine.LockInput("Show Badge");
+				var badgeToken = _blockInputEngine.LockInput("Show Badge");
 				yield return badge.ShowIfHasNumber();
-				_blockInputEngine.UnlockInput(token2);
+				_blockInputEngine.UnlockInput(badgeToken);
                 
 				yield return StartCoroutine(RevealUnclaimedIntoSetsRoutine());
 

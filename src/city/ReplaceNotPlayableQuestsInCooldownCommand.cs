@@ -30,18 +30,18 @@ namespace fenlevio.city
                 int currentCity = userProgress.GetWorldProgress().GetCurrentCity();
 
                 foreach (var questEntry in currentQuests) {
-                    var questProgress2 = questEntry.Value;
-                    int seenInCity = questProgress2.startedInCity;
+                    var singleQuestProgress = questEntry.Value;
+                    int seenInCity = singleQuestProgress.startedInCity;
                     // Quests started in another city are left untouched.
                     if (currentCity == seenInCity) {
-                        var remainingWaitTime = _questCityQueries.GetRemainingWaitTime(questProgress2);
+                        var remainingWaitTime = _questCityQueries.GetRemainingWaitTime(singleQuestProgress);
                         // Only quests whose wait time has not elapsed are checked; ready quests
                         // are kept as they are.
                         if (remainingWaitTime.TotalSeconds > 0) {
-                            bool isPlayable = _questCityQueries.CanTrigger(questProgress2.quest);
+                            bool isPlayable = _questCityQueries.CanTrigger(singleQuestProgress.quest);
                             
                             if (!isPlayable) {
-                                var difficulty = questProgress2.difficulty;
+                                var difficulty = singleQuestProgress.difficulty;
 
                                 var newQuest = _commandFactory.Get<GetNewQuestCommand>().Execute(difficulty);
                                 if (newQuest != null) {
@@ -52,7 +52,7 @@ namespace fenlevio.city
                                     List<RewardItemConfig> result = q.Execute(rewards);
 
                                     var registerQuestTransaction = new RegisterQuestTransaction(
-                                        newQuest, difficulty, questConfig, _dateTimeService, result, questProgress2.startTime);
+                                        newQuest, difficulty, questConfig, _dateTimeService, result, singleQuestProgress.startTime);
                                     _userDataModel.ModifyProgress(registerQuestTransaction);
                                 }
                             }

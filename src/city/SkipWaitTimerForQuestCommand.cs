@@ -49,9 +49,9 @@ namespace fenlevio.city
             {
                 var userProgress = _userDataModel.GetProgress();
                 IQuestProgressReadonly questProgress = userProgress.GetQuestProgress();
-                SingleQuestProgress questProgress2 = questProgress.GetCurrentQuest(difficulty);
+                SingleQuestProgress currentQuest = questProgress.GetCurrentQuest(difficulty);
 
-                _commandFactory.Get<TrackQuestActionCommand>().Execute(TrackQuestActionCommand.Action.SkipQuest, questProgress2);
+                _commandFactory.Get<TrackQuestActionCommand>().Execute(TrackQuestActionCommand.Action.SkipQuest, currentQuest);
                 _commandFactory.Get<PlaySoundCommand>().Execute(Sounds.UI.PURCHASE_SUCCESFULL);
                 _userDataModel.ModifyProgress(new SkipWaitTimerForQuestTransaction(difficulty, _dateTimeService));
             }
