@@ -45,7 +45,7 @@ namespace fenlevio.application
                 try
                 {
                     SbsKeyValueStoreData keyValueData = userData.data;
-                    UserProgress progress = UserProgress.FromFormatVersionedData(new FormatVersionedData((ISbsData)keyValueData));
+                    UserProgress progress = UserProgress.FromFormatVersionedData(new FormatVersionedData(keyValueData));
 
                     // A record whose fb_id matches no loaded friend is logged and skipped.
                     FacebookUserData friendData = _facebookModel.friendDataList.Find(f => f.UserId == userData.fb_id);

@@ -177,7 +177,7 @@ namespace fenlevio.city {
 
                         // Other ready missions are hidden, so the ad wheel panel stands alone at
                         // the top.
-                        if (isDifferentPanelThanAdWheelPanel && ReadyMissionsHelper.IsReady(panel.Mission as Mission)) {
+                        if (isDifferentPanelThanAdWheelPanel && ReadyMissionsHelper.IsReady(panel.Mission)) {
                             panel.gameObject.SetActive(false);
                         }
                     }

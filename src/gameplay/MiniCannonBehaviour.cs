@@ -158,7 +158,7 @@ namespace fenlevio.gameplay
                 GridNodeBehaviour gridNode = other.gameObject.GetComponent<GridNodeBehaviour>();
                 if (gridNode != null)
                 {
-                    GridNodeData gridNodeData = (GridNodeData) gridNode.data;
+                    GridNodeData gridNodeData = gridNode.data;
                     // Null data on either side means the object is not set up, so nothing is
                     // dispatched.
                     if (data != null && gridNodeData != null)

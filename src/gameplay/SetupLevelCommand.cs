@@ -33,8 +33,8 @@ namespace fenlevio.gameplay {
 
       var loadFlyingIconCommand = _commandFactory.Get<LoadSceneAdditiveCommand<FlyingIconOverlayRoot>>();
       yield return loadFlyingIconCommand.ExecuteAsync();
-      // The overlay root is cast to its engine interface and stored for other systems to reach.
-      _auxScenesHolder.flyingIconOverlayEngine = (IFlyingIconOverlayEngine)loadFlyingIconCommand.LoadedSceneRoot;
+      // The overlay root is stored as its engine interface for other systems to reach.
+      _auxScenesHolder.flyingIconOverlayEngine = loadFlyingIconCommand.LoadedSceneRoot;
 
       // Character scenes load only when the level contains the matching elements.
       if (config.CountElementsOfType<PigeonHouseConfig>() > 0) {

@@ -50,10 +50,10 @@ namespace fenlevio.gameplay
             AddFacebookData(tierPath, data);
 
             // The fraction becomes a whole percentage, e.g. 0.257 gives 26.
-            var colorDifficultyValue = (int) Mathf.RoundToInt(gameplayResultsParameters.startParameters.bubbleColorDifficultyAdjustment*100.0f);
+            var colorDifficultyValue = Mathf.RoundToInt(gameplayResultsParameters.startParameters.bubbleColorDifficultyAdjustment*100.0f);
             data["bc_diffadj"] = colorDifficultyValue;
 
-            var shotDifficultyValue = (int) Mathf.RoundToInt(gameplayResultsParameters.startParameters.shotCountAdjustmentFactor * 100.0f);
+            var shotDifficultyValue = Mathf.RoundToInt(gameplayResultsParameters.startParameters.shotCountAdjustmentFactor * 100.0f);
             data["shot_diffadj"] = shotDifficultyValue;
 
             var roundId = LocalHistory.Instance.previousRoundId;
@@ -73,7 +73,7 @@ namespace fenlevio.gameplay
             data["hat_id"] = hatId;
 
             // Stored as a whole percentage, e.g. 0.5 gives 50.
-            var pixiePercent = (int)Mathf.RoundToInt(gameplayResultsParameters.pixieBuildPercent * 100f);
+            var pixiePercent = Mathf.RoundToInt(gameplayResultsParameters.pixieBuildPercent * 100f);
             data["pix"] = pixiePercent;
 
             var validInventory = _userDataModel.GetInventory();
@@ -125,9 +125,9 @@ namespace fenlevio.gameplay
 
                 // Counted from friendDataList, while the ranking loop walks
                 // friendProgressDataList.
-                data["pfbf"] = (int) (_facebookModel.friendDataList.Count);
-                data["pfbf_lvl"] = (int) (friendsWhoPlayed);
-                data["fbf_r"] = (int) (rank);
+                data["pfbf"] = _facebookModel.friendDataList.Count;
+                data["pfbf_lvl"] = friendsWhoPlayed;
+                data["fbf_r"] = rank;
             }
         }
 

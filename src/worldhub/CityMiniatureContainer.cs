@@ -79,21 +79,20 @@ namespace fenlevio.worldhub
 
         public void PopulateSharedImages(CityMiniatureSharedImages sharedImagesHolder)
         {
-            CityMiniatureContainer sb = this;
             // Each image is optional; unassigned or destroyed references are skipped through
             // Unity's object bool check.
-            if((bool)((UnityEngine.Object)sb.glowImage))
-                sb.glowImage.sprite = sharedImagesHolder.glow;
-            if((bool)((UnityEngine.Object)sb.cloudCenterImage))
-                sb.cloudCenterImage.sprite = sharedImagesHolder.cloudCenter;
-            if((bool)((UnityEngine.Object)sb.cloudLeftImage))
-                sb.cloudLeftImage.sprite = sharedImagesHolder.cloudLeft;
-            if((bool)((UnityEngine.Object)sb.cloudRightImage))
-                sb.cloudRightImage.sprite = sharedImagesHolder.cloudRight;
-            if((bool)((UnityEngine.Object)sb.cloudBottomLeftImage))
-                sb.cloudBottomLeftImage.sprite = sharedImagesHolder.cloudBottomLeft;
-            if((bool)((UnityEngine.Object)sb.cloudBottomRightImage))
-                sb.cloudBottomRightImage.sprite = sharedImagesHolder.cloudBottomRight;
+            if(glowImage)
+                glowImage.sprite = sharedImagesHolder.glow;
+            if(cloudCenterImage)
+                cloudCenterImage.sprite = sharedImagesHolder.cloudCenter;
+            if(cloudLeftImage)
+                cloudLeftImage.sprite = sharedImagesHolder.cloudLeft;
+            if(cloudRightImage)
+                cloudRightImage.sprite = sharedImagesHolder.cloudRight;
+            if(cloudBottomLeftImage)
+                cloudBottomLeftImage.sprite = sharedImagesHolder.cloudBottomLeft;
+            if(cloudBottomRightImage)
+                cloudBottomRightImage.sprite = sharedImagesHolder.cloudBottomRight;
         }
     }
 }

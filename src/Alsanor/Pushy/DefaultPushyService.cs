@@ -104,8 +104,8 @@ namespace Alsanor.Pushy
                 templateId, vars, timeout);
 
             // Runs detached: the caller gets no result, and exceptions are only logged.
-            Alsanor.Coroutines.Coroutines.Start(((IEnumerator) _networking
-                .Send(request))
+            Alsanor.Coroutines.Coroutines.Start(_networking
+                .Send(request)
                 .Catch((System.Exception exception) => { Log.Info("/pushy/send_message - Exception occurred: {0}", exception.Message); }));
         }
 
@@ -115,8 +115,8 @@ namespace Alsanor.Pushy
             var request = SbsRequestFactory.Pushy.SendMessageRequest(_authentication.GetUserContext(), receiverUserId,
                 templateId, title, body, tags, timeout);
 
-            Alsanor.Coroutines.Coroutines.Start(((IEnumerator) _networking
-                .Send(request))
+            Alsanor.Coroutines.Coroutines.Start(_networking
+                .Send(request)
                 .Catch((System.Exception exception) => { Log.Info("/pushy/send_message - Exception occurred: {0}", exception.Message); }));
         }
 
