@@ -28,10 +28,10 @@ namespace fenlevio.application {
 
             // Only screens narrower than 9:16 (width over height below 0.5625) grow; wider screens
             // keep the initial height.
-            if (currentAspectRatio < 0.5625f) { //16:9
+            if (currentAspectRatio < ScreenService.MIN_SUPPORTED_ASPECT) { //16:9
                 // Example: with a reference height of 1920 and an aspect of 0.5, 1920 * (0.5625 /
                 // 0.5 - 1) = 240 extra units, or 120 when halved below.
-                float heightToIncrease = canvasScaler.referenceResolution.y * ((0.5625f / currentAspectRatio) - 1);
+                float heightToIncrease = canvasScaler.referenceResolution.y * ((ScreenService.MIN_SUPPORTED_ASPECT / currentAspectRatio) - 1);
 
                 if (!resizeInBothDirections) {
                     heightToIncrease /= 2;

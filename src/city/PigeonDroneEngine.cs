@@ -11,7 +11,7 @@ namespace fenlevio.city
         public PigeonDroneBehaviour pigeonDronePrefab;
         public ParticleSystem explosionParticleSystem;
 
-        private readonly List<PigeonDroneBehaviour> _pigeonDrones = new List<PigeonDroneBehaviour>(4);
+        private readonly List<PigeonDroneBehaviour> _pigeonDrones = new List<PigeonDroneBehaviour>(NUMBER_OF_PIGEON_DRONES);
         private const int NUMBER_OF_PIGEON_DRONES = 4;
 
         /// <summary>

@@ -47,10 +47,10 @@ namespace fenlevio.gameplay
 
             // Screens narrower than 0.5625 get a larger camera size so the visible world width
             // stays the same. For example, aspect 0.5 gives a size of initial × 1.125.
-            if (aspect < 0.5625f)
+            if (aspect < ScreenService.MIN_SUPPORTED_ASPECT)
             {
                 var modifiedCameraSize = _initialCameraSize *
-                                         (0.5625f / aspect);
+                                         (ScreenService.MIN_SUPPORTED_ASPECT / aspect);
                 _cameraSize = modifiedCameraSize;
                 cameraHere.orthographicSize = _cameraSize;
             }

@@ -76,7 +76,7 @@ namespace fenlevio.gameplay
 			bool 			didExplode				= false;
 
 			// count worked for bubble1, it needs to be check for bubble2 because it will be true for any bubble joining a bigger bunch
-			if (bubble1FillResult.Count >= 3)
+			if (bubble1FillResult.Count >= MIN_BUBBLES_FOR_EXPLOSION)
 			{
 				// Shells next to the group open before the explosion, while the group's nodes
 				// still exist.
