@@ -56,14 +56,14 @@ namespace fenlevio.city
         /// </summary>
         private IEnumerator Run(GameplayResultsParameters gameplayResultsParameters){
             var timedEventUuid = gameplayResultsParameters.startParameters.timedEvent.id;
-            var task = _timedEventsService.GetTimedEvent(timedEventUuid);
-            if (task == null) {
+            var timedEvent = _timedEventsService.GetTimedEvent(timedEventUuid);
+            if (timedEvent == null) {
                 SBDebug.LogError("Could not find timed event with id: " + timedEventUuid, null);
                 yield break;
             }
             // The overview command is started without waiting for it to finish. The flag is set
             // right after it starts.
-            _commandFactory.Get<ShowTimedEventOverviewCommand>().ExecuteAsync(task, gameplayResultsParameters.isObjectiveComplete);
+            _commandFactory.Get<ShowTimedEventOverviewCommand>().ExecuteAsync(timedEvent, gameplayResultsParameters.isObjectiveComplete);
             ShouldInterruptRegularStartupSequence = true;
         }
 
