@@ -51,42 +51,39 @@ namespace fenlevio.gameplay {
         /// freely around a single pin.
         /// </summary>
         public void ConnectTo(PigeonHouseBubblePosition position, GridNodeBehaviour bubble) {
-            List<DistanceJoint2D> list = new List<DistanceJoint2D>();
+            List<DistanceJoint2D> joints = new List<DistanceJoint2D>();
             // Only Bottom spreads its points horizontally; all other positions spread them
             // vertically.
-            bool flag = IsOnSideOfHouse(position);
-            Vector3 v = new Vector3(flag ? (-0.2f) : 0f, flag ? 0f : (-0.2f));
-            Vector3 v2 = new Vector3(flag ? 0.2f : 0f, flag ? 0f : 0.2f);
-            Vector3 v3 = new Vector3(flag ? (-0.8f) : 0f, flag ? 0f : (-0.8f));
-            Vector3 v4 = new Vector3(flag ? 0.8f : 0f, flag ? 0f : 0.8f);
+            bool isOnSide = IsOnSideOfHouse(position);
+            Vector3 negativeBubbleOffset = new Vector3(isOnSide ? (-0.2f) : 0f, isOnSide ? 0f : (-0.2f));
+            Vector3 positiveBubbleOffset = new Vector3(isOnSide ? 0.2f : 0f, isOnSide ? 0f : 0.2f);
+            Vector3 negativeHouseOffset = new Vector3(isOnSide ? (-0.8f) : 0f, isOnSide ? 0f : (-0.8f));
+            Vector3 positiveHouseOffset = new Vector3(isOnSide ? 0.8f : 0f, isOnSide ? 0f : 0.8f);
             Transform anchor = GetAnchor(position);
-            Vector3 vector = anchor.position + v3;
-            Vector3 vector2 = anchor.position + v4;
-            Vector3[] array = new Vector3[3]
+            Vector3 negativeHousePoint = anchor.position + negativeHouseOffset;
+            Vector3 positiveHousePoint = anchor.position + positiveHouseOffset;
+            Vector3[] housePoints = new Vector3[3]
             {
             anchor.position,
-            vector,
-            vector2
+            negativeHousePoint,
+            positiveHousePoint
             };
 
-            Vector3[] array2 = new Vector3[3]
+            Vector3[] bubbleOffsets = new Vector3[3]
             {
             Vector3.zero,
-            v,
-            v2
+            negativeBubbleOffset,
+            positiveBubbleOffset
             };
 
-            Vector3[] array3 = array;
-
-            for (int i = 0; i < array3.Length; i++) {
-                Vector3 vector3 = array3[i];
-                Vector3[] array4 = array2;
+            for (int i = 0; i < housePoints.Length; i++) {
+                Vector3 vector3 = housePoints[i];
                 int j = 0;
-                while (j < array4.Length)
+                while (j < bubbleOffsets.Length)
                 {
-                    Vector3 vector4 = array4[j];
+                    Vector3 vector4 = bubbleOffsets[j];
                     DistanceJoint2D distanceJoint2D2 = houseRigidbody.gameObject.AddComponent<DistanceJoint2D>();
-                    list.Add(distanceJoint2D2);
+                    joints.Add(distanceJoint2D2);
                     distanceJoint2D2.anchor = houseRigidbody.transform.InverseTransformPoint(vector3);
                     distanceJoint2D2.connectedAnchor = vector4;
                     // Rest length is the current gap between the house point and the offset bubble
@@ -97,18 +94,18 @@ namespace fenlevio.gameplay {
                     j++;
 				}
 			}
-            foreach (DistanceJoint2D distanceJoint2D3 in list)
+            foreach (DistanceJoint2D joint in joints)
             {
-                distanceJoint2D3.enabled = true;
-                distanceJoint2D3.enableCollision = true;
-                distanceJoint2D3.connectedBody = bubble.rigidbody2DHere;
+                joint.enabled = true;
+                joint.enableCollision = true;
+                joint.connectedBody = bubble.rigidbody2DHere;
                 // With maxDistanceOnly off each joint holds a fixed length and resists being
                 // pushed closer too.
-                distanceJoint2D3.maxDistanceOnly = false;
+                joint.maxDistanceOnly = false;
             }
             // Add throws if this position is already connected, so a position must be disconnected
             // before it is connected again.
-            _positionToJoints.Add(position, list);
+            _positionToJoints.Add(position, joints);
             visualBehaviour.SetRopeVisible(position, true);
             visualBehaviour.ParentRopeTo(position, bubble.transform);
         }
