@@ -65,8 +65,7 @@ namespace fenlevio.city
 		/// </summary>
 		private void SetLevelOptions(PlayerProgressionState progressionState, Mission mission)
 		{
-			bool flag = progressionState.type == PlayerProgressionState.Type.AtMonument;
-			if (flag)
+			if (progressionState.type == PlayerProgressionState.Type.AtMonument)
 			{
 				List<LevelNodeConfig> levelNodes = this._cityModel.GetCityConfig().levelNodes;
 				FilterSet<LevelNodeConfig> filterSet = new FilterSet<LevelNodeConfig>();
@@ -81,22 +80,19 @@ namespace fenlevio.city
 				filterSet.Add(new CurrentTierLevelNodeFilter(this._cityModel, 1).PreventEmptyResult());
 				filterSet.Add(new CurrentTierLevelNodeFilter(this._cityModel, 2).PreventEmptyResult());
 				filterSet.Add(new CurrentTierLevelNodeFilter(this._cityModel, 3).PreventEmptyResult());
-				FilterSet<LevelNodeConfig> filterSet2 = filterSet;
-				levelNodes = filterSet2.GetFilterResult(levelNodes);
+				levelNodes = filterSet.GetFilterResult(levelNodes);
 				// Shuffled so the suggested levels vary between generations. The default branch
 				// below is not shuffled.
 				levelNodes.Shuffle<LevelNodeConfig>();
-				List<NodePath> list = levelNodes.ConvertAll<NodePath>((LevelNodeConfig levelNodeConfig) => levelNodeConfig.path);
-				bool flag2 = list.Count > 0;
-				if (flag2)
+				List<NodePath> levelOptions = levelNodes.ConvertAll<NodePath>((LevelNodeConfig levelNodeConfig) => levelNodeConfig.path);
+				if (levelOptions.Count > 0)
 				{
-					mission.levelOptions = list;
+					mission.levelOptions = levelOptions;
 				}
 			}
 			else
 			{
-				bool flag3 = progressionState.type == PlayerProgressionState.Type.AtRoadblock;
-				if (flag3)
+				if (progressionState.type == PlayerProgressionState.Type.AtRoadblock)
 				{
 					NodePath lastUnlockedMainBranchLevelPath = this._cityModel.GetLastUnlockedMainBranchLevelPath();
 					RoadblockNodeConfig roadblockNodeConfig = this._cityModel.GetCityConfig().GetRoadblockNodeConfig(lastUnlockedMainBranchLevelPath);
@@ -104,11 +100,10 @@ namespace fenlevio.city
 					// still lacks.
 					List<LevelNodeConfig> levelNodeConfigs = this._commandFactory.Get<FindRecommendedLevelsForMissingBuildersOfConfigCommand>().Execute(roadblockNodeConfig);
 					levelNodeConfigs.Shuffle<LevelNodeConfig>();
-					List<NodePath> list2 = levelNodeConfigs.ConvertAll<NodePath>((LevelNodeConfig levelNodeConfig) => levelNodeConfig.path);
-					bool flag4 = list2.Count > 0;
-					if (flag4)
+					List<NodePath> levelOptions = levelNodeConfigs.ConvertAll<NodePath>((LevelNodeConfig levelNodeConfig) => levelNodeConfig.path);
+					if (levelOptions.Count > 0)
 					{
-						mission.levelOptions = list2;
+						mission.levelOptions = levelOptions;
 					}
 				}
 				else
@@ -119,13 +114,11 @@ namespace fenlevio.city
                     filterSet.Add(new CurrentTierLevelNodeFilter(this._cityModel, 1).PreventEmptyResult());
                     filterSet.Add(new CurrentTierLevelNodeFilter(this._cityModel, 2).PreventEmptyResult());
                     filterSet.Add(new CurrentTierLevelNodeFilter(this._cityModel, 3).PreventEmptyResult());
-                    FilterSet<LevelNodeConfig> filterSet2 = filterSet;
-					List<LevelNodeConfig> filterResult = filterSet2.GetFilterResult(this._cityModel.GetCityConfig().levelNodes);
-					List<NodePath> list3 = filterResult.ConvertAll<NodePath>((LevelNodeConfig levelNodeConfig) => levelNodeConfig.path);
-					bool flag5 = list3.Count > 0;
-					if (flag5)
+					List<LevelNodeConfig> filterResult = filterSet.GetFilterResult(this._cityModel.GetCityConfig().levelNodes);
+					List<NodePath> levelOptions = filterResult.ConvertAll<NodePath>((LevelNodeConfig levelNodeConfig) => levelNodeConfig.path);
+					if (levelOptions.Count > 0)
 					{
-						mission.levelOptions = list3;
+						mission.levelOptions = levelOptions;
 					}
 				}
 			}
