@@ -19,9 +19,7 @@ namespace fenlevio.gameplay
       public Coroutine LaunchSpawnerAnimation(ColorSplashSpawnerData spawnerData, Vector2 position)
       {
         // Spawns under this engine's transform, then places it at the world position given.
-        var current = spawnerPool.Spawn(transform);
-
-        var spawnerBehaviour = current;
+        var spawnerBehaviour = spawnerPool.Spawn(transform);
         spawnerBehaviour.transform.position = position;
         // Links data to behaviour so later calls with this data can find the spawner.
         AttachBehaviourToData(spawnerData, spawnerBehaviour);
