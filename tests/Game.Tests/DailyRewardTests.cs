@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Issues 10 and 16: the daily reward of the bundled config, claimed as TryShowDailyRewardDialogCommand claims it, once a day.</summary>
+    /// <summary>The daily reward of the bundled config, claimed as TryShowDailyRewardDialogCommand claims it, once a day.</summary>
     [Collection("engine")]
     public class DailyRewardTests
     {

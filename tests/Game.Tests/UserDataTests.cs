@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Issues 6 and 8: user data kept on the device and in the key-value store, through the app's own services and commands.</summary>
+    /// <summary>User data kept on the device and in the key-value store, through the app's own services and commands.</summary>
     [Collection("engine")]
     public class UserDataTests
     {
