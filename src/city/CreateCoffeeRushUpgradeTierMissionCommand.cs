@@ -19,13 +19,11 @@ namespace fenlevio.city
 		public Mission Execute(MissionConfig config, PlayerProgressionState progressionState)
 		{
 			Mission mission = null;
-			bool coffeeRush = this._featureFlags.coffeeRush;
-			if (coffeeRush)
+			if (this._featureFlags.coffeeRush)
 			{
 				IUserProgressReadonly userProgress = this._userDataModel.GetProgress();
 				ICoffeeRushProgress coffeeRushProgress = userProgress.GetCoffeeRushProgress();
-				bool flag = CoffeeRushQueries.HasCoffeeRush(coffeeRushProgress);
-				if (flag)
+				if (CoffeeRushQueries.HasCoffeeRush(coffeeRushProgress))
 				{
 					CoffeeRushConfig config2 = this._configService.GetConfig<CoffeeRushConfig>();
 					CoffeeRushConfig.Tier currentTier = CoffeeRushQueries.GetCurrentTier(coffeeRushProgress, config2);
