@@ -75,8 +75,8 @@ namespace fenlevio.application
 			int height = Screen.height;
 			// Screen pixels map to canvas units by the height ratio alone: a canvas 1920 tall on a
 			// 960-pixel screen gives 2, so x 100 becomes 200.
-			float num = sizeDelta.y / (float)height;
-			Rect rect = new Rect((float)Mathf.RoundToInt(screenHighlightArea.x * num), (float)Mathf.RoundToInt(screenHighlightArea.y * num), (float)Mathf.RoundToInt(screenHighlightArea.width * num), (float)Mathf.RoundToInt(screenHighlightArea.height * num));
+			float canvasUnitsPerPixel = sizeDelta.y / height;
+			Rect rect = new Rect(Mathf.RoundToInt(screenHighlightArea.x * canvasUnitsPerPixel), Mathf.RoundToInt(screenHighlightArea.y * canvasUnitsPerPixel), Mathf.RoundToInt(screenHighlightArea.width * canvasUnitsPerPixel), Mathf.RoundToInt(screenHighlightArea.height * canvasUnitsPerPixel));
 			Vector2 position = rect.position;
 			Vector2 size = rect.size;
 			curvesPanel.anchoredPosition = position;

@@ -88,8 +88,8 @@ namespace fenlevio.worldhub
             }
             // Fades alpha from the authored value at t = 0 to zero at t = 1, e.g. an authored
             // alpha of 0.6 gives 0.3 at t = 0.5.
-            float num = Mathf.SmoothStep(0f, this._darkenColor.a, 1f - t);
-            this.darkenImage.color = new Color(this._darkenColor.r, this._darkenColor.g, this._darkenColor.b, num);
+            float alpha = Mathf.SmoothStep(0f, this._darkenColor.a, 1f - t);
+            this.darkenImage.color = new Color(this._darkenColor.r, this._darkenColor.g, this._darkenColor.b, alpha);
             this._prevSampleTime = t;
         }
 
@@ -132,18 +132,18 @@ namespace fenlevio.worldhub
 
             State state = State.Invalid;
 
-            float num = GetPackageDownloadProgress();
+            float downloadProgress = GetPackageDownloadProgress();
             bool isDownloading = CDNService.Instance.IsDownloadingPackage(this._packageName);
             bool isMarkedForDownload = CDNService.Instance.IsPackageMarkedForDownload(this._packageName);
             bool isPackageError = CDNService.Instance.DidPackageDownloadFailRecently(this._packageName);
 
             // A package queued without a recent failure counts as downloading even before progress
             // is reported; an active download counts only while progress is within 0 to below 1.
-            if (isMarkedForDownload && isPackageError == false || isDownloading && 0f <= num && num < 1f)
+            if (isMarkedForDownload && isPackageError == false || isDownloading && 0f <= downloadProgress && downloadProgress < 1f)
             {
                 state = State.Downloading;
             }
-            else if(num >= 1f)
+            else if(downloadProgress >= 1f)
             {
                 state = State.Ready;
             }
