@@ -77,19 +77,19 @@ namespace fenlevio.gameplay {
             };
 
             for (int i = 0; i < housePoints.Length; i++) {
-                Vector3 vector3 = housePoints[i];
+                Vector3 housePoint = housePoints[i];
                 int j = 0;
                 while (j < bubbleOffsets.Length)
                 {
-                    Vector3 vector4 = bubbleOffsets[j];
-                    DistanceJoint2D distanceJoint2D2 = houseRigidbody.gameObject.AddComponent<DistanceJoint2D>();
-                    joints.Add(distanceJoint2D2);
-                    distanceJoint2D2.anchor = houseRigidbody.transform.InverseTransformPoint(vector3);
-                    distanceJoint2D2.connectedAnchor = vector4;
+                    Vector3 bubbleOffset = bubbleOffsets[j];
+                    DistanceJoint2D distanceJoint = houseRigidbody.gameObject.AddComponent<DistanceJoint2D>();
+                    joints.Add(distanceJoint);
+                    distanceJoint.anchor = houseRigidbody.transform.InverseTransformPoint(housePoint);
+                    distanceJoint.connectedAnchor = bubbleOffset;
                     // Rest length is the current gap between the house point and the offset bubble
                     // point, so the joints start unstretched. Example: house point at (0,0),
                     // bubble at (0,2), offset (0,0.2) gives (0,-2)-(0,0.2), length 2.2.
-                    distanceJoint2D2.distance = (vector3 - bubble.transform.position - vector4).magnitude;
+                    distanceJoint.distance = (housePoint - bubble.transform.position - bubbleOffset).magnitude;
 
                     j++;
 				}
