@@ -25,25 +25,23 @@ namespace fenlevio.city
 				ICoffeeRushProgress coffeeRushProgress = userProgress.GetCoffeeRushProgress();
 				if (CoffeeRushQueries.HasCoffeeRush(coffeeRushProgress))
 				{
-					CoffeeRushConfig config2 = this._configService.GetConfig<CoffeeRushConfig>();
-					CoffeeRushConfig.Tier currentTier = CoffeeRushQueries.GetCurrentTier(coffeeRushProgress, config2);
-					bool flag2 = currentTier != CoffeeRushConfig.Tier.Tier3;
-					if (flag2)
+					CoffeeRushConfig coffeeRushConfig = this._configService.GetConfig<CoffeeRushConfig>();
+					CoffeeRushConfig.Tier currentTier = CoffeeRushQueries.GetCurrentTier(coffeeRushProgress, coffeeRushConfig);
+					if (currentTier != CoffeeRushConfig.Tier.Tier3)
 					{
-						// Tier0 maps to Tier1, and every other tier below Tier3 maps to Tier2.
+						// Tier1 gets the upgrade to Tier2, and Tier2 the upgrade to Tier3.
 						// Progress uses the same mapping.
 						Mission.Type type = (currentTier == CoffeeRushConfig.Tier.Tier1) ? Mission.Type.CoffeeRushUpgradeToTier2 : Mission.Type.CoffeeRushUpgradeToTier3;
-						Mission mission2 = new Mission
+						mission = new Mission
 						{
 							type = type,
 							bucket = config.bucket,
 							priority = config.priority
 						};
-						mission = mission2;
 						this.SetLevelOptions(progressionState, mission);
 						int coffeRushBeatenLevels = coffeeRushProgress.GetCoffeRushBeatenLevels();
 						CoffeeRushConfig.Tier tier = (currentTier == CoffeeRushConfig.Tier.Tier1) ? CoffeeRushConfig.Tier.Tier2 : CoffeeRushConfig.Tier.Tier3;
-						int roundsRequiredForCoffeeTier = config2.GetRoundsRequiredForCoffeeTier(tier);
+						int roundsRequiredForCoffeeTier = coffeeRushConfig.GetRoundsRequiredForCoffeeTier(tier);
 						// Progress counts beaten coffee-rush levels against the rounds the next
 						// tier needs.
 						mission.progress = new Mission.Progress
