@@ -44,7 +44,7 @@ namespace fenlevio.application
         public static string GenSrcBuildingSpriteAssetBundle(string theme)
         {
             // Unlike the others, this lowercases the theme without replacing spaces.
-            return "gensrc_bld_" + theme.ToLower();
+            return "gensrc_bld_" + theme.ToLowerInvariant();
         }
 
         public static string GenSrcWorldHubMiniBuildingsAssetBundle()
