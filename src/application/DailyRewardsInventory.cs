@@ -7,8 +7,8 @@ namespace fenlevio.application {
         /// </summary>
         public DateTime lastClaimServerTime = DateTime.MinValue;
         /// <summary>
-        /// -1 means no day claimed yet, so the first reward day works out to 0 + 0 = 0... plus one:
-        /// day 0 +1 gives day 0 of the cycle as reward day 1.
+        /// -1 means no day claimed yet: the first eligible day is then reward day 0, which only starts
+        /// the streak, and the next one is reward day 1, the cycle's first day.
         /// </summary>
         public int dayCounter = -1;
 

@@ -43,7 +43,8 @@ namespace fenlevio.application {
         }
 
         /// <summary>
-        /// Reward days are 1-based; 0 is returned when there is no inventory.
+        /// Reward days are 1-based; 0 is returned before the streak has started or when there is no
+        /// inventory.
         /// </summary>
         public int GetNextRewardDay() {
             IUserInventoryReadonly inventory = _userDataModel.GetInventory();

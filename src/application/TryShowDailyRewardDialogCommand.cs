@@ -25,8 +25,8 @@ namespace fenlevio.application {
         protected override IEnumerator Run() {
             if (_featureFlags.dailyReward && _dailyRewardsService.IsEligible()) {
                 int rewardDay = _dailyRewardsService.GetNextRewardDay();
-                // A non-positive day means no inventory was found, so progress is advanced without
-                // showing a dialog.
+                // A non-positive day means the streak has not started yet (or no inventory was found),
+                // so progress is advanced without showing a dialog.
                 if (rewardDay <= 0) {
                     _commandFactory.Get<AdvanceDailyRewardProgressCommand>().Execute();
                     yield break;
