@@ -89,8 +89,8 @@ namespace fenlevio.city
         }
 
         /// <summary>
-        /// Claimable only when no row is INCOMPLETE and the set is not already claimed; an empty
-        /// row list counts as complete.
+        /// Claimable only when no row is still Available (not yet collected) and the set is not
+        /// already claimed; an empty row list counts as complete.
         /// </summary>
         public bool CanClaim()
         {
