@@ -153,10 +153,10 @@ namespace fenlevio.gameplay {
         }
 
         /// <summary>
-        /// This sets the same state as SetStaticSimulated: simulated and Static.
+        /// Takes the house out of physics (not simulated, Static) until it is simulated again.
         /// </summary>
         public void SetNotSimulated() {
-            houseRigidbody.simulated = true;
+            houseRigidbody.simulated = false;
             houseRigidbody.bodyType = RigidbodyType2D.Static;
         }
 

@@ -186,5 +186,19 @@ namespace Game.Tests
             Assert.True(EventSystem.Click(popup.closeButton.gameObject));
             PlayToTheEnd(gameplay);
         }
+
+        // A pigeon-house level (its objective loads the engine) with the house hung from green 4 far above the board: the
+        // culling at level start takes the house out of physics, and it is back once the level scrolls up to it.
+        [Fact]
+        public void PigeonHouseAboveTheScreenIsOutOfPhysicsUntilTheLevelScrollsUpToIt()
+        {
+            ShotTests.Start(Level(@",""pigeonHouses"":[{""id"":10,""gridX"":4,""gridY"":39,""bubbles"":[4,-1,-1,-1,-1],""ammo"":0}]",
+                @",{""id"":4,""gridX"":4,""gridY"":40,""colorGroupsMask"":[false,false,true,false,false],""hinge"":{""type"":0,""isGolden"":false}}")
+                .Replace(@"""objectiveType"":0", @"""objectiveType"":" + (int)ObjectiveType.PigeonHouse));
+            var house = UnityEngine.Object.FindObjectOfType<PigeonHouseBehaviour>();
+            Assert.DoesNotContain(house.houseCollider, Physics2D.OverlapPointAll(house.transform.position));
+            UnityEngine.Object.FindObjectOfType<GameplayContextBootstrap>().levelScrollEngine.JumpForward(house.transform.position.y);
+            Assert.True(PlayerLoop.RunUntil(() => Physics2D.OverlapPointAll(house.transform.position).Contains(house.houseCollider), 60), "the house never came back into physics");
+        }
         }
 }
