@@ -73,7 +73,9 @@ namespace fenlevio.application
 				NameValueCollection query = HttpUtility.ParseQueryString(uri.Query);
 				string url = query.Get("url");
 
-				if (!string.IsNullOrEmpty(url))
+				// Only an address on the app link's own origin (scheme, host and port) is opened: any
+				// other would be an open redirect sending the user id elsewhere.
+				if (!string.IsNullOrEmpty(url) && Uri.TryCreate(url, UriKind.Absolute, out Uri target) && target.GetLeftPart(UriPartial.Authority) == uri.GetLeftPart(UriPartial.Authority))
 				{
 					string userId = Authentication.GetUserContext().user_id;
 					string urlWithUserId = url.Replace("[sbs_id_value]", WWW.EscapeURL(userId));

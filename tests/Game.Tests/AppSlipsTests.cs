@@ -18,6 +18,7 @@ namespace Game.Tests
     public class AppSlipsTests : IDisposable
     {
         readonly List<string> _tracking = new List<string>();
+        readonly List<string> _opened = new List<string>();
 
         public AppSlipsTests()
         {
@@ -33,6 +34,7 @@ namespace Game.Tests
         void Log(string message, string stackTrace, LogType type)
         {
             if (message.StartsWith("tracking ")) _tracking.Add(message);
+            if (message.StartsWith("Application.OpenURL: ")) _opened.Add(message.Substring("Application.OpenURL: ".Length));
         }
 
         [Fact]
@@ -85,6 +87,13 @@ namespace Game.Tests
             int before = results.Count;
             Alsanor.Services.Tracking.LifeCycle.TrackingLifeCycleDispatcher.OpenFromAppLink("https://gifts.example/gift?code=GIFT1");
             Assert.True(PlayerLoop.RunUntil(() => results.Count == before + 1, 300), "the gift link was not claimed");
+
+            // An open link opens its url with the user id put in only when the url is on the link's own origin: one to another host opens nothing.
+            Alsanor.Services.Tracking.LifeCycle.TrackingLifeCycleDispatcher.OpenFromAppLink("https://gifts.example/open?url=https://elsewhere.example/p%3Fid%3D%5Bsbs_id_value%5D");
+            PlayerLoop.RunFrames(120);
+            Alsanor.Services.Tracking.LifeCycle.TrackingLifeCycleDispatcher.OpenFromAppLink("https://gifts.example/open?url=https://gifts.example/news%3Fid%3D%5Bsbs_id_value%5D");
+            Assert.True(PlayerLoop.RunUntil(() => _opened.Count > 0, 300), "the open link was not taken");
+            Assert.All(_opened, opened => Assert.Equal("https://gifts.example/news?id=" + Alsanor.Services.SBS.Authentication.GetUserContext().user_id, opened));
 
             // One tap on the piggy bank's buy button is one purchase, though the dialog enabled the button twice.
             Func<int> taps = () => _tracking.Count(line => line.Contains("call=piggy_bank") && line.Contains("tap_buy"));
